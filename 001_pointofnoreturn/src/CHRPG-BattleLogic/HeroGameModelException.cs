@@ -1,0 +1,11 @@
+using System;
+
+namespace BattleLogic
+{
+    public class HeroGameModelException : Exception
+    {
+        public HeroGameModelException(string msg) : base(msg)
+        {
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using BattleLogic.Actions;
+using BattleLogic.Tiles;
+using HeroLinq;
+using System;
+using System.Collections.Generic;
+
+namespace BattleLogic.Units
+{
+    [Serializable]
+    public class MovableUnit : TileObject, IMovable
+    {
+        public MovableUnit(BaseHeroPlayer player, ITile t, Board board, int movementRange, GameStateEventDispatcher eventDispatcher = null)
+            : base(t, player, board, eventDispatcher)
+        {
+            MovementRange = movementRange;
+            MovementStrategy = new MovementBFSIgnoringCurrentTile(this);
+        }
+
+        public MovableUnit(ITile t, Board board, int movementRange, GameStateEventDispatcher eventDispatcher = null)
+            : this(null, t, board, movementRange, eventDispatcher)
+        {
+        }
+        
+        public int MovementRange { get; set; }
+        
+        public MovementBFSIgnoringCurrentTile MovementStrategy { get; set; }
+        
+        public IEnumerable<MoveAction> Moves(Board board)
+        {
+            if (HasMoved)
+                return new MoveAction[0];
+            
+            IEnumerable<ITile> tiles = MovementStrategy.Start(CurrentTile, MovementRange, board).Where(tile => tile.IsEmpty(board));
+            return tiles.Select(tile => new MoveAction(this, tile));
+        }
+        
+        public override IEnumerable<TileObjectAction> Actions(Board board)
+        {
+            return Moves(board).OfType<TileObjectAction>();
+        }
+    }
+}

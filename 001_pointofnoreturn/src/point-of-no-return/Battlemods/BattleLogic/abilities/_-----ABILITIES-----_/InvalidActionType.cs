@@ -1,0 +1,8 @@
+namespace BattleLogic.Abilities
+{
+    public enum InvalidActionType
+    {
+        RangeInMelee,
+        TileBehindInvalid
+    }
+}

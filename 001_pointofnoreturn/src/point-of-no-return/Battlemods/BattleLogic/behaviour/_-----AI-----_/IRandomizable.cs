@@ -1,0 +1,7 @@
+namespace BattleLogic.Players
+{
+    public interface IRandomizable
+    {
+        void SetSeed (int seed);
+    }
+}

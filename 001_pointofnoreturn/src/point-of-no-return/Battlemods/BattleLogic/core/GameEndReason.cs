@@ -1,0 +1,8 @@
+namespace BattleLogic
+{
+    public enum GameEndReason
+    {
+        Surrender,
+        Won
+    }
+}

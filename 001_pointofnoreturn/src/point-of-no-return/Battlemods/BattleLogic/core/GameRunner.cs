@@ -1,0 +1,7 @@
+namespace BattleLogic
+{
+    public interface GameRunner
+    {
+        void Step();
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+
+namespace BattleLogic
+{
+    [Serializable]
+    public enum UnitClass
+    {
+        Archer,
+        Guardian,
+        LightCavalry,
+        Mage, 
+        Pike,
+        Boss
+    }
+}

@@ -1,0 +1,12 @@
+using BattleLogic.Players;
+
+namespace BattleLogic.TurnBasedGame
+{
+	public interface IGame<GameState,BaseHeroPlayer>
+	{
+		ITurnSystem<BaseHeroPlayer> TurnSystem();
+		BaseHeroPlayer Winner();
+		GameState CurrentState();
+	}
+	
+}

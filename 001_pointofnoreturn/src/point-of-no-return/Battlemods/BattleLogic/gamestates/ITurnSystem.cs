@@ -1,0 +1,14 @@
+using BattleLogic.Units;
+
+namespace BattleLogic.TurnBasedGame
+{
+	public interface ITurnSystem<Player>
+	{
+		Player CurrentPlayer();
+		void NextPlayer();
+		bool TurnOver ();
+		int CurrentTurn ();
+		EventHandler<ITurnSystem<Player>> OnTurnChangedEventHandler { get; }
+		EventHandler<ITurnSystem<Player>> OnTurnWillChangeEventHandler { get; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace BattleLogic.Units
+{
+	public interface INameable
+	{
+		string Name { get; set; }
+	}
+}

@@ -1,0 +1,9 @@
+namespace BattleLogic.Units
+{
+	public interface ITurnSystemObject
+	{
+		bool IsTurnOver ();
+		void FinishTurn ();
+		void NewTurn ();
+	}
+}

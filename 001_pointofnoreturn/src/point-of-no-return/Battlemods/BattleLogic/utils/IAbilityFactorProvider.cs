@@ -1,0 +1,8 @@
+namespace BattleLogic.Utils
+{
+    public interface IAbilityFactorProvider
+    {
+        float AbilityFactor(UnitClass unit);
+
+    }
+}

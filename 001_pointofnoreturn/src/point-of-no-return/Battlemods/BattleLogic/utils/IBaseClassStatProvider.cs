@@ -1,0 +1,7 @@
+namespace BattleLogic.Utils
+{
+    public interface IBaseClassStatProvider
+    {
+        IStats StatsFor(UnitClass klass);
+    }
+}

@@ -1,0 +1,7 @@
+namespace BattleLogic.Effects
+{
+    internal interface Effect<Target>
+    {
+        Target Affect(Target target);
+    }
+}

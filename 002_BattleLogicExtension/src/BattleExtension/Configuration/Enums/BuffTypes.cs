@@ -1,0 +1,10 @@
+namespace BattleExtension.Enumerations
+{
+	public enum BuffTypes
+	{
+		Village
+	,	Fire
+	,	Forest
+	,	Tower
+	}
+}

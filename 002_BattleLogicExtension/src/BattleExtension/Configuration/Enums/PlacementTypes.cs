@@ -1,0 +1,9 @@
+namespace BattleExtension.Enumerations
+{
+	public enum PlacementTypes
+	{
+		Manual,
+		Auto,
+		NoSetup
+	}
+}

@@ -1,0 +1,12 @@
+namespace BattleExtension.Enumerations
+{
+    public enum SpecieTypes
+    {
+        Undefined,
+        Human,
+        Orc,
+        Dwarf,
+        Bandit,
+        Imperialist
+    }
+}

@@ -1,0 +1,15 @@
+using Lump;
+
+namespace BattleExtension.Enumerations
+{
+public enum TileRotation
+{
+	TopRight
+,	BottomRight
+,	Bottom
+,	BottomLeft
+,	TopLeft
+,	Top
+,	Count
+}
+}

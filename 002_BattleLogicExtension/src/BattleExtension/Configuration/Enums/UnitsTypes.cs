@@ -1,0 +1,18 @@
+using Lump;
+
+namespace BattleExtension.Enumerations
+{
+
+    public enum UnitTypes
+    {
+        Undefined,
+        Guardian,
+        Archer,
+        Warrior,
+        Cavalry,
+        Mage,
+        Pike,
+        Boss
+    }
+
+}

@@ -1,0 +1,7 @@
+namespace BattleExtension.Enumerations 
+{
+    public enum WinningConditionTypes
+    {
+        KillThemAll
+    }
+}

@@ -1,0 +1,16 @@
+using Lump;
+
+namespace BattleExtension.Enumerations
+{
+    public enum TileTypes
+    {
+        Default,
+        Village,
+        Swamp,
+        Forest,
+        Bridge,
+        Tower,
+        Empty
+    }
+
+}

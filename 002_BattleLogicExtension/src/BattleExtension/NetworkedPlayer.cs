@@ -1,0 +1,24 @@
+using BattleLogic;
+using BattleLogic.Actions;
+using System.Collections.Generic;
+
+namespace BattleExtension
+{
+	public class NetworkedPlayer : BaseHeroPlayer
+	{
+		private Queue<PlayerAction> _networkActions;
+		
+		public NetworkedPlayer () {
+			
+		}
+		
+		public void ProcessNetworkOperation(BattleOperation operation) {
+							
+		}
+		
+		public override PlayerAction Play (HeroBattleState state)
+		{
+			return _networkActions.Dequeue();
+		}		
+	}
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+namespace BattleExtension.Configuration
+{
+    public interface IBoardDefinition
+    {
+        int Width { get; }
+
+        int Height { get; }
+
+        ITileDefinition[,] Tiles { get; }
+
+        IEnumerable<ISpawnData> SpawnData { get; }
+    }
+}

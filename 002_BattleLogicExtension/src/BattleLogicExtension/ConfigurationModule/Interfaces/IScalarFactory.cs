@@ -1,0 +1,7 @@
+namespace BattleExtension.Configuration
+{
+    public interface IScalarFactory
+    {
+        ILevelScaleFunction getScaleFunctionNamed(string name);
+    }
+}

@@ -1,0 +1,12 @@
+using BattleExtension.Enumerations;
+
+namespace BattleExtension.Configuration
+{
+    public interface ISpawnData
+    {
+        int Player { get; }
+        int Index { get; }
+        int X { get; }
+        int Y { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace BattleExtension.Configuration
+{
+    public class NewParsedItemState
+    {
+        public string itemId = null;
+        public int level = 0;
+    }
+}

@@ -1,0 +1,8 @@
+namespace BattleExtension.Configuration
+{
+    public class ParsedShire
+    {
+        public string id = null;
+        public ParsedMission mission = null;
+    }
+}

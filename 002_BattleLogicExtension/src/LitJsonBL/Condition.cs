@@ -1,0 +1,11 @@
+namespace LitJsonBL
+{
+	internal enum Condition
+	{
+		InArray,
+		InObject,
+		NotAProperty,
+		Property,
+		Value
+	}
+}

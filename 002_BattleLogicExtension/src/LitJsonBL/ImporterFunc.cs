@@ -1,0 +1,5 @@
+namespace LitJsonBL
+{
+  internal delegate object ImporterFunc (object input);
+  public delegate TValue ImporterFunc<TJson, TValue> (TJson input);
+}

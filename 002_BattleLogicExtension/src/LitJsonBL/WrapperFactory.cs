@@ -1,0 +1,4 @@
+namespace LitJsonBL
+{
+	public delegate IJsonWrapper WrapperFactory ();
+}

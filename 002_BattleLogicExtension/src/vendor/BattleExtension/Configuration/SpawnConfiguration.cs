@@ -1,0 +1,59 @@
+using System;
+namespace BattleExtension.Configuration
+{
+	
+	public class SpawnConfiguration : ISpawnData
+	{
+		public int PlayerIndex;
+		
+		public int SpawnIndex;
+		
+		public int PositionX;
+		
+		public int PositionY;
+		
+		public SpawnConfiguration ()
+		{
+			this.PlayerIndex = 0;
+			this.SpawnIndex = 0;
+			this.PositionX = 0;
+			this.PositionY = 0;
+		}
+
+		public int Player {
+			get {
+				return PlayerIndex;
+			}
+			set {
+				PlayerIndex = value;
+			}
+		}
+		
+		public int Index {
+			get {
+				return SpawnIndex;
+			}
+			set {
+				SpawnIndex = value;
+			}
+		}
+		
+		public int X {
+			get {
+				return PositionX;
+			}
+			set {
+				PositionX = value;
+			}
+		}
+		
+		public int Y {
+			get {
+				return PositionY;
+			}
+			set {
+				PositionY = value;
+			}
+		}
+	}
+}

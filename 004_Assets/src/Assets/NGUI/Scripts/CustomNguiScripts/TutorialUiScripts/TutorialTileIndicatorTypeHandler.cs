@@ -1,0 +1,8 @@
+using UnityEngine;
+
+
+public class TutorialTileIndicatorTypeHandler : MonoBehaviour
+{
+	public UILabel Title;
+	public UILabel Description;
+}

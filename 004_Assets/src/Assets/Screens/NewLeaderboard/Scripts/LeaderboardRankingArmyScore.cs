@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LeaderboardRankingArmyScore : MonoBehaviour {
+
+	public LocalizedLabel ArmyScoreLabel;
+}

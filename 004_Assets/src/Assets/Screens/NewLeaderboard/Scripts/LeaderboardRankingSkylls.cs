@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LeaderboardRankingSkulls : MonoBehaviour {
+
+	public LocalizedLabel BronzeSkullLabel;
+	public LocalizedLabel SilverSkullLabel;
+	public LocalizedLabel GoldSkullLabel;
+
+
+}

@@ -1,0 +1,8 @@
+using Entitas;
+using Entitas.CodeGenerator;
+
+public class CoreGameRepositoryAttribute : EntityRepositoryAttribute 
+{
+	public CoreGameRepositoryAttribute() 
+	: base("CoreGameComponentIds") { }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class LE_TileCommands : MonoBehaviour
+{
+
+	void Start ()
+    {
+		
+	}
+
+	void Update () 
+	{
+
+
+	}
+}

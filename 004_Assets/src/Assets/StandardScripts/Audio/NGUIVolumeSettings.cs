@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Audio
+{
+    public class NGUIVolumeSettings : MonoBehaviour
+    {
+    }
+}

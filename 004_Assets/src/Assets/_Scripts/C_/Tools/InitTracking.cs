@@ -1,0 +1,17 @@
+using UnityEngine;
+using Alsanor.Tracking;
+using Hero.Tracking;
+
+public class InitTracking : MonoBehaviour
+{
+    void Awake()
+    {
+        GameObject obj = this.gameObject;
+        DontDestroyOnLoad(obj);
+        Tracking.Init("tracking.example/w", true);
+        DebugLog.Info("Initialized Alsanor.Tracking");
+        OnrampFunnel.Awake.Track();
+        TrackAndroidDeviceInformationData pTrackDeviceInformationData = new TrackAndroidDeviceInformationData();
+        pTrackDeviceInformationData.Send();
+    }
+}

@@ -1,0 +1,8 @@
+namespace BattleExtension
+{
+	public enum BattleActionType
+	{
+		Move,
+		Attack
+	}
+}

@@ -1,0 +1,27 @@
+namespace BattleExtension.Configuration
+{
+  using Enumerations;
+  using Interfaces.Configuration;
+
+    public class AbilityDefinition : IAbilityDefinition
+    {
+        public AbilityDefinition(AbilityTypes type, int count)
+        {
+            Type = type;
+            Count = count;
+        }
+
+        public AbilityDefinition(IAbilityDefinition copyFrom)
+            : this(copyFrom.Type, copyFrom.Count)
+        {
+        }
+
+        public AbilityDefinition()
+        {
+        } 
+
+        public AbilityTypes Type { get; set; }
+
+        public int Count { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace BattleView
+{
+	public class BattleInteractions
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace BattleView.HUD
+{
+	public class OverlayInformation : MonoBehaviour
+	{
+		public List<Material> MaterialsPerTerrainType;
+	}
+}

@@ -1,0 +1,28 @@
+using BattleExtension;
+using HeroUI.Presenter.Objects;
+using UnityEngine;
+using HeroUI;
+using HeroUI.UnitSelection;
+using HeroUI.Widgets;
+using HeroMaps.States;
+using HeroMaps;
+using HeroUI.Tooltips;
+using BattleView.StackSize;
+namespace BattleView
+{
+	public class RegimentRewardPortraitWidget : ARegimentPortraitWidgetWrapper
+	{
+		private ITooltipManager tooltipManager;
+
+		public void Init(ITooltipManager tooltipManager)
+		{
+			this.tooltipManager = tooltipManager;
+		}
+
+		public override void HandleOnClicked(HeroUI.Widgets.RegimentPortraitWidget widget)
+		{
+			base.HandleOnClicked(widget);
+			tooltipManager.CreateTooltipIfNecessary(Regiment, portrait.transform.position, Category);
+		}
+	}
+}

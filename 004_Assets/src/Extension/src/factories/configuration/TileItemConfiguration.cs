@@ -1,0 +1,9 @@
+namespace BattleLogicExtension
+{
+	public class TileItemConfiguration
+	{
+		public TileItemConfiguration ()
+		{
+		}
+	}
+}

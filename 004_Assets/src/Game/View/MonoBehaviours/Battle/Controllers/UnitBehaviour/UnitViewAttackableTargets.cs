@@ -1,0 +1,28 @@
+using BattleExtension;
+using BattleExtensions.Logic.Defects;
+using BattleLogic;
+using BattleLogic.Matches;
+using BattleLogic.TileVisitors;
+using BattleLogic.TileVisitors.Base;
+using BattleLogic.Tiles;
+using BattleLogic.Units;
+using UnityEngine;
+
+namespace BattleView
+{
+    public class UnitViewAttackableTargets
+    {
+        IViewDataSourceDelegate _source;
+        BattleExtension.UnitView _unitView;
+
+        public UnitViewAttackableTargets(IViewDataSourceDelegate source, BattleExtension.UnitView unitView)
+        {
+            _source = source;
+            _unitView = unitView;
+        }
+
+        public void Refresh(IUnitVisualInfo info)
+        {
+        }
+    }
+}

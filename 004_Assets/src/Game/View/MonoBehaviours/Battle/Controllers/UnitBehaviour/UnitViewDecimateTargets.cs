@@ -1,0 +1,33 @@
+using BattleExtension;
+using BattleExtensions.Logic.Defects;
+using BattleExtensions.Runner;
+using BattleLogic;
+using BattleLogic.Matches;
+using BattleLogic.TileVisitors;
+using BattleLogic.TileVisitors.Base;
+using BattleLogic.Tiles;
+using BattleLogic.Units;
+using UnityEngine;
+using BattleView;
+namespace AssemblyCSharp
+{
+    public class UnitViewDecimateTargets
+    {
+        public class UnitViewAttackableTargets
+        {
+            private IViewDataSourceDelegate _source;
+            private BattleExtension.UnitView _unitView;
+            private BattleRunner _runner;
+
+            public UnitViewAttackableTargets(IViewDataSourceDelegate source, BattleExtension.UnitView unitView)
+            {
+                _source = source;
+                _unitView = unitView;
+            }
+
+            public void Refresh(IUnitVisualInfo info)
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace HeroUI {
+	public class UnitRecoveryEvent {
+		public UnitRecoveryEvent() {
+		}
+	}
+}

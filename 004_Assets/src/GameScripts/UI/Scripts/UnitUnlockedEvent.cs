@@ -1,0 +1,11 @@
+using HeroUI.Presenter.Objects;
+
+namespace HeroUI {
+	public class UnitUnlockedEvent {
+		public IRegimentPresenter unlockedRegiment { get; set; }
+
+		public UnitUnlockedEvent() {
+
+		}
+	}
+}

@@ -1,0 +1,12 @@
+public class NewParsedDynamicMapElement
+{
+    public string type;
+    public string x;
+    public string y;
+    public string z;
+    public string rotation_y;
+    public string scale;
+    public NewParsedDynamicMapElement()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace HeroUI.Widgets
+{
+	public class POIBoss1Widget : UIWidget<POIBoss1Widget>
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace HeroUI.Widgets
+{
+	public class POIBoss2Widget : UIWidget<POIBoss2Widget>
+	{
+	}
+}

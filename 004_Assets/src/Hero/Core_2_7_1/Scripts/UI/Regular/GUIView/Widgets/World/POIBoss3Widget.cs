@@ -1,0 +1,6 @@
+namespace HeroUI.Widgets
+{
+	public class POIBoss3Widget : UIWidget<POIBoss3Widget>
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace HeroUI.Widgets
+{
+	public class POIHarborWidget : UIWidget<POIHarborWidget>
+	{
+	}
+}

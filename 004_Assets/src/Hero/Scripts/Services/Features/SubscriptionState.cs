@@ -1,0 +1,8 @@
+public enum SubscriptionState
+{
+	None,
+	OfferAvailable,
+	OfferSeen,
+	Open,
+	Closed
+}

@@ -1,0 +1,4 @@
+public interface IPendingActionData
+{
+	ParsedPendingAction Action { get; }
+}

@@ -1,0 +1,6 @@
+public enum PendingActionState
+{
+	Open,
+	Finished,
+	Claimed
+}

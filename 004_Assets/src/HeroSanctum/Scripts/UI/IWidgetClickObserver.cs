@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace HeroUI
+{
+    public interface IWidgetClickObserver<T>
+	{
+		void HandleOnClicked(T widget);
+	}
+}

@@ -1,0 +1,14 @@
+public class BaseService
+{
+	public BaseService()
+	{
+	}
+	
+	public ScreenServices	Service
+	{
+		get
+		{
+			return ScreenServices.Instance;
+		}
+	}
+}

@@ -1,0 +1,20 @@
+namespace HeroUI.Tooltips
+{
+	public class BattleBriefingRegimentPreviewPresenter : IBattleBriefingRegimentPresenter
+	{
+		public string BattleTypeIconName { get; private set; }
+		public string ClassIcon { get; private set; }
+		public string Name { get; private set; }
+		public string ClassName { get; private set; }
+		public int Level { get; private set; }
+		public string Description { get; private set; }
+
+		public BattleBriefingRegimentPreviewPresenter (PVSEMissionRegiment regimentPreview, Regiment statelessRegiment)
+		{
+			Name = statelessRegiment._I18nTitle;
+			Description = statelessRegiment._I18nDesc;
+			ClassName = NamingConventions.Localization.UnitTypePlural(statelessRegiment.unitType);
+			Level = regimentPreview.level;
+		}
+	}
+}

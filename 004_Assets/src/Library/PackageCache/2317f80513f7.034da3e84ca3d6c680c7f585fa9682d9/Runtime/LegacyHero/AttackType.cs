@@ -1,0 +1,8 @@
+namespace LegacyHero
+{
+	public enum AttackType
+	{
+		Physical,
+		Magical
+	}
+}

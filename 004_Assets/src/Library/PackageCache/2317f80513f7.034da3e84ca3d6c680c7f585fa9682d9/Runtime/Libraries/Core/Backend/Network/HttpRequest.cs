@@ -1,0 +1,9 @@
+namespace Alsanor.Services.Core.Network {
+	public enum HttpMethod {
+		GET,
+		POST,
+		PUT,
+		HEAD,
+		DELETE
+	}
+}

@@ -1,0 +1,3 @@
+namespace Alsanor.LitJSON {
+	public delegate IJsonWrapper WrapperFactory ();
+}

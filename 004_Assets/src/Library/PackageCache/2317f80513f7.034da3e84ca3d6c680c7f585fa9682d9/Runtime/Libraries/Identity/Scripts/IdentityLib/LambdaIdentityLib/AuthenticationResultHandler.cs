@@ -1,0 +1,7 @@
+using Alsanor.Lambda.Control.Monad;
+
+namespace Alsanor.Services.Identity
+{
+
+    public delegate void AuthenticationResultHandler(Maybe<Identity> identity);
+}

@@ -1,0 +1,10 @@
+namespace Alsanor.Services.Identity
+{
+
+    public enum ConflictType
+    {
+        OldIdStateVsNewIdState,
+        OldIdStateVsNewId,
+        OldStateVsNewIdState
+    }
+}

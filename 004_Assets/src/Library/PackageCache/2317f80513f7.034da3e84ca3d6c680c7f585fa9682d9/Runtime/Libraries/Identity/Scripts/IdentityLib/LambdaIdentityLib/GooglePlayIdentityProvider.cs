@@ -1,0 +1,11 @@
+using LitJson;
+
+namespace Alsanor.Services.Identity {
+
+    enum GooglePlayValidationResult {
+
+        Error,
+        Invalid,
+        Valid
+    }
+}

@@ -1,0 +1,14 @@
+namespace Alsanor.Services.Identity
+{
+
+    public enum IdentityResult
+    {
+        NoPrimaryIdentity,
+        IdentityUnverified,
+        IdentityVerified,
+        IdentityVerifiedFirstTime,
+        IdentityChanged,
+        IdentityChangedToNew,
+        IdentityChangedFromNone
+    }
+}

@@ -1,0 +1,6 @@
+namespace HeroUI.Presenter.Observers {
+	public interface IReloadObserver {
+		void OnReload();
+	}
+
+}

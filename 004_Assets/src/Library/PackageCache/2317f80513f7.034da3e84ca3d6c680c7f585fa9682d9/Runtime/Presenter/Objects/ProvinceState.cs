@@ -1,0 +1,10 @@
+namespace HeroUI.Presenter.Objects
+{
+	public enum ProvinceState
+	{
+		Locked,
+		Exploring,
+		Discoverable,
+		Unlocked
+	}
+}

@@ -1,0 +1,13 @@
+namespace HeroUI.Presenter.Objects
+{
+
+	public enum RegimentState
+	{
+		Active,
+		Recovering,
+		Locked,
+		KnownRegimentPlaceholder,
+		UnknownRegimentPlaceholder
+	}
+
+}

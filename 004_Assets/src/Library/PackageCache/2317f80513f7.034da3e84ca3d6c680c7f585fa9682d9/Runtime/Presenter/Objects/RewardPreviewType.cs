@@ -1,0 +1,12 @@
+namespace HeroUI.Presenter.Objects {
+
+	public enum RewardPreviewType {
+		Resource,
+		ItemOrTrainingCard,
+		Special3starReward,
+		SpecificItem,
+		SpecificUpgrade,
+		Loot
+	}
+
+}

@@ -1,0 +1,11 @@
+namespace HeroUI.Presenter.Objects {
+
+	public enum Slot {
+		Weapon,
+		Armor,
+		Banner,
+
+		Undefined
+	}
+
+}

@@ -1,0 +1,29 @@
+using Alsanor.Tools.DynamicDurableData;
+using Alsanor.UnityFramework.DynamicDurableData;
+using Alsanor.Tools.DynamicDurableData.Serializer;
+using Newtonsoft.Json;
+using Alsanor.Foundation.Json;
+using MathLibrary;
+using LegacyHero;
+
+namespace Tutorial.Configuration
+{
+	public enum TutorialTileType
+	{
+		EmptyPlacement,
+		Forest,
+		Village,
+		Swamp,
+		Empty,
+		FriendlyUnitWithActionLeft,
+		EnemyUnit
+	}
+	
+	public enum UIBlockingType
+	{
+		AnyTapSkips_IgnoringEverything,
+		AnyTapSkips_OptionalButtonPress,
+		ForceButtonPress,
+		NotBlocking
+	}
+}

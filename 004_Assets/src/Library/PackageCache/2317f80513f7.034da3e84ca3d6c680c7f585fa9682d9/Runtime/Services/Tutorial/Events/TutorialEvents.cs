@@ -1,0 +1,10 @@
+using Alsanor.Signals;
+
+namespace Tutorial
+{
+	public enum CharacterType
+	{
+		Own,
+		Enemy
+	}
+}

@@ -1,0 +1,9 @@
+namespace Tutorial.Preconditions
+{
+	public interface ITutorialPrecondition
+	{
+		bool Failed();
+		void Apply();
+		void Revert();
+	}
+}

@@ -1,0 +1,7 @@
+namespace Tutorial.Triggers
+{
+	public interface ITutorialTrigger
+	{
+		bool ShouldFireTrigger();
+	}
+}

@@ -1,0 +1,7 @@
+namespace NamingConventions
+{
+	public static class TrackingCalls
+	{
+        public const string SUBSCRIPTIONS = "offer_subscription30d_80";
+	}
+}

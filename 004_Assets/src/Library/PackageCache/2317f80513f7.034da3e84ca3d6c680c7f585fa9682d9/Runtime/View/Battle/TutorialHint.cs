@@ -1,0 +1,10 @@
+using UnityEngine;
+using HeroUI.Animations;
+
+namespace HeroUI.Widgets {
+	public interface IBattleBriefingWidget
+	{
+		void Show(HeroUI.Presenter.Objects.IMissionPresenter mission, bool showDifficulty);
+	}
+
+}

@@ -1,0 +1,9 @@
+namespace HeroUI.Tooltips
+{
+
+	public interface ITooltip
+	{
+
+		void Hide();
+	}
+}

@@ -1,0 +1,17 @@
+using HeroUI.Presenter.Observers;
+using HeroUI.Presenter.Objects;
+using HeroUI.Widgets;
+using Alsanor.Foundation.Localization;
+
+
+namespace HeroUI.Widgets {
+    public struct ConsumableDisplayOptions {
+        public bool DisableCollider;
+        public ConsumableAmountDisplayOptions AmountDisplayOption;
+    }
+
+    public enum ConsumableAmountDisplayOptions {
+        PlainAmount,
+        FancyAmount,
+    }
+}

@@ -1,0 +1,7 @@
+namespace HeroUI.Screens.DrillSergeant {
+	public enum SetCellReloadReason {
+		UpgradeStarted,
+		UpgradeFinished,
+		Other
+	}
+}

@@ -1,0 +1,8 @@
+namespace HeroUI.Tooltips {
+
+	public interface IBattleBriefingFactionPresenter {
+		string TitleKey { get; }
+		string DescriptionKey { get; }
+	}
+
+}

@@ -1,0 +1,9 @@
+using FeatureDescriptor;
+
+namespace HeroUI.Tooltips {
+
+	public interface IFeaturePresenter {
+		FeatureType FeatureType { get; }
+	}
+
+}

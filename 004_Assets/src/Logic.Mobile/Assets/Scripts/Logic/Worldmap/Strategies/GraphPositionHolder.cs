@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GraphPositionHolder : MonoBehaviour
+{
+    public GraphType _GraphType;
+}

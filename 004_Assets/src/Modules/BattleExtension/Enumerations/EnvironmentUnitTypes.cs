@@ -1,0 +1,7 @@
+namespace BattleExtension.Enumerations {
+    public enum EnvironmentUnitTypes {
+        Mortar,
+        Barrel,
+        Tree
+    }
+}

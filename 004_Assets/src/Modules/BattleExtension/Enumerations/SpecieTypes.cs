@@ -1,0 +1,10 @@
+namespace BattleExtension.Enumerations {
+    public enum SpecieTypes {
+        Undefined,
+        Human,
+        Orc,
+        Dwarf,
+        Bandit,
+        Imperialist
+    }
+}

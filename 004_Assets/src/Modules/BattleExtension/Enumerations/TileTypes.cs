@@ -1,0 +1,11 @@
+namespace BattleExtension.Enumerations {
+    public enum TileTypes {
+        Default,
+        Village,
+        Swamp,
+        Forest,
+        Bridge,
+        Tower,
+        Empty
+    }
+}

@@ -1,0 +1,13 @@
+namespace BattleExtension.Enumerations {
+    public enum UnitTypes {
+        Undefined,
+        Guardian,
+        Archer,
+        Warrior,
+        Cavalry,
+        Mage,
+        Pike,
+        Boss,
+        Environment
+    }
+}

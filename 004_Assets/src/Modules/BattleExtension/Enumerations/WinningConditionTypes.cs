@@ -1,0 +1,5 @@
+namespace BattleExtension.Enumerations {
+    public enum WinningConditionTypes {
+        KillThemAll,
+    }
+}

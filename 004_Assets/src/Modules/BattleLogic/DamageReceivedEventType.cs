@@ -1,0 +1,7 @@
+namespace BattleLogic {
+    public enum DamageReceivedEventType {
+        RainOfFire,
+        Corrupt,
+        TaintingPresence
+    }
+}

@@ -1,0 +1,6 @@
+namespace BattleLogic {
+    public enum DamageType {
+        Physical,
+        Magical
+    }
+}

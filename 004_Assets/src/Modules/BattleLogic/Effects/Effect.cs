@@ -1,0 +1,5 @@
+namespace BattleLogic.Effects {
+    interface Effect<Target> {
+        Target Affect(Target target);
+    }
+}

@@ -1,0 +1,6 @@
+namespace BattleLogic {
+    public enum GameEndReason {
+        Surrender,
+        Won
+    }
+}

@@ -1,0 +1,5 @@
+namespace BattleLogic {
+    public interface GameRunner  {
+        void Step();
+    }
+}

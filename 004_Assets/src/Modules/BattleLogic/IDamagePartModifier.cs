@@ -1,0 +1,9 @@
+using BattleLogic.Tiles;
+using BattleLogic.Units;
+using Pathfinding;
+
+namespace BattleLogic {
+    public interface IDamagePartModifier {
+        DamagePart GetDamagePart(int damage, BaseUnit attacker, ITile attackerTile, BaseUnit defender, ITile defenderTile, DamageType type);
+    }
+}

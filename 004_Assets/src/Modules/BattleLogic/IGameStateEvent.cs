@@ -1,0 +1,5 @@
+namespace BattleLogic {
+    public interface IGameStateEvent {
+        void Accept(IGameStateVisitor visitor);
+    }
+}

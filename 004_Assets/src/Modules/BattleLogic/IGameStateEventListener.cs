@@ -1,0 +1,5 @@
+namespace BattleLogic {
+    public interface IGameStateEventListener {
+        void OnGameStateEvent(IGameStateEvent gameEvent);
+    }
+}

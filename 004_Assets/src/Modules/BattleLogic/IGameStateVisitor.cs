@@ -1,0 +1,42 @@
+namespace BattleLogic {
+    public interface IGameStateVisitor {
+        void Visit(UnitAttackedEvent gameEvent);
+        void Visit(UnitMovedEvent gameEvent);
+        void Visit(TurnChangedEvent gameEvent);
+        void Visit(GameEndedEvent gameEvent);
+        void Visit(SequenceEvent gameEvent);
+        void Visit(PushedBackEvent gameEvent);
+        void Visit(LanceDancedEvent gameEvent);
+        void Visit(NovaEvent gameEvent);
+        void Visit(HealEffectEvent gameEvent);
+        void Visit(FireEffectActivatedEvent gameEvent);
+        void Visit(FireEffectDeactivatedEvent gameEvent);
+        void Visit(RainOfFireEvent gameEvent);
+        void Visit(UnitAddedEvent gameEvent);
+        void Visit(UnitRemovedEvent gameEvent);
+        void Visit(RetributionEvent gameEvent);
+        void Visit(CollectItemEvent gameEvent);
+        void Visit(ExplodeEvent gameEvent);
+        void Visit(MortarEvent gameEvent);
+        void Visit(DualShotEvent gameEvent);
+        void Visit(AttackedEmptyTileEvent gameEvent);
+        void Visit(CripplingShotEvent gameEvent);
+        void Visit(FuriousWhirlwindEvent gameEvent);
+        void Visit(BuffChangedEvent gameEvent);
+        void Visit(BonusPostMultiplierChangedEvent gameEvent);
+        void Visit(CounteredEvent gameEvent);
+        void Visit(ChainLightingEvent gameEvent);
+        void Visit(MonsterSlayerEvent gameEvent);
+        void Visit(LockEvent gameEvent);
+        void Visit(TreeOfHealingEvent gameEvent);
+        void Visit(TreeHealedEvent gameEvent);
+        void Visit(DevourEvent gameEvent);
+        void Visit(SlamEvent gameEvent);
+        void Visit(DeviousStrikeEvent gameEvent);
+        void Visit(WeaknessEvent gameEvent);
+        void Visit(TreeOfCorruptionEvent gameEvent);
+        void Visit(TreeCorruptedEvent gameEvent);
+        void Visit(DamageReceivedEvent gameEvent);
+        void Visit(BloodFrenzyActivatedEvent gameEvent);
+    }
+}

@@ -1,0 +1,3 @@
+namespace BattleLogic {
+    public delegate void OnGameStateEvent(IGameStateEvent gameEvent);
+}

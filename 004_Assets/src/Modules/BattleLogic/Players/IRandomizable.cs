@@ -1,0 +1,5 @@
+namespace BattleLogic.Players {
+    public interface IRandomizable {
+        void SetSeed(int seed);
+    }
+}

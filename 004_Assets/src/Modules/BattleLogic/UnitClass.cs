@@ -1,0 +1,14 @@
+using System;
+
+namespace BattleLogic {
+    [Serializable]
+    public enum UnitClass {
+        Archer,
+        Guardian,
+        LightCavalry,
+        Mage,
+        Pike,
+        Boss,
+        Environment
+    }
+}

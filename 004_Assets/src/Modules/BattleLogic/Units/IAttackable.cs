@@ -1,0 +1,6 @@
+namespace BattleLogic.Units {
+    public interface IAttackable {
+        DamageSystem DamageSystem { get; }
+        void TakeDamage(int damage, BaseUnit attacker);
+    }
+}

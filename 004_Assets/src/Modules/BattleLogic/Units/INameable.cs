@@ -1,0 +1,5 @@
+namespace BattleLogic.Units {
+    public interface INameable {
+        string Name { get; set; }
+    }
+}

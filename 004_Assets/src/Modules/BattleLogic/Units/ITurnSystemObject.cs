@@ -1,0 +1,7 @@
+namespace BattleLogic.Units {
+    public interface ITurnSystemObject {
+        bool IsTurnOver();
+        void FinishTurn();
+        void NewTurn();
+    }
+}

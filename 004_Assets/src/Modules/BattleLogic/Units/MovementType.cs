@@ -1,0 +1,6 @@
+namespace BattleLogic.Units {
+    public enum MovementType {
+        Walking,
+        Flying,
+    }
+}

@@ -1,0 +1,5 @@
+namespace BattleLogic.Utils {
+    public interface IAbilityFactorProvider {
+        float AbilityFactor(UnitClass unit);
+    }
+}

@@ -1,0 +1,5 @@
+namespace BattleLogic.Utils {
+    public interface IBaseClassStatProvider {
+        IStats StatsFor(UnitClass klass);
+    }
+}

@@ -1,0 +1,5 @@
+namespace BattleView {
+    public struct BattleResultsPortraitDisplayOptions {
+        public bool DisableCollider;
+    }
+}

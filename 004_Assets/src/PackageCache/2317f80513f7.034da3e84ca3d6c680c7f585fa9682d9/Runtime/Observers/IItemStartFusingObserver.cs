@@ -1,0 +1,7 @@
+namespace HeroUI.Presenter.Observers {
+
+	public interface IItemStartFusingObserver {
+		void OnItemFusingStarted();
+	}
+
+}

@@ -1,0 +1,7 @@
+namespace HeroUI.Presenter.Observers {
+
+	public interface IRegimentPurchaseObserver {
+		void OnRegimentPurchase(string regimentId);
+	}
+
+}

@@ -1,0 +1,8 @@
+using HeroUI.Presenter.Objects;
+
+namespace HeroUI.Presenter.Observers {
+
+	public interface ITransactionObserver {
+		void HandleOnTransactionSucceeded(IShopItemPresenter shopItem, RewardToken token);
+	}
+}

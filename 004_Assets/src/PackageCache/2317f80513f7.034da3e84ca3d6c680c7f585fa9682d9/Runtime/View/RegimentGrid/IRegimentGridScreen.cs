@@ -1,0 +1,8 @@
+namespace HeroUI.Screens.RegimentGrid {
+
+	public enum RegimentGridType {
+		Barracks,
+		DrillSergeant,
+	}
+
+}

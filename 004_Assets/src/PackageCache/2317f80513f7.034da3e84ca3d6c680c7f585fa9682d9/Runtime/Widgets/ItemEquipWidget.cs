@@ -1,0 +1,7 @@
+using HeroUI.Widgets;
+
+namespace HeroUI.Widgets {
+	public struct ItemEquipWidgetDisplayOptions {
+		public bool HideSelectionFrame;
+	}
+}

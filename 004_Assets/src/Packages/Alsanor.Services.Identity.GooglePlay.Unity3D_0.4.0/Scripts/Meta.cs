@@ -1,0 +1,8 @@
+namespace Alsanor.SDK.Meta
+{
+    public static class Alsanor_Services_Identity_GooglePlay_Unity3D
+    {
+		public static readonly string name = "Alsanor.Services.Identity.GooglePlay.Unity3D";
+		public static readonly string version = "0.4.0";
+    }
+}

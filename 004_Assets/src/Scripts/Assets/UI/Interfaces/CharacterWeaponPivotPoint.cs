@@ -1,0 +1,6 @@
+public enum CharacterWeaponPivotPoint
+{
+	BasePlate,
+	LeftHand,
+	RightHand
+}

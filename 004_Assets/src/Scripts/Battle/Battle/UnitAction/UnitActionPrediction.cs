@@ -1,0 +1,14 @@
+using BattleExtension;
+using BattleLogic.TileVisitors;
+using BattleLogic.Tiles;
+using BattleLogic.Units;
+
+namespace BattleView
+{
+    public class UnitActionPrediction
+    {
+        public UnitActionPrediction ()
+        {
+        }
+    }
+}

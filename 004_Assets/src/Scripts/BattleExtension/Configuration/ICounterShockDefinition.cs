@@ -1,0 +1,7 @@
+namespace BattleExtension.Configuration
+{
+	public interface ICounterShockDefinition : IAbilityDefinition, IEvasionDefinition
+	{
+		int CountersPerTurn { get; }
+	}
+}

@@ -1,0 +1,9 @@
+namespace BattleExtension.Configuration
+{
+	public interface ICripplingShotDefinition : IAbilityDefinition
+	{
+		double BaseDamageMultiplier { get; }
+
+		int BuffExpireTurns { get; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace BattleExtension.Configuration
+{
+	public interface IDevourDefinition : IAbilityDefinition
+	{
+		double Multiplier { get; }
+	}
+}

@@ -1,0 +1,11 @@
+namespace BattleExtension.Configuration
+{
+	public interface IEnvironmentUnitDefinition
+	{
+		IUnitStats BattleDefinition { get; }
+		IEnvironmentViewDefinition ViewDefinition { get; }
+		int AllyIndex { get; }
+		int X { get; }
+		int Y { get; }
+	}
+}

@@ -1,0 +1,13 @@
+using BattleExtension.Enumerations;
+
+namespace BattleExtension.Configuration
+{
+	public interface IEnvironmentViewDefinition
+	{
+		EnvironmentUnitTypes Type { get; }
+
+		string ArtId { get; }
+
+		string SubArtId { get; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace BattleExtension.Configuration
+{
+	public interface IEvasionDefinition : IAbilityDefinition
+	{
+		double DamageBonus { get; }
+	}
+}

@@ -1,0 +1,9 @@
+namespace BattleExtension.Configuration
+{
+	public interface IExplodeOnDeathDefinition : IAbilityDefinition
+	{
+		int DamageMin { get; }
+
+		int DamageMax { get; }
+	}
+}

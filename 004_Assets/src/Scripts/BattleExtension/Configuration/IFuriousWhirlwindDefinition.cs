@@ -1,0 +1,7 @@
+namespace BattleExtension.Configuration
+{
+	public interface IFuriousWhirlwindDefinition : IAbilityDefinition
+	{
+		double DamageMultiplier { get; }
+	}
+}

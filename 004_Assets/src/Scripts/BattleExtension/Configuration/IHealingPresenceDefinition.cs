@@ -1,0 +1,7 @@
+namespace BattleExtension.Configuration
+{
+	public interface IHealingPresenceDefinition : IAbilityDefinition
+	{
+		double HealPercentage { get; }
+	}
+}

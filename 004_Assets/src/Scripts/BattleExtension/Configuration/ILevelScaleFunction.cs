@@ -1,0 +1,7 @@
+namespace BattleExtension.Configuration
+{
+	public interface ILevelScaleFunction
+	{
+		double Apply(double statValue, int level);
+	}
+}

@@ -1,0 +1,8 @@
+namespace BattleExtension.Configuration
+{
+	public interface ILightningAttackDefinition : IAbilityDefinition
+	{
+		double IgnitionChance { get; }
+		bool DamageFalloff { get; }
+	}
+}

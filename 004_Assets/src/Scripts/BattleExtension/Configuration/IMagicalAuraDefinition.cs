@@ -1,0 +1,7 @@
+namespace BattleExtension.Configuration
+{
+	public interface IMagicalAuraDefinition : IAbilityDefinition
+	{
+		double DamageReductionFactor { get; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace BattleExtension.Configuration
+{
+	public interface IMasterOfPlainsDefinition : IAbilityDefinition
+	{
+		double MultiplierBonus { get; }
+	}
+}

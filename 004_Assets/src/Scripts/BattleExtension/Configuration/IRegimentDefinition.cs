@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace BattleExtension.Configuration
+{
+	public interface IRegimentDefinition : IUnitDefinition
+	{
+		IEnumerable<IItemDefinition> Items { get; }
+	}
+}

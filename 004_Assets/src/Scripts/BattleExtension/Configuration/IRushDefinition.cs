@@ -1,0 +1,11 @@
+using BattleExtension.Enumerations;
+
+namespace BattleExtension.Configuration
+{
+	public interface IRushDefinition : IAbilityDefinition
+	{
+		double DamageBonus { get; }
+
+		int MovementBonus { get; }
+	}
+}

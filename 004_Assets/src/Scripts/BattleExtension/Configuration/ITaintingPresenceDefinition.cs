@@ -1,0 +1,7 @@
+namespace BattleExtension.Configuration
+{
+	public interface ITaintingPresenceDefinition : IAbilityDefinition
+	{
+		double DamageMultiplier { get; }
+	}
+}

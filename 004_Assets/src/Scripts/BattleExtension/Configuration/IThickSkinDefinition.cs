@@ -1,0 +1,7 @@
+namespace BattleExtension.Configuration
+{
+	public interface IThickSkinDefinition : IAbilityDefinition
+	{
+		double DamageBonus { get; }
+	}
+}

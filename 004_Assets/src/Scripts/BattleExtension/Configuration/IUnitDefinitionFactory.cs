@@ -1,0 +1,7 @@
+namespace BattleExtension.Configuration
+{
+	public interface IUnitDefinitionFactory
+	{
+		IUnitDefinition getUnitDefinition(string id, int level);
+	}
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+using BattleExtension;
+using BattleExtension.Configuration;
+using BattleExtension.Enumerations;
+using BattleExtension.Formulas;
+using HeroUI;
+using HeroUI.Loading;
+using HeroUI.Widgets;
+using HeroUI.Presenter.Objects;
+using Zenject;
+
+namespace BattleView
+{
+	public class UnitsPrediction : UIHandler 
+	{
+		public UISprite DecimateIcon;
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using BattlefieldAnimation;
+using Zenject;
+
+namespace BattleView.Loader
+{
+public class ParsedMapVisualsInformation
+{
+    public ParsedDynamicMapElement[] Props;
+}
+}

@@ -1,0 +1,5 @@
+public class BossMetaData
+{
+    public string shireId;
+    public int battleAmount;
+}

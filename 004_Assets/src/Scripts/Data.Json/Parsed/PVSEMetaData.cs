@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class PVSEMetaData
+{
+    public Dictionary<string, PVSEMetaDataLevel> levels;
+}

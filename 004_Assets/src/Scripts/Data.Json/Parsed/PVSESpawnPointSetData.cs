@@ -1,0 +1,5 @@
+public class PVSESpawnPointSetData
+{
+    public int playerSpawnPointCount;
+    public int aiSpawnPointCount;
+}

@@ -1,0 +1,6 @@
+public class ParsedBossState
+{
+	public int lastVictoryAt;
+	public int nextSpawn;
+	public int wins;
+}

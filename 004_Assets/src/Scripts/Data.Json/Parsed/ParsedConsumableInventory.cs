@@ -1,0 +1,6 @@
+public class ParsedConsumableInventory
+{
+	public string id;
+
+	public int amount;
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class ParsedGlobalLeaderboard
+{
+    public Dictionary<string, ParsedSeasonState> seasons;
+}

@@ -1,0 +1,4 @@
+public class ParsedLeaderboard
+{
+	public ParsedGlobalLeaderboard global;
+}

@@ -1,0 +1,5 @@
+public class ParsedLoginRewardState
+{
+	public int lastRewardedDay;
+	public string currentLoginRewardSetId;
+}

@@ -1,0 +1,8 @@
+public class ParsedPerformanceDescription
+{
+	public int conditionOperator;
+
+	public int turnLimit = -1;
+
+	public int lossLimit = -1;
+}

@@ -1,0 +1,6 @@
+public class ParsedProvinceQueue
+{
+	public string id = string.Empty;
+
+	public int availableAt = -1;
+}

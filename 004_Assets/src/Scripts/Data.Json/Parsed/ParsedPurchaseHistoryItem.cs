@@ -1,0 +1,8 @@
+public class ParsedPurchaseHistoryItem
+{
+	public string shopItemId;
+
+	public int purchasedAt;
+
+	public string transactionId;
+}

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+public class ParsedRegimentRecovery
+{
+	public Dictionary<string, int> recoveryTimePerStack;
+
+	public string instantFinishCostCurveId;
+}

@@ -1,0 +1,6 @@
+public class ParsedRegimentUpgradeConfig
+{
+	public string[] collectionTags;
+
+	public string instantFinishCostCurveId = string.Empty;
+}

@@ -1,0 +1,6 @@
+public class ParsedRegimentUpgradeInventory
+{
+	public string id;
+
+	public int amount;
+}

@@ -1,0 +1,4 @@
+public class ParsedRegimentUpgradePreconditions
+{
+	public int unitLevel = -1;
+}

@@ -1,0 +1,4 @@
+public class ParsedResource
+{
+	public int stock = -1;
+}

@@ -1,0 +1,5 @@
+public class ParsedSeasonBracket
+{
+    public int reached;
+    public int rewarded;
+}

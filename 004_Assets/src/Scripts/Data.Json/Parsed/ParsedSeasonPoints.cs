@@ -1,0 +1,4 @@
+public class ParsedSeasonPoints
+{
+    public int stock;
+}

@@ -1,0 +1,6 @@
+public class ParsedSettings
+{
+	public int clientLogVerbosity;
+	public bool? allowCellularAssetBundleDownload;
+	public string matchedLocale;
+}

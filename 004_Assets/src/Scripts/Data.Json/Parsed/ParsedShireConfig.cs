@@ -1,0 +1,12 @@
+public class ParsedShireConfig
+{
+	public string id = string.Empty;
+
+	public string shireType = string.Empty;
+
+	public string provinceId = string.Empty;
+
+	public string artId = string.Empty;
+
+	public string continentId = string.Empty;
+}

@@ -1,0 +1,8 @@
+public class ParsedShopConfigCost
+{
+	public bool substitutable;
+
+	public string resource;
+
+	public int amount;
+}

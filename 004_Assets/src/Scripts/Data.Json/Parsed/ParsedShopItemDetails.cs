@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class ParsedShopItemDetails
+{
+	public List<ParsedShopItemAvailability> availabilities;
+}

@@ -1,0 +1,5 @@
+public class ParsedSpawnPointSet
+{
+	public int playerSpawnPointCount;
+	public int aiSpawnPointCount;
+}

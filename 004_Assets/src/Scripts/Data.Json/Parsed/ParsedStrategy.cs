@@ -1,0 +1,4 @@
+public class ParsedStrategy
+{
+	public string type = string.Empty;
+}

@@ -1,0 +1,5 @@
+public class ParsedSubscriptionConfig
+{
+	public int count;
+	public ParsedReward[] rewards = new ParsedReward[0];
+}

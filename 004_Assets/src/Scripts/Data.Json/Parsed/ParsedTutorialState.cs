@@ -1,0 +1,5 @@
+public class ParsedTutorialState
+{
+	public int finishedAt;
+	public string lastStep = string.Empty;
+}

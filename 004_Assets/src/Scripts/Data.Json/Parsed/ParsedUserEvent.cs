@@ -1,0 +1,7 @@
+public class ParsedUserEvent
+{
+    public string eventId;
+    public string eventType;
+    public int validFrom;
+    public int validUntil;
+}

@@ -1,0 +1,5 @@
+public class ParsedUserSession
+{
+	public ParsedUserState user;
+	public ParsedConfigSetup setup;
+}

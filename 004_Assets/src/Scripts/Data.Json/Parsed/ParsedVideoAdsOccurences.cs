@@ -1,0 +1,4 @@
+public class ParsedVideoAdsOccurences
+{
+    public int[] occurences;
+}

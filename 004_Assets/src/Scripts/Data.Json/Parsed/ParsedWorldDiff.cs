@@ -1,0 +1,8 @@
+public class ParsedWorldDiff
+{
+	public ParsedPVSEBattleMode pvseBattleMode;
+
+	public ParsedPlayableShire[] shires = null;
+
+	public string[] nextProvinces = null;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[RequireComponent(typeof(Collider))]
+public class WorldMapClickableShopElement : MonoBehaviour 
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface IScreenView
+{
+	string name { get; }
+	void Lock();
+	void UnLock();
+}

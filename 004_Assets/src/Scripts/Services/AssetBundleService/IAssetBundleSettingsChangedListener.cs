@@ -1,0 +1,4 @@
+public interface IAssetBundleSettingsChangedListener
+{
+	void HandleOnAllowCellularDownloadChanged(bool newValue);
+}

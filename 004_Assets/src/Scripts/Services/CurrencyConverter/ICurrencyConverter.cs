@@ -1,0 +1,4 @@
+public interface ICurrencyConverter
+{
+	int CalculateInstaBuyCost(string supplyType, int remainingResources);
+}

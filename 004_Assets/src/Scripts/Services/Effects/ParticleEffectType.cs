@@ -1,0 +1,6 @@
+public enum ParticleEffectType
+{
+	CounterShockGlow,
+	BloodFrenzy,
+	None
+}

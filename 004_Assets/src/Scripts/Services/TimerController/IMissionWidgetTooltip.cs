@@ -1,0 +1,7 @@
+using UnityEngine;
+using Hero.UI;
+
+public interface IMissionWidgetTooltip
+{
+	void MoveTooltip(Vector2 pos);
+}

@@ -1,0 +1,35 @@
+using HeroUI.Presenter;
+using HeroUI.Ui;
+using HeroUI.Widgets;
+using UnityEngine;
+using HeroUI.Presenter.Objects;
+using HeroUI.Util;
+
+namespace HeroUI.Screens.WorldMap
+{
+    public class WorldMapScreenView : BaseScreenView
+    {
+        public WorldMapScreenView() {
+        }
+
+        protected void Start()
+        {
+            Show();
+        }
+
+        public override void Show() {
+
+        }
+
+
+        protected override void OnShow()
+        {
+            gameObject.SetActive(true);
+        }
+
+        protected override void OnHide()
+        {
+            gameObject.SetActive(false);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using HeroUI.Presenter.Objects;
+using HeroUI.Tooltips;
+using UnityEngine;
+
+namespace HeroUI.Widgets
+{
+    public class SpecificUpgradeRewardPreviewWidget : HeroUIWidget
+    {
+        public GameObject pivot;
+        private ITooltipManager tooltipManager;
+
+        public void Show(ITooltipManager tooltipManager)
+        {
+            this.tooltipManager = tooltipManager;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using BattleExtension.Configuration;
+
+namespace BattleView
+{
+    public class EnvironmentDefinition : IEnvironmentDefinition
+    {
+        public IEnumerable<IEnvironmentUnitDefinition> Units { get; set; }
+    }
+}

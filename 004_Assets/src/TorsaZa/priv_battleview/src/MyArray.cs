@@ -1,0 +1,10 @@
+using UnityEngine;
+using BattleExtension.Configuration;
+using BattleLogic.Query;
+
+namespace BattleView
+{
+    public class MyArray {
+        TileConfiguration[] myArray;
+    }
+}

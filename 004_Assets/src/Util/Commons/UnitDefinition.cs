@@ -1,0 +1,29 @@
+namespace BattleExtension.Configuration
+{
+    using Interfaces.Configuration;
+    using Interfaces.DataObjects;
+    using Interfaces.Definitions;
+
+    public class UnitDefinition : IUnitDefinition
+    {
+        public UnitDefinition()
+        {
+            BattleDefinition = new UnitStats();
+            ViewDefinition = new UnitViewDefinition();
+        }
+
+        public UnitDefinition(IUnitStats battleDefinition, IUnitViewDefinition viewDefinition)
+        {
+            BattleDefinition = battleDefinition;
+            ViewDefinition = viewDefinition;
+        }
+
+        public IUnitStats BattleDefinition { get; set; }
+
+        public IUnitViewDefinition ViewDefinition { get; set; }
+
+        public int X { get; set; }
+
+        public int Y { get; set; }
+    }
+}

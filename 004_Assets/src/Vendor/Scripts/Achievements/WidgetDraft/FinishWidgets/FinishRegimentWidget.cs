@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace HeroUI.Widgets
+{
+	public class FinishRegimentWidget : UIWidget<FinishRegimentWidget>
+	{
+	}
+}

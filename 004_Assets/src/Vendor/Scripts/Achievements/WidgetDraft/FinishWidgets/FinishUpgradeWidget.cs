@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace HeroUI.Widgets
+{
+	public class FinishUpgradeWidget : UIWidget<FinishUpgradeWidget>
+	{
+	}
+}

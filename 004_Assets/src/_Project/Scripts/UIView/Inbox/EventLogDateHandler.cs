@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class EventLogDateHandler : UIHandler {
+	
+	public UILabel _DateLabel;
+
+}

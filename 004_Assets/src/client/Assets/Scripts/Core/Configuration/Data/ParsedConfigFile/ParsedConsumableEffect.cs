@@ -1,0 +1,8 @@
+using System;
+using System.Collections.Generic;
+
+public class ParsedConsumableEffect
+{
+    public String effectType;
+    public Dictionary<String, Object> details;
+}

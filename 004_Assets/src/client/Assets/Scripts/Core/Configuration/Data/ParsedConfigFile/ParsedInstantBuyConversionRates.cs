@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class ParsedInstantBuyConversionRates
+{
+    public Dictionary<string, string> costCurves;
+}

@@ -1,0 +1,6 @@
+using System;
+
+public class ParsedInstantFinishConversionRates
+{
+    public String costCurve = String.Empty;
+}

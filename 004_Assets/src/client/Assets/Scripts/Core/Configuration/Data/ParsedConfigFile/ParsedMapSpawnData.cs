@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class ParsedMapSpawnConfig
+{
+    public Dictionary<string, ParsedSpawnPointSet> spawnPointSets;
+}

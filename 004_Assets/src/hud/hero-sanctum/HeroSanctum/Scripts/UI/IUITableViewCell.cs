@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+namespace HeroUI 
+{
+    public interface IUITableViewCell
+    {
+        string ReuseIdentifier { get; }
+        global::UIWidget Widget { get; }
+    }
+}

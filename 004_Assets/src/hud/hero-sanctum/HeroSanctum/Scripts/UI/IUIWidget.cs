@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+namespace HeroUI
+{
+    public interface IUIWidget
+    {
+        void Dispose();
+    }
+}

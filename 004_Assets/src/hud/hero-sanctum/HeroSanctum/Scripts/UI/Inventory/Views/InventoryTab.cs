@@ -1,0 +1,10 @@
+namespace HeroUI.Inventory.Views
+{
+    public enum InventoryTab
+    {
+        Items,
+        Upgrades,
+        Shards,
+        Consumables
+    }
+}

@@ -1,0 +1,7 @@
+namespace HeroUI
+{
+	public class Card
+	{
+		public string Id;
+	}
+}

@@ -1,0 +1,9 @@
+namespace HeroUI
+{
+	public class Regiment
+	{
+		public string Id;
+
+		public string Name;
+	}
+}

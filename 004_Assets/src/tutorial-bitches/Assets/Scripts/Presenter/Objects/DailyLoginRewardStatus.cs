@@ -1,0 +1,9 @@
+namespace HeroUI.Presenter.Objects
+{
+    public enum DailyLoginRewardStatus
+    {
+        Collected,
+        Collectable,
+        Unavailable
+    }
+}

@@ -1,0 +1,10 @@
+namespace HeroUI.Presenter.Objects
+{
+    public enum ExpeditionState
+    {
+        Available,
+        Running,
+        Claimable,
+        BlockedByOtherRunningOrUnclaimed
+    }
+}

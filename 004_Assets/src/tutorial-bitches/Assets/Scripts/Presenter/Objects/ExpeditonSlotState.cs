@@ -1,0 +1,8 @@
+namespace HeroUI.Presenter.Objects
+{
+    public enum ExpeditonSlotState
+    {
+        Unlocked,
+        Locked
+    }
+}

@@ -1,0 +1,11 @@
+namespace HeroUI.Presenter.Objects
+{
+    public interface IAbilityPresenter
+    {
+        string Id { get; }
+        string Icon { get; }
+        string Name { get; }
+        string Description { get; }
+        bool IsLocked { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace HeroUI.Presenter.Objects
+{
+    public interface IAppliedGroupedUpgradePresenter
+    {
+        bool IsApplied { get; }
+        IUpgradePresenter Upgrade { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace HeroUI.Presenter.Objects
+{
+    public interface IMerchantPresenter : IWaitingTimePresenter
+    {
+        IEnumerable<IMerchantElementPresenter> Items { get; }
+    }
+}

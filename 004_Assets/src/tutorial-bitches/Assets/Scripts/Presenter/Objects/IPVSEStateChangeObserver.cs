@@ -1,0 +1,7 @@
+namespace HeroUI.Presenter.Objects
+{
+    public interface IPVSEStateChangeObserver
+    {
+        void OnStateChangeTimeout();
+    }
+}

@@ -1,0 +1,7 @@
+namespace HeroUI.Presenter.Objects
+{
+    public interface ISelectedRegimentPresenter
+    {
+        IRegimentPresenter RegimentPresenter { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace HeroUI.Presenter.Objects
+{
+    public interface IStatsPresenter
+    {
+        NoAllocationTable<StatType, IStatPresenter> Stats { get; }
+    }
+}
