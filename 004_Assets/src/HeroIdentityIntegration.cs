@@ -1,5 +1,5 @@
 using System;
-namespace Hero.Network.Identity{using Alsanor.Lambda.Data;using Alsanor.Lambda.Control.Monad;using HeroUI;using System.Collections.Generic;using System.Linq;using Alsanor.Services;using Alsanor.Services.Identity;using Alsanor.Foundation.Json;using Alsanor.Services.Core;using Alsanor.Lambda.Storage;using System.IO;using GooglePlayGames.OurUtils;using Alsanor.Services.Core.Network;using Alsanor.Services.Core.Storage;using Alsanor.Services.ErrorAnalytics;using Alsanor.ThreadSafe.Unity3D;using Hero.Tracking;
+namespace Hero.Network.Identity{using Alsanor.Lambda.Data;using Alsanor.Lambda.Control.Monad;using HeroUI;using System.Collections.Generic;using System.Linq;using Alsanor.Services;using Alsanor.Services.Identity;using Alsanor.Foundation.Json;using Alsanor.Services.Core;using System.IO;using GooglePlayGames.OurUtils;using Alsanor.Services.Core.Network;using Alsanor.Services.Core.Storage;using Alsanor.Services.ErrorAnalytics;using Alsanor.ThreadSafe.Unity3D;using Hero.Tracking;
 public class HeroIdentityIntegration
 {
 IdentityService idService;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Alsanor.Services.Utilities;
+using Hero.Security;
 
 namespace Hero.Tracking
 {
@@ -28,7 +28,7 @@ namespace Hero.Tracking
 			}
 
 			var values = data.OrderBy(kv => kv.Key).Select(kv => kv.Value.ToString());
-			var hash = CryptoUtils.GetMD5String(string.Join(string.Empty, values.ToArray()));
+			var hash = SecurePlayerPrefs.GenerateMD5(string.Join(string.Empty, values.ToArray()));
 
 			data.Add("refresh", Purchased ? "paid" : "timer");
 			data.Add("offerid", new string(hash.Take(5).ToArray()));

@@ -3,7 +3,6 @@ using UnityEngine.SocialPlatforms;
 using Alsanor.ThreadSafe;
 using Alsanor.Lambda.Control.Monad;
 using System.Security.Cryptography;
-using Alsanor.Lambda.Storage;
 
 
 

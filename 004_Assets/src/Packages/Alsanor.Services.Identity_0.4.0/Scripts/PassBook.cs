@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Alsanor.Foundation.Json;
 using Alsanor.Lambda.Control.Monad;
 using Alsanor.Lambda.Data;
-using Alsanor.Lambda.Storage;
 
 
 

@@ -1,4 +1,3 @@
-using Alsanor.Signals;
 
 namespace Tutorial
 {

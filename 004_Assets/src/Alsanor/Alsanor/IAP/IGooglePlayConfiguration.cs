@@ -1,0 +1,7 @@
+namespace Alsanor.Services.InAppPurchase.Configuration
+{
+	public interface IGooglePlayConfiguration : IStoreConfiguration
+	{
+		IGooglePlayConfiguration SetPublicKey(string publicKey);
+	}
+}

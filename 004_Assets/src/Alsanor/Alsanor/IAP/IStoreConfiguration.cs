@@ -1,0 +1,7 @@
+namespace Alsanor.Services.InAppPurchase.Configuration
+{
+	public interface IStoreConfiguration
+	{
+		void RetrieveProducts(string[] products);
+	}
+}

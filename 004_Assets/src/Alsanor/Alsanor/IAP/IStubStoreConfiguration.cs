@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Alsanor.Services.InAppPurchase.Configuration
+{
+	public interface IStubStoreConfiguration : IStoreConfiguration
+	{
+		IStubStoreConfiguration SetProducts(List<Product> products);
+	}
+}

@@ -1,0 +1,8 @@
+namespace Alsanor.Services.InAppPurchase
+{
+	public enum InitializationFailureReason
+	{
+		PurchasingUnavailable,
+		NoProductsAvailable
+	}
+}

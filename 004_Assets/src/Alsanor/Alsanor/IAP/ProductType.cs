@@ -1,0 +1,7 @@
+namespace Alsanor.Services.InAppPurchase
+{
+	public enum ProductType
+	{
+		Consumable
+	}
+}

@@ -1,0 +1,8 @@
+namespace Alsanor.Services.InAppPurchase
+{
+	public enum PurchaseProcessingResult
+	{
+		Complete,
+		Pending
+	}
+}

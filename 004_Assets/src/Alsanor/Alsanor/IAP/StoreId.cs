@@ -1,0 +1,9 @@
+namespace Alsanor.Services.InAppPurchase
+{
+	public enum StoreId
+	{
+		UnknownStore,
+		AppleStore,
+		GooglePlayStore
+	}
+}

@@ -1,0 +1,10 @@
+namespace Alsanor.Services.InAppPurchase
+{
+	public enum TransactionValidationResult
+	{
+		VALID,
+		REVALIDATED,
+		INVALID,
+		UNKNOWN
+	}
+}

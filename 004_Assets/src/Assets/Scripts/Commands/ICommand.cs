@@ -1,0 +1,7 @@
+namespace Commands
+{
+	public interface ICommand
+	{
+		bool Execute();
+	}
+}

@@ -1,0 +1,5 @@
+public enum ItemWaitingType
+{
+	None,
+	Forging
+}
