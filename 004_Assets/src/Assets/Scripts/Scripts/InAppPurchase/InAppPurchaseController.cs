@@ -86,7 +86,7 @@ namespace Hero.InAppPurchase
                         HandleValidateTransaction,
                         HandleTransactionValidated,
                         HandleTrackTransactionState,
-						allowRecordingOnBackendFailures: false);
+						strictDisallowRevalidations: false);
             }
 
             return _validatingStoreListener;
@@ -257,7 +257,7 @@ namespace Hero.InAppPurchase
                 Alsanor.Services.ErrorAnalytics.Log.Error(type.ToString(), message);
                 break;
             case LogType.Log:
-                RemoteLogger.Log(message);
+                RemoteLogger.Log(message, LogSeverity.Informational);
                 break;
             case LogType.Warning:
                 DebugLog.AddBreadcrumb(string.Format("Shop - native warning {0}", message));
