@@ -1,3 +1,5 @@
+using Alsanor.LitJSON;
+
 namespace LitJsonBL
 {
   public delegate void ExporterFunc<T> (T obj, JsonWriter writer);

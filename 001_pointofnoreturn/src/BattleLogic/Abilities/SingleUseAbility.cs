@@ -37,16 +37,16 @@ namespace BattleLogic.Abilities
             return ValidCastsOn(tile, board);
         }
 
-        public abstract IGameStateEvent EmitEvent();
+        public abstract IGameStateEvent EmitEvent(AbilityAction abilityAction);
 
-        public abstract TileObjectAction BuildActionTo(ITile from, ITile to, Board board);
+        public abstract TileObjectAction BuildActionTo(ITile from, IEnumerable<ITile> to, Board board);
 
         public abstract IEnumerable<TileObjectAction> ValidCastsOn(ITile tile, Board board);
         public abstract IEnumerable<ITargetable> ValidCastTiles(ITile tile, Board board);
 
         public abstract IEnumerable<ITile> ZoneOfTerror(ITile tile, Board board);
 
-        public abstract IEnumerable<KeyValuePair<BaseUnit, DamagePrediction>> AllDamagePredictionsOn(ITile tile, Board board);
+        public abstract Dictionary<BaseUnit, DamagePrediction> AllMinDamagePredictionsOn(ITile tile, Board board);
     }
 
     public class InvalidAction : IInvalidAction

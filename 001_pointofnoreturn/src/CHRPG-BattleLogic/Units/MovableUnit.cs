@@ -21,7 +21,7 @@ namespace BattleLogic.Units
         {
         }
         
-        public int MovementRange { get; set; }
+        public virtual int MovementRange { get; set; }
         
         public MovementBFSIgnoringCurrentTile MovementStrategy { get; set; }
         
@@ -34,6 +34,11 @@ namespace BattleLogic.Units
             return tiles.Select(tile => new MoveAction(this, tile));
         }
         
+        public IEnumerable<ITile> ReachableTiles(Board board, int range = -1)
+        {
+            return MovementStrategy.Start(CurrentTile, range < 0 ? MovementRange : range, board).Where(tile => tile.IsEmpty(board) && tile.Movable);
+        }
+
         public override IEnumerable<TileObjectAction> Actions(Board board)
         {
             return Moves(board).OfType<TileObjectAction>();

@@ -15,7 +15,7 @@ namespace BattleExtension.Factories
 		}
 		
 		public EffectsFactory(string effectsJson, IScalarFactory scalarTable) :
-		this(LitJsonBL.JsonMapper.ToObject<ParsedEffect[]>(effectsJson), scalarTable)
+		this(Alsanor.LitJSON.JsonMapper.ToObject<ParsedEffect[]>(effectsJson), scalarTable)
 		{
 			
 		}

@@ -1,0 +1,12 @@
+namespace Alsanor.LitJSON {
+	public enum JsonType {
+		None,
+		Object,
+		Array,
+		String,
+		Int,
+		Long,
+		Double,
+		Boolean
+	}
+}
