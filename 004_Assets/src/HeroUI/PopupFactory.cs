@@ -21,7 +21,6 @@ using HeroUI.Constants;
 using HeroUI.Settings.Screens;
 using HeroUI.Credits;
 using HeroUI.Help.Widgets;
-using fyber;
 using HeroUI.EventsWidget;
 using HeroUI.Screens.WorldMap;
 

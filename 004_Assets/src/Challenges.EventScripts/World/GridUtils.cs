@@ -1,6 +1,5 @@
 using UnityEngine;
 using ScrollCamera;
-using FluffyUnderware.DevTools;
 
 public class GridUtils {
 

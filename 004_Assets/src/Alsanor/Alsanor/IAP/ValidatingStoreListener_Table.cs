@@ -3,6 +3,7 @@ using UnityEngine;
 using Alsanor.ThreadSafe;
 using Alsanor.ThreadSafe.Unity3D;
 using Alsanor.Foundation.Sqlite;
+using SQLite;
 
 namespace Alsanor.Services.InAppPurchase.Integration
 {

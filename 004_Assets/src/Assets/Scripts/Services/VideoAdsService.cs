@@ -1,6 +1,5 @@
 using FyberPlugin;
 using Hero;
-using Chronos;
 using Hero.Models;
 using Parsed;
 

@@ -7,7 +7,6 @@ using HeroUI;
 using HeroUI.Loading;
 using HeroUI.Widgets;
 using HeroUI.Presenter.Objects;
-using Zenject;
 
 namespace BattleView
 {

@@ -3,7 +3,6 @@ using BattleLogic.Tiles;
 using BattleExtension.Configuration;
 using BattleExtension;
 using UnityEngine;
-using Zenject;
 
 namespace BattleView
 {

@@ -6,7 +6,6 @@ using UnityEngine;
 using HeroUI.TransitionState;
 using BattleExtension.Enumerations;
 using Audio;
-using Zenject;
 using BattleInfoText;
 
 namespace BattleView.Loader

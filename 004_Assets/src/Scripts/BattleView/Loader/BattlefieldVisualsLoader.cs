@@ -1,6 +1,5 @@
 using UnityEngine;
 using BattlefieldAnimation;
-using Zenject;
 
 namespace BattleView.Loader
 {

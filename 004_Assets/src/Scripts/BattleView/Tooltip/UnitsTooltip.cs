@@ -5,7 +5,6 @@ using BattleExtension.Enumerations;
 using BattleLogic;
 using BattleLogic.Units;
 using BattleView.UIStateMachine;
-using Zenject;
 using BattleExtension.Formulas;
 
 namespace BattleView

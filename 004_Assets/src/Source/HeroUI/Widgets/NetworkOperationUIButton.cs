@@ -1,4 +1,3 @@
-using Facebook.Unity;
 using Hero.Network;
 using HeroUI.Presenter.Objects;
 using System.Collections;

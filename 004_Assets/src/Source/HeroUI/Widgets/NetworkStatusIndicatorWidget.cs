@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Hero.Debugging;
 using Hero.Utilities;
-using Facebook.Unity;
 using HeroUI.Screens.PopupCanvas;
 using HeroUI.Presenter.Objects;
 using UnityEngine;

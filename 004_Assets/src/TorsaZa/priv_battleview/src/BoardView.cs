@@ -8,7 +8,6 @@ using HeroLinq;
 using FireCritical.Extensions;
 using BattleExtension.Enumerations;
 using BattleLogic.Events;
-using SimpleAnimation;
 using BattleLogic.Query;
 
 namespace BattleView {    

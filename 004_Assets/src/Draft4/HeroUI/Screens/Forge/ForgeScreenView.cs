@@ -5,7 +5,6 @@ using HeroUI.Presenter;
 using HeroUI.Presenter.Objects;
 using HeroUI.Widgets;
 using UnityEngine;
-using uTools;
 
 namespace HeroUI.Screens.ForgeUnits
 {

@@ -8,6 +8,8 @@ using Alsanor.ThreadSafe;
 using Alsanor.ThreadSafe.Unity3D;
 using Alsanor.Foundation.Sqlite;
 using Alsanor.Foundation.Tools;
+using SQLite;
+using CreateFlags = SQLite.CreateFlags;
 
 namespace Alsanor.Services.InAppPurchase.Integration
 {
