@@ -1,0 +1,10 @@
+public enum PointOfInterestType
+{
+    Default,
+    Boss,
+    Harbour,
+    Merchant,
+    PVSE,
+    GateToPvP,
+    SkyArch
+}

@@ -1,0 +1,5 @@
+public class WatchExecution
+{
+	public long time;
+	public string timestamp;
+}

@@ -1,0 +1,8 @@
+namespace Audio
+{
+    public enum SoundType
+    {
+        Music,
+        Sound
+    }
+}

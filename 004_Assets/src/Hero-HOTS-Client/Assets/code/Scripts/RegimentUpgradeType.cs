@@ -1,0 +1,6 @@
+public enum RegimentUpgradeType
+{
+    GenericStack,
+    RegimentStats,
+    Ability
+}
