@@ -1,0 +1,4 @@
+public class ParsedShopItemAvailability : ParsedShopChestPreconditionValidity
+{
+	public ParsedShopConfigCost cost;
+}
