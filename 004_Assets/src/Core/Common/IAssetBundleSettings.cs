@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Hero.Models;
 using UnityEngine;
-using UnityEngine.Assertions.Comparers;
 
 public static class AssetBundleSettings
 {

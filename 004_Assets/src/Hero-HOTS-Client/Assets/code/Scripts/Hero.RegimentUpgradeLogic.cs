@@ -13,7 +13,6 @@ namespace Hero.Controllers
     using UI.Button;
     using UI.Favorite;
     using UnityEngine;
-    using UnityEngine.UI;
     using Alsanor.LitJSON;
     using HeroUI.Commands;
     using Hero;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 using System.Linq;
 using Alsanor.LitJSON;
 using FireCritical.UnityExt;

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using HeroLinq;
-using UnityEngine.UI;
 using HeroUI.Widgets;
 
 namespace HeroUI.Screens.Widgets

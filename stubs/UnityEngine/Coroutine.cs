@@ -1,0 +1,143 @@
+// Stands in for Unity's engine: coroutines and what they yield (Coroutine, YieldInstruction, WaitForSeconds,
+// WaitForEndOfFrame, CustomYieldInstruction, AsyncOperation).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class YieldInstruction
+    {
+    }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal readonly MonoBehaviour owner;
+        internal readonly IEnumerator routine;
+        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal string methodName;
+        internal object waitingOn;
+        internal int yieldedFrame;
+        internal float resumeAt;
+        internal bool done;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        {
+            this.owner = owner;
+            this.routine = routine;
+            this.methodName = methodName;
+            stack.Push(routine);
+        }
+
+        internal void Stop()
+        {
+            done = true;
+            PlayerLoop.coroutines.Remove(this);
+        }
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+
+        public WaitForSeconds(float seconds)
+        {
+            this.seconds = seconds;
+        }
+    }
+
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        readonly float until;
+
+        public WaitForSecondsRealtime(float time)
+        {
+            until = Time.realtimeSinceStartup + time;
+        }
+
+        public override bool keepWaiting
+        {
+            get { return Time.realtimeSinceStartup < until; }
+        }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction
+    {
+    }
+
+    public sealed class WaitForFixedUpdate : YieldInstruction
+    {
+    }
+
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+
+        public object Current
+        {
+            get { return null; }
+        }
+
+        public bool MoveNext()
+        {
+            return keepWaiting;
+        }
+
+        public virtual void Reset()
+        {
+        }
+    }
+
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+
+        public WaitUntil(Func<bool> predicate)
+        {
+            this.predicate = predicate;
+        }
+
+        public override bool keepWaiting
+        {
+            get { return !predicate(); }
+        }
+    }
+
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+
+        public WaitWhile(Func<bool> predicate)
+        {
+            this.predicate = predicate;
+        }
+
+        public override bool keepWaiting
+        {
+            get { return predicate(); }
+        }
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        public bool isDone { get; internal set; }
+
+        public float progress
+        {
+            get { return isDone ? 1f : 0f; }
+        }
+
+        public int priority { get; set; }
+
+        public bool allowSceneActivation { get; set; }
+
+        public event Action<AsyncOperation> completed;
+
+        internal void Complete()
+        {
+            isDone = true;
+            if (completed != null)
+                completed(this);
+        }
+    }
+}

@@ -1,0 +1,116 @@
+// Stands in for Unity's engine (UnityEngine.MonoBehaviour): a script on a GameObject, with its coroutines and
+// Invoke calls; the frame loop (PlayerLoop) calls its messages.
+using System;
+using System.Collections;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool awoken;
+        internal bool onEnableCalled;
+        internal bool started;
+
+        public bool useGUILayout { get; set; }
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            if (routine == null)
+                throw new NullReferenceException("routine is null");
+            if (!gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                return null;
+            }
+            var coroutine = new Coroutine(this, routine, null);
+            PlayerLoop.Start(coroutine);
+            return coroutine;
+        }
+
+        public Coroutine StartCoroutine(string methodName)
+        {
+            return StartCoroutine(methodName, null);
+        }
+
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            var m = Lifecycle.Find(GetType(), methodName, 1) ?? Lifecycle.Find(GetType(), methodName, 0);
+            if (m == null)
+            {
+                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+                return null;
+            }
+            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
+            var coroutine = StartCoroutine(routine);
+            if (coroutine != null)
+                coroutine.methodName = methodName;
+            return coroutine;
+        }
+
+        [Obsolete]
+        public Coroutine StartCoroutine_Auto(IEnumerator routine)
+        {
+            return StartCoroutine(routine);
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine != null)
+                routine.Stop();
+        }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            foreach (var c in PlayerLoop.coroutines.Where(c => c.owner == this && c.routine == routine).ToArray())
+                c.Stop();
+        }
+
+        public void StopCoroutine(string methodName)
+        {
+            foreach (var c in PlayerLoop.coroutines.Where(c => c.owner == this && c.methodName == methodName).ToArray())
+                c.Stop();
+        }
+
+        public void StopAllCoroutines()
+        {
+            foreach (var c in PlayerLoop.coroutines.Where(c => c.owner == this).ToArray())
+                c.Stop();
+        }
+
+        public void Invoke(string methodName, float time)
+        {
+            PlayerLoop.invokes.Add(new PlayerLoop.Invocation { owner = this, methodName = methodName, due = Time.time + time, repeatRate = -1f });
+        }
+
+        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        {
+            PlayerLoop.invokes.Add(new PlayerLoop.Invocation { owner = this, methodName = methodName, due = Time.time + time, repeatRate = repeatRate });
+        }
+
+        public void CancelInvoke()
+        {
+            PlayerLoop.invokes.RemoveAll(i => i.owner == this);
+        }
+
+        public void CancelInvoke(string methodName)
+        {
+            PlayerLoop.invokes.RemoveAll(i => i.owner == this && i.methodName == methodName);
+        }
+
+        public bool IsInvoking()
+        {
+            return PlayerLoop.invokes.Any(i => i.owner == this);
+        }
+
+        public bool IsInvoking(string methodName)
+        {
+            return PlayerLoop.invokes.Any(i => i.owner == this && i.methodName == methodName);
+        }
+
+        public static void print(object message)
+        {
+            Debug.Log(message);
+        }
+    }
+}

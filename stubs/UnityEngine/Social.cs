@@ -1,0 +1,73 @@
+// Stands in for Unity's engine (UnityEngine.Social, UnityEngine.SocialPlatforms): no platform to sign in to;
+// the local user answers not signed in, unless a platform stand-in is made the active one.
+using System;
+
+namespace UnityEngine.SocialPlatforms
+{
+    public interface IUserProfile
+    {
+        string userName { get; }
+
+        string id { get; }
+    }
+
+    public interface ILocalUser : IUserProfile
+    {
+        void Authenticate(Action<bool> callback);
+
+        bool authenticated { get; }
+    }
+
+    public interface ISocialPlatform
+    {
+        ILocalUser localUser { get; }
+    }
+
+    class LocalUser : ILocalUser
+    {
+        public string userName
+        {
+            get { return ""; }
+        }
+
+        public string id
+        {
+            get { return "0"; }
+        }
+
+        public bool authenticated
+        {
+            get { return false; }
+        }
+
+        public void Authenticate(Action<bool> callback)
+        {
+            callback(false);
+        }
+    }
+
+    class LocalPlatform : ISocialPlatform
+    {
+        readonly ILocalUser user = new LocalUser();
+
+        public ILocalUser localUser
+        {
+            get { return user; }
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    using UnityEngine.SocialPlatforms;
+
+    public static class Social
+    {
+        public static ISocialPlatform Active { get; set; } = new LocalPlatform();
+
+        public static ILocalUser localUser
+        {
+            get { return Active.localUser; }
+        }
+    }
+}
