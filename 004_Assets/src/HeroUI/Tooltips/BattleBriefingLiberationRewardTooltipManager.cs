@@ -1,5 +1,4 @@
 using UnityEngine;
-using Alsanor.Client.UI;
 using unity_game_scripts.popup;
 using HeroUI.Presenter.Objects;
 using HeroUI.Widgets;

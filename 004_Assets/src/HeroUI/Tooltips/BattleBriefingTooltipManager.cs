@@ -1,6 +1,5 @@
 using UnityEngine;
 using HeroUI.Rewards;
-using Alsanor.Client.UI;
 using HeroUI.Presenter.Objects;
 using HeroUI.Widgets;
 

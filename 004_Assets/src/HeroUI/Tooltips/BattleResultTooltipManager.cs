@@ -1,5 +1,4 @@
 using System;
-using Alsanor.Client.UI;
 using HeroUI.Presenter.Objects;
 using System.Collections.Generic;
 using UnityEngine;

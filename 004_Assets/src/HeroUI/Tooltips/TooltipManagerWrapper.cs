@@ -1,5 +1,4 @@
 using UnityEngine;
-using Alsanor.Client.UI;
 using HeroUI.Presenter.Objects;
 
 namespace HeroUI.Tooltips

@@ -1,7 +1,6 @@
 using HeroUI.Presenter.Objects;
 using System;
 using UnityEngine;
-using Alsanor.Core;
 
 namespace NamingConventions
 {

@@ -6,7 +6,6 @@ using HeroUI.Widgets;
 using System;
 using TournamentSelection.Presenter;
 using UnityEngine;
-using Alsanor.Coroutines;
 
 namespace HeroUI
 {

@@ -8,7 +8,6 @@ using System.Security.Cryptography;
 using UnityEngine;
 using Hero.Models;
 using HeroUI.Download;
-using Alsanor.Foundation.Logger;
 using Alsanor.Foundation.Json;
 
 

@@ -1,6 +1,5 @@
 using HeroUI.Presenter.Objects;
 using UnityEngine;
-using Alsanor.Coroutines;
 
 public class OpenAchievements : MonoBehaviour
 {

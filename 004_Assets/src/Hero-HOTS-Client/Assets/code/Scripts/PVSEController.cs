@@ -1,7 +1,5 @@
 using HeroUI.Presenter.Objects;
 using System;
-using Alsanor.Foundation.Localization;
-using Alsanor.UnityFramework;
 using UnityEngine;
 using Hero.Models;
 using Hero.Network;

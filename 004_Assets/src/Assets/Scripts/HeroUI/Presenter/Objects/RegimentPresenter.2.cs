@@ -8,7 +8,6 @@ using HeroUI.Presenter.Observers;
 using NamingConvention;
 using Producers.Persistency.Cluster;
 using Producers.Persistency.Data;
-using Alsanor.UnityFramework;
 
 #endregion
 

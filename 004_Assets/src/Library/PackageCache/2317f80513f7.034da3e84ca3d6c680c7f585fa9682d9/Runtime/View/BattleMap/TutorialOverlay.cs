@@ -1,7 +1,6 @@
 using HeroUI.Presenter.Observers;
 using HeroUI.Presenter.Objects;
 using HeroUI.Widgets;
-using Alsanor.Foundation.Localization;
 
 
 namespace HeroUI.Widgets {

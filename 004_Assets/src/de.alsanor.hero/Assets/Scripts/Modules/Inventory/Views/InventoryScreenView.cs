@@ -4,7 +4,6 @@ using HeroUI.Presenter;
 using HeroUI.Presenter.Objects;
 using HeroUI.ScreenManager;
 using HeroUI.Widgets;
-using Alsanor.UnityFramework;
 using UnityEngine;
 using HeroUI.Presenter.Objects.HeroView;
 using Alsanor;

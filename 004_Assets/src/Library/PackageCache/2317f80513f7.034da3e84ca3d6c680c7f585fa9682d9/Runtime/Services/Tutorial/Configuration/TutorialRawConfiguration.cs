@@ -1,6 +1,3 @@
-using Alsanor.Tools.DynamicDurableData;
-using Alsanor.UnityFramework.DynamicDurableData;
-using Alsanor.Tools.DynamicDurableData.Serializer;
 using Newtonsoft.Json;
 using Alsanor.Foundation.Json;
 using MathLibrary;

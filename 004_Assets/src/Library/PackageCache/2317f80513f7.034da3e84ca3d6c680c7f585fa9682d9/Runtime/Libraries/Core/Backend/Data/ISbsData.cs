@@ -1,5 +1,4 @@
 using Alsanor.Services.Core.Data;
-using JSon = Alsanor.Foundation.Json.Json;
 
 namespace Alsanor.Services.Core.Data
 {

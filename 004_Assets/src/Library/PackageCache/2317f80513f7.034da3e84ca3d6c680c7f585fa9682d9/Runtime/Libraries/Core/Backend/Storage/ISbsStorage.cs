@@ -1,4 +1,3 @@
-using JSon = Alsanor.Foundation.Json.Json;
 using Alsanor.Services.Core.Data;
 
 namespace Alsanor.Services.Core.Storage
