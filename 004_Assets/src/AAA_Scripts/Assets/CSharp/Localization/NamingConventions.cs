@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using HeroUI.Presenter.Objects;
-using FoW = BattleLogic.FogOfWar;
 using BattleLogic;
 using BattleLogic.Abilities;
 using BattleExtension.Enumerations;
