@@ -1,5 +1,6 @@
 using System;
 using Alsanor.Lambda.Control.Monad;
+using Alsanor.ThreadSafe;
 
 namespace Alsanor.Services.Identity
 {

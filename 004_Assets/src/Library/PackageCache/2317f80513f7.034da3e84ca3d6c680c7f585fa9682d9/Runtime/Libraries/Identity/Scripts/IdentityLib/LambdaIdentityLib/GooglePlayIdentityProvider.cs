@@ -1,4 +1,3 @@
-using LitJson;
 
 namespace Alsanor.Services.Identity {
 
