@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Alsanor.LitJSON;
-using BattleLogic.Environment;
 using BattleExtension.Configuration;
+using BattleExtension.BattleLogicExtension;
 using HeroLinq;
 using BattleExtension.Enumerations;
 using BattleLogic.Units;

@@ -42,13 +42,6 @@ namespace BattleLogic.Actions
             }
         }
 
-        public override PlayerAction CopyFrom(HeroBattleState battle)
-        {
-            var copies = Actions.Select(action => action.CopyFrom(battle)).OfType<TileObjectAction>().ToArray();
-            
-            return new SequenceAction(copies);
-        }
-
         public override string ToString()
         {
             var array = Actions.ToArray();

@@ -10,11 +10,11 @@ namespace BattleLogic.Abilities
 	[Serializable]
 	public class AbilityAction : YieldAction
     {
-        public SingleUseAbility Ability { get; private set; }
+        public IEventAwareAbilty Ability { get; private set; }
         public ITile Target { get; private set; }
         public SequenceAction Action { get; private set; }
 
-        public AbilityAction(BaseUnit unit, ITile target, SingleUseAbility ability, SequenceAction action):base(unit)
+        public AbilityAction(BaseUnit unit, ITile target, IEventAwareAbilty ability, SequenceAction action):base(unit)
         {
             Ability = ability;
             Target = target;
@@ -29,18 +29,13 @@ namespace BattleLogic.Abilities
 			}
 			base.Apply(state);
 			Action.Apply(state);
-			Ability.Use();
+			if (Ability is IActiveAbility)
+			{
+				((IActiveAbility)Ability).Use();
+			}
 
-			Ability.EmitEvent();
+			Ability.EmitEvent(this);
         }
-
-		public override PlayerAction CopyFrom (HeroBattleState battle)
-		{
-			var copy = Action.CopyFrom(battle) as SequenceAction;
-			var unit = ContentFrom(battle, copy.Source.CurrentTile) as BaseUnit;
-			var usingAbility = unit.Abilities.First(abilityIter => (abilityIter.GetType() == Ability.GetType())) as SingleUseAbility;
-			return new AbilityAction(unit, Target, usingAbility, copy);
-		}
 
 		public override string ToString ()
 		{

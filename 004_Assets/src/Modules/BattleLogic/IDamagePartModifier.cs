@@ -1,6 +1,5 @@
 using BattleLogic.Tiles;
 using BattleLogic.Units;
-using Pathfinding;
 
 namespace BattleLogic {
     public interface IDamagePartModifier {

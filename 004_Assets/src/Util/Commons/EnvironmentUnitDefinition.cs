@@ -1,8 +1,5 @@
 namespace BattleExtension.Configuration
 {
-    using Interfaces.Configuration;
-    using Interfaces.DataObjects;
-    using Interfaces.Definitions;
 
     public class EnvironmentUnitDefinition : IEnvironmentUnitDefinition
     {

@@ -1,7 +1,6 @@
 namespace BattleExtension.Configuration
 {
     using Enumerations;
-    using Interfaces.Configuration;
     using System;
 
     public class UnitViewDefinition : IUnitViewDefinition

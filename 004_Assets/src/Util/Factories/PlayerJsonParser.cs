@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using HeroLinq;
 using BattleExtension.Configuration;
-using BattleExtension.Interfaces.Configuration;
 using Alsanor.LitJSON;
 
 namespace BattleExtension.Configuration

@@ -1,7 +1,6 @@
 namespace BattleExtension.Configuration
 {
     using Enumerations;
-    using BattleExtension.Interfaces.Configuration;
 
     public class ProtectedFlanksDefinition : EvasionDefinition, IAbilityDefinition, IEvasionDefinition, IProtectedFlanksDefinition
     {

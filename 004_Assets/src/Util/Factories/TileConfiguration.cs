@@ -1,7 +1,6 @@
 namespace BattleExtension.Configuration
 {
     using Enumerations;
-    using Interfaces.Configuration;
 
     public class TileConfiguration : ITileDefinition
     {

@@ -1,6 +1,5 @@
 namespace BattleExtension.Configuration
 {
-  using Interfaces.Configuration;
 
   public class TileItemConfiguration : IItemData
     {

@@ -2,9 +2,6 @@ using BattleExtension.Configuration;
 
 namespace BattleExtension.Configuration
 {
-    using Interfaces.Configuration;
-    using Interfaces.DataObjects;
-    using Interfaces.Definitions;
     using Alsanor.LitJSON;
     using System.Collections.Generic;
 

@@ -4,9 +4,6 @@ namespace BattleExtension.Configuration
 {
   using System.Collections.Generic;
   using HeroLinq;
-  using Interfaces.Configuration;
-  using Interfaces.DataObjects;
-  using Interfaces.Definitions;
 
     public class UserRegiment : IUnitDefinition, IRegimentDefinition
     {

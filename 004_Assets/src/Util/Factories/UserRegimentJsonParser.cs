@@ -5,7 +5,6 @@ namespace BattleExtension.Configuration
     using System.Collections.Generic;
     using HeroLinq;
     using BattleExtension.Enumerations;
-    using Interfaces.Configuration;
     using System;
     using Alsanor.LitJSON;
 

@@ -1,4 +1,3 @@
-using BattleLogic.Armies;
 using BattleLogic.Units;
 using HeroLinq;
 using Alsanor.LitJSON;

@@ -1,5 +1,4 @@
 using BattleExtension.Enumerations;
-using BattleLogic.Map;
 using System.Collections.Generic;
 using Alsanor.LitJSON;
 

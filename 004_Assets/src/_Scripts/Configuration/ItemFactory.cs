@@ -1,4 +1,3 @@
-using BattleLogic.Armies;
 using System.Collections.Generic;
 using HeroLinq;
 using System.Linq.Expressions;

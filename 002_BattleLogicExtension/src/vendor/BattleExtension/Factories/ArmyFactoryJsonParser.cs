@@ -17,7 +17,7 @@ namespace BattleExtension.Factories
 			IUnitDefinitionFactory _regimentFactory)
 		{
 			regimentFactory = _regimentFactory;
-			List<NewParsedArmy> armiesData = Alsanor.LitJSON.JsonMapper.ToObject<List<NewParsedArmy>>(armiesJson);
+			List<NewParsedArmy> armiesData = LitJsonBL.JsonMapper.ToObject<List<NewParsedArmy>>(armiesJson);
 			armies = armiesData.ToDictionary(army => army.id, army => army);
 		}
 

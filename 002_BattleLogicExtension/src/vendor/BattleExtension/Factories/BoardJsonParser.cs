@@ -67,7 +67,7 @@ namespace BattleExtension.Factories
 
 		private void parseTileTypes (string tileTypesJson)
 		{
-			var tileTypesData = Alsanor.LitJSON.JsonMapper.ToObject(tileTypesJson);
+			var tileTypesData = LitJsonBL.JsonMapper.ToObject(tileTypesJson);
 			tileTypes = new TileTypes[tileTypesData.Count + 1];
 			for (int i = 0; i < tileTypesData.Count; i++)
 			{
@@ -77,7 +77,7 @@ namespace BattleExtension.Factories
 		
 		private void parseSpawnData (string json)
 		{
-			var sourceData = Alsanor.LitJSON.JsonMapper.ToObject<NewParsedSpawnData[]>(json);			
+			var sourceData = LitJsonBL.JsonMapper.ToObject<NewParsedSpawnData[]>(json);			
 			spawnData = new List<ISpawnData>();
 			foreach (NewParsedSpawnData data in sourceData)
 			{
@@ -105,7 +105,7 @@ namespace BattleExtension.Factories
 		
 		private void parseMapData (string json)
 		{
-			var sourceData = Alsanor.LitJSON.JsonMapper.ToObject<NewParsedMapData>(json);
+			var sourceData = LitJsonBL.JsonMapper.ToObject<NewParsedMapData>(json);
 			width = sourceData.MapData.GetLength(0);
 			height = sourceData.MapData[0].GetLength(0);
 			

@@ -17,7 +17,7 @@ namespace BattleExtension.Factories
 			IUnitDefinitionFactory _templateFactory)
 		{
 			templateFactory = _templateFactory;
-			List<NewParsedRegimentTemplate> templatesData = Alsanor.LitJSON.JsonMapper.ToObject<List<NewParsedRegimentTemplate>>(templatesJson);
+			List<NewParsedRegimentTemplate> templatesData = LitJsonBL.JsonMapper.ToObject<List<NewParsedRegimentTemplate>>(templatesJson);
 
 			regimentTemplates = templatesData.ToDictionary(tmpl => tmpl.id, tmpl => new UnitDefinition(
 				new UnitStats(getAbilities(tmpl)),

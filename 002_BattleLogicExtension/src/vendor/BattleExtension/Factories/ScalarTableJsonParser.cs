@@ -9,7 +9,7 @@ namespace BattleExtension.Factories
 		private Dictionary<string, ILevelScaleFunction> scaleFunctions;
 		
 		public ScalarTableJsonParser (string scalarTableJson) : 
-			this(Alsanor.LitJSON.JsonMapper.ToObject<ParsedScalarTable[]>(scalarTableJson))
+			this(LitJsonBL.JsonMapper.ToObject<ParsedScalarTable[]>(scalarTableJson))
 		{
 		}
 		

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using BattleLogic.Actions;
 using BattleLogic.Effects;
-using Pathfinding;
 using BattleLogic.Units;
 
 namespace BattleLogic.Tiles {

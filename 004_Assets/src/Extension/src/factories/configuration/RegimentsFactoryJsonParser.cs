@@ -8,7 +8,7 @@ namespace BattleExtension
 {
 	namespace Configuration
 	{
-		public class RegimentsFactoryJsonParser : BattleExtension.IUnitDefinitionFactory
+		public class RegimentsFactoryJsonParser : IUnitDefinitionFactory
 		{
 			public RegimentsFactoryJsonParser ( string templatesJson, IUnitDefinitionFactory _templateFactory )
 			{

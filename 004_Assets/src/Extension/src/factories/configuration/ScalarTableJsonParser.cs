@@ -6,7 +6,7 @@ namespace BattleExtension
 {
 	namespace Configuration
 	{
-		public class LevelTableScaler : BattleExtension.ILevelScaleFunction
+		public class LevelTableScaler : ILevelScaleFunction
 		{
 			public LevelTableScaler ( double[] _levelTable )
 			{
@@ -30,7 +30,7 @@ namespace BattleExtension
 			private double[] levelTable;
 		}
 		
-		public class ScalarTableJsonParser : BattleExtension.IScalarFactory
+		public class ScalarTableJsonParser : IScalarFactory
 		{
 			public ScalarTableJsonParser ( string scalarTableJson ) 
 				: this(Alsanor.LitJSON.JsonMapper.ToObject<ParsedScalarTable[]>(scalarTableJson))

@@ -6,9 +6,6 @@ using BattleLogic.Coordinates;
 using BattleLogic.Tiles;
 using BattleLogic.Units;
 using BattleLogic.Abilities;
-using BattleLogic.Environment;
-using BattleLogic.SharedSpells;
-using BattleLogic.Visualization;
 using BattleLogic.Utils;
 using HeroLinq;
 

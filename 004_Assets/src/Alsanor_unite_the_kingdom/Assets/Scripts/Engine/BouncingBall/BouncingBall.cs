@@ -5,9 +5,6 @@ using HeroLinq;
 using BattleLogic.Coordinates;
 using BattleLogic.Tiles;
 using BattleLogic.Units;
-using BattleLogic.Environment;
-using BattleLogic.SharedSpells;
-using BattleLogic.Visualization;
 using BattleLogic.Actions;
 
 namespace BattleLogic
@@ -145,7 +142,6 @@ namespace BattleLogic
 namespace BattleLogic
 {
     using BattleLogic.Actions;
-    using BattleLogic.SharedSpells;
     using BattleLogic.Tiles;
     using BattleLogic.Units;
 

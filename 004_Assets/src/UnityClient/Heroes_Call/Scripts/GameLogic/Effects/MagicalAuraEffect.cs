@@ -1,6 +1,5 @@
 using BattleLogic.Tiles;
 using BattleLogic.Units;
-using BattleLogic.UnitSystems;
 
 namespace BattleLogic.Effects
 {

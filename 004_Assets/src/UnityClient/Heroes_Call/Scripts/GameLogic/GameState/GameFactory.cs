@@ -1,7 +1,6 @@
 using BattleLogic.Players;
 using BattleLogic.Tiles;
 using BattleLogic.Units;
-using ModelInterfaces;
 using HeroLinq;
 
 namespace BattleLogic

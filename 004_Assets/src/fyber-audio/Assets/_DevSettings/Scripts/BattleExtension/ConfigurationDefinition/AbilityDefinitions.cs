@@ -1,5 +1,4 @@
 using System;
-using Substance.Json;
 using BattleExtension.Enumerations;
 
 namespace BattleExtension.Configuration{

@@ -1,5 +1,4 @@
 using System;
-using Substance.Json;
 using BattleLogic.Units;
 
 namespace BattleExtension.Configuration{

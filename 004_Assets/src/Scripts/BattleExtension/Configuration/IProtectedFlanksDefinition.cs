@@ -1,0 +1,6 @@
+namespace BattleExtension.Configuration
+{
+	public interface IProtectedFlanksDefinition : IAbilityDefinition, IEvasionDefinition
+	{
+	}
+}
