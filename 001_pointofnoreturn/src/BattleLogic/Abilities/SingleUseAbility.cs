@@ -8,7 +8,7 @@ using System.Collections.Generic;
 namespace BattleLogic.Abilities
 {
     [Serializable]
-    public abstract class SingleUseAbility : IAbility
+    public abstract class SingleUseAbility : IActiveAbility
     {
         public SingleUseAbility(BaseUnit unit)
         {

@@ -24,6 +24,8 @@ namespace BattleLogic.Units
         public virtual int MovementRange { get; set; }
         
         public MovementBFSIgnoringCurrentTile MovementStrategy { get; set; }
+
+        public MovementType MovementType { get; set; }
         
         public IEnumerable<MoveAction> Moves(Board board)
         {

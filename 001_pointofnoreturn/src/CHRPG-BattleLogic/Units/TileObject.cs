@@ -32,6 +32,8 @@ namespace BattleLogic.Units
 
         public bool TurnFinished { get; set; }
 
+        public bool CanBeRelocated { get; set; }
+
         public bool HasMoved { get; private set; }
         
         public bool ExistsOnBoard
@@ -43,7 +45,7 @@ namespace BattleLogic.Units
         
         public GameStateEventDispatcher EventDispatcher { get; set; }
 
-        public void AddToBoard(ITile tile, Board board)
+        public void AddToBoard(ITile tile, Board board, SpawnContext context = null)
         {
             if (tile == null || this.board != null)
                 return;
@@ -56,7 +58,7 @@ namespace BattleLogic.Units
             tile.AddUnit(this, board);
             if (EventDispatcher != null && this is BaseUnit)
             {
-                EventDispatcher.EmitEvent(new UnitAddedEvent(this as BaseUnit, tile));
+                EventDispatcher.EmitEvent(new UnitAddedEvent(this as BaseUnit, tile, context));
             }
             
             CurrentTile = tile;

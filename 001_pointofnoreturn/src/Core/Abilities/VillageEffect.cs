@@ -40,7 +40,7 @@ namespace BattleLogic.Abilities
 			int oldUnitsLeft = unit.DamageSystem.UnitsLeft;
 			int hpHealed = unit.DamageSystem.Heal(HealPercentage);
 			int unitsHealed = unit.DamageSystem.UnitsLeft - oldUnitsLeft;
-			VillageEffectHealedEvent dpe = new VillageEffectHealedEvent(unit, hpHealed, unitsHealed);
+			HealEffectEvent dpe = new HealEffectEvent(unit, hpHealed, unitsHealed);
 			if (state.EventDispatcher != null) {
 				state.EventDispatcher.EmitEvent(dpe);
 			}

@@ -26,25 +26,25 @@ namespace BattleExtension.Factories
             switch (tile.Type)
             {
                 case TileTypes.Empty:
-                    targetTile = new Tile(Positions, X, Y, false, false, tile.Height, tile.Bonus, gameConfig.TileHighGroundBonus, offset);
+                    targetTile = new Tile(Positions, X, Y, TileType.Empty, false, false, tile.Height, tile.Bonus, gameConfig.TileHighGroundBonus, offset);
                     break;
                 case TileTypes.Default:
-                    targetTile = new Tile(Positions, X, Y, true, false, tile.Height, tile.Bonus, gameConfig.TileHighGroundBonus, offset);
+                    targetTile = new Tile(Positions, X, Y, TileType.Plain, true, false, tile.Height, tile.Bonus, gameConfig.TileHighGroundBonus, offset);
                     break;
                 case TileTypes.Village:
-                    targetTile = new VillageTile(Positions, X, Y, tile.Height, offset, state, tile.Bonus, gameConfig.TileHighGroundBonus);
+                    targetTile = new VillageTile(Positions, X, Y, TileType.Village, tile.Height, offset, state, tile.Bonus, gameConfig.TileHighGroundBonus);
                     break;
                 case TileTypes.Swamp:
-                    targetTile = new Tile(Positions, X, Y, true, true, tile.Height, tile.Bonus, gameConfig.TileHighGroundBonus, offset);
+                    targetTile = new Tile(Positions, X, Y, TileType.Swamp, true, true, tile.Height, tile.Bonus, gameConfig.TileHighGroundBonus, offset);
                     break;
                 case TileTypes.Forest:
-                    targetTile = new Tile(Positions, X, Y, true, false, tile.Height, tile.Bonus, gameConfig.TileHighGroundBonus, offset);
+                    targetTile = new Tile(Positions, X, Y, TileType.Forest, true, false, tile.Height, tile.Bonus, gameConfig.TileHighGroundBonus, offset);
                     break;
                 case TileTypes.Bridge:
-                    targetTile = new Tile(Positions, X, Y, true, false, tile.Height, tile.Bonus, gameConfig.TileHighGroundBonus, offset);
+                    targetTile = new Tile(Positions, X, Y, TileType.Bridge, true, false, tile.Height, tile.Bonus, gameConfig.TileHighGroundBonus, offset);
                     break;
                 case TileTypes.Tower:
-                    targetTile = new Tile(Positions, X, Y, true, false, tile.Height, tile.Bonus, gameConfig.TileHighGroundBonus, offset);
+                    targetTile = new Tile(Positions, X, Y, TileType.Tower, true, false, tile.Height, tile.Bonus, gameConfig.TileHighGroundBonus, offset);
                     break;           
             }
 

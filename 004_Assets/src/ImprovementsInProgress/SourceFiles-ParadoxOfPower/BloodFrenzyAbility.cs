@@ -1,12 +1,9 @@
-using HeroDataKeeping;
 using Newtonsoft.Json;
 using BattleLogic.Abilities;
-using BattleLogic.Abilities.Data;
 
 using BattleLogic;
 using BattleLogic.Actions;
 using BattleLogic.Coordinates;
-using BattleLogic.Parser;
 using BattleLogic.Tiles;
 using BattleLogic.Units;
 using BattleLogic.StatsModifiers;

@@ -9,6 +9,9 @@ namespace BattleLogic {
         Mage,
         Pike,
         Boss,
-        Environment
+        Environment,
+        Cavalry,
+        Control,
+        Dragon
     }
 }

@@ -184,7 +184,7 @@ namespace BattleLogic.Tiles
             return tile.Neighbors().Where(neighbor => AreSymetricallyConnected(tile, neighbor));
         }
 
-        public static bool AreSymetricallyConnected(ITile parent, ITile child)
+        public static bool AreSymetricallyConnected(this ITile parent, ITile child)
         {
 			var connected = parent.Movable && child.Movable && parent.IsConnected (child) && child.IsConnected (parent) && IsPassableByHeight (parent, child); 
 			return connected;
