@@ -325,7 +325,7 @@ namespace BattleLogic
             {
                 var unit = kvpair.Key;
                 var hpBeforeDamageApplication = unit.HP;
-                unit.TakeDamagePrivate(kvpair.Value.TotalDamage);
+                unit.TakeDamage(kvpair.Value.TotalDamage);
                 if (this.EventDispatcher == null)
                    continue;
 

@@ -65,5 +65,10 @@ namespace BattleLogic.Abilities
         {
             return new InvalidAction(tile, InvalidActionType.TileBehindInvalid);
         }
+
+        public static InvalidAction Locked(ITile tile)
+        {
+            return new InvalidAction(tile, InvalidActionType.Locked);
+        }
     }
 }

@@ -35,6 +35,8 @@ namespace BattleLogic.Units
         public bool CanBeRelocated { get; set; }
 
         public bool HasMoved { get; private set; }
+
+        public int MovedDistance { get; private set; }
         
         public bool ExistsOnBoard
         {
@@ -96,6 +98,8 @@ namespace BattleLogic.Units
             if (destination.IsEmpty(board))
             {
                 IGameStateEvent unitMovedEvent = new UnitMovedEvent(this, CurrentTile, destination, board, teleport);
+                var path = ((UnitMovedEvent)unitMovedEvent).Path;
+                MovedDistance = path == null ? 0 : path.Count - 1;
                 OnBeforeMove();
                 CurrentTile.Clean(board);
                 CurrentTile = destination;
@@ -181,6 +185,7 @@ namespace BattleLogic.Units
         {
             TurnFinished = false;
             HasMoved = false;
+            MovedDistance = 0;
         }
 
         public virtual bool IsTurnOver()

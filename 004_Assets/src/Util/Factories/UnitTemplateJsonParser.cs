@@ -27,7 +27,7 @@ namespace BattleExtension.Configuration
                             unitTemplate.initialStats.minA, unitTemplate.initialStats.maxA,
                             unitTemplate.initialStats.armor, unitTemplate.initialStats.resistance,
                             unitTemplate.initialStats.criticalBonus, unitTemplate.initialStats.criticalChance,
-                            unitTemplate.initialStats.decimate
+                            unitTemplate.initialStats.decimate, 0, 0, 0, new AbilitiesDefinition()
                         ),
                         new UnitViewDefinition(getUnitType(unitTemplate.baseClass), 
                                                BattleExtension.Enumerations.SpecieTypes.Undefined,

@@ -10,6 +10,11 @@ namespace BattleExtension.Configuration
             Count = count;
         }
 
+        public AbilityDefinition(AbilityTypes type)
+            : this(type, 1)
+        {
+        }
+
         public AbilityDefinition(IAbilityDefinition copyFrom)
             : this(copyFrom.Type, copyFrom.Count)
         {

@@ -295,6 +295,18 @@ namespace BattleExtension.Replays
         public MoveRecord() { }
     }
 
+    public class SequenceRecord : Record
+    {
+        public int SourceX;
+        public int SourceY;
+        public ActionRecords Records;
+
+        public SequenceRecord()
+        {
+            Records = new ActionRecords();
+        }
+    }
+
     public class AttackRecord : Record
     {
         public string AbilityId;

@@ -25,6 +25,10 @@ namespace BattleExtension.Configuration{
 
     public class LightningAttackDefinition : ILightningAttackDefinition
     {
+        public LightningAttackDefinition()
+        {
+        }
+
         public LightningAttackDefinition( double ignitionChance, bool damageFalloff,int count)
         {
             IgnitionChance = ignitionChance;
@@ -52,6 +56,10 @@ namespace BattleExtension.Configuration{
 
     public class MonsterSlayerDefinition : IMonsterSlayerDefinition
     {
+        public MonsterSlayerDefinition()
+        {
+        }
+
         public MonsterSlayerDefinition(double multiplier, double stackThreshold,int count)
         {
             Multiplier = multiplier;
@@ -79,6 +87,10 @@ namespace BattleExtension.Configuration{
 
     public class MasterOfPlainsDefinition : IMasterOfPlainsDefinition
     {
+        public MasterOfPlainsDefinition()
+        {
+        }
+
         public MasterOfPlainsDefinition(double bonusMultiplier,int count)
         {
             MultiplierBonus = bonusMultiplier;
@@ -102,6 +114,10 @@ namespace BattleExtension.Configuration{
 
     public class LockDefinition : ILockDefinition
     {
+        public LockDefinition()
+        {
+        }
+
         public LockDefinition( double damageMultiplier, double attackMultiplier, int buffExpireTurns, int count)
         {
             DamageMultiplier = damageMultiplier;
@@ -133,6 +149,10 @@ namespace BattleExtension.Configuration{
 
     public class HealingPresenceDefinition : IHealingPresenceDefinition
     {
+        public HealingPresenceDefinition()
+        {
+        }
+
         public HealingPresenceDefinition( double healPercentage, int count)
         {
             HealPercentage = healPercentage;
@@ -156,6 +176,10 @@ namespace BattleExtension.Configuration{
 
     public class TreeOfHealingDefinition : ITreeOfHealingDefinition
     {
+        public TreeOfHealingDefinition()
+        {
+        }
+
         public TreeOfHealingDefinition( double healMultiplier, int treeExpireTurns, int treeHP, int castRange, int count)
         {
             HealMultiplier = healMultiplier;
@@ -191,6 +215,10 @@ namespace BattleExtension.Configuration{
 
     public class DevourDefinition: IDevourDefinition
     {
+        public DevourDefinition()
+        {
+        }
+
         public DevourDefinition(double multiplier,int count)
         {
             Multiplier = multiplier;
@@ -214,6 +242,10 @@ namespace BattleExtension.Configuration{
 
     public class SlamDefinition : ISlamDefinition
     {
+        public SlamDefinition()
+        {
+        }
+
         public SlamDefinition(double damageFactor, int rangeAroundTarget, int count)
         {
             DamageFactor = damageFactor;
@@ -241,6 +273,10 @@ namespace BattleExtension.Configuration{
 
     public class DeviousStrikeDefinition: IDeviousStrikeDefinition
     {
+        public DeviousStrikeDefinition()
+        {
+        }
+
         public DeviousStrikeDefinition(double critChanceOverwriteFactor, double lightningJumpChanceOverwriteFactor, int minHPLost, int count)
         {
             CritChanceOverwriteFactor = critChanceOverwriteFactor;
@@ -272,6 +308,10 @@ namespace BattleExtension.Configuration{
 
     public class WeaknessDefinition: IWeaknessDefinition
     {
+        public WeaknessDefinition()
+        {
+        }
+
         public WeaknessDefinition( int buffExpireTurns, double initialAttackDamageFactor, double otherAttacksDamageFactor, int count)
         {
             InitialAttackDamageFactor = initialAttackDamageFactor;
@@ -303,6 +343,10 @@ namespace BattleExtension.Configuration{
 
     public class TreeOfCorruptionDefinition : ITreeOfCorruptionDefinition
     {
+        public TreeOfCorruptionDefinition()
+        {
+        }
+
         public TreeOfCorruptionDefinition(double damageMultiplier, int treeExpireTurns, int treeHP, int castRange, int count)
         {
             DamageMultiplier = damageMultiplier;
@@ -338,6 +382,10 @@ namespace BattleExtension.Configuration{
 
     public class ThickSkinDefinition: IThickSkinDefinition
     {
+        public ThickSkinDefinition()
+        {
+        }
+
         public ThickSkinDefinition(double damageBonus, int count)
         {
             DamageBonus = damageBonus;
@@ -361,6 +409,10 @@ namespace BattleExtension.Configuration{
 
     public class DeviousStepDefinition: IDeviousStepDefinition
     {
+        public DeviousStepDefinition()
+        {
+        }
+
         public DeviousStepDefinition(double damageReductionFactor, int numAffectedAttacksPerTurn, int count)
         {
             DamageReductionFactor = damageReductionFactor;
@@ -388,6 +440,10 @@ namespace BattleExtension.Configuration{
 
     public class MagicalAuraDefinition: IMagicalAuraDefinition
     {
+        public MagicalAuraDefinition()
+        {
+        }
+
         public MagicalAuraDefinition(double damageReductionFactor, int count)
         {
             DamageReductionFactor = damageReductionFactor;
@@ -411,6 +467,10 @@ namespace BattleExtension.Configuration{
 
     public class BloodFrenzyDefinition: IBloodFrenzyDefinition
     {
+        public BloodFrenzyDefinition()
+        {
+        }
+
         public BloodFrenzyDefinition(double activateIfBelowHP, double damangeBonus, int count)
         {
             ActivateIfBelowHP = activateIfBelowHP;
@@ -438,6 +498,10 @@ namespace BattleExtension.Configuration{
 
     public class TaintingPresenceDefinition: ITaintingPresenceDefinition
     {
+        public TaintingPresenceDefinition()
+        {
+        }
+
         public TaintingPresenceDefinition(double damageMultiplier, int count)
         {
             DamageMultiplier = damageMultiplier;
