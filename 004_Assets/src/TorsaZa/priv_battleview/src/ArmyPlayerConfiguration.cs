@@ -1,7 +1,6 @@
 using UnityEngine;
 using BattleExtension.Configuration;
 using BattleExtension.Enumerations;
-using BattleExtension.Ability;
 
 namespace BattleView {
     public class ArmyPlayerConfiguration : MonoPlayerConfiguration

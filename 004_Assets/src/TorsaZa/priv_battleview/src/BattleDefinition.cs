@@ -2,10 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using BattleExtension.Configuration;
-using BattleLogic.Query;
 using BattleExtension.Enumerations;
-using BattleExtension.Ability.Reminder;
-using BattleExtension.Ability;
 
 namespace BattleView {
     public class BattleDefinition : MonoBehaviour, IBattleDefinition {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using BattleExtension.Configuration;
 using BattleExtension.Enumerations;
 using HeroLinq;
-using BattleLogic.Query;
 
 namespace BattleView {
     public class BoardConfiguration : MonoBehaviour, IBoardDefinition {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BattleExtension.Ability;
 using UnityEngine;
 using BattleExtension.Configuration;
 using BattleLogic;
@@ -8,7 +7,6 @@ using HeroLinq;
 using FireCritical.Extensions;
 using BattleExtension.Enumerations;
 using BattleLogic.Events;
-using BattleLogic.Query;
 
 namespace BattleView {    
     public class BoardView : ITileViewSourceDelegate {

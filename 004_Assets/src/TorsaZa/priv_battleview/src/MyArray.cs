@@ -1,6 +1,5 @@
 using UnityEngine;
 using BattleExtension.Configuration;
-using BattleLogic.Query;
 
 namespace BattleView
 {
