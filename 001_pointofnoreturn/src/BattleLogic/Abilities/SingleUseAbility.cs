@@ -8,7 +8,7 @@ using System.Collections.Generic;
 namespace BattleLogic.Abilities
 {
     [Serializable]
-    public abstract class SingleUseAbility : IAbility
+    public abstract class SingleUseAbility : IActiveAbility
     {
         public SingleUseAbility(BaseUnit unit)
         {
@@ -64,6 +64,11 @@ namespace BattleLogic.Abilities
         public static InvalidAction TileBehindInvalid(ITile tile)
         {
             return new InvalidAction(tile, InvalidActionType.TileBehindInvalid);
+        }
+
+        public static InvalidAction Locked(ITile tile)
+        {
+            return new InvalidAction(tile, InvalidActionType.Locked);
         }
     }
 }
