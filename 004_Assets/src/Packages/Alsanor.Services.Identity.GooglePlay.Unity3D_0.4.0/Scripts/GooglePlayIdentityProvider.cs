@@ -6,7 +6,6 @@ using Alsanor.ThreadSafe;
 using Alsanor.Lambda.Control.Monad;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames;
-using GooglePlayGames.BasicApi.SavedGame;
 
 
 
