@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using HeroUI.Presenter;
 using HeroUI.Presenter.Objects;
 using HeroUI.Widgets;
-using NGUI.Screens.Common;
 using UnityEngine;
 
 namespace HeroUI.Screens.DrillSergeant

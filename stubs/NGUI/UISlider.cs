@@ -1,0 +1,4 @@
+// Stands in for NGUI's UISlider: a progress bar that the user can drag.
+public class UISlider : UIProgressBar
+{
+}

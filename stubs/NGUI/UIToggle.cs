@@ -1,0 +1,55 @@
+// Stands in for NGUI's UIToggle: a checkbox, or one of a group of which one at a time is on; a click turns it.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIToggle : MonoBehaviour
+{
+	static List<UIToggle> list = new List<UIToggle>();
+
+	public int group;
+	public bool startsActive;
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+
+	bool mValue;
+	bool mStarted;
+
+	void OnEnable()
+	{
+		list.Add(this);
+	}
+
+	void OnDisable()
+	{
+		list.Remove(this);
+	}
+
+	void Start()
+	{
+		mStarted = true;
+		mValue = !startsActive;
+		Set(startsActive);
+	}
+
+	void OnClick()
+	{
+		if (enabled) Set(group != 0 || !mValue);
+	}
+
+	// Turns the toggle on or off; turning it on turns off the others of its group.
+	public void Set(bool state)
+	{
+		if (!mStarted)
+		{
+			startsActive = state;
+			return;
+		}
+		if (mValue == state) return;
+		if (state && group != 0)
+		{
+			foreach (UIToggle other in list.ToArray())
+				if (other != this && other.group == group) other.Set(false);
+		}
+		mValue = state;
+		EventDelegate.Execute(onChange);
+	}
+}
