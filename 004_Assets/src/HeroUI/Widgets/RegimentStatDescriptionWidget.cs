@@ -1,3 +1,4 @@
+using HeroUI;
 using HeroUI.Widgets;
 using UnityEngine;
 
