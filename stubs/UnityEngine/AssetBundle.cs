@@ -1,60 +1,18 @@
-// Stands in for Unity's engine (UnityEngine.AssetBundle): no bundles are downloaded here; a bundle's assets
-// are loaded from the Resources folder by their names.
-using System;
-
+// Stands in for Unity's engine (UnityEngine.AssetBundle): no bundles are downloaded here (WWW.assetBundle is
+// null); a bundle's assets would load from the Resources folder by their names.
 namespace UnityEngine
 {
     public class AssetBundle : Object
     {
-        public Object LoadAsset(string name)
+        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object
         {
-            return Resources.Load(name);
-        }
-
-        public T LoadAsset<T>(string name) where T : Object
-        {
-            return Resources.Load<T>(name);
-        }
-
-        public Object LoadAsset(string name, Type type)
-        {
-            return Resources.Load(name, type);
-        }
-
-        public AssetBundleRequest LoadAssetAsync(string name, Type type)
-        {
-            var request = new AssetBundleRequest { asset = Resources.Load(name, type) };
+            var request = new AssetBundleRequest { asset = Resources.Load<T>(name) };
             request.Complete();
             return request;
         }
 
-        public bool Contains(string name)
-        {
-            return Resources.Load(name) != null;
-        }
-
-        public string[] GetAllAssetNames()
-        {
-            return new string[0];
-        }
-
-        public string[] GetAllScenePaths()
-        {
-            return new string[0];
-        }
-
         public void Unload(bool unloadAllLoadedObjects)
         {
-        }
-
-        public static AssetBundle LoadFromFile(string path)
-        {
-            return null;
-        }
-
-        public static AssetBundle LoadFromMemory(byte[] binary)
-        {
-            return null;
         }
     }
 

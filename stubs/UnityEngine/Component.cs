@@ -1,6 +1,5 @@
 // Stands in for Unity's engine (UnityEngine.Component, Behaviour): a part of a GameObject.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -28,17 +27,6 @@ namespace UnityEngine
             get { return owner.transform; }
         }
 
-        public string tag
-        {
-            get { return owner.tag; }
-            set { owner.tag = value; }
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return owner.tag == tag;
-        }
-
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();
@@ -49,19 +37,9 @@ namespace UnityEngine
             return owner.GetComponent(type);
         }
 
-        public Component GetComponent(string type)
-        {
-            return owner.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return owner.GetComponents<T>();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            owner.GetComponents(results);
         }
 
         public Component[] GetComponents(Type type)
@@ -99,16 +77,6 @@ namespace UnityEngine
             return owner.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            owner.GetComponentsInChildren(includeInactive, results);
-        }
-
-        public void GetComponentsInChildren<T>(List<T> results)
-        {
-            owner.GetComponentsInChildren(results);
-        }
-
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
             return owner.GetComponentsInChildren(type, includeInactive);
@@ -144,24 +112,9 @@ namespace UnityEngine
             owner.SendMessage(methodName, value);
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            owner.SendMessage(methodName, options);
-        }
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             owner.SendMessage(methodName, value, options);
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            owner.SendMessageUpwards(methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            owner.BroadcastMessage(methodName, parameter, options);
         }
 
         internal override void DestroyNow()

@@ -1,5 +1,6 @@
 // Stands in for Unity's engine: coroutines and what they yield (Coroutine, YieldInstruction, WaitForSeconds,
-// WaitForEndOfFrame, CustomYieldInstruction, AsyncOperation).
+// WaitForEndOfFrame, CustomYieldInstruction, AsyncOperation); a yielded enumerator (as CustomYieldInstruction
+// is) runs nested until it ends.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -46,26 +47,7 @@ namespace UnityEngine
         }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            until = Time.realtimeSinceStartup + time;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return Time.realtimeSinceStartup < until; }
-        }
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
     {
     }
 
@@ -88,36 +70,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return predicate(); }
-        }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
@@ -127,17 +79,9 @@ namespace UnityEngine
             get { return isDone ? 1f : 0f; }
         }
 
-        public int priority { get; set; }
-
-        public bool allowSceneActivation { get; set; }
-
-        public event Action<AsyncOperation> completed;
-
         internal void Complete()
         {
             isDone = true;
-            if (completed != null)
-                completed(this);
         }
     }
 }

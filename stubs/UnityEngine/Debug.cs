@@ -1,113 +1,34 @@
-// Stands in for Unity's engine (UnityEngine.Debug): writes the log to the console.
+// Stands in for Unity's engine (UnityEngine.Debug): writes the log to the console (warnings and errors to
+// standard error).
 using System;
 
 namespace UnityEngine
 {
     public static class Debug
     {
-        public static bool isDebugBuild
-        {
-            get { return true; }
-        }
-
         public static void Log(object message)
         {
-            Write(LogType.Log, message);
-        }
-
-        public static void Log(object message, Object context)
-        {
-            Write(LogType.Log, message);
+            Console.WriteLine(message);
         }
 
         public static void LogFormat(string format, params object[] args)
         {
-            Write(LogType.Log, string.Format(format, args));
+            Console.WriteLine(format, args);
         }
 
         public static void LogWarning(object message)
         {
-            Write(LogType.Warning, message);
-        }
-
-        public static void LogWarning(object message, Object context)
-        {
-            Write(LogType.Warning, message);
-        }
-
-        public static void LogWarningFormat(string format, params object[] args)
-        {
-            Write(LogType.Warning, string.Format(format, args));
+            Console.Error.WriteLine("Warning: " + message);
         }
 
         public static void LogError(object message)
         {
-            Write(LogType.Error, message);
-        }
-
-        public static void LogError(object message, Object context)
-        {
-            Write(LogType.Error, message);
-        }
-
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            Write(LogType.Error, string.Format(format, args));
+            Console.Error.WriteLine("Error: " + message);
         }
 
         public static void LogException(Exception exception)
         {
-            Write(LogType.Exception, exception);
-        }
-
-        public static void LogException(Exception exception, Object context)
-        {
-            Write(LogType.Exception, exception);
-        }
-
-        public static void LogAssertion(object message)
-        {
-            Write(LogType.Assert, message);
-        }
-
-        public static void Assert(bool condition)
-        {
-            if (!condition)
-                Write(LogType.Assert, "Assertion failed");
-        }
-
-        public static void Assert(bool condition, object message)
-        {
-            if (!condition)
-                Write(LogType.Assert, message);
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f)
-        {
-        }
-
-        public static void Break()
-        {
-        }
-
-        static void Write(LogType type, object message)
-        {
-            string text = message == null ? "Null" : message.ToString();
-            var writer = type == LogType.Log ? Console.Out : Console.Error;
-            writer.WriteLine(type == LogType.Log ? text : type + ": " + text);
-            Application.Logged(text, type == LogType.Exception ? message.ToString() : Environment.StackTrace, type);
+            Console.Error.WriteLine("Exception: " + exception);
         }
     }
 

@@ -49,8 +49,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public bool isStatic { get; set; }
-
         public SceneManagement.Scene scene
         {
             get { return new SceneManagement.Scene { sceneName = keptOnLoad ? "DontDestroyOnLoad" : transform.root.gameObject.sceneName }; }
@@ -72,24 +70,12 @@ namespace UnityEngine
             }
         }
 
-        [Obsolete("use activeSelf / SetActive")]
-        public bool active
-        {
-            get { return activeInHierarchy; }
-            set { SetActive(value); }
-        }
-
         public void SetActive(bool value)
         {
             if (activeFlag == value || destroyed)
                 return;
             activeFlag = value;
             Lifecycle.Refresh(this);
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
         }
 
         public T AddComponent<T>() where T : Component
@@ -102,9 +88,8 @@ namespace UnityEngine
             if (componentType == typeof(Transform))
                 return ownTransform;
             foreach (RequireComponent required in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { required.m_Type0, required.m_Type1, required.m_Type2 })
-                    if (t != null && GetComponent(t) == null)
-                        AddComponent(t);
+                if (GetComponent(required.m_Type0) == null)
+                    AddComponent(required.m_Type0);
             var component = Component.Create(componentType);
             component.Attach(this);
             components.Add(component);
@@ -125,23 +110,9 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (var c in components)
-                if ((c.GetType().Name == type || c.GetType().FullName == type) && !c.destroyed)
-                    return c;
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             return GetComponents(typeof(T)).Cast<T>().ToArray();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponents<T>());
         }
 
         public Component[] GetComponents(Type type)
@@ -177,17 +148,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-        }
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponentsInChildren<T>(includeInactive));
-        }
-
-        public void GetComponentsInChildren<T>(List<T> results)
-        {
-            GetComponentsInChildren(false, results);
         }
 
         public Component[] GetComponentsInChildren(Type type)
@@ -252,34 +212,10 @@ namespace UnityEngine
             SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!Lifecycle.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            for (var t = ownTransform; t != null; t = t.parent)
-                received |= Lifecycle.Send(t.gameObject, methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            foreach (var t in ownTransform.SelfAndDescendants())
-                if (t.gameObject.activeInHierarchy)
-                    received |= Lifecycle.Send(t.gameObject, methodName, parameter);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
         }
 
         public static GameObject Find(string name)
@@ -299,21 +235,6 @@ namespace UnityEngine
                 return null;
             }
             return SceneObjects.All().FirstOrDefault(go => go.name == name && go.activeInHierarchy);
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindGameObjectsWithTag(tag).FirstOrDefault();
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return SceneObjects.All().Where(go => go.tag == tag && go.activeInHierarchy).ToArray();
         }
 
         internal override void DestroyNow()

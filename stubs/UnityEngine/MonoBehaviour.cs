@@ -12,8 +12,6 @@ namespace UnityEngine
         internal bool onEnableCalled;
         internal bool started;
 
-        public bool useGUILayout { get; set; }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null)
@@ -46,12 +44,6 @@ namespace UnityEngine
             if (coroutine != null)
                 coroutine.methodName = methodName;
             return coroutine;
-        }
-
-        [Obsolete]
-        public Coroutine StartCoroutine_Auto(IEnumerator routine)
-        {
-            return StartCoroutine(routine);
         }
 
         public void StopCoroutine(Coroutine routine)
@@ -96,21 +88,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             PlayerLoop.invokes.RemoveAll(i => i.owner == this && i.methodName == methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return PlayerLoop.invokes.Any(i => i.owner == this);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return PlayerLoop.invokes.Any(i => i.owner == this && i.methodName == methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

@@ -20,13 +20,6 @@ namespace UnityEngine
             set { var c = this as Component; if (c != null && (object)c.gameObject != null) c.gameObject.name = value; else objectName = value; }
         }
 
-        public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID()
-        {
-            return instanceId;
-        }
-
         public override string ToString()
         {
             return destroyed ? "null" : name + " (" + GetType().FullName + ")";
@@ -130,18 +123,6 @@ namespace UnityEngine
             PlayerLoop.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsNull(obj))
-                return;
-            obj.DestroyNow();
-        }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            DestroyImmediate(obj);
-        }
-
         internal virtual void DestroyNow()
         {
             destroyed = true;
@@ -186,19 +167,5 @@ namespace UnityEngine
             }
             return found.ToArray();
         }
-    }
-
-    [Flags]
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
     }
 }

@@ -1,5 +1,5 @@
 // Stands in for Unity's engine: physics (Collider, BoxCollider, Ray, RaycastHit, Physics). Colliders hold their
-// values; a ray cast hits the enabled box colliders of active objects.
+// values; a ray hits a collider's box (its axis-aligned bounds).
 using System.Linq;
 
 namespace UnityEngine
@@ -8,11 +8,19 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
 
-        public bool isTrigger { get; set; }
-
         public virtual Bounds bounds
         {
             get { return new Bounds(transform.position, Vector3.zero); }
+        }
+
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            float distance;
+            hitInfo = new RaycastHit();
+            if (!enabled || !Physics.Enters(ray, bounds, out distance) || distance > maxDistance)
+                return false;
+            hitInfo = new RaycastHit { collider = this, distance = distance, point = ray.GetPoint(distance) };
+            return true;
         }
     }
 
@@ -28,39 +36,21 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; }
-
-        public float radius { get; set; } = 0.5f;
-    }
-
     public struct Ray
     {
-        Vector3 originValue;
-        Vector3 directionValue;
-
         public Ray(Vector3 origin, Vector3 direction)
         {
-            originValue = origin;
-            directionValue = direction.normalized;
+            this.origin = origin;
+            this.direction = direction.normalized;
         }
 
-        public Vector3 origin
-        {
-            get { return originValue; }
-            set { originValue = value; }
-        }
+        public Vector3 origin { get; private set; }
 
-        public Vector3 direction
-        {
-            get { return directionValue; }
-            set { directionValue = value.normalized; }
-        }
+        public Vector3 direction { get; private set; }
 
         public Vector3 GetPoint(float distance)
         {
-            return originValue + directionValue * distance;
+            return origin + direction * distance;
         }
     }
 
@@ -80,38 +70,26 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = -5;
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-        {
-            return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
-        }
-
-        // The nearest box (by its axis-aligned bounds) that the ray enters within maxDistance.
+        // The nearest collider of the layers in the mask that the ray enters within maxDistance.
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = new RaycastHit();
-            float best = maxDistance;
             bool hit = false;
-            foreach (var collider in Object.FindObjectsOfType<Collider>().Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0))
+            foreach (var collider in Object.FindObjectsOfType<Collider>().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0))
             {
-                float distance;
-                if (Enters(ray, collider.bounds, out distance) && distance <= best)
+                RaycastHit h;
+                if (collider.Raycast(ray, out h, maxDistance))
                 {
-                    best = distance;
-                    hitInfo = new RaycastHit { collider = collider, distance = distance, point = ray.GetPoint(distance) };
+                    maxDistance = h.distance;
+                    hitInfo = h;
                     hit = true;
                 }
             }
             return hit;
         }
 
-        static bool Enters(Ray ray, Bounds box, out float distance)
+        // Where the ray enters the box (the slab method), if it does.
+        internal static bool Enters(Ray ray, Bounds box, out float distance)
         {
             float near = 0f, far = float.PositiveInfinity;
             distance = 0f;

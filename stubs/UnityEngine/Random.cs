@@ -3,26 +3,9 @@ namespace UnityEngine
 {
     public static class Random
     {
-        static System.Random random = new System.Random();
+        static readonly System.Random random = new System.Random();
 
-        public static void InitState(int seed)
-        {
-            random = new System.Random(seed);
-        }
-
-        [System.Obsolete]
-        public static int seed
-        {
-            get { return 0; }
-            set { InitState(value); }
-        }
-
-        public static float value
-        {
-            get { return (float)random.NextDouble(); }
-        }
-
-        // A float in [min, max], both ends included.
+        // A float in [min, max].
         public static float Range(float min, float max)
         {
             return min + (float)random.NextDouble() * (max - min);
@@ -44,23 +27,6 @@ namespace UnityEngine
                 while (v.sqrMagnitude > 1f);
                 return v;
             }
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                Vector2 v;
-                do
-                    v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-                while (v.sqrMagnitude > 1f);
-                return v;
-            }
-        }
-
-        public static Quaternion rotation
-        {
-            get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); }
         }
     }
 }

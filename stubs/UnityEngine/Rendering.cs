@@ -1,20 +1,14 @@
-// Stands in for Unity's engine: rendering (Renderer, Material, Shader, Texture, Mesh, Camera, ...). These hold
-// what is set on them and draw nothing.
-using System;
+// Stands in for Unity's engine: rendering (Renderer, Material, Texture, Mesh, Camera, ...). These hold what is
+// set on them and draw nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public class Renderer : Component
     {
-        Material[] materialList = { new Material((Shader)null) };
+        Material[] materialList = { new Material((Material)null) { name = "Default-Material" } };
 
         public bool enabled { get; set; } = true;
-
-        public bool isVisible
-        {
-            get { return enabled && gameObject.activeInHierarchy; }
-        }
 
         public Material material
         {
@@ -40,11 +34,6 @@ namespace UnityEngine
             set { materialList = value; }
         }
 
-        public Bounds bounds
-        {
-            get { return new Bounds(transform.position, Vector3.zero); }
-        }
-
         public int sortingOrder { get; set; }
 
         public string sortingLayerName { get; set; } = "Default";
@@ -63,94 +52,65 @@ namespace UnityEngine
     {
         Vector3[] points = new Vector3[0];
 
-        public int positionCount
+        public Color startColor { get; set; }
+
+        public Color endColor { get; set; }
+
+        public void SetColors(Color start, Color end)
         {
-            get { return points.Length; }
-            set { Array.Resize(ref points, value); }
+            startColor = start;
+            endColor = end;
+        }
+
+        public void SetVertexCount(int count)
+        {
+            System.Array.Resize(ref points, count);
         }
 
         public void SetPosition(int index, Vector3 position)
         {
             points[index] = position;
         }
-
-        public Vector3 GetPosition(int index)
-        {
-            return points[index];
-        }
-
-        public void SetPositions(Vector3[] positions)
-        {
-            points = (Vector3[])positions.Clone();
-        }
-
-        public float startWidth { get; set; }
-
-        public float endWidth { get; set; }
-
-        public Color startColor { get; set; }
-
-        public Color endColor { get; set; }
-
-        public bool useWorldSpace { get; set; }
     }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name)
-        {
-            return new Shader { name = name };
-        }
-
-        public static int PropertyToID(string name)
-        {
-            return name.GetHashCode();
-        }
-    }
-
+    // Keeps its properties by name.
     public class Material : Object
     {
         readonly Dictionary<string, object> properties = new Dictionary<string, object>();
 
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-            name = shader == null ? "Default-Material" : shader.name;
-        }
-
         public Material(Material source)
         {
-            shader = source.shader;
+            if (source == null)
+                return;
             name = source.name;
+            renderQueue = source.renderQueue;
             properties = new Dictionary<string, object>(source.properties);
         }
-
-        public Shader shader { get; set; }
 
         public int renderQueue { get; set; } = 2000;
 
         public Color color
         {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
+            get { return Get("_Color", Color.white); }
+            set { properties["_Color"] = value; }
         }
 
         public Texture mainTexture
         {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
+            get { return Get<Texture>("_MainTex", null); }
+            set { properties["_MainTex"] = value; }
         }
 
         public Vector2 mainTextureOffset
         {
-            get { return GetTextureOffset("_MainTex"); }
-            set { SetTextureOffset("_MainTex", value); }
+            get { return Get("_MainTex_Offset", Vector2.zero); }
+            set { properties["_MainTex_Offset"] = value; }
         }
 
         public Vector2 mainTextureScale
         {
-            get { return Get("_MainTex_ST", Vector2.one); }
-            set { properties["_MainTex_ST"] = value; }
+            get { return Get("_MainTex_Scale", new Vector2(1f, 1f)); }
+            set { properties["_MainTex_Scale"] = value; }
         }
 
         T Get<T>(string name, T fallback)
@@ -159,69 +119,35 @@ namespace UnityEngine
             return properties.TryGetValue(name, out value) && value is T ? (T)value : fallback;
         }
 
+        // Shaders are not in the repo: every property is taken.
         public bool HasProperty(string name)
         {
             return true;
         }
 
         public void SetColor(string name, Color value) { properties[name] = value; }
-        public Color GetColor(string name) { return Get(name, Color.white); }
         public void SetFloat(string name, float value) { properties[name] = value; }
         public float GetFloat(string name) { return Get(name, 0f); }
         public void SetInt(string name, int value) { properties[name] = value; }
-        public int GetInt(string name) { return Get(name, 0); }
-        public void SetVector(string name, Vector4 value) { properties[name] = value; }
-        public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
-        public void SetTexture(string name, Texture value) { properties[name] = value; }
-        public Texture GetTexture(string name) { return Get<Texture>(name, null); }
-        public void SetTextureOffset(string name, Vector2 value) { properties[name + "_Offset"] = value; }
-        public Vector2 GetTextureOffset(string name) { return Get(name + "_Offset", Vector2.zero); }
-        public void EnableKeyword(string keyword) { properties["keyword:" + keyword] = true; }
-        public void DisableKeyword(string keyword) { properties.Remove("keyword:" + keyword); }
     }
 
     public class Texture : Object
     {
-        public virtual int width { get; set; }
+        public int width { get; protected set; }
 
-        public virtual int height { get; set; }
-
-        public FilterMode filterMode { get; set; }
-
-        public TextureWrapMode wrapMode { get; set; }
+        public int height { get; protected set; }
     }
 
     // A blank texture: its size and pixels are kept, nothing is drawn.
     public class Texture2D : Texture
     {
-        Color[] pixels;
+        readonly Color[] pixels;
 
         public Texture2D(int width, int height)
-            : this(width, height, TextureFormat.RGBA32, false)
-        {
-        }
-
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
             this.width = width;
             this.height = height;
-            this.format = format;
             pixels = new Color[width * height];
-        }
-
-        public TextureFormat format { get; private set; }
-
-        public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
-        public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
-        public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-        public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
-
-        public void Apply()
-        {
-        }
-
-        public void Apply(bool updateMipmaps)
-        {
         }
 
         // The pixels as RGBA bytes.
@@ -230,81 +156,39 @@ namespace UnityEngine
             var data = new byte[pixels.Length * 4];
             for (int i = 0; i < pixels.Length; i++)
             {
-                Color32 c = pixels[i];
-                data[i * 4] = c.r;
-                data[i * 4 + 1] = c.g;
-                data[i * 4 + 2] = c.b;
-                data[i * 4 + 3] = c.a;
+                data[i * 4] = ToByte(pixels[i].r);
+                data[i * 4 + 1] = ToByte(pixels[i].g);
+                data[i * 4 + 2] = ToByte(pixels[i].b);
+                data[i * 4 + 3] = ToByte(pixels[i].a);
             }
             return data;
         }
 
-        public bool LoadImage(byte[] data)
+        static byte ToByte(float f)
         {
-            return data != null && data.Length > 0;
+            return (byte)Mathf.RoundToInt(Mathf.Clamp01(f) * 255f);
         }
-
-        public byte[] EncodeToPNG()
-        {
-            return new byte[0];
-        }
-
-        public static Texture2D whiteTexture
-        {
-            get { return new Texture2D(4, 4); }
-        }
-    }
-
-    public enum TextureFormat
-    {
-        Alpha8 = 1,
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5
-    }
-
-    public enum FilterMode
-    {
-        Point,
-        Bilinear,
-        Trilinear
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat,
-        Clamp
     }
 
     public class Mesh : Object
     {
         public Vector3[] vertices { get; set; } = new Vector3[0];
 
-        public Vector3[] normals { get; set; } = new Vector3[0];
-
         public Vector2[] uv { get; set; } = new Vector2[0];
-
-        public Color[] colors { get; set; } = new Color[0];
 
         public int[] triangles { get; set; } = new int[0];
 
-        public Bounds bounds { get; set; }
-
-        public void Clear()
-        {
-            vertices = new Vector3[0];
-            normals = new Vector3[0];
-            uv = new Vector2[0];
-            colors = new Color[0];
-            triangles = new int[0];
-        }
+        public Bounds bounds { get; private set; }
 
         public void MarkDynamic()
         {
         }
 
-        public void RecalculateNormals()
+        public void Clear()
         {
+            vertices = new Vector3[0];
+            uv = new Vector2[0];
+            triangles = new int[0];
         }
 
         public void RecalculateBounds()
@@ -320,17 +204,13 @@ namespace UnityEngine
 
     public class MeshFilter : Component
     {
-        public Mesh mesh { get; set; }
-
-        public Mesh sharedMesh
-        {
-            get { return mesh; }
-            set { mesh = value; }
-        }
+        public Mesh sharedMesh { get; set; }
     }
 
+    // A camera over the screen: an orthographic projection, 5 world units from its centre to the top edge.
     public class Camera : Behaviour
     {
+        const float halfHeight = 5f;
         static readonly List<Camera> cameras = new List<Camera>();
 
         public Camera()
@@ -338,70 +218,40 @@ namespace UnityEngine
             cameras.Add(this);
         }
 
+        // The first enabled camera tagged "MainCamera", as in Unity.
         public static Camera main
         {
             get
             {
                 cameras.RemoveAll(c => !c);
-                return cameras.Find(c => c.isActiveAndEnabled && c.CompareTag("MainCamera"));
+                return cameras.Find(c => c.isActiveAndEnabled && c.gameObject.tag == "MainCamera");
             }
         }
-
-        public static Camera[] allCameras
-        {
-            get
-            {
-                cameras.RemoveAll(c => !c);
-                return cameras.FindAll(c => c.isActiveAndEnabled).ToArray();
-            }
-        }
-
-        public float fieldOfView { get; set; } = 60f;
-
-        public float orthographicSize { get; set; } = 5f;
-
-        public bool orthographic { get; set; }
-
-        public float nearClipPlane { get; set; } = 0.3f;
-
-        public float farClipPlane { get; set; } = 1000f;
-
-        public float depth { get; set; }
 
         public int cullingMask { get; set; } = -1;
 
-        public Color backgroundColor { get; set; }
-
-        public CameraClearFlags clearFlags { get; set; }
-
-        public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+        public float depth { get; set; }
 
         public float aspect
         {
             get { return (float)Screen.width / Screen.height; }
         }
 
-        public int pixelWidth
+        public Rect pixelRect
         {
-            get { return Screen.width; }
+            get { return new Rect(0f, 0f, Screen.width, Screen.height); }
         }
 
-        public int pixelHeight
+        Vector3 ScreenToWorldPoint(Vector3 position)
         {
-            get { return Screen.height; }
-        }
-
-        // Screen pixels to the world: an orthographic projection of the screen onto the camera's plane.
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            float unitsPerPixel = orthographicSize * 2f / Screen.height;
+            float unitsPerPixel = halfHeight * 2f / Screen.height;
             var local = new Vector3((position.x - Screen.width / 2f) * unitsPerPixel, (position.y - Screen.height / 2f) * unitsPerPixel, position.z);
             return transform.TransformPoint(local);
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
-            float pixelsPerUnit = Screen.height / (orthographicSize * 2f);
+            float pixelsPerUnit = Screen.height / (halfHeight * 2f);
             var local = transform.InverseTransformPoint(position);
             return new Vector3(local.x * pixelsPerUnit + Screen.width / 2f, local.y * pixelsPerUnit + Screen.height / 2f, local.z);
         }
@@ -419,21 +269,7 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 position)
         {
-            var origin = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-            return new Ray(origin, transform.forward);
+            return new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, 0f)), transform.TransformDirection(Vector3.forward));
         }
-
-        public void Render()
-        {
-        }
-    }
-
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
     }
 }

@@ -98,36 +98,6 @@ namespace UnityEngine
             return Placeholder(path, type);
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            return LoadAll(path, typeof(T)).Cast<T>().ToArray();
-        }
-
-        public static Object[] LoadAll(string path)
-        {
-            return LoadAll(path, typeof(Object));
-        }
-
-        // Everything under the folder that loads as the type.
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            var dir = Folder == null ? null : Path.Combine(Folder, path);
-            if (dir == null || !Directory.Exists(dir))
-                return new Object[0];
-            return Directory.GetFiles(dir, "*", SearchOption.AllDirectories)
-                .Select(f => Path.GetRelativePath(Folder, f).Replace('\\', '/'))
-                .Select(f => f.EndsWith(".view.json") ? f.Substring(0, f.Length - ".view.json".Length) : Path.ChangeExtension(f, null))
-                .Distinct()
-                .Select(p => Load(p, systemTypeInstance))
-                .Where(o => o != null)
-                .ToArray();
-        }
-
-        public static ResourceRequest LoadAsync(string path)
-        {
-            return LoadAsync(path, typeof(Object));
-        }
-
         public static ResourceRequest LoadAsync<T>(string path) where T : Object
         {
             return LoadAsync(path, typeof(T));
@@ -191,7 +161,7 @@ namespace UnityEngine
             if (type == typeof(Texture) || type == typeof(Texture2D))
                 asset = new Texture2D(4, 4);
             else if (type == typeof(Material))
-                asset = new Material((Shader)null);
+                asset = new Material((Material)null);
             else if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null)
                 return null;
             else

@@ -100,7 +100,6 @@ namespace UnityEngine.SceneManagement
                     root.DestroyNow();
                 loaded.Clear();
                 activeName = sceneName;
-                Time.levelLoadTime = Time.time;
             }
             loaded.Remove(sceneName);
             loaded.Add(sceneName);

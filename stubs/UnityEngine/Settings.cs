@@ -10,18 +10,11 @@ namespace UnityEngine
             Debug.Log("PlayFullScreenMovie: " + path);
             return true;
         }
-
-        public static void Vibrate()
-        {
-        }
     }
 
     public enum FullScreenMovieControlMode
     {
-        Full,
-        Minimal,
-        CancelOnInput,
-        Hidden
+        CancelOnInput = 2
     }
 
     public struct LayerMask
@@ -38,9 +31,5 @@ namespace UnityEngine
     public static class RenderSettings
     {
         public static Color ambientLight { get; set; }
-
-        public static bool fog { get; set; }
-
-        public static Color fogColor { get; set; }
     }
 }

@@ -14,8 +14,6 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser : IUserProfile
     {
         void Authenticate(Action<bool> callback);
-
-        bool authenticated { get; }
     }
 
     public interface ISocialPlatform
@@ -33,11 +31,6 @@ namespace UnityEngine.SocialPlatforms
         public string id
         {
             get { return "0"; }
-        }
-
-        public bool authenticated
-        {
-            get { return false; }
         }
 
         public void Authenticate(Action<bool> callback)

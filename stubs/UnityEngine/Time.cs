@@ -1,4 +1,5 @@
-// Stands in for Unity's engine (UnityEngine.Time): game time advances one fixed step a frame (PlayerLoop).
+// Stands in for Unity's engine (UnityEngine.Time): game time advances one fixed step a frame (PlayerLoop);
+// realtimeSinceStartup is the real clock.
 using System.Diagnostics;
 
 namespace UnityEngine
@@ -9,30 +10,12 @@ namespace UnityEngine
 
         public static float time { get; private set; }
 
-        public static float unscaledTime { get; private set; }
-
-        public static float deltaTime { get; private set; }
-
-        public static float unscaledDeltaTime { get; private set; }
-
-        public static float smoothDeltaTime
-        {
-            get { return deltaTime; }
-        }
-
-        public static float timeSinceLevelLoad
-        {
-            get { return time - levelLoadTime; }
-        }
-
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-
-        public static float fixedTime
+        public static float unscaledTime
         {
             get { return time; }
         }
 
-        public static float timeScale { get; set; } = 1f;
+        public static float deltaTime { get; private set; }
 
         public static int frameCount { get; private set; }
 
@@ -41,15 +24,11 @@ namespace UnityEngine
             get { return (float)clock.Elapsed.TotalSeconds; }
         }
 
-        internal static float levelLoadTime;
-
         internal static void Advance(float step)
         {
             frameCount++;
-            unscaledDeltaTime = step;
-            deltaTime = step * timeScale;
-            unscaledTime += step;
-            time += deltaTime;
+            deltaTime = step;
+            time += step;
         }
     }
 }

@@ -109,23 +109,10 @@ namespace UnityEngine
             return Find(name);
         }
 
-        public bool IsChildOf(Transform p)
-        {
-            for (var t = this; t != null; t = t.parentTransform)
-                if (t == p)
-                    return true;
-            return false;
-        }
-
         public void DetachChildren()
         {
             foreach (var child in children.ToArray())
                 child.SetParent(null, true);
-        }
-
-        public int GetSiblingIndex()
-        {
-            return parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
         }
 
         public void SetSiblingIndex(int index)
@@ -135,16 +122,6 @@ namespace UnityEngine
             var siblings = parentTransform.children;
             siblings.Remove(this);
             siblings.Insert(Math.Max(0, Math.Min(index, siblings.Count)), this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
         }
 
         public Vector3 localPosition
@@ -197,7 +174,6 @@ namespace UnityEngine
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
-            set { rotation = Quaternion.LookRotation(value); }
         }
 
         public Vector3 right
@@ -232,19 +208,9 @@ namespace UnityEngine
             return rotation * direction;
         }
 
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
-        }
-
         public Vector3 InverseTransformVector(Vector3 vector)
         {
             return InverseTransformPoint(vector) - InverseTransformPoint(Vector3.zero);
-        }
-
-        public Vector3 TransformVector(Vector3 vector)
-        {
-            return TransformPoint(vector) - TransformPoint(Vector3.zero);
         }
 
         public void Translate(Vector3 translation)
@@ -293,13 +259,6 @@ namespace UnityEngine
                 localRotation = localRotation * q;
             else
                 rotation = q * rotation;
-        }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            var q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
         }
 
         public void LookAt(Transform target)

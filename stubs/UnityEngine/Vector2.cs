@@ -1,5 +1,6 @@
-// Stands in for Unity's engine (UnityEngine.Vector2, Vector4): points and directions in 2D and 4D, computed for real.
+// Stands in for Unity's engine (UnityEngine.Vector2): a point or direction in 2D, computed for real.
 using System;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -16,26 +17,10 @@ namespace UnityEngine
         }
 
         public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-        public static Vector2 one { get { return new Vector2(1f, 1f); } }
-        public static Vector2 up { get { return new Vector2(0f, 1f); } }
-        public static Vector2 down { get { return new Vector2(0f, -1f); } }
-        public static Vector2 left { get { return new Vector2(-1f, 0f); } }
-        public static Vector2 right { get { return new Vector2(1f, 0f); } }
-
-        public float this[int index]
-        {
-            get { return index == 0 ? x : index == 1 ? y : throw new IndexOutOfRangeException("Invalid Vector2 index!"); }
-            set
-            {
-                if (index == 0) x = value;
-                else if (index == 1) y = value;
-                else throw new IndexOutOfRangeException("Invalid Vector2 index!");
-            }
-        }
 
         public float magnitude
         {
-            get { return (float)Math.Sqrt(x * x + y * y); }
+            get { return (float)Math.Sqrt(sqrMagnitude); }
         }
 
         public float sqrMagnitude
@@ -52,30 +37,9 @@ namespace UnityEngine
             }
         }
 
-        public void Normalize()
-        {
-            this = normalized;
-        }
-
-        public void Set(float newX, float newY)
-        {
-            x = newX;
-            y = newY;
-        }
-
-        public static float Dot(Vector2 a, Vector2 b)
-        {
-            return a.x * b.x + a.y * b.y;
-        }
-
         public static float Distance(Vector2 a, Vector2 b)
         {
             return (a - b).magnitude;
-        }
-
-        public static Vector2 Scale(Vector2 a, Vector2 b)
-        {
-            return new Vector2(a.x * b.x, a.y * b.y);
         }
 
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
@@ -84,21 +48,13 @@ namespace UnityEngine
             return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
         }
 
-        public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
-        {
-            var delta = target - current;
-            float d = delta.magnitude;
-            if (d <= maxDistanceDelta || d == 0f)
-                return target;
-            return current + delta / d * maxDistanceDelta;
-        }
-
+        // The unsigned angle between the two, in degrees.
         public static float Angle(Vector2 from, Vector2 to)
         {
             float d = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
             if (d < 1E-15f)
                 return 0f;
-            return (float)Math.Acos(Mathf.Clamp(Dot(from, to) / d, -1f, 1f)) * Mathf.Rad2Deg;
+            return (float)Math.Acos(Mathf.Clamp((from.x * to.x + from.y * to.y) / d, -1f, 1f)) * Mathf.Rad2Deg;
         }
 
         public static Vector2 ClampMagnitude(Vector2 vector, float maxLength)
@@ -106,24 +62,14 @@ namespace UnityEngine
             return vector.sqrMagnitude > maxLength * maxLength ? vector.normalized * maxLength : vector;
         }
 
-        public static Vector2 Min(Vector2 a, Vector2 b)
-        {
-            return new Vector2(Math.Min(a.x, b.x), Math.Min(a.y, b.y));
-        }
-
-        public static Vector2 Max(Vector2 a, Vector2 b)
-        {
-            return new Vector2(Math.Max(a.x, b.x), Math.Max(a.y, b.y));
-        }
-
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
         public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator *(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
         public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
 
+        // Equal when closer than 1e-5, as in Unity.
         public static bool operator ==(Vector2 a, Vector2 b)
         {
             return (a - b).sqrMagnitude < 9.99999944E-11f;
@@ -146,51 +92,7 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
-        }
-    }
-
-    [Serializable]
-    public struct Vector4
-    {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
-
-        public Vector4(float x, float y, float z, float w)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-            this.w = w;
-        }
-
-        public Vector4(float x, float y, float z)
-            : this(x, y, z, 0f)
-        {
-        }
-
-        public static Vector4 zero { get { return new Vector4(0f, 0f, 0f, 0f); } }
-        public static Vector4 one { get { return new Vector4(1f, 1f, 1f, 1f); } }
-
-        public static Vector4 operator +(Vector4 a, Vector4 b) { return new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w); }
-        public static Vector4 operator -(Vector4 a, Vector4 b) { return new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w); }
-        public static Vector4 operator *(Vector4 a, float d) { return new Vector4(a.x * d, a.y * d, a.z * d, a.w * d); }
-
-        public static implicit operator Vector4(Vector3 v)
-        {
-            return new Vector4(v.x, v.y, v.z, 0f);
-        }
-
-        public static implicit operator Vector3(Vector4 v)
-        {
-            return new Vector3(v.x, v.y, v.z);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
+            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
         }
     }
 }

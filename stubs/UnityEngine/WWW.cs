@@ -117,11 +117,6 @@ namespace UnityEngine
             get { return done ? 1f : 0f; }
         }
 
-        public float uploadProgress
-        {
-            get { return done ? 1f : 0f; }
-        }
-
         public override bool keepWaiting
         {
             get { return !done; }
@@ -152,11 +147,6 @@ namespace UnityEngine
             get { return done ? received : new Dictionary<string, string>(); }
         }
 
-        public Texture2D texture
-        {
-            get { return new Texture2D(4, 4); }
-        }
-
         public AssetBundle assetBundle
         {
             get { return null; }
@@ -164,16 +154,6 @@ namespace UnityEngine
 
         public void Dispose()
         {
-        }
-
-        public static string EscapeURL(string s)
-        {
-            return Uri.EscapeDataString(s);
-        }
-
-        public static string UnEscapeURL(string s)
-        {
-            return Uri.UnescapeDataString(s.Replace('+', ' '));
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version)
