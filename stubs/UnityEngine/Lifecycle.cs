@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     static class Lifecycle
     {
-        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
         // The MonoBehaviours that have been woken (Awake called) and not destroyed, in that order.
         internal static readonly List<MonoBehaviour> awake = new List<MonoBehaviour>();
@@ -127,9 +127,12 @@ namespace UnityEngine
 
         internal static MethodInfo Find(Type type, string name, int parameters)
         {
-            string key = type.AssemblyQualifiedName + ":" + name + ":" + parameters;
+            Dictionary<string, MethodInfo> ofType;
+            if (!methods.TryGetValue(type, out ofType))
+                methods[type] = ofType = new Dictionary<string, MethodInfo>();
+            string key = name + "/" + parameters;
             MethodInfo found;
-            if (methods.TryGetValue(key, out found))
+            if (ofType.TryGetValue(key, out found))
                 return found;
             for (var t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
@@ -138,7 +141,7 @@ namespace UnityEngine
                 if (found != null)
                     break;
             }
-            methods[key] = found;
+            ofType[key] = found;
             return found;
         }
     }

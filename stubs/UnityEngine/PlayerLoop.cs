@@ -1,11 +1,11 @@
 // Stands in for Unity's engine: the frame loop. The host calls UnityEngine.PlayerLoop.RunFrame() (stand-in
 // only) once a frame: time advances one fixed step, then Start, Update, Invoke, coroutines, LateUpdate,
-// end-of-frame coroutines and the destruction of the objects destroyed in the frame, in Unity's order.
+// end-of-frame coroutines, scene loads and the destruction of the objects destroyed in the frame, in Unity's
+// order. PlayerLoop.Quit() (stand-in only) ends the game as Unity does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -33,8 +33,23 @@ namespace UnityEngine
         static readonly List<PendingDestroy> destroys = new List<PendingDestroy>();
         static readonly List<Action> endOfFrame = new List<Action>();
 
+        internal static bool inFrame;
+
         // Runs one frame (stand-in only).
         public static void RunFrame()
+        {
+            inFrame = true;
+            try
+            {
+                Frame();
+            }
+            finally
+            {
+                inFrame = false;
+            }
+        }
+
+        static void Frame()
         {
             Time.Advance(FrameStep);
 
@@ -79,6 +94,13 @@ namespace UnityEngine
                 if (d.target)
                     d.target.DestroyNow();
             }
+        }
+
+        // Ends the game as Unity does on quitting: OnApplicationQuit to every live behaviour (stand-in only).
+        public static void Quit()
+        {
+            foreach (var mb in Lifecycle.awake.ToArray())
+                Lifecycle.Call(mb, "OnApplicationQuit");
         }
 
         // Runs an action at the end of the current frame (or of the next one when called between frames).

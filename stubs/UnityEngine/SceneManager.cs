@@ -86,7 +86,23 @@ namespace UnityEngine.SceneManagement
             LoadScene(sceneName, LoadSceneMode.Single);
         }
 
+        // Within a frame the scene loads at its end, as in Unity (in the next frame); between frames, now.
         public static void LoadScene(string sceneName, LoadSceneMode mode)
+        {
+            if (PlayerLoop.inFrame)
+            {
+                loading++;
+                PlayerLoop.AtEndOfFrame(() =>
+                {
+                    loading--;
+                    Load(sceneName, mode);
+                });
+            }
+            else
+                Load(sceneName, mode);
+        }
+
+        static void Load(string sceneName, LoadSceneMode mode)
         {
             Action build;
             if (!builders.TryGetValue(sceneName, out build))
@@ -130,7 +146,7 @@ namespace UnityEngine.SceneManagement
             PlayerLoop.AtEndOfFrame(() =>
             {
                 loading--;
-                LoadScene(sceneName, mode);
+                Load(sceneName, mode);
                 operation.Complete();
             });
             return operation;
