@@ -86,7 +86,23 @@ namespace UnityEngine.SceneManagement
             LoadScene(sceneName, LoadSceneMode.Single);
         }
 
+        // Within a frame the scene loads at its end, as in Unity (in the next frame); between frames, now.
         public static void LoadScene(string sceneName, LoadSceneMode mode)
+        {
+            if (PlayerLoop.inFrame)
+            {
+                loading++;
+                PlayerLoop.AtEndOfFrame(() =>
+                {
+                    loading--;
+                    Load(sceneName, mode);
+                });
+            }
+            else
+                Load(sceneName, mode);
+        }
+
+        static void Load(string sceneName, LoadSceneMode mode)
         {
             Action build;
             if (!builders.TryGetValue(sceneName, out build))
@@ -100,7 +116,6 @@ namespace UnityEngine.SceneManagement
                     root.DestroyNow();
                 loaded.Clear();
                 activeName = sceneName;
-                Time.levelLoadTime = Time.time;
             }
             loaded.Remove(sceneName);
             loaded.Add(sceneName);
@@ -131,7 +146,7 @@ namespace UnityEngine.SceneManagement
             PlayerLoop.AtEndOfFrame(() =>
             {
                 loading--;
-                LoadScene(sceneName, mode);
+                Load(sceneName, mode);
                 operation.Complete();
             });
             return operation;
