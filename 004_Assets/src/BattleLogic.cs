@@ -441,7 +441,7 @@ namespace BattleLogic
 
         public void Surrender(BaseHeroPlayer surrenderedPlayer)
         {
-            this.Players = Players.Where(player => player == surrenderedPlayer).ToList();
+            this.Players = Players.Where(player => player != surrenderedPlayer).ToList();
         }
 
         public void ExecuteSideEffects()
