@@ -124,6 +124,32 @@ namespace Tests.BattleLogic
         }
 
         [Fact]
+        public void LockFromTheArmyJsonHoldsBothUnitsAndWeakensTheTargetForItsTurns()
+        {
+            var locker = battle.UnitAt(6, 1);
+            var target = battle.UnitAt(0, 1);
+            var bowmen = battle.UnitAt(1, 2);
+            locker.Move(Board.TileAt(1, 1), Board);
+            var lockAbility = locker.Abilities.OfType<LockAbility>().Single();
+            Assert.Equal(1.5, lockAbility.DamageMultiplier);
+            var before = bowmen.PhysicalDamagePrediction(target, bowmen.CurrentTile);
+
+            lockAbility.BuildActionTo(locker.CurrentTile, new[] { target.CurrentTile }, Board).Apply(battle.State);
+            Assert.Equal(0, target.UnitStats.Movement);
+            Assert.Equal(0, locker.UnitStats.Movement);
+            Assert.False(target.CanBeRelocated);
+            Assert.True(bowmen.PhysicalDamagePrediction(target, bowmen.CurrentTile).Min > before.Min);
+
+            for (var i = 0; i < 3; i++)
+            {
+                battle.State.NextPlayer();
+            }
+            Assert.Equal(3, target.UnitStats.Movement);
+            Assert.Equal(3, locker.UnitStats.Movement);
+            Assert.True(target.CanBeRelocated);
+        }
+
+        [Fact]
         public void LastSideWithUnitsWinsAndSurrenderLoses()
         {
             var red = battle.State.Players[0];

@@ -26,6 +26,7 @@ namespace BattleExtension.Configuration{
     public class LightningAttackDefinition : ILightningAttackDefinition
     {
         public LightningAttackDefinition()
+            : this(0, false, 1)
         {
         }
 
@@ -57,6 +58,7 @@ namespace BattleExtension.Configuration{
     public class MonsterSlayerDefinition : IMonsterSlayerDefinition
     {
         public MonsterSlayerDefinition()
+            : this(0, 0, 1)
         {
         }
 
@@ -88,6 +90,7 @@ namespace BattleExtension.Configuration{
     public class MasterOfPlainsDefinition : IMasterOfPlainsDefinition
     {
         public MasterOfPlainsDefinition()
+            : this(0, 1)
         {
         }
 
@@ -115,6 +118,7 @@ namespace BattleExtension.Configuration{
     public class LockDefinition : ILockDefinition
     {
         public LockDefinition()
+            : this(0, 0, 0, 1)
         {
         }
 
@@ -150,6 +154,7 @@ namespace BattleExtension.Configuration{
     public class HealingPresenceDefinition : IHealingPresenceDefinition
     {
         public HealingPresenceDefinition()
+            : this(0, 1)
         {
         }
 
@@ -177,6 +182,7 @@ namespace BattleExtension.Configuration{
     public class TreeOfHealingDefinition : ITreeOfHealingDefinition
     {
         public TreeOfHealingDefinition()
+            : this(0, 0, 0, 0, 1)
         {
         }
 
@@ -216,6 +222,7 @@ namespace BattleExtension.Configuration{
     public class DevourDefinition: IDevourDefinition
     {
         public DevourDefinition()
+            : this(0, 1)
         {
         }
 
@@ -243,6 +250,7 @@ namespace BattleExtension.Configuration{
     public class SlamDefinition : ISlamDefinition
     {
         public SlamDefinition()
+            : this(0, 0, 1)
         {
         }
 
@@ -274,6 +282,7 @@ namespace BattleExtension.Configuration{
     public class DeviousStrikeDefinition: IDeviousStrikeDefinition
     {
         public DeviousStrikeDefinition()
+            : this(0, 0, 0, 1)
         {
         }
 
@@ -309,6 +318,7 @@ namespace BattleExtension.Configuration{
     public class WeaknessDefinition: IWeaknessDefinition
     {
         public WeaknessDefinition()
+            : this(0, 0, 0, 1)
         {
         }
 
@@ -344,6 +354,7 @@ namespace BattleExtension.Configuration{
     public class TreeOfCorruptionDefinition : ITreeOfCorruptionDefinition
     {
         public TreeOfCorruptionDefinition()
+            : this(0, 0, 0, 0, 1)
         {
         }
 
@@ -383,6 +394,7 @@ namespace BattleExtension.Configuration{
     public class ThickSkinDefinition: IThickSkinDefinition
     {
         public ThickSkinDefinition()
+            : this(0, 1)
         {
         }
 
@@ -410,6 +422,7 @@ namespace BattleExtension.Configuration{
     public class DeviousStepDefinition: IDeviousStepDefinition
     {
         public DeviousStepDefinition()
+            : this(0, 0, 1)
         {
         }
 
@@ -441,6 +454,7 @@ namespace BattleExtension.Configuration{
     public class MagicalAuraDefinition: IMagicalAuraDefinition
     {
         public MagicalAuraDefinition()
+            : this(0, 1)
         {
         }
 
@@ -468,6 +482,7 @@ namespace BattleExtension.Configuration{
     public class BloodFrenzyDefinition: IBloodFrenzyDefinition
     {
         public BloodFrenzyDefinition()
+            : this(0, 0, 1)
         {
         }
 
@@ -499,6 +514,7 @@ namespace BattleExtension.Configuration{
     public class TaintingPresenceDefinition: ITaintingPresenceDefinition
     {
         public TaintingPresenceDefinition()
+            : this(0, 1)
         {
         }
 
