@@ -1,5 +1,4 @@
 using UnityEngine;
-using ScrollCamera;
 
 public class GridUtils {
 
