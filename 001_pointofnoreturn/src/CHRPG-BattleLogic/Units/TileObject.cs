@@ -32,7 +32,11 @@ namespace BattleLogic.Units
 
         public bool TurnFinished { get; set; }
 
+        public bool CanBeRelocated { get; set; }
+
         public bool HasMoved { get; private set; }
+
+        public int MovedDistance { get; private set; }
         
         public bool ExistsOnBoard
         {
@@ -43,7 +47,7 @@ namespace BattleLogic.Units
         
         public GameStateEventDispatcher EventDispatcher { get; set; }
 
-        public void AddToBoard(ITile tile, Board board)
+        public void AddToBoard(ITile tile, Board board, SpawnContext context = null)
         {
             if (tile == null || this.board != null)
                 return;
@@ -56,7 +60,7 @@ namespace BattleLogic.Units
             tile.AddUnit(this, board);
             if (EventDispatcher != null && this is BaseUnit)
             {
-                EventDispatcher.EmitEvent(new UnitAddedEvent(this as BaseUnit, tile));
+                EventDispatcher.EmitEvent(new UnitAddedEvent(this as BaseUnit, tile, context));
             }
             
             CurrentTile = tile;
@@ -94,6 +98,8 @@ namespace BattleLogic.Units
             if (destination.IsEmpty(board))
             {
                 IGameStateEvent unitMovedEvent = new UnitMovedEvent(this, CurrentTile, destination, board, teleport);
+                var path = ((UnitMovedEvent)unitMovedEvent).Path;
+                MovedDistance = path == null ? 0 : path.Count - 1;
                 OnBeforeMove();
                 CurrentTile.Clean(board);
                 CurrentTile = destination;
@@ -179,6 +185,7 @@ namespace BattleLogic.Units
         {
             TurnFinished = false;
             HasMoved = false;
+            MovedDistance = 0;
         }
 
         public virtual bool IsTurnOver()

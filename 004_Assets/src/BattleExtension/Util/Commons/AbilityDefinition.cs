@@ -1,7 +1,6 @@
 namespace BattleExtension.Configuration
 {
   using Enumerations;
-  using Interfaces.Configuration;
 
     public class AbilityDefinition : IAbilityDefinition
     {
@@ -9,6 +8,11 @@ namespace BattleExtension.Configuration
         {
             Type = type;
             Count = count;
+        }
+
+        public AbilityDefinition(AbilityTypes type)
+            : this(type, 1)
+        {
         }
 
         public AbilityDefinition(IAbilityDefinition copyFrom)

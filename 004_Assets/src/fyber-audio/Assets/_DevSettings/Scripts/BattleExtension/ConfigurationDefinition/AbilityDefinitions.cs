@@ -1,5 +1,4 @@
 using System;
-using Substance.Json;
 using BattleExtension.Enumerations;
 
 namespace BattleExtension.Configuration{
@@ -26,6 +25,10 @@ namespace BattleExtension.Configuration{
 
     public class LightningAttackDefinition : ILightningAttackDefinition
     {
+        public LightningAttackDefinition()
+        {
+        }
+
         public LightningAttackDefinition( double ignitionChance, bool damageFalloff,int count)
         {
             IgnitionChance = ignitionChance;
@@ -53,6 +56,10 @@ namespace BattleExtension.Configuration{
 
     public class MonsterSlayerDefinition : IMonsterSlayerDefinition
     {
+        public MonsterSlayerDefinition()
+        {
+        }
+
         public MonsterSlayerDefinition(double multiplier, double stackThreshold,int count)
         {
             Multiplier = multiplier;
@@ -80,6 +87,10 @@ namespace BattleExtension.Configuration{
 
     public class MasterOfPlainsDefinition : IMasterOfPlainsDefinition
     {
+        public MasterOfPlainsDefinition()
+        {
+        }
+
         public MasterOfPlainsDefinition(double bonusMultiplier,int count)
         {
             MultiplierBonus = bonusMultiplier;
@@ -103,6 +114,10 @@ namespace BattleExtension.Configuration{
 
     public class LockDefinition : ILockDefinition
     {
+        public LockDefinition()
+        {
+        }
+
         public LockDefinition( double damageMultiplier, double attackMultiplier, int buffExpireTurns, int count)
         {
             DamageMultiplier = damageMultiplier;
@@ -134,6 +149,10 @@ namespace BattleExtension.Configuration{
 
     public class HealingPresenceDefinition : IHealingPresenceDefinition
     {
+        public HealingPresenceDefinition()
+        {
+        }
+
         public HealingPresenceDefinition( double healPercentage, int count)
         {
             HealPercentage = healPercentage;
@@ -157,6 +176,10 @@ namespace BattleExtension.Configuration{
 
     public class TreeOfHealingDefinition : ITreeOfHealingDefinition
     {
+        public TreeOfHealingDefinition()
+        {
+        }
+
         public TreeOfHealingDefinition( double healMultiplier, int treeExpireTurns, int treeHP, int castRange, int count)
         {
             HealMultiplier = healMultiplier;
@@ -192,6 +215,10 @@ namespace BattleExtension.Configuration{
 
     public class DevourDefinition: IDevourDefinition
     {
+        public DevourDefinition()
+        {
+        }
+
         public DevourDefinition(double multiplier,int count)
         {
             Multiplier = multiplier;
@@ -215,6 +242,10 @@ namespace BattleExtension.Configuration{
 
     public class SlamDefinition : ISlamDefinition
     {
+        public SlamDefinition()
+        {
+        }
+
         public SlamDefinition(double damageFactor, int rangeAroundTarget, int count)
         {
             DamageFactor = damageFactor;
@@ -242,6 +273,10 @@ namespace BattleExtension.Configuration{
 
     public class DeviousStrikeDefinition: IDeviousStrikeDefinition
     {
+        public DeviousStrikeDefinition()
+        {
+        }
+
         public DeviousStrikeDefinition(double critChanceOverwriteFactor, double lightningJumpChanceOverwriteFactor, int minHPLost, int count)
         {
             CritChanceOverwriteFactor = critChanceOverwriteFactor;
@@ -273,6 +308,10 @@ namespace BattleExtension.Configuration{
 
     public class WeaknessDefinition: IWeaknessDefinition
     {
+        public WeaknessDefinition()
+        {
+        }
+
         public WeaknessDefinition( int buffExpireTurns, double initialAttackDamageFactor, double otherAttacksDamageFactor, int count)
         {
             InitialAttackDamageFactor = initialAttackDamageFactor;
@@ -304,6 +343,10 @@ namespace BattleExtension.Configuration{
 
     public class TreeOfCorruptionDefinition : ITreeOfCorruptionDefinition
     {
+        public TreeOfCorruptionDefinition()
+        {
+        }
+
         public TreeOfCorruptionDefinition(double damageMultiplier, int treeExpireTurns, int treeHP, int castRange, int count)
         {
             DamageMultiplier = damageMultiplier;
@@ -339,6 +382,10 @@ namespace BattleExtension.Configuration{
 
     public class ThickSkinDefinition: IThickSkinDefinition
     {
+        public ThickSkinDefinition()
+        {
+        }
+
         public ThickSkinDefinition(double damageBonus, int count)
         {
             DamageBonus = damageBonus;
@@ -362,6 +409,10 @@ namespace BattleExtension.Configuration{
 
     public class DeviousStepDefinition: IDeviousStepDefinition
     {
+        public DeviousStepDefinition()
+        {
+        }
+
         public DeviousStepDefinition(double damageReductionFactor, int numAffectedAttacksPerTurn, int count)
         {
             DamageReductionFactor = damageReductionFactor;
@@ -389,6 +440,10 @@ namespace BattleExtension.Configuration{
 
     public class MagicalAuraDefinition: IMagicalAuraDefinition
     {
+        public MagicalAuraDefinition()
+        {
+        }
+
         public MagicalAuraDefinition(double damageReductionFactor, int count)
         {
             DamageReductionFactor = damageReductionFactor;
@@ -412,6 +467,10 @@ namespace BattleExtension.Configuration{
 
     public class BloodFrenzyDefinition: IBloodFrenzyDefinition
     {
+        public BloodFrenzyDefinition()
+        {
+        }
+
         public BloodFrenzyDefinition(double activateIfBelowHP, double damangeBonus, int count)
         {
             ActivateIfBelowHP = activateIfBelowHP;
@@ -439,6 +498,10 @@ namespace BattleExtension.Configuration{
 
     public class TaintingPresenceDefinition: ITaintingPresenceDefinition
     {
+        public TaintingPresenceDefinition()
+        {
+        }
+
         public TaintingPresenceDefinition(double damageMultiplier, int count)
         {
             DamageMultiplier = damageMultiplier;
