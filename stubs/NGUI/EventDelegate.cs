@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
+[System.Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
@@ -10,7 +11,10 @@ public class EventDelegate
 	public MonoBehaviour target;
 	public string methodName;
 
-	Callback mCallback;
+	[System.NonSerialized] Callback mCallback;
+
+	// For views and copies, which fill in the target and method name.
+	EventDelegate() { }
 
 	public EventDelegate(Callback call)
 	{

@@ -8,8 +8,8 @@ public class UIButton : MonoBehaviour
 	public GameObject tweenTarget;
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
-	bool mIsEnabled = true;
-	string mNormalSprite;
+	[SerializeField] bool mIsEnabled = true;
+	[SerializeField] string mNormalSprite;
 
 	public bool isEnabled
 	{

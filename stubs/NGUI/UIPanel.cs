@@ -8,7 +8,7 @@ public class UIPanel : UIRect
 	public Vector4 baseClipRegion = new Vector4(0f, 0f, 300f, 200f);
 	public Vector2 clipOffset;
 
-	float mAlpha = 1f;
+	[SerializeField] float mAlpha = 1f;
 
 	public override float alpha
 	{

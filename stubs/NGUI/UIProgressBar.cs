@@ -7,7 +7,7 @@ public class UIProgressBar : MonoBehaviour
 	public UIWidget foregroundWidget;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
-	float mValue = 1f;
+	[SerializeField] float mValue = 1f;
 
 	public float value
 	{

@@ -11,6 +11,7 @@ public abstract class UIRect : MonoBehaviour
 		OnlyOnEnable,
 	}
 
+	[System.Serializable]
 	public class AnchorPoint
 	{
 		public Transform target;
