@@ -1,0 +1,8 @@
+public enum ItemSlot
+{
+    None,
+    Weapon,
+    Armor,
+    Banner,
+    Relic
+}
