@@ -14,6 +14,8 @@ namespace UnityEngine
 
         public float volume { get; set; } = 1f;
 
+        public float pitch { get; set; } = 1f;
+
         public bool loop { get; set; }
 
         public bool ignoreListenerVolume { get; set; }
@@ -31,6 +33,10 @@ namespace UnityEngine
         public void Stop()
         {
             playing = false;
+        }
+
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
         }
 
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)

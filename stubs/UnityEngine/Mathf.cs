@@ -13,7 +13,12 @@ namespace UnityEngine
         public static float Abs(float f) { return Math.Abs(f); }
         public static int Abs(int value) { return Math.Abs(value); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+        public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
+        public static float Exp(float power) { return (float)Math.Exp(power); }
+        public static float Floor(float f) { return (float)Math.Floor(f); }
+        public static int FloorToInt(float f) { return (int)Math.Floor(f); }
+        public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
         public static float Min(float a, float b) { return a < b ? a : b; }
         public static int Min(int a, int b) { return a < b ? a : b; }
         public static float Max(float a, float b) { return a > b ? a : b; }

@@ -136,6 +136,23 @@ namespace UnityEngine
             return new Quaternion((m02 + m20) / s2, (m12 + m21) / s2, 0.25f * s2, (m10 - m01) / s2);
         }
 
+        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            float cos = Dot(a, b);
+            if (cos < 0f)
+            {
+                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
+                cos = -cos;
+            }
+            if (cos > 0.9995f)
+                return Lerp(a, b, t);
+            double theta = Math.Acos(cos);
+            float sa = (float)(Math.Sin((1 - t) * theta) / Math.Sin(theta));
+            float sb = (float)(Math.Sin(t * theta) / Math.Sin(theta));
+            return new Quaternion(a.x * sa + b.x * sb, a.y * sa + b.y * sb, a.z * sa + b.z * sb, a.w * sa + b.w * sb);
+        }
+
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
             t = Mathf.Clamp01(t);

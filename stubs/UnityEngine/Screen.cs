@@ -1,5 +1,6 @@
 // Stands in for Unity's engine: the device (Screen, Input, SystemInfo) with plain values; no keys are pressed.
 using System;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -31,6 +32,18 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
+        // This install's own id, kept beside the saved data: a fresh data folder is a new device.
+        public static string deviceUniqueIdentifier
+        {
+            get
+            {
+                var file = Path.Combine(Application.persistentDataPath, "device-id");
+                if (!File.Exists(file))
+                    File.WriteAllText(file, Guid.NewGuid().ToString("N"));
+                return File.ReadAllText(file);
+            }
+        }
+
         public static string deviceModel
         {
             get { return "PC"; }
