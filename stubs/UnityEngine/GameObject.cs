@@ -158,19 +158,23 @@ namespace UnityEngine
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             var found = new List<Component>();
-            CollectInChildren(type, includeInactive, found);
+            if (includeInactive || ActiveChain)
+                CollectInChildren(type, includeInactive, found);
             return found.ToArray();
+        }
+
+        // Active with all its parents (a loaded view's objects too, which are not in the scene).
+        bool ActiveChain
+        {
+            get { return activeFlag && !destroyed && (ownTransform.parent == null || ownTransform.parent.gameObject.ActiveChain); }
         }
 
         void CollectInChildren(Type type, bool includeInactive, List<Component> found)
         {
-            if (!includeInactive && !activeInHierarchy && !asset)
-                return;
-            if (!includeInactive && !activeFlag)
-                return;
             found.AddRange(GetComponents(type));
             foreach (var child in ownTransform.children.ToArray())
-                child.gameObject.CollectInChildren(type, includeInactive, found);
+                if (includeInactive || child.gameObject.activeFlag)
+                    child.gameObject.CollectInChildren(type, includeInactive, found);
         }
 
         public T GetComponentInParent<T>()
@@ -197,7 +201,7 @@ namespace UnityEngine
         {
             var found = new List<Component>();
             for (var t = ownTransform; t != null; t = t.parent)
-                if (includeInactive || t.gameObject.activeInHierarchy)
+                if (includeInactive || t.gameObject.ActiveChain)
                     found.AddRange(t.gameObject.GetComponents(type));
             return found.ToArray();
         }

@@ -14,10 +14,22 @@ namespace UnityEngine
 
         string objectName;
 
+        // A component's name is its GameObject's.
         public string name
         {
-            get { var c = this as Component; return c != null && (object)c.gameObject != null ? c.gameObject.name : objectName; }
-            set { var c = this as Component; if (c != null && (object)c.gameObject != null) c.gameObject.name = value; else objectName = value; }
+            get
+            {
+                var c = this as Component;
+                return c != null && (object)c.gameObject != null ? c.gameObject.name : objectName;
+            }
+            set
+            {
+                var c = this as Component;
+                if (c != null && (object)c.gameObject != null)
+                    c.gameObject.name = value;
+                else
+                    objectName = value;
+            }
         }
 
         public override string ToString()

@@ -62,7 +62,7 @@ namespace UnityEngine
 
             Each("Update");
 
-            foreach (var invocation in invokes.Where(i => i.due <= Time.time).ToArray())
+            foreach (var invocation in invokes.Where(i => i.due <= Time.time + 1e-4f).ToArray())
             {
                 if (invocation.repeatRate > 0f)
                     invocation.due += invocation.repeatRate;
@@ -88,7 +88,7 @@ namespace UnityEngine
                 action();
             }
 
-            foreach (var d in destroys.Where(d => d.due <= Time.time).ToArray())
+            foreach (var d in destroys.Where(d => d.due <= Time.time + 1e-4f).ToArray())
             {
                 destroys.Remove(d);
                 if (d.target)
@@ -127,18 +127,19 @@ namespace UnityEngine
             Step(c);
         }
 
+        // Whether what the coroutine waits for is over; a yield lasts at least till the next frame.
         static bool Ready(Coroutine c)
         {
+            if (Time.frameCount <= c.yieldedFrame)
+                return false;
             var waiting = c.waitingOn;
             if (waiting is WaitForSeconds)
-                return Time.time >= c.resumeAt;
+                return Time.time >= c.resumeAt - 1e-4f;
             var other = waiting as Coroutine;
             if (other != null)
                 return other.done;
             var operation = waiting as AsyncOperation;
-            if (operation != null)
-                return operation.isDone;
-            return Time.frameCount > c.yieldedFrame;
+            return operation == null || operation.isDone;
         }
 
         // Runs the coroutine up to its next yield; a yielded enumerator runs nested in it.

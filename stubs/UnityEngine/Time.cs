@@ -7,6 +7,7 @@ namespace UnityEngine
     public static class Time
     {
         static readonly Stopwatch clock = Stopwatch.StartNew();
+        static double elapsed;
 
         public static float time { get; private set; }
 
@@ -28,7 +29,8 @@ namespace UnityEngine
         {
             frameCount++;
             deltaTime = step;
-            time += step;
+            elapsed += step;
+            time = (float)elapsed;
         }
     }
 }
