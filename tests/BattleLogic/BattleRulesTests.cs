@@ -20,7 +20,7 @@ namespace Tests.BattleLogic
         private Board Board { get { return battle.State.Board; } }
 
         [Fact]
-        public void WalkingReachHonoursMovementPointsUnitsAndTerrain()
+        public void WalkingReachHonoursMovementPointsUnitsTerrainAndZonesOfControl()
         {
             var swordsman = battle.UnitAt(0, 1);
             var reach = swordsman.ReachableTiles(Board).ToList();
@@ -33,10 +33,18 @@ namespace Tests.BattleLogic
             Assert.DoesNotContain(Board.TileAt(3, 2), farReach);
             Assert.DoesNotContain(Board.TileAt(1, 4), farReach);
 
+            var guard = battle.UnitAt(6, 1);
+            GiveAbility(guard, 1, abilities => abilities.BattlefieldControl = new AbilityDefinition(AbilityTypes.BattlefieldControl));
+            guard.Move(Board.TileAt(5, 1), Board);
+
             var reachedFrom = new Dictionary<ITile, ITile>();
             swordsman.MovementStrategy.Start(swordsman.CurrentTile, 10, Board, reachedFrom);
             Assert.Contains(Board.TileAt(3, 3), reachedFrom.Keys);
             Assert.DoesNotContain(Board.TileAt(3, 3), reachedFrom.Values);
+            var controlled = guard.CurrentTile.ConnectedNeighbors().Where(t => t.IsEmpty(Board)).ToList();
+            Assert.All(controlled, tile => Assert.DoesNotContain(tile, reachedFrom.Values));
+            Assert.Contains(Board.TileAt(4, 1), reachedFrom.Keys);
+            Assert.DoesNotContain(Board.TileAt(6, 1), reachedFrom.Keys);
         }
 
         [Fact]
