@@ -61,7 +61,7 @@ namespace BattleExtension.Logging
         {
         }
         
-        public void Visit (VillageEffectHealedEvent gameEvent)
+        public void Visit (HealEffectEvent gameEvent)
         {
         }
         
@@ -73,7 +73,7 @@ namespace BattleExtension.Logging
         {
         }
         
-        public void Visit (FireDamageReceivedEvent gameEvent)
+        public void Visit (DamageReceivedEvent gameEvent)
         {
         }
         
@@ -90,6 +90,94 @@ namespace BattleExtension.Logging
         }
         
         public void Visit (RetributionEvent gameEvent)
+        {
+        }
+        
+        public void Visit (CollectItemEvent gameEvent)
+        {
+        }
+        
+        public void Visit (ExplodeEvent gameEvent)
+        {
+        }
+        
+        public void Visit (MortarEvent gameEvent)
+        {
+        }
+        
+        public void Visit (DualShotEvent gameEvent)
+        {
+        }
+        
+        public void Visit (AttackedEmptyTileEvent gameEvent)
+        {
+        }
+        
+        public void Visit (CripplingShotEvent gameEvent)
+        {
+        }
+        
+        public void Visit (FuriousWhirlwindEvent gameEvent)
+        {
+        }
+        
+        public void Visit (BuffChangedEvent gameEvent)
+        {
+        }
+        
+        public void Visit (BonusPostMultiplierChangedEvent gameEvent)
+        {
+        }
+        
+        public void Visit (CounteredEvent gameEvent)
+        {
+        }
+        
+        public void Visit (ChainLightingEvent gameEvent)
+        {
+        }
+        
+        public void Visit (MonsterSlayerEvent gameEvent)
+        {
+        }
+        
+        public void Visit (LockEvent gameEvent)
+        {
+        }
+        
+        public void Visit (TreeOfHealingEvent gameEvent)
+        {
+        }
+        
+        public void Visit (TreeHealedEvent gameEvent)
+        {
+        }
+        
+        public void Visit (DevourEvent gameEvent)
+        {
+        }
+        
+        public void Visit (SlamEvent gameEvent)
+        {
+        }
+        
+        public void Visit (DeviousStrikeEvent gameEvent)
+        {
+        }
+        
+        public void Visit (WeaknessEvent gameEvent)
+        {
+        }
+        
+        public void Visit (TreeOfCorruptionEvent gameEvent)
+        {
+        }
+        
+        public void Visit (TreeCorruptedEvent gameEvent)
+        {
+        }
+        
+        public void Visit (BloodFrenzyActivatedEvent gameEvent)
         {
         }
         
