@@ -37,11 +37,6 @@ namespace HeroLinq
 			return System.Linq.Enumerable.Select(source, selector);
 		}
 
-		public static IEnumerable<TResult> Select<TSource, TResult>(this IEnumerable<TSource> source, Func<TSource, int, TResult> selector)
-		{
-			return System.Linq.Enumerable.Select(source, selector);
-		}
-
 		public static IEnumerable<TResult> SelectMany<TSource, TResult>(this IEnumerable<TSource> source, Func<TSource, IEnumerable<TResult>> selector)
 		{
 			return System.Linq.Enumerable.SelectMany(source, selector);
@@ -80,11 +75,6 @@ namespace HeroLinq
 		public static IEnumerable<TSource> Take<TSource>(this IEnumerable<TSource> source, int count)
 		{
 			return System.Linq.Enumerable.Take(source, count);
-		}
-
-		public static IEnumerable<TSource> Reverse<TSource>(this IEnumerable<TSource> source)
-		{
-			return System.Linq.Enumerable.Reverse(source);
 		}
 
 		public static IOrderedEnumerable<TSource> OrderBy<TSource, TKey>(this IEnumerable<TSource> source, Func<TSource, TKey> keySelector)
@@ -182,17 +172,7 @@ namespace HeroLinq
 			return System.Linq.Enumerable.Sum(source);
 		}
 
-		public static double Sum(this IEnumerable<double> source)
-		{
-			return System.Linq.Enumerable.Sum(source);
-		}
-
 		public static int Sum<TSource>(this IEnumerable<TSource> source, Func<TSource, int> selector)
-		{
-			return System.Linq.Enumerable.Sum(source, selector);
-		}
-
-		public static double Sum<TSource>(this IEnumerable<TSource> source, Func<TSource, double> selector)
 		{
 			return System.Linq.Enumerable.Sum(source, selector);
 		}
@@ -200,16 +180,6 @@ namespace HeroLinq
 		public static int Max(this IEnumerable<int> source)
 		{
 			return System.Linq.Enumerable.Max(source);
-		}
-
-		public static double Max(this IEnumerable<double> source)
-		{
-			return System.Linq.Enumerable.Max(source);
-		}
-
-		public static double Max<TSource>(this IEnumerable<TSource> source, Func<TSource, double> selector)
-		{
-			return System.Linq.Enumerable.Max(source, selector);
 		}
 
 		public static int Max<TSource>(this IEnumerable<TSource> source, Func<TSource, int> selector)
