@@ -14,23 +14,12 @@ public class UIScrollView : MonoBehaviour
 	public bool restrictWithinPanel = true;
 	public bool disableDragIfFits;
 
-	Bounds mBounds;
-	bool mCalculatedBounds;
-
 	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
 
-	// The bounds of the content, in the scroll view's space.
+	// The bounds of the content, in the scroll view's space, measured each time they are read.
 	public Bounds bounds
 	{
-		get
-		{
-			if (!mCalculatedBounds)
-			{
-				mCalculatedBounds = true;
-				mBounds = NGUIMath.CalculateRelativeWidgetBounds(transform, transform);
-			}
-			return mBounds;
-		}
+		get { return NGUIMath.CalculateRelativeWidgetBounds(transform, transform); }
 	}
 
 	public bool canMoveHorizontally { get { return movement == Movement.Horizontal || movement == Movement.Unrestricted; } }
@@ -38,9 +27,9 @@ public class UIScrollView : MonoBehaviour
 	public bool shouldMoveHorizontally { get { return bounds.size.x > panel.finalClipRegion.width; } }
 	public bool shouldMoveVertically { get { return bounds.size.y > panel.finalClipRegion.height; } }
 
+	// Nothing kept to forget: the bounds are measured when read.
 	public void InvalidateBounds()
 	{
-		mCalculatedBounds = false;
 	}
 
 	// Moves the content by the given offset; the clip region stays where it was on screen.
@@ -54,7 +43,6 @@ public class UIScrollView : MonoBehaviour
 	// Brings the content's top left corner to the clip region's top left corner.
 	public void ResetPosition()
 	{
-		InvalidateBounds();
 		Bounds b = bounds;
 		Rect cr = panel.finalClipRegion;
 		Vector3 offset = Vector3.zero;
