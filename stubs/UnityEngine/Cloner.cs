@@ -19,15 +19,7 @@ namespace UnityEngine
             var sourceGo = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
             if (sourceGo == null)
             {
-                Object copy;
-                try
-                {
-                    copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                }
-                catch (MissingMethodException)
-                {
-                    copy = (Object)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(original.GetType());
-                }
+                var copy = original is Material ? new Material((Material)original) : (Object)New(original.GetType());
                 CopyFields(original, copy, original.GetType(), new Dictionary<Object, Object>(), original.GetType().Assembly == typeof(Object).Assembly);
                 copy.name = original.name + "(Clone)";
                 return copy;
@@ -91,6 +83,19 @@ namespace UnityEngine
                         f.SetValue(target, CopyValue(f.GetValue(source), map, 0));
         }
 
+        // A new instance, through the parameterless constructor if the class has one.
+        static object New(Type type)
+        {
+            try
+            {
+                return Activator.CreateInstance(type, true);
+            }
+            catch (MissingMethodException)
+            {
+                return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            }
+        }
+
         static bool IsSerialized(FieldInfo f)
         {
             if (f.IsInitOnly || f.IsNotSerialized || f.IsLiteral)
@@ -142,10 +147,10 @@ namespace UnityEngine
             var type = value.GetType();
             if (!type.IsSerializable || type.IsGenericType || type.Assembly == typeof(Object).Assembly || type.Assembly == typeof(object).Assembly)
                 return value;
-            var clone = Activator.CreateInstance(type, true);
+            var clone = New(type);
             for (var t = type; t != null && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsNotSerialized)
+                    if (IsSerialized(f))
                         f.SetValue(clone, CopyValue(f.GetValue(value), map, depth + 1));
             return clone;
         }
