@@ -98,10 +98,13 @@ namespace UnityEngine
             return Find(mb.GetType(), message, 0) != null;
         }
 
-        // SendMessage: calls the method on every MonoBehaviour of the object that has it; tells if any had.
+        // SendMessage: calls the method on every MonoBehaviour of the object that has it; tells if any had. Inactive
+        // objects get no messages.
         internal static bool Send(GameObject go, string message, object value)
         {
             bool received = false;
+            if (!go.activeInHierarchy)
+                return false;
             foreach (var mb in go.components.OfType<MonoBehaviour>().ToArray())
             {
                 if (mb.destroyed)
