@@ -16,17 +16,15 @@ namespace UnityEngine
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal string methodName;
         internal object waitingOn;
         internal int yieldedFrame;
         internal float resumeAt;
         internal bool done;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
             this.routine = routine;
-            this.methodName = methodName;
             stack.Push(routine);
         }
 

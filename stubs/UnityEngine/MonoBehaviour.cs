@@ -18,31 +18,11 @@ namespace UnityEngine
                 throw new NullReferenceException("routine is null");
             if (!gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;
             }
-            var coroutine = new Coroutine(this, routine, null);
+            var coroutine = new Coroutine(this, routine);
             PlayerLoop.Start(coroutine);
-            return coroutine;
-        }
-
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var m = Lifecycle.Find(GetType(), methodName, 1) ?? Lifecycle.Find(GetType(), methodName, 0);
-            if (m == null)
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-                return null;
-            }
-            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
-            var coroutine = StartCoroutine(routine);
-            if (coroutine != null)
-                coroutine.methodName = methodName;
             return coroutine;
         }
 
@@ -55,12 +35,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine)
         {
             foreach (var c in PlayerLoop.coroutines.Where(c => c.owner == this && c.routine == routine).ToArray())
-                c.Stop();
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (var c in PlayerLoop.coroutines.Where(c => c.owner == this && c.methodName == methodName).ToArray())
                 c.Stop();
         }
 
