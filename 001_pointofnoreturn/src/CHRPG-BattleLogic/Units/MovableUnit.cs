@@ -32,7 +32,7 @@ namespace BattleLogic.Units
             if (HasMoved)
                 return new MoveAction[0];
             
-            IEnumerable<ITile> tiles = MovementStrategy.Start(CurrentTile, MovementRange, board).Where(tile => tile.IsEmpty(board));
+            IEnumerable<ITile> tiles = ReachableTiles(board);
             return tiles.Select(tile => new MoveAction(this, tile));
         }
         
