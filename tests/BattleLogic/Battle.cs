@@ -12,6 +12,8 @@ namespace Tests.BattleLogic
 {
     // A battle built the way the client builds one (FileBattleConfig, BattleRunner.Init, BattleRunnerView.PlaceUnits):
     // the definition parsed from tests/BattleLogic/Data, the board, players and units made by BattleFactory.
+    // Its definition is a MonoBehaviour: the tests that build battles share the "Battle" collection, so that they
+    // don't make game objects at the same time.
     public class Battle
     {
         public BattleDefinition Definition;

@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Tests.BattleLogic
 {
+    [Collection("Battle")]
     public class BattleJobTests
     {
         [Theory]

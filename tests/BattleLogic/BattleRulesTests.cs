@@ -14,6 +14,7 @@ namespace Tests.BattleLogic
 {
     // The board (tests/BattleLogic/Data/map.json): 7 x 5 plain tiles; in the middle column a forest (3,1),
     // a hole (3,2) and a swamp (3,3); a hill two levels high at (1,4). Red stands at (0,1) (0,3) (1,2), blue at (6,1) (6,3).
+    [Collection("Battle")]
     public class BattleRulesTests
     {
         private readonly Battle battle = new Battle(PlayerTypes.Human, PlayerTypes.Human);
