@@ -86,17 +86,22 @@ public static class NGUITools
 		return null;
 	}
 
-	public static void PlaySound(AudioClip clip)
+	public static AudioSource PlaySound(AudioClip clip)
 	{
-		PlaySound(clip, 1f);
+		return PlaySound(clip, 1f, 1f);
 	}
 
-	// Plays the clip once where the listener (or else the main camera) is.
-	public static void PlaySound(AudioClip clip, float volume)
+	// Plays the clip once on the listener's object (or a camera's).
+	public static AudioSource PlaySound(AudioClip clip, float volume, float pitch)
 	{
-		if (clip == null || volume <= 0.01f) return;
+		if (clip == null || volume <= 0.01f) return null;
 		AudioListener listener = Object.FindObjectOfType<AudioListener>();
-		Transform at = listener != null ? listener.transform : (Camera.main != null ? Camera.main.transform : null);
-		AudioSource.PlayClipAtPoint(clip, at != null ? at.position : Vector3.zero, volume);
+		GameObject go = listener != null ? listener.gameObject : (Camera.main != null ? Camera.main.gameObject : null);
+		if (go == null) return null;
+		AudioSource source = go.GetComponent<AudioSource>();
+		if (source == null) source = go.AddComponent<AudioSource>();
+		source.pitch = pitch;
+		source.PlayOneShot(clip, volume);
+		return source;
 	}
 }

@@ -8,7 +8,7 @@ public class SpringPosition : MonoBehaviour
 
 	void Update()
 	{
-		Vector3 after = Vector3.Lerp(transform.localPosition, target, 1f - (float)System.Math.Exp(-strength * Time.deltaTime));
+		Vector3 after = Vector3.Lerp(transform.localPosition, target, 1f - Mathf.Exp(-strength * Time.deltaTime));
 		if ((after - target).sqrMagnitude < 0.01f)
 		{
 			after = target;

@@ -25,7 +25,7 @@ public class TweenTransform : UITweener
 		Quaternion fromRot = from != null ? from.rotation : mRot;
 		Vector3 fromScale = from != null ? from.localScale : mScale;
 		transform.position = fromPos * (1f - factor) + to.position * factor;
-		transform.rotation = Quaternion.Lerp(fromRot, to.rotation, factor);
+		transform.rotation = Quaternion.Slerp(fromRot, to.rotation, factor);
 		transform.localScale = fromScale * (1f - factor) + to.localScale * factor;
 	}
 }

@@ -4,8 +4,8 @@ using UnityEngine;
 public class UIPanel : UIRect
 {
 	public int depth;
-	// The clip region in the panel's space: its bottom left corner and its size.
-	public Rect baseClipRegion = new Rect(-150f, -100f, 300f, 200f);
+	// Centre x, y and size x, y of the clip region, in the panel's space.
+	public Vector4 baseClipRegion = new Vector4(0f, 0f, 300f, 200f);
 	public Vector2 clipOffset;
 
 	[SerializeField] float mAlpha = 1f;
@@ -17,9 +17,9 @@ public class UIPanel : UIRect
 	}
 
 	// The clip region moved by the clip offset.
-	public Rect finalClipRegion
+	public Vector4 finalClipRegion
 	{
-		get { return new Rect(baseClipRegion.x + clipOffset.x, baseClipRegion.y + clipOffset.y, baseClipRegion.width, baseClipRegion.height); }
+		get { return new Vector4(baseClipRegion.x + clipOffset.x, baseClipRegion.y + clipOffset.y, baseClipRegion.z, baseClipRegion.w); }
 	}
 
 	// Corners of the clip region in world space: bottom left, top left, top right, bottom right.
@@ -27,9 +27,9 @@ public class UIPanel : UIRect
 	{
 		get
 		{
-			Rect cr = finalClipRegion;
-			float x0 = cr.x, y0 = cr.y;
-			float x1 = x0 + cr.width, y1 = y0 + cr.height;
+			Vector4 cr = finalClipRegion;
+			float x0 = cr.x - 0.5f * cr.z, y0 = cr.y - 0.5f * cr.w;
+			float x1 = x0 + cr.z, y1 = y0 + cr.w;
 			return new Vector3[]
 			{
 				transform.TransformPoint(new Vector3(x0, y0, 0f)),
@@ -44,9 +44,9 @@ public class UIPanel : UIRect
 	// wider or taller than the region is kept covering it, from the left and the top.
 	public Vector3 CalculateConstrainOffset(Vector2 min, Vector2 max)
 	{
-		Rect cr = finalClipRegion;
-		Vector2 areaMin = new Vector2(cr.x, cr.y);
-		Vector2 areaMax = new Vector2(cr.x + cr.width, cr.y + cr.height);
+		Vector4 cr = finalClipRegion;
+		Vector2 areaMin = new Vector2(cr.x - 0.5f * cr.z, cr.y - 0.5f * cr.w);
+		Vector2 areaMax = new Vector2(cr.x + 0.5f * cr.z, cr.y + 0.5f * cr.w);
 		Vector3 offset = Vector3.zero;
 
 		if (max.x - min.x > areaMax.x - areaMin.x)

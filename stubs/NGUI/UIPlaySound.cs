@@ -5,10 +5,11 @@ public class UIPlaySound : MonoBehaviour
 {
 	public AudioClip audioClip;
 	public float volume = 1f;
+	public float pitch = 1f;
 
 	void OnClick()
 	{
 		UIButton button = GetComponent<UIButton>();
-		if (enabled && (button == null || button.isEnabled)) NGUITools.PlaySound(audioClip, volume);
+		if (enabled && (button == null || button.isEnabled)) NGUITools.PlaySound(audioClip, volume, pitch);
 	}
 }

@@ -29,7 +29,7 @@ public abstract class UIRect : MonoBehaviour
 		{
 			this.target = target;
 			this.relative = relative;
-			this.absolute = Mathf.RoundToInt(absolute);
+			this.absolute = Mathf.FloorToInt(absolute + 0.5f);
 		}
 	}
 

@@ -24,8 +24,8 @@ public class UIScrollView : MonoBehaviour
 
 	public bool canMoveHorizontally { get { return movement == Movement.Horizontal || movement == Movement.Unrestricted; } }
 	public bool canMoveVertically { get { return movement == Movement.Vertical || movement == Movement.Unrestricted; } }
-	public bool shouldMoveHorizontally { get { return bounds.size.x > panel.finalClipRegion.width; } }
-	public bool shouldMoveVertically { get { return bounds.size.y > panel.finalClipRegion.height; } }
+	public bool shouldMoveHorizontally { get { return bounds.size.x > panel.finalClipRegion.z; } }
+	public bool shouldMoveVertically { get { return bounds.size.y > panel.finalClipRegion.w; } }
 
 	// Nothing kept to forget: the bounds are measured when read.
 	public void InvalidateBounds()
@@ -44,10 +44,10 @@ public class UIScrollView : MonoBehaviour
 	public void ResetPosition()
 	{
 		Bounds b = bounds;
-		Rect cr = panel.finalClipRegion;
+		Vector4 cr = panel.finalClipRegion;
 		Vector3 offset = Vector3.zero;
-		if (canMoveHorizontally) offset.x = cr.x - b.min.x;
-		if (canMoveVertically) offset.y = cr.y + cr.height - b.max.y;
+		if (canMoveHorizontally) offset.x = (cr.x - 0.5f * cr.z) - b.min.x;
+		if (canMoveVertically) offset.y = (cr.y + 0.5f * cr.w) - b.max.y;
 		MoveRelative(offset);
 	}
 

@@ -1,6 +1,5 @@
 // Stands in for NGUI's UITweener: the base of tweens, which move a value from its start to its end over their
 // duration, frame by frame, forward or in reverse, and run their onFinished delegates at the end.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -51,20 +50,20 @@ public abstract class UITweener : MonoBehaviour
 
 		if (style == Style.Loop)
 		{
-			if (mFactor > 1f) mFactor -= (float)Math.Floor(mFactor);
-			else if (mFactor < 0f) mFactor -= (float)Math.Floor(mFactor);
+			if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
+			else if (mFactor < 0f) mFactor -= Mathf.Floor(mFactor);
 		}
 		else if (style == Style.PingPong)
 		{
 			if (mFactor > 1f)
 			{
-				mFactor = 1f - (mFactor - (float)Math.Floor(mFactor));
+				mFactor = 1f - (mFactor - Mathf.Floor(mFactor));
 				mDirection = -mDirection;
 			}
 			else if (mFactor < 0f)
 			{
 				mFactor = -mFactor;
-				mFactor -= (float)Math.Floor(mFactor);
+				mFactor -= Mathf.Floor(mFactor);
 				mDirection = -mDirection;
 			}
 		}
@@ -94,9 +93,9 @@ public abstract class UITweener : MonoBehaviour
 	void Sample(float factor, bool isFinished)
 	{
 		float val = Mathf.Clamp01(factor);
-		if (method == Method.EaseIn) val = 1f - (float)Math.Sin(0.5f * Mathf.PI * (1f - val));
-		else if (method == Method.EaseOut) val = (float)Math.Sin(0.5f * Mathf.PI * val);
-		else if (method == Method.EaseInOut) val = val - (float)Math.Sin(val * 2f * Mathf.PI) / (2f * Mathf.PI);
+		if (method == Method.EaseIn) val = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - val));
+		else if (method == Method.EaseOut) val = Mathf.Sin(0.5f * Mathf.PI * val);
+		else if (method == Method.EaseInOut) val = val - Mathf.Sin(val * 2f * Mathf.PI) / (2f * Mathf.PI);
 		OnUpdate(val, isFinished);
 	}
 

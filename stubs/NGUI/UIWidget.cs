@@ -88,8 +88,8 @@ public class UIWidget : UIRect
 	public virtual void MakePixelPerfect()
 	{
 		Vector3 p = transform.localPosition;
-		p.x = Mathf.RoundToInt(p.x);
-		p.y = Mathf.RoundToInt(p.y);
+		p.x = Mathf.Round(p.x);
+		p.y = Mathf.Round(p.y);
 		transform.localPosition = p;
 	}
 }
