@@ -51,7 +51,7 @@ public class MetaData
         get { return false; }
     }
 
-    public static string _apiEndpoint = "https://production-api.game.example";
+    public static string _apiEndpoint = Environment.GetEnvironmentVariable("HERO_API_ENDPOINT") ?? "https://production-api.game.example";
 
     static MetaData()
     {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using BattleExtension.Configuration;
 using BattleLogicExtension;
+using BattleExtension.BattleLogicExtension;
 using Parsed;
 
 public class ParsedConfigFile

@@ -1,0 +1,6 @@
+namespace Hero.Models
+{
+	public interface IModel
+	{
+	}
+}

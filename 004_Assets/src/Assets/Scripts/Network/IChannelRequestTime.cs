@@ -1,0 +1,5 @@
+namespace Hero.Network {
+	public interface IChannelRequestTime {
+		float TimeOnCurrentRequest { get; }
+	}
+}

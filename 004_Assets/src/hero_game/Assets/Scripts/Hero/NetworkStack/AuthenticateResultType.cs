@@ -1,0 +1,12 @@
+namespace Hero.Network
+{
+	public enum AuthenticateResultType
+	{
+		Success,
+		SuccessUserIdChanged,
+		FailNoDeviceCredentials,
+		FailInvalidDeviceCredentials,
+		FailUserIdNotAuthorizedChanged,
+		FailedUnknownException
+	}
+}
