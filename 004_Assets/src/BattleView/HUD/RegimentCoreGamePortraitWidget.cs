@@ -2,11 +2,8 @@ using BattleExtension;
 using HeroUI.Presenter.Objects;
 using UnityEngine;
 using HeroUI;
-using HeroUI.UnitSelection;
 using HeroUI.Widgets;
 using BattleInfoText;
-using HeroMaps.States;
-using HeroMaps;
 using HeroUI.Tooltips;
 using BattleView.StackSize;
 

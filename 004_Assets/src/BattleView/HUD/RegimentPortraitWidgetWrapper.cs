@@ -3,10 +3,7 @@ using BattleExtension;
 using HeroUI.Presenter.Objects;
 using UnityEngine;
 using HeroUI;
-using HeroUI.UnitSelection;
 using HeroUI.Widgets;
-using HeroMaps.States;
-using HeroMaps;
 using HeroUI.Tooltips;
 using BattleView.StackSize;
 

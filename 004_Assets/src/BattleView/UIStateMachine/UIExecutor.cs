@@ -5,7 +5,6 @@ using BattleLogic.Units;
 using BattleExtensions.Runner;
 using BattleLogic.Abilities;
 using System.Linq;
-using BattleView.Extensions;
 using UnityEngine;
 using Tutorial;
 

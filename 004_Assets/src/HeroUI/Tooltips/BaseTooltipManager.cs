@@ -1,6 +1,5 @@
 using UnityEngine;
 using HeroUI.Presenter.Objects;
-using HeroUI.Loading;
 using HeroUI.Rewards;
 using HeroUI.Widgets;
 

@@ -3,7 +3,6 @@ using BattleExtension.Enumerations;
 using BattleExtension.Formulas;
 using BattleLogic;
 using BattleLogic.Abilities;
-using BattleLogic.BattleComponents;
 using BattleLogic.Tiles;
 using BattleLogic.Units;
 using BattleView;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Zaldera;
 using UnityEngine;
 using BattleExtension;
 using BattleLogic.Units;

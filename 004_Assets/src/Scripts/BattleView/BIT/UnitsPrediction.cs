@@ -4,7 +4,6 @@ using BattleExtension.Configuration;
 using BattleExtension.Enumerations;
 using BattleExtension.Formulas;
 using HeroUI;
-using HeroUI.Loading;
 using HeroUI.Widgets;
 using HeroUI.Presenter.Objects;
 

@@ -5,7 +5,6 @@ using System.Collections;
 
 using UnityEngine;
 
-using HeroUI.Loading;
 using HeroUI.Presenter.Objects;
 using BattleLogic.Units;
 using HeroUI.Widgets;

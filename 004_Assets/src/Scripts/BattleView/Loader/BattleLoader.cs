@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine;
 
 
-using HeroUI.TransitionState;
 using BattleExtension.Enumerations;
 using Audio;
 using BattleInfoText;

@@ -7,7 +7,6 @@ using BattleLogic.Units;
 using HeroUI.Presenter.Objects;
 using BattleView.UIStateMachine;
 using Tutorial;
-using HeroUI.Loading;
 using HeroLinq;
 
 namespace BattleView

@@ -4,9 +4,7 @@ using BattleExtension.Configuration;
 using BattleLogic;
 using BattleLogic.Tiles;
 using HeroLinq;
-using FireCritical.Extensions;
 using BattleExtension.Enumerations;
-using BattleLogic.Events;
 
 namespace BattleView {    
     public class BoardView : ITileViewSourceDelegate {

@@ -1,7 +1,6 @@
 using BattleExtension;
 using BattleExtension.Enumerations;
 using BattleExtension.Formulas;
-using BattleExtension.Runner;
 using BattleExtensions.Runner;
 using BattleLogic;
 using BattleLogic.Abilities;

@@ -6,7 +6,6 @@ using BattleExtension;
 using BattleExtension.Configuration;
 using BattleExtension.Enumerations;
 using BattleExtension.Factories;
-using BattleExtension.Optionals;
 using BattleExtension.Replays;
 using BattleExtensions.Runner;
 using BattleLogic;
@@ -22,7 +21,6 @@ using BattleView.UIStateMachine;
 using Hero.Audio;
 using HeroLinq;
 using HeroUI;
-using Tutorial.Controller;
 using UnityEngine;
 
 public class BattleRunnerView : MonoBehaviour, BattleView.IViewDataSourceDelegate, IBattleRunnerView

@@ -1,5 +1,4 @@
 using BattleExtension;
-using BattleLogic.TileVisitors;
 using BattleLogic.Tiles;
 using BattleLogic.Units;
 

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Linq;
 using Alsanor.LitJSON;
-using FireCritical.UnityExt;
 
 namespace BattleView
 {

@@ -1,6 +1,5 @@
 using Hero.Models;
 using HeroUI;
-using HeroUI.Loading;
 using HeroUI.Presenter;
 using HeroUI.Presenter.Objects;
 using HeroUI.Rewards;

@@ -1,10 +1,8 @@
-using BattleView.BattleUI.Impl;
 using BattleView.UIStateMachine.States;
 using BattleExtension;
 using BattleExtension.Configuration;
 using BattleLogic;
 using BattleLogic.Abilities;
-using BattleLogic.Supported;
 using BattleLogic.Tiles;
 using BattleLogic.Units;
 using System;

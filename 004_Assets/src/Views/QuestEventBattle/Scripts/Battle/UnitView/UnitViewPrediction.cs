@@ -1,13 +1,9 @@
 using System;
 using BattleExtension;
 using BattleExtension.Enumerations;
-using BattleExtensions.Logic.Defects;
 using BattleLogic;
-using BattleLogic.Heroes;
-using BattleLogic.Skills;
 using BattleLogic.Tiles;
 using BattleLogic.Units;
-using BattleView.Defects;
 using UnityEngine;
 
 namespace BattleView

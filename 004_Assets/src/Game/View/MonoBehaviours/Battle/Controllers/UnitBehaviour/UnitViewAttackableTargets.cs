@@ -1,9 +1,5 @@
 using BattleExtension;
-using BattleExtensions.Logic.Defects;
 using BattleLogic;
-using BattleLogic.Matches;
-using BattleLogic.TileVisitors;
-using BattleLogic.TileVisitors.Base;
 using BattleLogic.Tiles;
 using BattleLogic.Units;
 using UnityEngine;

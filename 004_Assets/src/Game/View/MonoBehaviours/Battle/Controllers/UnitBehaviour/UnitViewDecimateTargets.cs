@@ -1,10 +1,6 @@
 using BattleExtension;
-using BattleExtensions.Logic.Defects;
 using BattleExtensions.Runner;
 using BattleLogic;
-using BattleLogic.Matches;
-using BattleLogic.TileVisitors;
-using BattleLogic.TileVisitors.Base;
 using BattleLogic.Tiles;
 using BattleLogic.Units;
 using UnityEngine;

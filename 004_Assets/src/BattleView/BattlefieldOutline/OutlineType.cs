@@ -1,0 +1,7 @@
+public enum OutlineType
+{
+	Friend,
+	Enemy,
+	AreaOfEffect,
+	Aoe
+}

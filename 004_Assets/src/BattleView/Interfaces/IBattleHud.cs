@@ -1,0 +1,6 @@
+namespace BattleView
+{
+    public interface IBattleHud
+    {
+    }
+}

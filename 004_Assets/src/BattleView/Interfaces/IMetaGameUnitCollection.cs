@@ -1,0 +1,8 @@
+namespace BattleView
+{
+    public interface IMetaGameUnitCollection
+    {
+        IMetaGameUnitContext GetMetaGameUnitContextForPlayer(string regimentId);
+        IMetaGameUnitContext GetMetaGameUnitContextForEnemy(string regimentId);
+    }
+}

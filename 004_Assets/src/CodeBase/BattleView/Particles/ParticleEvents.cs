@@ -1,0 +1,6 @@
+public enum ParticleEvents
+{
+    StartParticle,
+    StartTrail,
+    EndTrail
+}

@@ -1,0 +1,9 @@
+using System;
+
+// Which particle to show at which of a character's particle pivots.
+[Serializable]
+public class ParticlePivotInformationBundle
+{
+    public string _ParticleName;
+    public int _PivotPoint;
+}
