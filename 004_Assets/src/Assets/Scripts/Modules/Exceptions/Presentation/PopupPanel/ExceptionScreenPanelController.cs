@@ -1,5 +1,3 @@
-using BackButtonHandler;
-using Services;
 using UnityEngine;
 using HeroUI;
 
