@@ -22,6 +22,7 @@ namespace GameServer
         private readonly string _localizationJson;
         private readonly string _userTemplate;
         private int _sequence;
+        private JsonNode _config;
 
         // deviceId -> registered device; deviceId -> session secret; userId -> user state
         private readonly Dictionary<string, Device> _devices = new Dictionary<string, Device>();
@@ -279,6 +280,32 @@ namespace GameServer
                     return CollectExpeditionRewards(user);
                 case "unlock_expedition_regiment_slot":
                     return UnlockExpeditionRegimentSlot(user, Text(payload, "regimentSlotId"));
+                case "state":
+                    return user.ToJsonString();
+                case "unlock_province":
+                    return UnlockProvince(user, Text(payload, "provinceId"), now);
+                case "finish_province_unlock":
+                    return FinishProvinceUnlock(user, Text(payload, "provinceId"), false, now);
+                case "instant_finish_province":
+                    return FinishProvinceUnlock(user, Text(payload, "provinceId"), true, now);
+                case "promote_regiment":
+                    return PromoteRegiment(user, Text(payload, "regimentId"));
+                case "recover_regiments":
+                    return RecoverRegiments(user, payload, now);
+                case "equip_item":
+                    return EquipItem(user, Text(payload, "regimentId"), Text(payload, "itemId"));
+                case "apply_consumable":
+                    return ApplyConsumable(user, Text(payload, "consumableId"));
+                case "finish_tutorial":
+                    return FinishTutorial(user, Text(payload, "tutorialId"), null, now);
+                case "finish_tutorial_step":
+                    return FinishTutorial(user, Text(payload, "tutorialId"), Text(payload, "stepId"), now);
+                case "buy_merchant_item":
+                    return BuyMerchantItem(user, Text(payload, "itemId"));
+                case "reload_merchant":
+                    return ReloadMerchant(user, now);
+                case "collect_daily_login_rewards":
+                    return CollectPendingAction(user, Text(payload, "uuid"));
                 case "buy_shop_item":
                     // purchases answer unpaid
                     throw new BackendError("PaymentValidationException", "the purchase was not paid");
@@ -308,7 +335,7 @@ namespace GameServer
             data["expeditionCount"] = (int)data["expeditionCount"] + 1;
             return new JsonObject
             {
-                ["queues"] = new JsonObject { ["expedition"] = job.DeepClone() },
+                ["queues"] = user["queues"].DeepClone(),
                 ["expeditionData"] = data.DeepClone()
             }.ToJsonString();
         }
@@ -320,7 +347,7 @@ namespace GameServer
                 throw new BackendError("NoExpeditionException", "no expedition to collect");
             }
             ((JsonObject)user["queues"]).Remove("expedition");
-            return new JsonObject { ["queues"] = new JsonObject() }.ToJsonString();
+            return new JsonObject { ["queues"] = user["queues"].DeepClone() }.ToJsonString();
         }
 
         private string UnlockExpeditionRegimentSlot(JsonObject user, string slotId)
@@ -328,6 +355,234 @@ namespace GameServer
             var slots = (JsonArray)user["expeditionData"]["unlockedRegimentSlots"];
             slots.Add(slotId);
             return new JsonObject { ["expeditionData"] = user["expeditionData"].DeepClone() }.ToJsonString();
+        }
+
+        // Provinces: exploring one costs the config's price and takes its unlock time; finishing it early costs
+        // hard currency by the instant finish cost curve over the time left.
+        private string UnlockProvince(JsonObject user, string provinceId, int now)
+        {
+            JsonNode province = Find(Config()["provinces"], provinceId);
+            if (province == null)
+            {
+                throw new BackendError("UnknownProvinceException", "no province " + provinceId);
+            }
+            JsonNode cost = province["cost"];
+            if (cost != null)
+            {
+                Spend(user, (string)cost["resource"], (int)cost["amount"]);
+            }
+            user["queues"]["provinces"][provinceId] = new JsonObject { ["id"] = provinceId, ["availableAt"] = now + (int)province["unlockTime"] };
+            return new JsonObject { ["queues"] = user["queues"].DeepClone(), ["resources"] = user["resources"].DeepClone() }.ToJsonString();
+        }
+
+        private string FinishProvinceUnlock(JsonObject user, string provinceId, bool instantly, int now)
+        {
+            var queues = (JsonObject)user["queues"]["provinces"];
+            JsonNode queue = queues[provinceId];
+            if (queue == null || (!instantly && (int)queue["availableAt"] > now))
+            {
+                throw new BackendError("ProvinceNotUnlockingException", "province " + provinceId + " is not ready");
+            }
+            if (instantly)
+            {
+                Spend(user, HardCurrency(), InstantFinishCost((int)queue["availableAt"] - now));
+            }
+            queues.Remove(provinceId);
+            ((JsonArray)user["world"]["provinces"]).Add(provinceId);
+            return new JsonObject
+            {
+                ["queues"] = user["queues"].DeepClone(),
+                ["resources"] = user["resources"].DeepClone(),
+                ["world"] = new JsonObject { ["nextProvinces"] = user["world"]["nextProvinces"].DeepClone() }
+            }.ToJsonString();
+        }
+
+        private string PromoteRegiment(JsonObject user, string regimentId)
+        {
+            JsonNode regiment = Regiment(user, regimentId);
+            regiment["starLevel"] = (int)regiment["starLevel"] + 1;
+            return RegimentDiff(user, regimentId, new JsonObject { ["starLevel"] = (int)regiment["starLevel"] });
+        }
+
+        // Paid recoveries cost hard currency by the instant finish curve over the time left; rewarded ones are free.
+        private string RecoverRegiments(JsonObject user, JsonObject payload, int now)
+        {
+            var diff = new JsonObject();
+            bool free = payload["free"] != null && (bool)payload["free"];
+            foreach (JsonNode id in (JsonArray)payload["regimentIds"] ?? new JsonArray())
+            {
+                JsonNode regiment = Regiment(user, (string)id);
+                if (!free)
+                {
+                    Spend(user, HardCurrency(), InstantFinishCost((int)regiment["availableAt"] - now));
+                }
+                regiment["availableAt"] = 0;
+                diff[(string)id] = new JsonObject { ["availableAt"] = 0 };
+            }
+            return new JsonObject { ["regiments"] = diff, ["resources"] = user["resources"].DeepClone() }.ToJsonString();
+        }
+
+        private string EquipItem(JsonObject user, string regimentId, string itemId)
+        {
+            if (((JsonObject)user["itemStates"])[itemId] == null)
+            {
+                throw new BackendError("UnknownItemException", "no item " + itemId);
+            }
+            JsonNode regiment = Regiment(user, regimentId);
+            var items = (JsonArray)regiment["items"];
+            if (items == null)
+            {
+                items = new JsonArray();
+                regiment["items"] = items;
+            }
+            if (!Contains(items, itemId))
+            {
+                items.Add(itemId);
+            }
+            return RegimentDiff(user, regimentId, new JsonObject { ["items"] = items.DeepClone() });
+        }
+
+        private string ApplyConsumable(JsonObject user, string consumableId)
+        {
+            foreach (JsonNode consumable in (JsonArray)user["inventory"]["consumables"])
+            {
+                if ((string)consumable["id"] == consumableId && (int)consumable["amount"] > 0)
+                {
+                    consumable["amount"] = (int)consumable["amount"] - 1;
+                    return new JsonObject { ["inventory"] = new JsonObject { ["consumables"] = user["inventory"]["consumables"].DeepClone() } }.ToJsonString();
+                }
+            }
+            throw new BackendError("NotEnoughConsumablesException", "no consumable " + consumableId);
+        }
+
+        private string FinishTutorial(JsonObject user, string tutorialId, string stepId, int now)
+        {
+            var state = new JsonObject { ["lastStep"] = stepId ?? string.Empty, ["finishedAt"] = stepId == null ? now : 0 };
+            user["tutorialStates"][tutorialId] = state;
+            return new JsonObject { ["tutorialStates"] = new JsonObject { [tutorialId] = state.DeepClone() } }.ToJsonString();
+        }
+
+        private string BuyMerchantItem(JsonObject user, string itemId)
+        {
+            JsonNode item = user["merchant"] == null ? null : Find(user["merchant"]["items"], itemId);
+            if (item == null || (bool)item["used"])
+            {
+                throw new BackendError("MerchantItemNotAvailableException", "no merchant item " + itemId);
+            }
+            Spend(user, (string)item["cost"]["resource"], (int)item["cost"]["amount"]);
+            item["used"] = true;
+            return new JsonObject { ["merchant"] = user["merchant"].DeepClone(), ["resources"] = user["resources"].DeepClone() }.ToJsonString();
+        }
+
+        // The merchant's stock comes back, to regenerate again an hour later.
+        private string ReloadMerchant(JsonObject user, int now)
+        {
+            foreach (JsonNode item in (JsonArray)user["merchant"]["items"])
+            {
+                item["used"] = false;
+            }
+            user["merchant"]["regenerationTime"] = now + 3600;
+            return new JsonObject { ["merchant"] = user["merchant"].DeepClone() }.ToJsonString();
+        }
+
+        private string CollectPendingAction(JsonObject user, string uuid)
+        {
+            var actions = (JsonArray)user["pendingActions"];
+            foreach (JsonNode action in actions)
+            {
+                if ((string)action["uuid"] == uuid)
+                {
+                    actions.Remove(action);
+                    return new JsonObject { ["pendingActions"] = actions.DeepClone() }.ToJsonString();
+                }
+            }
+            throw new BackendError("UnknownPendingActionException", "no pending action " + uuid);
+        }
+
+        private static JsonNode Regiment(JsonObject user, string regimentId)
+        {
+            JsonNode regiment = regimentId == null ? null : user["regiments"][regimentId];
+            if (regiment == null)
+            {
+                throw new BackendError("UnknownRegimentException", "no regiment " + regimentId);
+            }
+            return regiment;
+        }
+
+        private static string RegimentDiff(JsonObject user, string regimentId, JsonObject changes)
+        {
+            return new JsonObject { ["regiments"] = new JsonObject { [regimentId] = changes } }.ToJsonString();
+        }
+
+        private static void Spend(JsonObject user, string resource, int amount)
+        {
+            JsonNode stock = user["resources"][resource];
+            if (stock == null || (int)stock["stock"] < amount)
+            {
+                throw new BackendError("NotEnoughResourcesException", "not enough " + resource);
+            }
+            stock["stock"] = (int)stock["stock"] - amount;
+        }
+
+        // The config's instant finish cost curve ([seconds, cost] points, linear between them) at the time left.
+        private int InstantFinishCost(int secondsLeft)
+        {
+            if (secondsLeft <= 0)
+            {
+                return 0;
+            }
+            JsonNode curveId = Config()["conversionRates"]["instantFinish"]["costCurve"];
+            var points = (JsonArray)Find(Config()["cost_curves"], (string)curveId)["curve"];
+            double previousX = 0, previousY = 0;
+            foreach (JsonNode point in points)
+            {
+                double x = (double)point[0], y = (double)point[1];
+                if (secondsLeft <= x)
+                {
+                    return (int)Math.Ceiling(x == previousX ? y : previousY + (y - previousY) * (secondsLeft - previousX) / (x - previousX));
+                }
+                previousX = x;
+                previousY = y;
+            }
+            return (int)Math.Ceiling(previousY);
+        }
+
+        private string HardCurrency()
+        {
+            return (string)Config()["gameconfig"]["hardCurrencyResource"] ?? "hardCurrency";
+        }
+
+        private JsonNode Config()
+        {
+            if (_config == null)
+            {
+                _config = JsonNode.Parse(_configJson);
+            }
+            return _config;
+        }
+
+        private static JsonNode Find(JsonNode array, string id)
+        {
+            foreach (JsonNode entry in (JsonArray)array)
+            {
+                if ((string)entry["id"] == id)
+                {
+                    return entry;
+                }
+            }
+            return null;
+        }
+
+        private static bool Contains(JsonArray array, string value)
+        {
+            foreach (JsonNode entry in array)
+            {
+                if ((string)entry == value)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         #endregion

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Hero.Network
 {
-	public class BuyShopItem : HeroMessage
+	public class BuyShopItem : StateDiffHeroMessage
 	{
 		public BuyShopItem (string userId, PayloadData payload) : base (userId)
 		{
@@ -11,23 +11,9 @@ namespace Hero.Network
 
 		private PayloadData _payload;
 
-		#region IHeroMessage
-		public override bool AddSessionAuth {
-			get {
-				return true;
-			}
-		}
-
-		public override bool RequestStateDiff {
-			get {
-				return true;
-			}
-		}
-
 		public override object Payload {
 			get { return _payload; }
 		}
-		#endregion
 
 		public enum StoreId
 		{

@@ -1,0 +1,6 @@
+namespace Hero.Network {
+	public enum NetworkStatus {
+		Online,
+		Offline
+	}
+}

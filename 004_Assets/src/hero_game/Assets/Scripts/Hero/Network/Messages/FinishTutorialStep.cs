@@ -1,0 +1,11 @@
+namespace Hero.Network
+{
+	public class FinishTutorialStep : StateDiffHeroMessage
+	{
+		public FinishTutorialStep (string userId, string tutorialId, string stepId) : base (userId)
+		{
+			AddParameter ("tutorialId", tutorialId);
+			AddParameter ("stepId", stepId);
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace Hero.Network
+{
+	public class UnlockProvince : StateDiffHeroMessage
+	{
+		public UnlockProvince (string userId, string provinceId) : base (userId)
+		{
+			AddParameter ("provinceId", provinceId);
+		}
+	}
+}
