@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Hero.Controllers;
-using Hero.States;
 using Hero.Tracking;
 using Alsanor.Foundation;
 

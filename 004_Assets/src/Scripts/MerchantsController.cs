@@ -3,7 +3,6 @@ using Alsanor.LitJSON;
 using Hero.Controllers;
 using Hero.Models;
 using Hero.Network;
-using HeroServer.ModelSettings;
 
 namespace Hero.Controllers
 {

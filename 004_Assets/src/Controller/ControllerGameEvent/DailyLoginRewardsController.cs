@@ -6,7 +6,6 @@ using Hero.Network.Endpoint;
 using HeroUI;
 using HeroUI.Presenter;
 using HeroUI.Presenter.Objects;
-using HeroUI.Pvp.Data.Quest;
 using Alsanor.Services.ErrorAnalytics;
 
 namespace Hero.Controllers

@@ -3,22 +3,12 @@ using System.Collections;
 namespace Hero.Controllers
 {
     using System.Collections.Generic;
-    using Hero.Regiment;
-    using HeroUI.Bundle.SpriteManipulation;
     using HeroUI.Presenter.Objects;
-    using HeroUI.View.Components;
-    using HeroUI.View.Helper;
-    using HeroUI.View.PreviewView;
-    using HeroUI.View.UpgradeView;
-    using UI.Button;
-    using UI.Favorite;
     using UnityEngine;
     using Alsanor.LitJSON;
-    using HeroUI.Commands;
     using Hero;
     using Hero.Models;
     using Hero.Network;
-    using HeroServer.ModelSettings;
     using HeroLinq;
 
     public static class LegacyRegimentUpgradeLogic
