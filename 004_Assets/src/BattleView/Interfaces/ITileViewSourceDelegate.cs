@@ -1,6 +1,9 @@
+using BattleLogic.Tiles;
+
 namespace BattleView
 {
     public interface ITileViewSourceDelegate
     {
+        TileView GetTileView(ITile tile);
     }
 }

@@ -13,6 +13,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using BuffTypes = BattleExtension.BuffTypes;
 
 namespace BattleView
 {

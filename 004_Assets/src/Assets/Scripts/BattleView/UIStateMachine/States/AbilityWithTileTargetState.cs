@@ -5,7 +5,6 @@ using HeroLinq;
 using BattleView.UIStateMachine.States;
 using BattleExtension;
 using BattleLogic.Abilities;
-using ActionEffect;
 
 namespace BattleView.UIStateMachine.States
 {

@@ -2,6 +2,7 @@ namespace BattleView.UIStateMachine.States
 {
 	using BattleLogic;
 	using BattleLogic.Abilities;
+	using BattleLogic.Tiles;
 
 	using BattleExtension;
 	using BattleView;
