@@ -227,7 +227,7 @@ public class BattleRunnerView : MonoBehaviour, BattleView.IViewDataSourceDelegat
                     }
                 }
                 
-                if (playerDefinition.Placement != PlacementTypes.ManualPlacement || preloadAll)
+                if (playerDefinition.Placement != PlacementTypes.Manual || preloadAll)
                 {
                     loading = true;
                     loadingCount++;
@@ -293,7 +293,7 @@ public class BattleRunnerView : MonoBehaviour, BattleView.IViewDataSourceDelegat
 
             for (int i = 0; i < _battleHud.PlayerOwnedBattleHuds.Length; i++) {
 
-                if (BattleDefinition.Players.ElementAt(i).Placement == PlacementTypes.ManualPlacement) {
+                if (BattleDefinition.Players.ElementAt(i).Placement == PlacementTypes.Manual) {
                     PlayerOwnedBattleHud portrait = _battleHud.PlayerOwnedBattleHuds[i];
                     IUnit unit = this.GetUnit(portrait.UnitSetup.SelectedUnit());
                     _battleUIStateMachine.HandleSelectedPlacementPortrait(unit);
@@ -1017,7 +1017,7 @@ public class BattleRunnerView : MonoBehaviour, BattleView.IViewDataSourceDelegat
 	private void PlaceUnits(){
         var playerIndex = 0;
         foreach (var playerDefinition in BattleDefinition.Players) {
-            if (playerDefinition.Placement != PlacementTypes.ManualPlacement) {
+            if (playerDefinition.Placement != PlacementTypes.Manual) {
                 DebugLog.Info("Autoplacing Player: {0}", playerDefinition);
                 int unitIndex = 0;
                 foreach (var unitDefinition in playerDefinition.Units) {
