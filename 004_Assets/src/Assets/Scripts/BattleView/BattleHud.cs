@@ -3,7 +3,6 @@ using BattleExtension.Enumerations;
 using BattleExtension.Formulas;
 using BattleLogic;
 using BattleLogic.Abilities;
-using BattleLogic.BattleComponents;
 using BattleLogic.Tiles;
 using BattleLogic.Units;
 using BattleView;
@@ -14,6 +13,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using BuffTypes = BattleExtension.BuffTypes;
 
 namespace BattleView
 {

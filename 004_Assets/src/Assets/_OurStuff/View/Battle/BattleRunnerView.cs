@@ -6,7 +6,6 @@ using BattleExtension;
 using BattleExtension.Configuration;
 using BattleExtension.Enumerations;
 using BattleExtension.Factories;
-using BattleExtension.Optionals;
 using BattleExtension.Replays;
 using BattleExtensions.Runner;
 using BattleLogic;
@@ -22,7 +21,6 @@ using BattleView.UIStateMachine;
 using Hero.Audio;
 using HeroLinq;
 using HeroUI;
-using Tutorial.Controller;
 using UnityEngine;
 
 public class BattleRunnerView : MonoBehaviour, BattleView.IViewDataSourceDelegate, IBattleRunnerView
@@ -229,7 +227,7 @@ public class BattleRunnerView : MonoBehaviour, BattleView.IViewDataSourceDelegat
                     }
                 }
                 
-                if (playerDefinition.Placement != PlacementTypes.ManualPlacement || preloadAll)
+                if (playerDefinition.Placement != PlacementTypes.Manual || preloadAll)
                 {
                     loading = true;
                     loadingCount++;
@@ -295,7 +293,7 @@ public class BattleRunnerView : MonoBehaviour, BattleView.IViewDataSourceDelegat
 
             for (int i = 0; i < _battleHud.PlayerOwnedBattleHuds.Length; i++) {
 
-                if (BattleDefinition.Players.ElementAt(i).Placement == PlacementTypes.ManualPlacement) {
+                if (BattleDefinition.Players.ElementAt(i).Placement == PlacementTypes.Manual) {
                     PlayerOwnedBattleHud portrait = _battleHud.PlayerOwnedBattleHuds[i];
                     IUnit unit = this.GetUnit(portrait.UnitSetup.SelectedUnit());
                     _battleUIStateMachine.HandleSelectedPlacementPortrait(unit);
@@ -1019,7 +1017,7 @@ public class BattleRunnerView : MonoBehaviour, BattleView.IViewDataSourceDelegat
 	private void PlaceUnits(){
         var playerIndex = 0;
         foreach (var playerDefinition in BattleDefinition.Players) {
-            if (playerDefinition.Placement != PlacementTypes.ManualPlacement) {
+            if (playerDefinition.Placement != PlacementTypes.Manual) {
                 DebugLog.Info("Autoplacing Player: {0}", playerDefinition);
                 int unitIndex = 0;
                 foreach (var unitDefinition in playerDefinition.Units) {

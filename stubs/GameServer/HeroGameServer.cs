@@ -1,0 +1,632 @@
+// Stand-in for the game's backend (not rebuilt): answers the requests that the client's messages
+// (Hero.Network.Server, HeroMessage and its subclasses) send, from a small in-memory player state and
+// the plain configuration and localization files under Data/.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+
+namespace GameServer
+{
+    public class HeroGameServer : IDisposable
+    {
+        private const string POST_CONTENT_TYPE = "application/x-www-form-urlencoded";
+
+        private readonly HttpListener _listener = new HttpListener();
+        private readonly object _lock = new object();
+        private readonly string _configJson;
+        private readonly string _localizationJson;
+        private readonly string _userTemplate;
+        private int _sequence;
+        private JsonNode _config;
+
+        // deviceId -> registered device; deviceId -> session secret; userId -> user state
+        private readonly Dictionary<string, Device> _devices = new Dictionary<string, Device>();
+        private readonly Dictionary<string, string> _sessions = new Dictionary<string, string>();
+        private readonly Dictionary<string, JsonObject> _users = new Dictionary<string, JsonObject>();
+
+        private class Device
+        {
+            public string DeviceId;
+            public string UserId;
+            public string Secret;
+        }
+
+        public int Port { get; private set; }
+
+        public string BaseUrl { get { return "http://127.0.0.1:" + Port; } }
+
+        public HeroGameServer(int port, string dataFolder = null)
+        {
+            Port = port;
+            if (dataFolder == null)
+            {
+                dataFolder = Path.Combine(AppContext.BaseDirectory, "GameServerData");
+            }
+            _configJson = File.ReadAllText(Path.Combine(dataFolder, "config.json"));
+            _localizationJson = File.ReadAllText(Path.Combine(dataFolder, "localization.json"));
+            _userTemplate = File.ReadAllText(Path.Combine(dataFolder, "user.json"));
+            _listener.Prefixes.Add(BaseUrl + "/");
+        }
+
+        public void Start()
+        {
+            _listener.Start();
+            var thread = new Thread(Listen) { IsBackground = true, Name = "GameServer" };
+            thread.Start();
+        }
+
+        public void Dispose()
+        {
+            if (_listener.IsListening)
+            {
+                _listener.Stop();
+            }
+            _listener.Close();
+        }
+
+        private void Listen()
+        {
+            while (_listener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = _listener.GetContext();
+                }
+                catch (HttpListenerException)
+                {
+                    return;
+                }
+                catch (ObjectDisposedException)
+                {
+                    return;
+                }
+                ThreadPool.QueueUserWorkItem(_ => Answer(context));
+            }
+        }
+
+        private void Answer(HttpListenerContext context)
+        {
+            int status = 200;
+            string body;
+            try
+            {
+                byte[] requestBody;
+                using (var memory = new MemoryStream())
+                {
+                    context.Request.InputStream.CopyTo(memory);
+                    requestBody = memory.ToArray();
+                }
+                lock (_lock)
+                {
+                    body = Route(context.Request, requestBody);
+                }
+            }
+            catch (BackendError e)
+            {
+                status = e.Status;
+                body = new JsonObject { ["message"] = e.Message, ["classification"] = "error", ["type"] = e.Type }.ToJsonString();
+            }
+            catch (Exception e)
+            {
+                status = 500;
+                body = new JsonObject { ["message"] = e.Message, ["classification"] = "error", ["type"] = e.GetType().Name }.ToJsonString();
+            }
+            byte[] bytes = Encoding.UTF8.GetBytes(body);
+            context.Response.StatusCode = status;
+            context.Response.ContentType = "application/json";
+            context.Response.AddHeader("X-HERO-SEQ", Interlocked.Increment(ref _sequence).ToString());
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
+        }
+
+        private string Route(HttpListenerRequest request, byte[] body)
+        {
+            string path = request.Url.AbsolutePath.TrimEnd('/');
+            string[] parts = path.Trim('/').Split('/');
+            Console.WriteLine("{0} {1}", request.HttpMethod, path);
+
+            if (path == "/files/config.json")
+            {
+                return _configJson;
+            }
+            if (path == "/files/localization.json")
+            {
+                return _localizationJson;
+            }
+            if (path == "/api/user/register" && request.HttpMethod == "POST")
+            {
+                return Register(Payload(body));
+            }
+            if (path == "/user/check_authentication")
+            {
+                return CheckAuthentication(request, body, path);
+            }
+            if (parts.Length == 3 && parts[0] == "api" && parts[1] == "log")
+            {
+                Console.WriteLine("client log {0}: {1}", parts[2], request.QueryString["message"]);
+                return "{}";
+            }
+            if (parts.Length == 4 && parts[0] == "api" && parts[1] == "user" && request.HttpMethod == "POST")
+            {
+                string userId = CheckSession(request, body, path);
+                if (userId != parts[2])
+                {
+                    throw new BackendError("UserIdNotAuthorized", "user " + parts[2] + " is not this session's user");
+                }
+                return Command(userId, parts[3], Payload(body));
+            }
+            throw new BackendError(404, "NotFound", "no such request: " + request.HttpMethod + " " + path);
+        }
+
+        #region devices and sessions
+
+        private string Register(JsonObject payload)
+        {
+            var device = new Device
+            {
+                DeviceId = Guid.NewGuid().ToString("N"),
+                UserId = Text(payload, "userId"),
+                Secret = Guid.NewGuid().ToString("N")
+            };
+            if (device.UserId == null || !_users.ContainsKey(device.UserId))
+            {
+                device.UserId = Guid.NewGuid().ToString("N");
+                _users[device.UserId] = NewUser(device.UserId);
+            }
+            _devices[device.DeviceId] = device;
+            return Credentials(device.DeviceId, device.UserId, device.Secret);
+        }
+
+        private string CheckAuthentication(HttpListenerRequest request, byte[] body, string path)
+        {
+            string header = request.Headers["Authorization"];
+            if (string.IsNullOrEmpty(header))
+            {
+                throw new BackendError("NoDeviceCredentialsException", "no device credentials");
+            }
+            Device device;
+            if (!_devices.TryGetValue(SignerId(header), out device) || !Signed(request, body, path, header, device.Secret))
+            {
+                throw new BackendError("InvalidDeviceCredentialsException", "unknown device or wrong signature");
+            }
+            string sessionSecret = Guid.NewGuid().ToString("N");
+            _sessions[device.DeviceId] = sessionSecret;
+            return Credentials(device.DeviceId, device.UserId, sessionSecret);
+        }
+
+        private string CheckSession(HttpListenerRequest request, byte[] body, string path)
+        {
+            string header = request.Headers["Session-Authorization"];
+            if (string.IsNullOrEmpty(header))
+            {
+                throw new BackendError("NoSessionException", "no session credentials");
+            }
+            string deviceId = SignerId(header);
+            string secret;
+            if (!_sessions.TryGetValue(deviceId, out secret) || !Signed(request, body, path, header, secret))
+            {
+                throw new BackendError("InvalidSessionException", "unknown session or wrong signature");
+            }
+            return _devices[deviceId].UserId;
+        }
+
+        private static string Credentials(string deviceId, string userId, string secret)
+        {
+            return new JsonObject { ["deviceId"] = deviceId, ["userId"] = userId, ["secret"] = secret }.ToJsonString();
+        }
+
+        private static string SignerId(string header)
+        {
+            // "SBS <deviceId>:<signature>"
+            string value = header.StartsWith("SBS ") ? header.Substring(4) : header;
+            int colon = value.IndexOf(':');
+            return colon < 0 ? value : value.Substring(0, colon);
+        }
+
+        // The signature the client's RequestSigning makes: HMAC-SHA1 over method, body MD5, content type,
+        // the x-sbs headers and the path, keyed with the device's or the session's secret.
+        private static bool Signed(HttpListenerRequest request, byte[] body, string path, string header, string secret)
+        {
+            var text = new StringBuilder();
+            text.Append(request.HttpMethod).Append('\n');
+            text.Append(body.Length > 0 ? Hex(MD5.HashData(body)) : string.Empty).Append('\n');
+            text.Append(request.HttpMethod == "POST" ? POST_CONTENT_TYPE : string.Empty).Append('\n');
+            text.Append("x-sbs-date:").Append(request.Headers["X-SBS-DATE"]).Append('\n');
+            text.Append("x-sbs-id:").Append(request.Headers["x-sbs-id"]).Append('\n');
+            text.Append("x-sbs-user-id:").Append(request.Headers["X-SBS-USER-ID"]).Append('\n');
+            text.Append(path);
+            string signature;
+            using (var hmac = new HMACSHA1(Encoding.UTF8.GetBytes(secret)))
+            {
+                signature = Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(text.ToString())));
+            }
+            return header.EndsWith(":" + signature, StringComparison.Ordinal);
+        }
+
+        #endregion
+
+        #region user state and commands
+
+        private JsonObject NewUser(string userId)
+        {
+            var user = (JsonObject)JsonNode.Parse(_userTemplate);
+            user["player"]["name"] = "Player " + userId.Substring(0, 6);
+            return user;
+        }
+
+        private string Command(string userId, string command, JsonObject payload)
+        {
+            JsonObject user = _users[userId];
+            int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            switch (command)
+            {
+                case "login":
+                    user["lastLogin"] = now;
+                    user["settings"]["matchedLocale"] = Text(payload, "language") ?? "en";
+                    return Session(user, now);
+                case "switch_locale":
+                    user["settings"]["matchedLocale"] = Text(payload, "locale");
+                    return "{}";
+                case "start_expedition":
+                    return StartExpedition(user, payload, now);
+                case "collect_expedition_rewards":
+                    return CollectExpeditionRewards(user);
+                case "unlock_expedition_regiment_slot":
+                    return UnlockExpeditionRegimentSlot(user, Text(payload, "regimentSlotId"));
+                case "state":
+                    return user.ToJsonString();
+                case "unlock_province":
+                    return UnlockProvince(user, Text(payload, "provinceId"), now);
+                case "finish_province_unlock":
+                    return FinishProvinceUnlock(user, Text(payload, "provinceId"), false, now);
+                case "instant_finish_province":
+                    return FinishProvinceUnlock(user, Text(payload, "provinceId"), true, now);
+                case "promote_regiment":
+                    return PromoteRegiment(user, Text(payload, "regimentId"));
+                case "recover_regiments":
+                    return RecoverRegiments(user, payload, now);
+                case "equip_item":
+                    return EquipItem(user, Text(payload, "regimentId"), Text(payload, "itemId"));
+                case "apply_consumable":
+                    return ApplyConsumable(user, Text(payload, "consumableId"));
+                case "finish_tutorial":
+                    return FinishTutorial(user, Text(payload, "tutorialId"), null, now);
+                case "finish_tutorial_step":
+                    return FinishTutorial(user, Text(payload, "tutorialId"), Text(payload, "stepId"), now);
+                case "buy_merchant_item":
+                    return BuyMerchantItem(user, Text(payload, "itemId"));
+                case "reload_merchant":
+                    return ReloadMerchant(user, now);
+                case "collect_daily_login_rewards":
+                    return CollectPendingAction(user, Text(payload, "uuid"));
+                case "buy_shop_item":
+                    // purchases answer unpaid
+                    throw new BackendError("PaymentValidationException", "the purchase was not paid");
+                default:
+                    throw new BackendError(404, "UnknownCommand", "the stand-in does not answer '" + command + "'");
+            }
+        }
+
+        private string Session(JsonObject user, int now)
+        {
+            var setup = new JsonObject
+            {
+                ["serverTime"] = now,
+                ["config_file_url"] = BaseUrl + "/files/config.json",
+                ["config_file_hash"] = Hex(MD5.HashData(Encoding.UTF8.GetBytes(_configJson))),
+                ["localization_file_url"] = BaseUrl + "/files/localization.json",
+                ["localization_file_hash"] = Hex(MD5.HashData(Encoding.UTF8.GetBytes(_localizationJson)))
+            };
+            return new JsonObject { ["user"] = user.DeepClone(), ["setup"] = setup }.ToJsonString();
+        }
+
+        private string StartExpedition(JsonObject user, JsonObject payload, int now)
+        {
+            var job = new JsonObject { ["expeditionId"] = Text(payload, "expeditionId"), ["availableAt"] = now + 3600 };
+            user["queues"]["expedition"] = job;
+            JsonNode data = user["expeditionData"];
+            data["expeditionCount"] = (int)data["expeditionCount"] + 1;
+            return new JsonObject
+            {
+                ["queues"] = user["queues"].DeepClone(),
+                ["expeditionData"] = data.DeepClone()
+            }.ToJsonString();
+        }
+
+        private string CollectExpeditionRewards(JsonObject user)
+        {
+            if (user["queues"]["expedition"] == null)
+            {
+                throw new BackendError("NoExpeditionException", "no expedition to collect");
+            }
+            ((JsonObject)user["queues"]).Remove("expedition");
+            return new JsonObject { ["queues"] = user["queues"].DeepClone() }.ToJsonString();
+        }
+
+        private string UnlockExpeditionRegimentSlot(JsonObject user, string slotId)
+        {
+            var slots = (JsonArray)user["expeditionData"]["unlockedRegimentSlots"];
+            slots.Add(slotId);
+            return new JsonObject { ["expeditionData"] = user["expeditionData"].DeepClone() }.ToJsonString();
+        }
+
+        // Provinces: exploring one costs the config's price and takes its unlock time; finishing it early costs
+        // hard currency by the instant finish cost curve over the time left.
+        private string UnlockProvince(JsonObject user, string provinceId, int now)
+        {
+            JsonNode province = Find(Config()["provinces"], provinceId);
+            if (province == null)
+            {
+                throw new BackendError("UnknownProvinceException", "no province " + provinceId);
+            }
+            JsonNode cost = province["cost"];
+            if (cost != null)
+            {
+                Spend(user, (string)cost["resource"], (int)cost["amount"]);
+            }
+            user["queues"]["provinces"][provinceId] = new JsonObject { ["id"] = provinceId, ["availableAt"] = now + (int)province["unlockTime"] };
+            return new JsonObject { ["queues"] = user["queues"].DeepClone(), ["resources"] = user["resources"].DeepClone() }.ToJsonString();
+        }
+
+        private string FinishProvinceUnlock(JsonObject user, string provinceId, bool instantly, int now)
+        {
+            var queues = (JsonObject)user["queues"]["provinces"];
+            JsonNode queue = queues[provinceId];
+            if (queue == null || (!instantly && (int)queue["availableAt"] > now))
+            {
+                throw new BackendError("ProvinceNotUnlockingException", "province " + provinceId + " is not ready");
+            }
+            if (instantly)
+            {
+                Spend(user, HardCurrency(), InstantFinishCost((int)queue["availableAt"] - now));
+            }
+            queues.Remove(provinceId);
+            ((JsonArray)user["world"]["provinces"]).Add(provinceId);
+            return new JsonObject
+            {
+                ["queues"] = user["queues"].DeepClone(),
+                ["resources"] = user["resources"].DeepClone(),
+                ["world"] = new JsonObject { ["nextProvinces"] = user["world"]["nextProvinces"].DeepClone() }
+            }.ToJsonString();
+        }
+
+        private string PromoteRegiment(JsonObject user, string regimentId)
+        {
+            JsonNode regiment = Regiment(user, regimentId);
+            regiment["starLevel"] = (int)regiment["starLevel"] + 1;
+            return RegimentDiff(user, regimentId, new JsonObject { ["starLevel"] = (int)regiment["starLevel"] });
+        }
+
+        // Paid recoveries cost hard currency by the instant finish curve over the time left; rewarded ones are free.
+        private string RecoverRegiments(JsonObject user, JsonObject payload, int now)
+        {
+            var diff = new JsonObject();
+            bool free = payload["free"] != null && (bool)payload["free"];
+            foreach (JsonNode id in (JsonArray)payload["regimentIds"] ?? new JsonArray())
+            {
+                JsonNode regiment = Regiment(user, (string)id);
+                if (!free)
+                {
+                    Spend(user, HardCurrency(), InstantFinishCost((int)regiment["availableAt"] - now));
+                }
+                regiment["availableAt"] = 0;
+                diff[(string)id] = new JsonObject { ["availableAt"] = 0 };
+            }
+            return new JsonObject { ["regiments"] = diff, ["resources"] = user["resources"].DeepClone() }.ToJsonString();
+        }
+
+        private string EquipItem(JsonObject user, string regimentId, string itemId)
+        {
+            if (((JsonObject)user["itemStates"])[itemId] == null)
+            {
+                throw new BackendError("UnknownItemException", "no item " + itemId);
+            }
+            JsonNode regiment = Regiment(user, regimentId);
+            var items = (JsonArray)regiment["items"];
+            if (items == null)
+            {
+                items = new JsonArray();
+                regiment["items"] = items;
+            }
+            if (!Contains(items, itemId))
+            {
+                items.Add(itemId);
+            }
+            return RegimentDiff(user, regimentId, new JsonObject { ["items"] = items.DeepClone() });
+        }
+
+        private string ApplyConsumable(JsonObject user, string consumableId)
+        {
+            foreach (JsonNode consumable in (JsonArray)user["inventory"]["consumables"])
+            {
+                if ((string)consumable["id"] == consumableId && (int)consumable["amount"] > 0)
+                {
+                    consumable["amount"] = (int)consumable["amount"] - 1;
+                    return new JsonObject { ["inventory"] = new JsonObject { ["consumables"] = user["inventory"]["consumables"].DeepClone() } }.ToJsonString();
+                }
+            }
+            throw new BackendError("NotEnoughConsumablesException", "no consumable " + consumableId);
+        }
+
+        private string FinishTutorial(JsonObject user, string tutorialId, string stepId, int now)
+        {
+            var state = new JsonObject { ["lastStep"] = stepId ?? string.Empty, ["finishedAt"] = stepId == null ? now : 0 };
+            user["tutorialStates"][tutorialId] = state;
+            return new JsonObject { ["tutorialStates"] = new JsonObject { [tutorialId] = state.DeepClone() } }.ToJsonString();
+        }
+
+        private string BuyMerchantItem(JsonObject user, string itemId)
+        {
+            JsonNode item = user["merchant"] == null ? null : Find(user["merchant"]["items"], itemId);
+            if (item == null || (bool)item["used"])
+            {
+                throw new BackendError("MerchantItemNotAvailableException", "no merchant item " + itemId);
+            }
+            Spend(user, (string)item["cost"]["resource"], (int)item["cost"]["amount"]);
+            item["used"] = true;
+            return new JsonObject { ["merchant"] = user["merchant"].DeepClone(), ["resources"] = user["resources"].DeepClone() }.ToJsonString();
+        }
+
+        // The merchant's stock comes back, to regenerate again an hour later.
+        private string ReloadMerchant(JsonObject user, int now)
+        {
+            foreach (JsonNode item in (JsonArray)user["merchant"]["items"])
+            {
+                item["used"] = false;
+            }
+            user["merchant"]["regenerationTime"] = now + 3600;
+            return new JsonObject { ["merchant"] = user["merchant"].DeepClone() }.ToJsonString();
+        }
+
+        private string CollectPendingAction(JsonObject user, string uuid)
+        {
+            var actions = (JsonArray)user["pendingActions"];
+            foreach (JsonNode action in actions)
+            {
+                if ((string)action["uuid"] == uuid)
+                {
+                    actions.Remove(action);
+                    return new JsonObject { ["pendingActions"] = actions.DeepClone() }.ToJsonString();
+                }
+            }
+            throw new BackendError("UnknownPendingActionException", "no pending action " + uuid);
+        }
+
+        private static JsonNode Regiment(JsonObject user, string regimentId)
+        {
+            JsonNode regiment = regimentId == null ? null : user["regiments"][regimentId];
+            if (regiment == null)
+            {
+                throw new BackendError("UnknownRegimentException", "no regiment " + regimentId);
+            }
+            return regiment;
+        }
+
+        private static string RegimentDiff(JsonObject user, string regimentId, JsonObject changes)
+        {
+            return new JsonObject { ["regiments"] = new JsonObject { [regimentId] = changes } }.ToJsonString();
+        }
+
+        private static void Spend(JsonObject user, string resource, int amount)
+        {
+            JsonNode stock = user["resources"][resource];
+            if (stock == null || (int)stock["stock"] < amount)
+            {
+                throw new BackendError("NotEnoughResourcesException", "not enough " + resource);
+            }
+            stock["stock"] = (int)stock["stock"] - amount;
+        }
+
+        // The config's instant finish cost curve ([seconds, cost] points, linear between them) at the time left.
+        private int InstantFinishCost(int secondsLeft)
+        {
+            if (secondsLeft <= 0)
+            {
+                return 0;
+            }
+            JsonNode curveId = Config()["conversionRates"]["instantFinish"]["costCurve"];
+            var points = (JsonArray)Find(Config()["cost_curves"], (string)curveId)["curve"];
+            double previousX = 0, previousY = 0;
+            foreach (JsonNode point in points)
+            {
+                double x = (double)point[0], y = (double)point[1];
+                if (secondsLeft <= x)
+                {
+                    return (int)Math.Ceiling(x == previousX ? y : previousY + (y - previousY) * (secondsLeft - previousX) / (x - previousX));
+                }
+                previousX = x;
+                previousY = y;
+            }
+            return (int)Math.Ceiling(previousY);
+        }
+
+        private string HardCurrency()
+        {
+            return (string)Config()["gameconfig"]["hardCurrencyResource"] ?? "hardCurrency";
+        }
+
+        private JsonNode Config()
+        {
+            if (_config == null)
+            {
+                _config = JsonNode.Parse(_configJson);
+            }
+            return _config;
+        }
+
+        private static JsonNode Find(JsonNode array, string id)
+        {
+            foreach (JsonNode entry in (JsonArray)array)
+            {
+                if ((string)entry["id"] == id)
+                {
+                    return entry;
+                }
+            }
+            return null;
+        }
+
+        private static bool Contains(JsonArray array, string value)
+        {
+            foreach (JsonNode entry in array)
+            {
+                if ((string)entry == value)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        #endregion
+
+        // The client posts its message as a form field "payload" holding JSON.
+        private static JsonObject Payload(byte[] body)
+        {
+            foreach (string pair in Encoding.UTF8.GetString(body).Split('&'))
+            {
+                int equals = pair.IndexOf('=');
+                if (equals > 0 && pair.Substring(0, equals) == "payload")
+                {
+                    return JsonNode.Parse(WebUtility.UrlDecode(pair.Substring(equals + 1))) as JsonObject ?? new JsonObject();
+                }
+            }
+            return new JsonObject();
+        }
+
+        private static string Text(JsonObject payload, string key)
+        {
+            JsonNode value;
+            return payload.TryGetPropertyValue(key, out value) && value != null ? value.ToString() : null;
+        }
+
+        private static string Hex(byte[] bytes)
+        {
+            return BitConverter.ToString(bytes).Replace("-", string.Empty).ToLowerInvariant();
+        }
+
+        private class BackendError : Exception
+        {
+            public BackendError(string type, string message) : this(500, type, message)
+            {
+            }
+
+            public BackendError(int status, string type, string message) : base(message)
+            {
+                Status = status;
+                Type = type;
+            }
+
+            public int Status { get; private set; }
+
+            public string Type { get; private set; }
+        }
+    }
+}
