@@ -6,13 +6,11 @@ using BattleView;
 
 using UnityEngine;
 
-using Humans = BattleLogic.Players.Humans;
+using Humans = BattleExtension;
 
-using BattleAction = BattleLogic.Actions.IAction;
 using BattleActions = BattleLogic.Actions;
 using BattleUnit = BattleLogic.Units.BaseUnit;
 using BattleTile = BattleLogic.Tiles.ITile;
-using GridCoord = Substance.Battle.GridCoord;
 using Tools;
 
 namespace BattleExtension.Logging
