@@ -1,11 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
 using HeroUI.Presenter.Observers;
-using HeroKit.Utils;
 using HeroLinq;
 using System;
 using BattleLogic.Units;
-using Hero.Simulation;
 
 namespace HeroUI.Presenter.Objects
 {

@@ -1,7 +1,6 @@
 using System;
 using BattleView.UIStateMachine;
 using UnityEngine;
-using Toolbox;
 
 namespace HeroUI.Presenter.Objects
 {

@@ -8,8 +8,6 @@ using HeroUI;
 using HeroUI.Presenter;
 using HeroUI.Presenter.Objects;
 using HeroUI.Presenter.Observers;
-using IGP;
-using IGP.IHud;
 using NamingConventions;
 
 namespace HeroUI.Rewards

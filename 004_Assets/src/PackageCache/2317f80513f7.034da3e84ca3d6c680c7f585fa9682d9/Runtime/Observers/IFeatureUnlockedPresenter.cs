@@ -1,4 +1,3 @@
-using FeatureDescriptor;
 namespace HeroUI.Presenter.Observers {
 
 	public interface IFeatureUnlockedObserver {

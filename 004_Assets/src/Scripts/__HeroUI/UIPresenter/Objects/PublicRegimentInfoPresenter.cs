@@ -1,10 +1,7 @@
 namespace HeroUI.Presenter.Objects
 {
     using System.Collections.Generic;
-    using BsonContent;
     using HeroUI.Presenter.Observers;
-    using UnitBoost;
-    using UnitBoost.Rules;
 
     /// <summary>
     /// Presenter for PublicRegimentInfo objects.
@@ -130,7 +127,7 @@ namespace HeroUI.Presenter.Objects
             return false;
         }
 
-        public bool IsItemImprovementAvailable(BattleLogic.Slot slot)
+        public bool IsItemImprovementAvailable(Slot slot)
         {
             return false;
         }

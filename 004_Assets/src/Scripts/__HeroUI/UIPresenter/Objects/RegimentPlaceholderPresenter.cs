@@ -2,7 +2,6 @@ using System.Collections.Generic;
 namespace HeroUI.Presenter.Objects
 {
     using Alsanor.Services.ErrorAnalytics;
-    using BsonContent;
 
     /// <summary>
     /// The RegimentPlaceholderPresenter provides convenient access to a regiment placeholder configuration.

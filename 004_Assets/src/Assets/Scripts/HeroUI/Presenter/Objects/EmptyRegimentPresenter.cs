@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using AssetBundles;
 
-using BattleLogic.Classes;
 using BattleLogic.Units;
 
 using HeroUI.Presenter.Objects;

@@ -3,13 +3,8 @@ using System.Collections.Generic;
 using HeroLinq;
 using Hero.Controllers;
 using Hero.Models;
-using Hero.Tools;
-using BattleLogic.Config;
 using HeroUI.Presenter.Observers;
-using Modules.Utils;
-using BattleLogic.Core.AI.Pathfinding;
 using BattleLogic.Units;
-using HeroKit.Pagination;
 
 namespace HeroUI.Presenter.Objects
 {

@@ -5,9 +5,6 @@ using System.Linq;
 using BattleLogic;
 using BattleLogic.Units;
 using HeroUI.Presenter.Observers;
-using NamingConvention;
-using Producers.Persistency.Cluster;
-using Producers.Persistency.Data;
 
 #endregion
 

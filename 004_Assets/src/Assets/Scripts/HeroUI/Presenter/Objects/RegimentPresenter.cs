@@ -1,7 +1,4 @@
-using AssetBundles;
 
-using BattleLogic.Config;
-using BattleLogic.Classes;
 using BattleLogic.Units;
 
 using HeroUI.Presenter.Objects;

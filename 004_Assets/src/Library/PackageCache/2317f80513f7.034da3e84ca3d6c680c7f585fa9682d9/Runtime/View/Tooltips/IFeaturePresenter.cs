@@ -1,4 +1,3 @@
-using FeatureDescriptor;
 
 namespace HeroUI.Tooltips {
 
