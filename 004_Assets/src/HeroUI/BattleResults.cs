@@ -2,7 +2,6 @@ using BattleLogic;
 using BattleView;
 using Hero.Tracking;
 using HeroLinq;
-using HeroUI.Presenter.Tooltips;
 using HeroUI.Rewards;
 using HeroUI.Tooltips;
 using HeroUI.Widgets;

@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 using HeroUI;
-using Widget;
 using HeroUI.Presenter.Objects;
-using unity_game_scripts.popup;
 
 namespace HeroUI.Rewards
 {

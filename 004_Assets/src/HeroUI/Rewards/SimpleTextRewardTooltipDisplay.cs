@@ -1,8 +1,6 @@
 using UnityEngine;
 using HeroUI;
-using Widget;
 using HeroUI.Presenter.Objects;
-using unity_game_scripts.popup;
 using HeroUI.Widgets;
 
 namespace HeroUI.Tooltips

@@ -1,5 +1,4 @@
 using UnityEngine;
-using unity_game_scripts.popup;
 using HeroUI.Presenter.Objects;
 using HeroUI.Widgets;
 

@@ -13,7 +13,7 @@ namespace HeroUI.Widgets
         public UITable StatsWeaponTable;
         public Transform StackSize;
         public Transform AverageDamage;
-        public DecimateTargetsWidget DecimateTargets;
+        public DecimateTargetsDescriptionWidget DecimateTargets;
         public Transform AttackRating;
         public Transform DefenseRating;
         public Transform ResistanceRating;

@@ -1,9 +1,7 @@
 using System;
 using BattleLogic.Config;
-using BattleLogic.GameStats;
 using BattleLogic.Units;
 using HeroLinq;
-using HeroUI.Config;
 using HeroUI.Presenter;
 using HeroUI.Presenter.Objects;
 using HeroUI.Presenter.Observers;

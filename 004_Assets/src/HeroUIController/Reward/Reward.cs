@@ -1,7 +1,6 @@
 using System;
 using HeroUI.Presenter;
 using HeroUI.Presenter.Objects;
-using HeroUI.Presenter.Reward;
 using HeroUI.Rewards;
 
 public class Reward

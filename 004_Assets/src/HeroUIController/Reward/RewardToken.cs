@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using HeroUI.Presenter;
-using HeroUI.Presenter.Reward;
 
 public class RewardToken
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using HeroUI.Presenter;
-using HeroUI.Presenter.Reward;
 
 public delegate void TryToRedeemRewardsCallback(bool success);
 

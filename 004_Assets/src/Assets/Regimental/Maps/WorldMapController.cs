@@ -1,5 +1,4 @@
 using HeroUI.Presenter;
-using HeroUI.Util;
 using HeroLinq;
 using System.Collections.Generic;
 using System;

@@ -1,6 +1,5 @@
 using HeroUI.Download;
 using HeroUI.Presenter.Observers;
-using HeroUI.UI;
 
 namespace HeroUI.Presenter.Objects
 {

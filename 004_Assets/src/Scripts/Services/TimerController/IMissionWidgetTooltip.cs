@@ -1,5 +1,4 @@
 using UnityEngine;
-using Hero.UI;
 
 public interface IMissionWidgetTooltip
 {

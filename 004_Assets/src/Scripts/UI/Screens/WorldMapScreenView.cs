@@ -3,7 +3,6 @@ using HeroUI.Ui;
 using HeroUI.Widgets;
 using UnityEngine;
 using HeroUI.Presenter.Objects;
-using HeroUI.Util;
 
 namespace HeroUI.Screens.WorldMap
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using HeroUI.Animations;
 using HeroUI.Presenter;
 using HeroUI.Presenter.Objects;
 using HeroUI.Tooltips;

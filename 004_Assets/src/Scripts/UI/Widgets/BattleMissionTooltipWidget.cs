@@ -1,6 +1,5 @@
 using HeroUI.Presenter;
 using HeroUI.Presenter.Objects;
-using HeroUI.States;
 using UnityEngine;
 
 namespace HeroUI.Widgets

@@ -1,8 +1,5 @@
 using HeroUI.Presenter;
 using HeroUI.Presenter.Objects;
-using HeroUI.States;
-using HeroUI.UI;
-using HeroUI.Util;
 using UnityEngine;
 
 namespace HeroUI.Widgets

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using HeroUI.Presenter;
 using HeroUI.Presenter.Objects;
-using HeroUI.Util;
 using UnityEngine;
 
 namespace HeroUI.Widgets

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using HeroUI.Presenter.Objects;
-using HeroUI.Util;
 
 namespace HeroUI.Widgets
 {

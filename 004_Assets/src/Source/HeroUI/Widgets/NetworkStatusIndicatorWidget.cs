@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using Hero.Debugging;
-using Hero.Utilities;
-using HeroUI.Screens.PopupCanvas;
 using HeroUI.Presenter.Objects;
 using UnityEngine;
 using HeroUI.Widgets;

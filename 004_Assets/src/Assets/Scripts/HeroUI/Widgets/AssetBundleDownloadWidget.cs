@@ -1,7 +1,6 @@
 using System;
 using HeroUI.Presenter;
 using HeroUI.Presenter.Observers;
-using HeroUI.Screens.Common;
 using UnityEngine;
 
 namespace HeroUI.Widgets

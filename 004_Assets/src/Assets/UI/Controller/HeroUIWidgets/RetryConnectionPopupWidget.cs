@@ -3,7 +3,6 @@ using System.Linq;
 using UnityEngine;
 using HeroUI.Presenter.Objects;
 
-using OPS.Tracking;
 using Alsanor.DeviceInfo;
 
 namespace HeroUI.Widgets

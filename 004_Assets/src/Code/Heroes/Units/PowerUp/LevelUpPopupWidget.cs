@@ -1,5 +1,4 @@
 using UnityEngine;
-using HeroUI.Utils;
 using HeroUI.Widgets;
 
 namespace HeroUI.Widgets

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using HeroUI.Animations;
 
 namespace HeroUI.Widgets {
 

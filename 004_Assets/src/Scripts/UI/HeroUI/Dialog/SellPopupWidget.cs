@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BattleLogic.GameStats;
-using HeroUI.Config;
 using HeroUI.Presenter.Objects;
 using UnityEngine;
 

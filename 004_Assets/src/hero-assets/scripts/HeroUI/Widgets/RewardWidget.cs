@@ -9,8 +9,6 @@ using UnityEngine;
 using HeroUI.Tooltips;
 using System;
 
-using Learning;
-using ProGamerMode;
 using Substance.Collections.Immutable;
 
 namespace HeroUI.Widgets

@@ -2,7 +2,6 @@ using System;
 using BattleInfoText;
 using BattleView.StackSize;
 using HeroUI.Presenter.Objects;
-using HeroUI.Presenter.Objects.Common;
 using UnityEngine;
 
 namespace HeroUI.Widgets.NavigationRoot

@@ -1,5 +1,4 @@
 using UnityEngine;
-using HeroUI.Animations;
 
 namespace HeroUI.Widgets {
 	public interface IBattleBriefingWidget

@@ -1,6 +1,5 @@
 using HeroUI.Presenter.Objects;
 using UnityEngine;
-using HeroUI.Residence;
 
 namespace HeroUI.Tooltips {
 	public interface ITooltipManager {

@@ -1,4 +1,3 @@
-using Hero.Core;
 using HeroUI.Presenter.Objects;
 using HeroUI.Widgets;
 
