@@ -155,7 +155,7 @@ namespace HeroUI.Screens.DailyLoginRewardsScreen
 				rewardWidget.Show (_uiFactory, _tooltipManager, reward, HandleOnRewardWidgetClicked);
 				_rewardWidgets.Add (day, rewardWidget);
 
-				if (reward.Status == DailyLoginRewardStatus.Claimed)
+				if (reward.Status == DailyLoginRewardStatus.Collected)
 				{
 					firstClaimedWidget = rewardWidget;
 				}
