@@ -3,11 +3,13 @@ using HeroUI.Presenter.Objects;
 
 namespace Hero.Controllers
 {
-    // What the daily login rewards screen reads: this month's rewards by day and the month's title.
+    // What the daily login rewards screen and the popup queue read from the daily login rewards controller.
     public interface IDailyLoginRewardsPresenterSource
     {
         Dictionary<int, IDailyLoginRewardPresenter> GetLoginRewardsForThisMonth();
+
         DailyLoginRewardsPopupOperation CreatePopupOperationIfPendingRewardsOtherwiseNull();
+
         string LocalizedTitle();
     }
 }
