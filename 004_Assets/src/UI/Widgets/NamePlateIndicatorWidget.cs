@@ -1,5 +1,4 @@
 namespace HeroUI.Widgets {
-	using ClientMapObjects;
 	using HeroUI.Presenter.Objects;
 	using UnityEngine;
 	using AssetConvention = NamingConventions.Assets;
