@@ -1,5 +1,4 @@
 using HeroUI.Presenter.Objects;
-using HeroUI.ShopPopup;
 using UnityEngine;
 using Alsanor.Services.InAppPurchase;
 

@@ -1,13 +1,10 @@
 using UnityEngine;
 using Tutorial.Criterias;
 using Tutorial.Preconditions;
-using Tutorial.Specifications.Implementation;
-using Tutorial.Specifications.Interface;
 using Tutorial.Steps;
 using Tutorial.Triggers;
 using Logic;
 using Tutorial.Views;
-using Tutorial.Veil;
 
 namespace Tutorial.Configuration
 {

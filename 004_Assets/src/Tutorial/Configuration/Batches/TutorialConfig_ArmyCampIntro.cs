@@ -2,12 +2,9 @@ using UnityEngine;
 
 using Tutorial.Criterias;
 using Tutorial.Preconditions;
-using Tutorial.Specifications.Implementation;
-using Tutorial.Specifications.Interface;
 using Tutorial.Steps;
 using Tutorial.Triggers;
 using Tutorial.Views;
-using Bounds = Commons.Game.Misc.Bounds;
 using Hero.Tracking;
 
 namespace Tutorial.Configuration

@@ -1,8 +1,6 @@
 using UnityEngine;
 using Tutorial.Criterias;
 using Tutorial.Preconditions;
-using Tutorial.Specifications.Implementation;
-using Tutorial.Specifications.Interface;
 using Tutorial.Steps;
 using Tutorial.Triggers;
 using Tutorial.Views;

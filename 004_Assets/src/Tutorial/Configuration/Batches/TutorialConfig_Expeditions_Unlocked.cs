@@ -6,7 +6,6 @@ using Tutorial.Preconditions;
 using Tutorial.Steps;
 using Tutorial.Triggers;
 using Tutorial.Views;
-using Bounds = Commons.Game.Misc.Bounds;
 
 namespace Tutorial.Configuration
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using BattleExtensions.Runner;
 using BattleLogic.Tiles;
 
-using SceneManaging;
 
 namespace Tutorial.Preconditions {
 	/// <summary>

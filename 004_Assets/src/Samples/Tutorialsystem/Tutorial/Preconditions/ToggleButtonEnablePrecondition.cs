@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using SceneManaging;
 
 namespace Tutorial.Preconditions {
 	/// <summary>

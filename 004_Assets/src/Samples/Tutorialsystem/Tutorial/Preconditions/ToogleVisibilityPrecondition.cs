@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using SceneManaging;
 
 namespace Tutorial.Preconditions {
 	/// <summary>

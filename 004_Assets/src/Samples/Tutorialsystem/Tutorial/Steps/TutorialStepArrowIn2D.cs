@@ -1,7 +1,6 @@
 using System;
 
 using BattleLogic.Tiles;
-using BattleLogic.Regiments;
 
 using Tutorial.Views;
 

@@ -220,7 +220,7 @@ namespace Tutorial {
 		}
 
 
-		private PriorityQueue<int, ATutorialBatchConfig> _prioritizedTutorials = new PriorityQueue<int, ATutorialBatchConfig>(new ReverseComparer<int> (Comparer<int>.Default));
+		private Hero.Datastructures.PriorityQueue<int, ATutorialBatchConfig> _prioritizedTutorials = new Hero.Datastructures.PriorityQueue<int, ATutorialBatchConfig>(new ReverseComparer<int> (Comparer<int>.Default));
 		private Dictionary<string, TutorialProgression> _finishedTutorialSteps = new Dictionary<string, TutorialProgression> ();
 
 		private TutorialBatch _currentTutorial;

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Alsanor.Foundation.Json;
-using MathLibrary;
 using LegacyHero;
 
 namespace Tutorial.Configuration
