@@ -4,7 +4,6 @@ using HeroUI.Presenter;
 using HeroUI.Presenter.Objects;
 using HeroUI.Widgets;
 using System;
-using TournamentSelection.Presenter;
 using UnityEngine;
 
 namespace HeroUI

@@ -1,5 +1,4 @@
 using System;
-using Hero.Assets.Localization;
 using Hero.Controllers;
 using HeroUI.Presenter;
 using HeroUI.Presenter.Observers;
@@ -8,7 +7,6 @@ using UnityEngine;
 using HeroUI.Widgets;
 using Hero.Tracking;
 using HeroUI.Rewards;
-using Hero.Projects;
 
 namespace HeroUI.Projects.Screens
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 
 using HeroUI.Presenter.Observers;
 using HeroUI.Presenter.Objects;
-using Hero.Projects;
 
 namespace HeroUI.Projects.Screens
 {

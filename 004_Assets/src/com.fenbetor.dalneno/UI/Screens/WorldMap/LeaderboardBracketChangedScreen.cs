@@ -4,7 +4,6 @@ using HeroUI.Presenter;
 using HeroUI.Presenter.Observers;
 using HeroUI.Presenter.Objects;
 using HeroUI.Tooltips;
-using Hero.Assets.Localization;
 using UnityEngine;
 
 

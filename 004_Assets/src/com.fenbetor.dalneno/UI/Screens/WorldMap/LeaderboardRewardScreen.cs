@@ -3,7 +3,6 @@ using HeroUI.Presenter;
 using HeroUI.Presenter.Observers;
 using HeroUI.Presenter.Objects;
 using HeroUI.Tooltips;
-using Hero.Assets.Localization;
 using UnityEngine;
 using Hero.Tracking;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using System;
 
-using Hero.Assets.Localization;
 using HeroUI.Presenter;
 using HeroUI.Presenter.Observers;
 using HeroUI.Presenter.Objects;
@@ -8,12 +7,9 @@ using HeroUI.Presenter.Objects;
 using System.Linq;
 using UnityEngine;
 using HeroUI.Widgets;
-using Hero.Ads;
 using HeroUI.Merchant.Views;
 using Hero.Tracking;
 using System.Collections.Generic;
-using HeroUI.Core;
-using HeroUI.Screens.DungeonPrep;
 
 
 namespace HeroUI.Screens.WorldMap

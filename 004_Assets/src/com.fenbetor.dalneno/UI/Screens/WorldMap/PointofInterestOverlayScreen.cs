@@ -1,6 +1,5 @@
 using System;
 
-using Hero.Assets.Localization;
 using HeroUI.Presenter;
 using HeroUI.Presenter.Observers;
 using HeroUI.Presenter.Objects;
