@@ -9,7 +9,6 @@ using HeroUI.Screens.Barracks;
 using HeroUI.Tooltips;
 using HeroUI.Widgets;
 using Hero.Network;
-using Hero.Expedition;
 using HeroUI.Leaderboard;
 using HeroUI.Leaderboard.Screens;
 using Hero.Network.Identity;

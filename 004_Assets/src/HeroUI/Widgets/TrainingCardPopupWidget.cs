@@ -1,5 +1,4 @@
 using System;
-using BattleLogic.Config;
 using BattleLogic.Units;
 using HeroLinq;
 using HeroUI.Presenter;

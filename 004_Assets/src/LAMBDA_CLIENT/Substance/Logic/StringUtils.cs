@@ -15,4 +15,11 @@ public static class StringUtils {
 			return format + " " + string.Join( ", ", args );
 		}
 	}
+
+	/// <summary>
+	/// The loading screen type a configuration key names (its name, in any case).
+	/// </summary>
+	public static HeroUI.LoadingScreenType StringToLoadingScreenType( string type ) {
+		return (HeroUI.LoadingScreenType)Enum.Parse( typeof( HeroUI.LoadingScreenType ), type, true );
+	}
 }

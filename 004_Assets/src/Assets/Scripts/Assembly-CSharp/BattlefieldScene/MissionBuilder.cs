@@ -1,7 +1,7 @@
 using System;
 using Alsanor.Foundation.Json;
 using System.Collections.Generic;
-using GameConfig;
+using static GameConfig;
 using System.Collections.Generic;
 using System;
 

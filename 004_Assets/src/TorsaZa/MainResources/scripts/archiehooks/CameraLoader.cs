@@ -88,8 +88,8 @@ namespace BattleView
                 Vector3 topPos = new Vector3 (-_runtimeCameraSettings._panPerTileX, 1.0f, -_runtimeCameraSettings._panPerTileY);
                 Vector3 bottomPos = new Vector3 (MapDimension.x * _runtimeCameraSettings._panPerTileX, 1.0f, (MapDimension.y - 1f) * _runtimeCameraSettings._panPerTileY);
 				var middlePos = (topPos + bottomPos)* 0.5f;
-                var NewVec = FireCritical.UnityExt.CameraUtils.PanToWorldPos(middlePos, new Vector2(.5f, .5f));
-                FireCritical.UnityExt.CameraUtils.TeleportCameraTo (NewVec, RootSystems.CameraSettings.defaultZoom);
+                var NewVec = CameraUtils.PanToWorldPos(middlePos, new Vector2(.5f, .5f));
+                CameraUtils.TeleportCameraTo (NewVec, RootSystems.CameraSettings.defaultZoom);
             }
         }
 

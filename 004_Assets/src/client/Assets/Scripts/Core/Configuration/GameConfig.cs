@@ -28,11 +28,40 @@ public class GameConfig
         }
     }
 
+    public class GameConfigBattleConfig
+    {
+        public class TypesConfig
+        {
+            public TypesConfig(Dictionary<string, ParsedBattleTypeConfig> typeConfigs)
+            {
+                _TypeConfigs = new Dictionary<string, BattleTypeConfig>();
+                if (typeConfigs != null)
+                {
+                    foreach (var typeConfig in typeConfigs)
+                    {
+                        _TypeConfigs.Add(typeConfig.Key, new BattleTypeConfig(typeConfig.Value));
+                    }
+                }
+            }
+
+            // by battle type
+            public Dictionary<string, BattleTypeConfig> _TypeConfigs { get; private set; }
+        }
+
+        public GameConfigBattleConfig(ParsedBattleConfig config)
+        {
+            _TypesConfig = new TypesConfig(config != null ? config.typeConfig : null);
+        }
+
+        public TypesConfig _TypesConfig { get; private set; }
+    }
+
     public void LoadFromConfig(ParsedGameConfig config)
     {
         mapConfig = config.mapConfig;
         ShakeConfig = config.cameraShakeConfig;
         _ItemConfig = new GameConfigItemConfig(config.itemConfig ?? new ParsedItemConfig());
+        _BattleConfig = new GameConfigBattleConfig(config.battleConfig);
         _ChallengeDifficultyLimits = config.challengeDifficultyLimits;
         _LoadingScreens = config.loadingScreens;
         _LeaderboardRefreshCooldown = config.leaderboardRefreshCooldown;
@@ -50,6 +79,13 @@ public class GameConfig
     public ParsedCameraShakeConfig ShakeConfig { get; private set; }
 
     public GameConfigItemConfig _ItemConfig { get; private set; }
+
+    public GameConfigBattleConfig _BattleConfig { get; private set; }
+
+    public BattleTypeConfig GetTypeConfig(string battleType)
+    {
+        return _BattleConfig._TypesConfig._TypeConfigs[battleType];
+    }
 
     public double[] _ChallengeDifficultyLimits { get; private set; }
 

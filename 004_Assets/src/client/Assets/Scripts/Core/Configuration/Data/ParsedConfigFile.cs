@@ -40,7 +40,7 @@ public class ParsedConfigFile
     public Dictionary<string, ParsedSubscriptionConfig> subscriptions;
 }
 
-public class ParsedBattleConfiguration
+public class BattleConfiguration
 {
     public Int32 battlePreparationTime = -1;
     public Int32 battleTurnTime = -1;

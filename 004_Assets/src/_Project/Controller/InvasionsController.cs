@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using Hero.Models;
+using HeroUI;
+
+// Holds the invasions (other players' armies to attack) that the user state offers, by their mission id,
+// and the player's own name, which he must have chosen before he can invade.
+public class InvasionsController : IModelObserver
+{
+	private const string KEYPATH_PLAYER = "user.player";
+
+	private PopupFactory _popupFactory;
+	private GameModel _gameModel;
+	private Dictionary<int, Invasion> _invasionsReceived = new Dictionary<int, Invasion>();
+	private string _playerName;
+	private Action<string> _onTargetChanged;
+
+	public void Init(PopupFactory popupFactory, GameModel gameModel)
+	{
+		_popupFactory = popupFactory;
+		_gameModel = gameModel;
+		_gameModel.User.RegisterObserverForKeyPath(this, KEYPATH_PLAYER);
+	}
+
+	public void Destroy()
+	{
+		if (_gameModel != null)
+		{
+			_gameModel.User.UnRegisterObserver(this);
+		}
+		_gameModel = null;
+		_popupFactory = null;
+		_onTargetChanged = null;
+	}
+
+	public Dictionary<int, Invasion> _InvasionsReceived
+	{
+		get { return _invasionsReceived; }
+	}
+
+	public string _PlayerName
+	{
+		get { return _playerName; }
+	}
+
+	// called with the id of the shire whose invasion target was replaced
+	public Action<string> _OnTargetChanged
+	{
+		get { return _onTargetChanged; }
+		set { _onTargetChanged = value; }
+	}
+
+	public void LoadInvasions(Dictionary<string, ParsedInvasionTarget> invasions)
+	{
+		_invasionsReceived.Clear();
+		if (invasions == null)
+		{
+			return;
+		}
+		foreach (var invasion in invasions)
+		{
+			_invasionsReceived[Convert.ToInt32(invasion.Key)] = new Invasion(invasion.Value);
+		}
+	}
+
+	public void SetPlayerNameFromBackend(string name)
+	{
+		_playerName = name;
+	}
+
+	// Gives the player's name to onSuccess; a player without a name is asked to choose one first.
+	public void GetPlayerName(Action<string> onSuccess, Action onCancel)
+	{
+		if (!string.IsNullOrEmpty(_playerName))
+		{
+			onSuccess(_playerName);
+			return;
+		}
+		_popupFactory.ShowNameInputPopup(() => onSuccess(_playerName), onCancel);
+	}
+
+	public void OnModelReloaded(IModel model)
+	{
+	}
+
+	// the name the player chose comes back in the user state's player
+	public void OnValueChanged(string keyPath, object value)
+	{
+		ParsedPlayerState player = value as ParsedPlayerState;
+		if (player != null)
+		{
+			_playerName = player.name;
+		}
+	}
+}
