@@ -5,15 +5,14 @@ using UnityEngine;
 public class WorldMapShireFeedback : MonoBehaviour
 {
     private const string OVERBRIGHT = "_overbright";
-
-    public float PulseDuration = 0.5f;
-    public float Overbright = 0.5f;
+    private const float PULSE_TIME = 0.5f;
+    private const float OVERBRIGHT_PEAK = 0.5f;
 
     // a time of 0 or less pulses for the default duration
     public void PulseOverbrightOnShire(float timeToPulse)
     {
         StopAllCoroutines();
-        StartCoroutine(Pulse(timeToPulse > 0f ? timeToPulse : PulseDuration));
+        StartCoroutine(Pulse(timeToPulse > 0f ? timeToPulse : PULSE_TIME));
     }
 
     private IEnumerator Pulse(float duration)
@@ -21,7 +20,7 @@ public class WorldMapShireFeedback : MonoBehaviour
         Material material = GetComponentInChildren<Renderer>().material;
         for (float time = 0f; time < duration; time += Time.deltaTime)
         {
-            material.SetFloat(OVERBRIGHT, Overbright * Mathf.Sin(Mathf.PI * time / duration));
+            material.SetFloat(OVERBRIGHT, OVERBRIGHT_PEAK * Mathf.Sin(Mathf.PI * time / duration));
             yield return null;
         }
         material.SetFloat(OVERBRIGHT, 0f);

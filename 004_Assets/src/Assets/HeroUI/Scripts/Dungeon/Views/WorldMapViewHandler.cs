@@ -1,11 +1,10 @@
 using UnityEngine;
 
-// The world map scene's own objects that WorldMapViewController works with: its camera and camera systems,
-// the shires' visual configuration, the gacha ships that show shop items and the tap sounds.
+// The world map scene's own objects that WorldMapViewController works with: its camera, the shires' visual
+// configuration, the gacha ships that show shop items and the tap sounds; and the scene's camera systems.
 public class WorldMapViewHandler : MonoBehaviour
 {
     public Camera _TravelCamera;
-    public RootSystems _CameraSystems;
     public WorldMapVisualConfigObject ConfigObject;
     public Transform[] _GatchaShips;
     public AudioClip TapBattleShireSound;
@@ -14,12 +13,12 @@ public class WorldMapViewHandler : MonoBehaviour
     // lets the player pan and zoom the map again
     public void StartInteraction()
     {
-        _CameraSystems.Play();
+        FindObjectOfType<RootSystems>().Play();
     }
 
     // holds the map's camera still (e.g. while a screen or popup is over the map)
     public void StopInteraction()
     {
-        _CameraSystems.Stop();
+        FindObjectOfType<RootSystems>().Stop();
     }
 }
