@@ -9,9 +9,7 @@ using HeroUI;
 using HeroUI.Presenter.Objects;
 using HeroUI.Tooltips;
 using HeroUI.Widgets;
-using UIStateMachine;
 using UnityEngine;
-using UIStateMachine.Commands;
 namespace BattleView
 {
 	public class PlayerOwnedBattleHud : MonoBehaviour

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using HeroUI.Screens.General;
-using HeroUI.GlobalState;
 using HeroUI.Presenter.Objects;
 
 namespace HeroUI.Widgets

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Hero.Presenter.Objects;
 using HeroUI.Inventory.Views;
 using HeroUI.Presenter;
 using HeroUI.Presenter.Objects;
 using HeroUI.Presenter.Observers;
-using HeroUI.Screens.Extensions;
 using UnityEngine;
 
 namespace HeroUI.Screens.Inventory

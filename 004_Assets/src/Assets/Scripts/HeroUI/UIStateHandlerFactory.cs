@@ -4,7 +4,6 @@ using UnityEngine;
 
 using HeroUI.Presenter;
 using HeroUI.Screens.Barracks;
-using HeroUI.Screens.BattleResult;
 using HeroUI.Screens.BrigandIsland;
 using HeroUI.Screens.DailyLoginRewardsScreen;
 using HeroUI.Screens.DrillSergeant;

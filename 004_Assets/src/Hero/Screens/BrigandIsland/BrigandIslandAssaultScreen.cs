@@ -1,5 +1,4 @@
 using Hero.Event.Options;
-using HeroUI.GlobalState;
 using HeroUI.Presenter.Objects;
 using HeroUI.Widgets;
 using System;

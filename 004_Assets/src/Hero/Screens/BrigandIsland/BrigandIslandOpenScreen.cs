@@ -1,5 +1,4 @@
 using Hero.Network;
-using HeroUI.GlobalState;
 using HeroUI.Presenter.Objects;
 using HeroUI.Widgets;
 using UnityEngine;

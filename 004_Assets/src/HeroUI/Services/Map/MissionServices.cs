@@ -3,7 +3,6 @@ using UnityEngine;
 using HeroUI;
 using HeroUI.Presenter;
 using HeroUI.Presenter.Objects;
-using HeroUI.Collections;
 using HeroUI.Widgets;
 using HeroUI.Screens.BrigandIsland;
 using Hero.Tracking;

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using HeroUI;
-using HeroUI.Collections;
 using HeroUI.Screens;
 using HeroUI.Widgets;
 using Hero.Tracking;

@@ -6,7 +6,6 @@ using HeroUI.Presenter;
 using HeroUI.Presenter.Objects;
 using HeroUI.Widgets;
 using Hero.Tracking;
-using HeroUI.Collections;
 
 public class WidgetFactory
 {

@@ -1,5 +1,4 @@
 using HeroUI.Presenter;
-using HeroUI.Ui;
 using HeroUI.Widgets;
 using UnityEngine;
 using HeroUI.Presenter.Objects;

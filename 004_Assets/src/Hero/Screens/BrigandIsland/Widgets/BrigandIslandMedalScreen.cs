@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using HeroUI.Generics;
 using HeroUI.Presenter.Objects;
 using HeroUI.Screens.BrigandIsland;
 

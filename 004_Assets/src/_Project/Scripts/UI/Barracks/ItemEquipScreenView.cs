@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using HeroLinq;
+using HeroUI.Presenter;
 using HeroUI.Presenter.Objects;
 using HeroUI.Widgets;
 using UnityEngine;

@@ -8,8 +8,6 @@ using Alsanor.Foundation.Json;
 using HeroUI.Leaderboard;
 using HeroUI.Presenter;
 using HeroUI.Presenter.Objects;
-using HeroUI.GameUI.Presenters.Objects;
-using HeroUI.GameUI.Flow;
 
 namespace HeroUI.Leaderboard
 {

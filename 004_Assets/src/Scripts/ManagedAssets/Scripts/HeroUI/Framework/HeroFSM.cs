@@ -6,7 +6,6 @@ using HeroUI.Presenter.Objects;
 using System.Collections;
 using HeroUI.Presenter;
 using HeroUI.Screens.Barracks;
-using HeroUI.Views;
 using System.Collections.Generic;
 namespace HeroUI
 {
@@ -845,7 +844,7 @@ namespace HeroUI
             TutorialEntryHook(state);
         }
         
-        public bool IsInState(HeroUI.Screens.State state)
+        public bool IsInState(State state)
         {
             return fsm.IsInState(state);
         }

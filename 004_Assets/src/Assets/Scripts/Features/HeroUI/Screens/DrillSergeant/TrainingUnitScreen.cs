@@ -9,6 +9,7 @@ using HeroUI.Presenter.Objects;
 using UnityEngine;
 using HeroUI.Screens.Barracks;
 using HeroUI.Screens.General;
+using HeroUI.Widgets;
 
 namespace HeroUI.Screens.DrillSergeant
 {

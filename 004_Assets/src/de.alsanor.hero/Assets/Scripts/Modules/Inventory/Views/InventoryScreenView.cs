@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using HeroUI.Presenter;
 using HeroUI.Presenter.Objects;
-using HeroUI.ScreenManager;
 using HeroUI.Widgets;
 using UnityEngine;
-using HeroUI.Presenter.Objects.HeroView;
 using Alsanor;
 
 namespace HeroUI.Inventory.Views

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using HeroUI.Presenter.Objects;
-using HeroUI.Commands;
 using UnityEngine;
 using HeroUI.Tooltips;
 using HeroUI.Screens.Barracks;
