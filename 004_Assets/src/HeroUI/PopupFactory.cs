@@ -11,17 +11,12 @@ using HeroUI.Widgets;
 using Hero.Network;
 using Hero.Expedition;
 using HeroUI.Leaderboard;
-using HeroUI.Leaderboard.Screens;
 using Hero.Network.Identity;
 using Hero.Network.NameValidator;
 using UnityEngine;
-using HeroUI.Screens.WorldMap.Widgets;
 using HeroUI.Shop.Screens;
-using HeroUI.Constants;
 using HeroUI.Settings.Screens;
 using HeroUI.Credits;
-using HeroUI.Help.Widgets;
-using HeroUI.EventsWidget;
 using HeroUI.Screens.WorldMap;
 
 namespace HeroUI

@@ -85,7 +85,7 @@ public class GatchaRewardScreenView : MonoBehaviour
 		CancelParticleCoroutine();
 	}
 
-    public void RevealReward(List<Reward> rewards, IShopItemPresenter shopItem, ICostPresenter oneMoreCost)
+    public void RevealReward(List<Reward> rewards, IShopItemPresenter shopItem = null, ICostPresenter oneMoreCost = null)
     {
         CancelParticleCoroutine();
         _rewards = rewards;
