@@ -62,7 +62,7 @@ namespace HeroUI.Screens.BrigandIsland.Widgets
         void UpdateVisualState(BrigandIslandMedalScreen.DisplayState pickable, string medal)
         {
             _pickableState = pickable;
-            if(_pickableState == BrigandIslandMedalScreen.DisplayState.locked)
+            if(_pickableState == BrigandIslandMedalScreen.DisplayState.off)
             {
                 CollectButton.gameObject.SetActive(false);
                 Completed.gameObject.SetActive(false);

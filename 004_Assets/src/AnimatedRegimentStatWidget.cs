@@ -1,0 +1,10 @@
+using HeroUI.Presenter.Objects;
+using UnityEngine;
+
+namespace HeroUI.Screens.Barracks
+{
+    public class AnimatedRegimentStatWidget : ARegimentStatWidget
+    {
+
+    }
+}
