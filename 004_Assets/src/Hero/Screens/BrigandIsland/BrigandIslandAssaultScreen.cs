@@ -1,4 +1,5 @@
 using Hero.Event.Options;
+using HeroUI.GlobalState;
 using HeroUI.Presenter.Objects;
 using HeroUI.Widgets;
 using System;
