@@ -1,0 +1,4 @@
+namespace HeroUI.Widgets
+{
+	public class SwitchToExistingUserPopupWidget : PopupWidget {}
+}
