@@ -318,7 +318,7 @@ namespace HeroUI
                 .OnExit(t => OnStateExit(State.GatchaRewards, t))
                 .PermitDynamic(_showGatchaRewards, shopItem =>
                     _screenServices.ViewPresenter.CanAfford(shopItem.Cost, false) 
-                        ? State.BrigandIsland 
+                        ? State.GatchaRewards 
                         : State.Harbour
                 );
 
