@@ -185,7 +185,7 @@ namespace Tests.BattleLogic
         private void GiveAbility(BaseUnit unit, int player, System.Action<AbilitiesDefinition> add)
         {
             var definition = battle.Definition.Players.ElementAt(player).Units.First().BattleDefinition;
-            var stats = new UnitStats(definition);
+            var stats = new BattleExtension.Configuration.UnitStats(definition);
             stats.Abilities = new AbilitiesDefinition(definition.Abilities);
             add((AbilitiesDefinition)stats.Abilities);
             battle.Factory.addAbilities((SimpleRanged)unit, stats, battle.State, battle.Definition.BattleConfig);

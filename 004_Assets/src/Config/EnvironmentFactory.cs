@@ -48,7 +48,7 @@ namespace BattleLogicExtension
                     if(item != null)
                     {
                         EnvironmentUnitDefinition env = new EnvironmentUnitDefinition();
-                        UnitStats defaultStats = new UnitStats(
+                        BattleExtension.Configuration.UnitStats defaultStats = new BattleExtension.Configuration.UnitStats(
                             0,
                             0,
                             1,

@@ -396,7 +396,7 @@ namespace BattleExtensions.Runner
 				{
 					if (unit is EnvironmentUnit)
 					{
-						UnitStats unitStats = new UnitStats();
+						BattleExtension.Configuration.UnitStats unitStats = new BattleExtension.Configuration.UnitStats();
 						unitStats.Abilities = new AbilitiesDefinition();
 						IEnvironmentViewDefinition viewdef = new EnvironmentViewDefinition(
 							BattleExtension.Enumerations.EnvironmentUnitTypes.Tree,

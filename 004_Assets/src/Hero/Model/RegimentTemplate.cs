@@ -17,6 +17,17 @@ public class RegimentTemplate
 
     public string _UnitRangeType { get; private set; }
 
+    public UnitStats GetInitialStats()
+    {
+        return new UnitStats(_config.initialStats);
+    }
+
+    // the configuration's levels carry no stats of their own: a level's stats are the ones given
+    public UnitStats GetStatsForLevel(UnitStats stats, int level)
+    {
+        return new UnitStats(stats);
+    }
+
     public bool HasLevel(int level)
     {
         return GetLevel(level) != null;

@@ -4,7 +4,6 @@ using System.Linq;
 
 using BattleExtension.Configuration;
 
-using HeroBehaviours;
 
 using Hero.Models;
 
@@ -12,7 +11,7 @@ using UnityEngine;
 
 public static class ParsedStatefulRegimentExtensions {
     public static StatefulRegiment GetRegiment(this ParsedStatefulRegiment self, RegimentsController regimentsController,
-                                               bool isEnemy) {
+                                               bool isEnemy = true) {
         var playerRegiment = isEnemy ? null : regimentsController.GetPlayersRegiment(self.name);
 
         if(playerRegiment == null) {

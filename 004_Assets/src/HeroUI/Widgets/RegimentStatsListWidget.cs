@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using HeroUI.Presenter.Objects;
 using HeroUI.Presenter.Observers;
 using HeroUI.Screens.Barracks;
-using Substance.Collections.Immutable;
 using UnityEngine;
 
 namespace HeroUI.Widgets
@@ -282,7 +281,7 @@ namespace HeroUI.Widgets
             if (_statLabels.ContainsKey(StatType.MovementRange))
             {
                 var avg = _statLabels[StatType.MovementRange] as RegimentStatWidget;
-                avg.Icon.spriteName = "Generic_Icon_" + (_regiment.MovementType == BattleLogic.Units.MovementType.Ground ? "Move" : "Fly");
+                avg.Icon.spriteName = "Generic_Icon_" + (_regiment.MovementType == BattleLogic.Units.MovementType.Walking ? "Move" : "Fly");
             }
         }
 

@@ -1,4 +1,3 @@
-using HeroBehaviours;
 
 using Hero.Models;
 

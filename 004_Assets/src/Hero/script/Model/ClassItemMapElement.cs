@@ -1,5 +1,11 @@
 using NamingConventions;
 using Hero.Models;
+using System.Collections.Generic;
+
+// The item group that a regiment class can equip in each slot.
+public class ClassItemMapElement {
+    public Dictionary<ItemSlot, string> ItemTypes = new Dictionary<ItemSlot, string>();
+}
 
 public static class ClassItemMapElementExtensions {
     public static bool CanEquipItem(this ClassItemMapElement classItemMapElement, Item item) {

@@ -3,6 +3,20 @@ using System;
 public static class StringUtils {
 
 	/// <summary>
+	/// A regiment class by its name in the configuration.
+	/// </summary>
+	public static UnitType StringToUnitType( string value ) {
+		return (UnitType)Enum.Parse( typeof( UnitType ), value, true );
+	}
+
+	/// <summary>
+	/// A regiment upgrade's type by its name in the configuration.
+	/// </summary>
+	public static RegimentUpgradeType StringToRegimentUpgradeType( this string value ) {
+		return (RegimentUpgradeType)Enum.Parse( typeof( RegimentUpgradeType ), value, true );
+	}
+
+	/// <summary>
 	/// string.Format that never throws: without arguments, or when they don't fit the format, the text comes back as it is.
 	/// </summary>
 	public static string SafeFormat( string format, params object[] args ) {

@@ -410,6 +410,12 @@ namespace HeroUI.Presenter.Objects
 			private set;
 		}
 
+		// the battle knows the ranks up to the regiment's next one
+		public bool HasRank(int rank)
+		{
+			return rank <= level || (rank == level + 1 && HasNextRank);
+		}
+
 		public bool IsUnlockableAndAffordable()
 		{
 			return false;

@@ -27,7 +27,7 @@ namespace BattleView
 
         public IUnitStats BattleDefinition {
             get {
-                var newStats = new UnitStats(Stats);
+                var newStats = new BattleExtension.Configuration.UnitStats(Stats);
                 newStats.Abilities = Abilities; // Abilitites has to be the monoconfig
                 return newStats;
             }

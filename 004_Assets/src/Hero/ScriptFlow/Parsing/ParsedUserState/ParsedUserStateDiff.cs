@@ -3,7 +3,6 @@ using System.Linq;
 
 using Hero.Models;
 
-using Substance.Game;
 
 using UnityEngine;
 

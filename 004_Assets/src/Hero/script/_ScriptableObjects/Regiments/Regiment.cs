@@ -1,9 +1,7 @@
 using UnityEngine;
 
-using UnitType = NamingConventions.UnitType;
 using UnitRangeType = NamingConventions.UnitRangeType;
 using System;
-using Substance.Game;
 
 [System.Serializable]
 public class Regiment {

@@ -7,7 +7,7 @@ namespace HeroUI.Presenter.Objects
     /// The RegimentPlaceholderPresenter provides convenient access to a regiment placeholder configuration.
     /// It can be either an official placeholder, or a player created one
     /// </summary>
-    public class RegimentPlaceholderPresenter : EmptyRegimentPresenter, IRegimentPresenter
+    public class RegimentPlaceholderPresenter : EmptyRegimentPresenter, IRegimentPresenter, IRegimentPlaceholderPresenter
     {
         #region Private fields
         private bool _isUnknownPlaceholder;

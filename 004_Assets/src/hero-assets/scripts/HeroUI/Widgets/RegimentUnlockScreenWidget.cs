@@ -4,7 +4,6 @@ using HeroUI.Presenter.Objects;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Substance.Collections.Immutable;
 
 namespace HeroUI.Widgets
 {

@@ -9,7 +9,6 @@ using UnityEngine;
 using HeroUI.Tooltips;
 using System;
 
-using Substance.Collections.Immutable;
 
 namespace HeroUI.Widgets
 {

@@ -610,7 +610,7 @@ namespace HeroUI.Presenter.Objects
             get 
             { 
                 return (_regiment.movementType == "Walking") ? 
-                    MovementType.Standard : MovementType.Flying;
+                    MovementType.Walking : MovementType.Flying;
             }
         }
 

@@ -160,7 +160,7 @@ namespace HeroUI.Presenter.Objects
 
         private List<IStatPresenter> GetLazyAffectedStatsForLevel(int level)
         {
-            IUnitStats unitStats = new UnitStats();
+            IUnitStats unitStats = new BattleExtension.Configuration.UnitStats();
             HashedUnitStats modifiedStats = new HashedUnitStats(Stateful.ApplyItemStats(unitStats, level));
 
             List<IStatPresenter> affectedStats = new List<IStatPresenter>();

@@ -66,13 +66,13 @@ namespace NamingConventions
             return string.Format("UI/Atlases/Battle/Icons/Portraits_{0}", Assets.SpeciesName(species));
         }
 
-        public static String RegimentAtlasPath(SpecieTypes species, UnitTypes unitType, Int32 headID, Boolean isEnemy)
+        public static String RegimentAtlasPath(SpecieTypes species, UnitTypes unitType, Int32 headID, Boolean isEnemy = false)
         {
             return String.Format("Illustrations/Regiment_{0}_{1}_{2}{3}",
                 Assets.SpeciesName(species), Assets.ClassName(unitType), Assets.HeadName(headID), isEnemy ? String.Empty : String.Empty);
         }
 
-        public static String RegimentAtlasPath(UnitSpecies species, UnitType unitType, Int32 headID, Boolean isEnemy)
+        public static String RegimentAtlasPath(UnitSpecies species, UnitType unitType, Int32 headID, Boolean isEnemy = false)
         {
             return String.Format("Illustrations/Regiment_{0}_{1}_{2}{3}",
                 Assets.SpeciesName(species), Assets.ClassName(unitType), Assets.HeadName(headID), isEnemy ? String.Empty : String.Empty);

@@ -1,0 +1,7 @@
+namespace HeroUI.Screens.Barracks
+{
+    public class AnimatedRegimentStatWidget : ARegimentStatWidget
+    {
+
+    }
+}

@@ -1,0 +1,5 @@
+// The signed in player.
+public class PlayerState
+{
+    public string uuid;
+}
