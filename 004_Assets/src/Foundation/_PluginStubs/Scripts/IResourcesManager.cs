@@ -44,9 +44,9 @@ public interface IResourcesManager
 
     T Load<T>(string file) where T : Object;
 
-    Coroutine LoadAsync(string file, Action<Object> onLoad, bool reportErrorWhenMissing, bool persistentCache);
+    Coroutine LoadAsync(string file, Action<Object> onLoad, bool reportErrorWhenMissing = true, bool persistentCache = false);
 
-    Coroutine LoadAsync<T>(string file, Action<T> onLoad, bool reportErrorWhenMissing, bool persistentCache) where T : Object;
+    Coroutine LoadAsync<T>(string file, Action<T> onLoad, bool reportErrorWhenMissing = true, bool persistentCache = false) where T : Object;
 
     bool IsStreaminAssetAvailable(string fileId);
 

@@ -52,6 +52,17 @@ public class TimerController : MonoBehaviour
 		_events.Add(new TimerEvent { id = id, dueTime = Time.time + interval, interval = interval, callback = callback });
 	}
 
+	// the callback gets the argument when the event comes
+	public void ScheduleEvent(float delay, Action<string> callback, string argument, double timestamp, string id)
+	{
+		ScheduleEvent(delay, () => callback(argument), timestamp, id);
+	}
+
+	public void ScheduleRecurringEvent(float interval, Action<string> callback, string argument, string id)
+	{
+		ScheduleRecurringEvent(interval, () => callback(argument), id);
+	}
+
 	public void UnScheduleEvent(string id)
 	{
 		_events.RemoveAll(e => e.id == id);

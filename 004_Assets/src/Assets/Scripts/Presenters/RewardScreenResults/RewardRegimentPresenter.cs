@@ -391,7 +391,7 @@ namespace HeroUI.Rewards
 				}
 				
 				List<IDecimatePresenter> decimatePresenters = new List<IDecimatePresenter>();
-				int _dmgMod = BattleLogic.CounterTable.Counters (BattleLogic.UnitClass.Archer, BattleLogic.UnitClass.Archer);
+				bool _dmgMod = BattleLogic.CounterTable.Counters (BattleLogic.UnitClass.Archer, BattleLogic.UnitClass.Archer);
 
 				var counters = BattleLogic.CounterTable.CounterList (targetClass);
 				foreach (BattleLogic.UnitClass counter in counters)
