@@ -1642,7 +1642,7 @@ namespace HeroUI.Presenter
             for (int i = 0; i < regiments.Count; i++)
             {
                 IRegimentPresenter regimentPresenter = regiments[i];
-                if (regimentPresenter.State == RegimentState.Idle || regimentPresenter.State == RegimentState.Recovering || regimentPresenter.State == RegimentState.Locked)
+                if (regimentPresenter.State == RegimentState.Active || regimentPresenter.State == RegimentState.Recovering || regimentPresenter.State == RegimentState.Locked)
                 {
                     foreach (IItemPresenter item in regimentPresenter.Items)
                     {

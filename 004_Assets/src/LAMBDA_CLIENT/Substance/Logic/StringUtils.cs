@@ -17,6 +17,23 @@ public static class StringUtils {
 	}
 
 	/// <summary>
+	/// How a regiment's xp shows on its progress bar: the current xp may wear its own colour (NGUI's RRGGBB).
+	/// </summary>
+	public struct FormatRegimentXpForProgressBarDisplayOptions {
+		public string CurrentXpSpecialColorRRGGBB;
+	}
+
+	/// <summary>
+	/// A regiment's xp for its progress bar: "current/needed", or the current xp alone at the highest rank.
+	/// </summary>
+	public static string FormatRegimentXpForProgressBar( int currentXp, int maxLevelXp, bool hasNextRank,
+			FormatRegimentXpForProgressBarDisplayOptions options = default( FormatRegimentXpForProgressBarDisplayOptions ) ) {
+		string current = options.CurrentXpSpecialColorRRGGBB == null
+			? currentXp.ToString() : string.Format( "[{0}]{1}[-]", options.CurrentXpSpecialColorRRGGBB, currentXp );
+		return hasNextRank ? current + "/" + maxLevelXp : current;
+	}
+
+	/// <summary>
 	/// string.Format that never throws: without arguments, or when they don't fit the format, the text comes back as it is.
 	/// </summary>
 	public static string SafeFormat( string format, params object[] args ) {
