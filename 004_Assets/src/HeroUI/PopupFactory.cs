@@ -13,7 +13,6 @@ using Hero.Expedition;
 using HeroUI.Leaderboard;
 using HeroUI.Leaderboard.Screens;
 using Hero.Network.Identity;
-using Hero.Network.NameValidator;
 using UnityEngine;
 using HeroUI.Screens.WorldMap.Widgets;
 using HeroUI.Shop.Screens;

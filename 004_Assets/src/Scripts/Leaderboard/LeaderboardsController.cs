@@ -1,4 +1,3 @@
-using HeroUI.Leaderboard.Data;
 using HeroUI.Leaderboard.Transaction;
 
 namespace HeroUI.Leaderboard

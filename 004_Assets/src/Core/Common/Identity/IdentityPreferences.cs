@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using Hero.DataLayer;
 using Hero.Security;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System;
 using Hero.Models;
-using Hero.Utils;
 using UnityEngine;
 using Hero.Tracking;
 

@@ -1,4 +1,3 @@
-using Hero.Event.Options;
 using HeroUI.GlobalState;
 using HeroUI.Presenter.Objects;
 using HeroUI.Widgets;

@@ -3,7 +3,6 @@ using Tutorial.Criterias;
 using Tutorial.Preconditions;
 using Tutorial.Steps;
 using Tutorial.Triggers;
-using Logic;
 using Tutorial.Views;
 
 namespace Tutorial.Configuration

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Data;
-using Data.JSON;
 using HeroLinq;
 using HeroUI.Presenter.Objects;
 using HeroUI.Screens.Widgets;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Logic.Math;
 using BattleExtension.Configuration;
 using HeroLinq;
 

@@ -1,7 +1,6 @@
 using System;
 using Hero;
 using Hero.Models;
-using Hero.Utils;
 using UnityEngine;
 using System.Collections.Generic;
 using Hero.Tracking;

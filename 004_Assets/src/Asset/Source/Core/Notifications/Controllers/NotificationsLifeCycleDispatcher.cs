@@ -2,7 +2,6 @@ using Hero;
 using UnityEngine;
 using Hero.Models;
 using Hero.Tracking;
-using Hero.DataLayer;
 
 namespace Hero.Notifications
 {

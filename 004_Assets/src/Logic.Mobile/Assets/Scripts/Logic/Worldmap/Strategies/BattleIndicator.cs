@@ -4,7 +4,6 @@ using UnityEngine;
 using Factories;
 using HeroUI;
 using HeroUI.Widgets;
-using GameEvents;
 
 public class BattleIndicator : MonoBehaviour, IMissionDifficultyObserver
 {

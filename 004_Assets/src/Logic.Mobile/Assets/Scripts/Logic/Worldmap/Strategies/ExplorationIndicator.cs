@@ -1,6 +1,5 @@
 using System;
 using Factories;
-using GameEvents;
 using HeroUI.Presenter;
 using HeroUI.Presenter.Objects;
 using HeroUI.Presenter.Observers;

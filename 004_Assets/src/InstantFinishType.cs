@@ -1,0 +1,8 @@
+public enum InstantFinishType
+{
+	ProvinceUnlock,
+	RegimentUpgrade,
+	ItemUpgrade,
+	RegimentRecovery,
+	Default
+}
