@@ -63,6 +63,12 @@ namespace GooglePlayGames
         {
         }
 
+        /// <summary>nobody is signed in: the progress is not reported</summary>
+        public void ReportProgress(string achievementID, double progress, Action<bool> callback)
+        {
+            callback(false);
+        }
+
         private class PlayGamesLocalUser : ILocalUser
         {
             public string userName

@@ -77,6 +77,18 @@ namespace UnityEngine
         {
             Debug.Log("OpenURL: " + url);
         }
+
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        // Raised for each message that Debug logs.
+        public static event LogCallback logMessageReceived;
+
+        internal static void RaiseLogMessage(string condition, string stackTrace, LogType type)
+        {
+            var handler = logMessageReceived;
+            if (handler != null)
+                handler(condition, stackTrace, type);
+        }
     }
 
     public enum RuntimePlatform

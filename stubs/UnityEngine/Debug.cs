@@ -1,5 +1,5 @@
 // Stands in for Unity's engine (UnityEngine.Debug): writes the log to the console (warnings and errors to
-// standard error).
+// standard error) and tells Application.logMessageReceived.
 using System;
 
 namespace UnityEngine
@@ -9,26 +9,31 @@ namespace UnityEngine
         public static void Log(object message)
         {
             Console.WriteLine(message);
+            Application.RaiseLogMessage(message == null ? "Null" : message.ToString(), string.Empty, LogType.Log);
         }
 
         public static void LogFormat(string format, params object[] args)
         {
             Console.WriteLine(format, args);
+            Application.RaiseLogMessage(string.Format(format, args), string.Empty, LogType.Log);
         }
 
         public static void LogWarning(object message)
         {
             Console.Error.WriteLine("Warning: " + message);
+            Application.RaiseLogMessage(message == null ? "Null" : message.ToString(), string.Empty, LogType.Warning);
         }
 
         public static void LogError(object message)
         {
             Console.Error.WriteLine("Error: " + message);
+            Application.RaiseLogMessage(message == null ? "Null" : message.ToString(), string.Empty, LogType.Error);
         }
 
         public static void LogException(Exception exception)
         {
             Console.Error.WriteLine("Exception: " + exception);
+            Application.RaiseLogMessage(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? string.Empty, LogType.Exception);
         }
     }
 

@@ -19,6 +19,8 @@ namespace UnityEngine.SocialPlatforms
     public interface ISocialPlatform
     {
         ILocalUser localUser { get; }
+
+        void ReportProgress(string achievementID, double progress, Action<bool> callback);
     }
 
     class LocalUser : ILocalUser
@@ -47,6 +49,12 @@ namespace UnityEngine.SocialPlatforms
         {
             get { return user; }
         }
+
+        // Nobody is signed in: the progress is not reported.
+        public void ReportProgress(string achievementID, double progress, Action<bool> callback)
+        {
+            callback(false);
+        }
     }
 }
 
@@ -61,6 +69,11 @@ namespace UnityEngine
         public static ILocalUser localUser
         {
             get { return Active.localUser; }
+        }
+
+        public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
+        {
+            Active.ReportProgress(achievementID, progress, callback);
         }
     }
 }

@@ -1,0 +1,9 @@
+namespace Hero.Controllers
+{
+	public interface IResourceController
+	{
+		void GrantResource(ParsedShopConfigCost cost);
+
+		void DeductResource(ParsedShopConfigCost cost);
+	}
+}

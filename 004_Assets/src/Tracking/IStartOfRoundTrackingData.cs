@@ -1,0 +1,7 @@
+namespace Hero.Tracking
+{
+	public interface IStartOfRoundTrackingData
+	{
+		string BattleId();
+	}
+}
