@@ -1,5 +1,3 @@
-using HeroUI.Leaderboard.Transaction;
-
 namespace HeroUI.Leaderboard
 {
     using Hero.Controllers;

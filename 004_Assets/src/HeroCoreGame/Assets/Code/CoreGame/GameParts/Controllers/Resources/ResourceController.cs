@@ -1,5 +1,4 @@
 using Hero.Models;
-using Substance.Collections.Immutable;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
