@@ -272,4 +272,14 @@ namespace UnityEngine
             return new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, 0f)), transform.TransformDirection(Vector3.forward));
         }
     }
+
+    // Unity's legacy on-screen text: holds its text, offset and material.
+    public class GUIText : Behaviour
+    {
+        public string text { get; set; } = "";
+
+        public Vector2 pixelOffset { get; set; }
+
+        public Material material { get; set; } = new Material((Material)null) { name = "Font Material" };
+    }
 }

@@ -7,6 +7,7 @@ using Hero.Models;
 using Hero.Network;
 using Hero.Network.Endpoint;
 using HeroUI.Presenter;
+using Tutorial;
 
 /// <summary>
 /// The diamond subscription: its offer in the shop, and the pending actions the backend leaves when the

@@ -16,6 +16,10 @@ public static class IdentityPreferences
   private static string _cachedUserId = string.Empty;
 
   // Define new types of identities as needed, preserving the previous ones
+  public static class Keys
+  {
+    public const string userId = USER_ID;
+  }
 
   // Set an identity, encrypting it when an encryption password is given.
   public static void SetIdentity(  string type, string value, string encryptionPassword = null )

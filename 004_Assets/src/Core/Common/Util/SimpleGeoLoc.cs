@@ -1,5 +1,6 @@
 using System;
 using Hero.Models;
+using Hero.Utils;
 using UnityEngine;
 using Hero.Tracking;
 

@@ -28,6 +28,7 @@ using Hero.Network.Identity;
 using Hero.Notifications;
 using Hero.Security;
 using Hero.Tracking;
+using Hero.Utils;
 using Tutorial;
 using Tutorial.Decorators;
 using UnityEngine;

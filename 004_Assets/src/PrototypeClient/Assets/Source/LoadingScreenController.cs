@@ -48,13 +48,15 @@ public class LoadingScreenController
 
     private IList<string> GetTextureIds(GameModule module)
     {
-        List<string> missionScreens;
         if (module == GameModule.Battle && _currentMission != null && _currentMission._Shire != null
-            && _currentMission._Shire._LoadingScreens != null
-            && _currentMission._Shire._LoadingScreens.TryGetValue(LoadingScreenType.StartBattle, out missionScreens)
-            && missionScreens.Count > 0)
+            && _currentMission._Shire._LoadingScreens != null)
         {
-            return missionScreens;
+            List<string> missionScreens;
+            if (_currentMission._Shire._LoadingScreens.TryGetValue(LoadingScreenType.StartBattle, out missionScreens)
+                && missionScreens.Count > 0)
+            {
+                return missionScreens;
+            }
         }
 
         string[] moduleScreens;

@@ -28,7 +28,7 @@ namespace Hero.Notifications
 
 		public int ScheduleLocalNotification(INotificationData notificationData)
 		{
-			var fireDateSeconds = notificationData.FireDateUnix - Hero.HeroTime.UtcNowUnix;
+			var fireDateSeconds = notificationData.FireDateUnix - HeroTime.UtcNowUnix;
 			int id = Prime31.EtceteraAndroid.scheduleNotification(fireDateSeconds, notificationData.Title, notificationData.Description, notificationData.Description, notificationData.Type, "ic_warlords_small",
 				CurrentApiLevel != 24 ? "app_icon" : string.Empty, -1); 
 			return id;

@@ -24,6 +24,10 @@ namespace Alsanor.Services.ErrorAnalytics {
 			UnityEngine.Debug.LogWarning(ErrorAnalytics.Report("Warning", name, description, data));
 		}
 
+		public static void Warning(Exception exception, string description, Dictionary<string, object> data = null) {
+			Warning(exception.GetType().Name, description + ": " + exception.Message, data);
+		}
+
 		public static void Fatal(string message) {
 			UnityEngine.Debug.LogError(ErrorAnalytics.Report("Fatal", "Fatal", message, null));
 		}
