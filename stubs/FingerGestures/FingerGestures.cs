@@ -1,12 +1,13 @@
 // Stand-in for FingerGestures, the touch input library: the global touch filter, the registered gesture
 // recognizers and the finger. There is no touch screen here: the host moves one finger with FingerDown,
 // FingerMove and FingerUp (stand-in only; a tap is down and up at one place, a drag is down, moves, up,
-// with frames run between them), and each active recognizer makes its gestures from that.
+// with frames run between them), and each active recognizer makes its gestures from that. A component, as in
+// FingerGestures (the game finds it on its objects); its members are static.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class FingerGestures
+public class FingerGestures : MonoBehaviour
 {
     public class Finger
     {
