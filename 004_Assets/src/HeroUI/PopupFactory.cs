@@ -11,7 +11,6 @@ using HeroUI.Widgets;
 using Hero.Network;
 using HeroUI.Leaderboard;
 using Hero.Network.Identity;
-using Hero.Network.NameValidator;
 using UnityEngine;
 using HeroUI.Shop.Screens;
 using HeroUI.Settings.Screens;

@@ -20,8 +20,6 @@ using HeroUI.Leaderboard;
 using HeroUI.Presenter;
 using Hero.Achievements;
 using Hero.Controllers;
-using Hero.Dispatch;
-using Hero.Identity;
 using Hero.Logging;
 using Hero.Models;
 using Hero.Network;
