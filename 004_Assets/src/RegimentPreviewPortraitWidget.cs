@@ -12,7 +12,7 @@ namespace HeroUI.Widgets
 
 		private ParsedStatefulRegiment _parsedRegimentData;
 
-		public Regiment StatelessRegiment
+		public global::Regiment StatelessRegiment
 		{
 			get;
 			private set;

@@ -95,7 +95,7 @@ namespace HeroUI.Widgets {
 			bool isBrigandIslandActive = pvse.IsFeatureUnlocked && pvse.StateTimer > 0;
 			widget.BrigandTimer.gameObject.SetActive(isBrigandIslandActive);
 			if (isBrigandIslandActive) {
-				widget.BrigandTimer.StartTimer(() => pvse.StateTimer, playSFX: false);
+				widget.BrigandTimer.StartTimer(() => pvse.StateTimer);
 				widget.TimeRemainingLabel.text = LocalizationManager.GetLocalizedString(LocalizationConvention.BrigandIslandTimerName(pvse.AccessState));
 			}
 
@@ -193,7 +193,7 @@ namespace HeroUI.Widgets {
 				widget.ExpeditionPortalActive.SetActive(true);
 				widget.ExpeditionPortalIdle.SetActive(false);
 				widget.ExpeditionTimer.gameObject.SetActive(true);
-				widget.ExpeditionTimer.StartTimer(() => exp.RemainingSeconds(HeroTime.UtcNowUnix), playSFX: false);
+				widget.ExpeditionTimer.StartTimer(() => exp.RemainingSeconds(HeroTime.UtcNowUnix));
 			}
 
 			if (exp.State == ExpeditionState.Claimable) {

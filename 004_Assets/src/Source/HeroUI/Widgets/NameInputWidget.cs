@@ -53,16 +53,16 @@ namespace HeroUI.Widgets
             NameConfirmedWidget confirmedWidget = uiFactory.GetInstance<NameConfirmedWidget>();
 
             confirmedWidget.Show(
-                heading: LocalizationManager.GetLocalizedString("Name_Input_Confirmed_Title"),
+                title: LocalizationManager.GetLocalizedString("Name_Input_Confirmed_Title"),
                 description: LocalizationManager.GetLocalizedString("Name_Input_Confirmed_Description"),
                 name: name,
-                confirmLabel: LocalizationManager.GetLocalizedString("Name_Input_Confirmed_Confirm"),
-                onConfirm: () => {
+                confirmText: LocalizationManager.GetLocalizedString("Name_Input_Confirmed_Confirm"),
+                OnConfirm: () => {
                     if (onContinueCallback != null) {
                         onContinueCallback();
                     }
                 },
-                onCancel: () => {
+                OnCancel: () => {
                     if (onCancelCallback != null) {
                         onCancelCallback();
                     }
@@ -84,15 +84,15 @@ namespace HeroUI.Widgets
                     HideNetworkBusyBlocker();
                     ShowConfirmedPopup(backendName);
                 },
-                onNotAllowed: () => {
+                OnNotAllowed: () => {
                     HideNetworkBusyBlocker();
                     OnNotAllowed();
                 },
-                onNotAvailable: () => {
+                OnNotAvailable: () => {
                     HideNetworkBusyBlocker();
                     OnNotAvailable();
                 },
-                onInternalError: () => {
+                OnInternalError: () => {
                     HideNetworkBusyBlocker();
                     OnInternalError();
                 });

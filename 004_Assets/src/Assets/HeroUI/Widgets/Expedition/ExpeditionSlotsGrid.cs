@@ -188,7 +188,7 @@ namespace HeroUI.Widgets
                     {
                     PutRegimentInSlot(slot, regiment);
                     _pickPopup = null;
-                }
+                }, new RegimentDisplayOptions()
             );
         }
 

@@ -226,7 +226,7 @@ namespace HeroUI.Widgets
 
 			if (NewIndicator != null)
 			{
-				if (_displayOptions.NewCard == TrainingCardDisplayOptions.NewCardEffect.ShineForever)
+				if (_displayOptions.NewCard == TrainingCardDisplayOptions.NewCardEffect.ShineLoop)
 				{
 					NewIndicator.gameObject.SetActive(true);
 					NewIndicator.loop = true;

@@ -54,7 +54,7 @@ namespace HeroUI.Screens.WorldMap
             }
 
             GameFlowManager._TutorialController.Rewards = rewards;
-            GameFlowManager._TutorialController.TryStartingTutorial(TutorialEntryPoint.LiberationRewardsReceived);            
+            GameFlowManager._TutorialController.TryStartingTutorial(TutorialEntryPoint.LiberationRewardsReceived, string.Empty);            
         }
 
 

@@ -130,7 +130,7 @@ namespace HeroUI.Widgets
             HideEverything();
 
             var widget = _uiFactory.CreateInstanceFromPath<ConsumableWidget>(LoadingConstants.CONSUMABLE_WIDGET, RewardWidgetPivot, Vector3.zero);
-            widget.Init(consumable, CreateConsumableDisplayOptions());
+            widget.Init(consumable, CreateConsumableDisplayOptions(), null);
 
             _currentRewardWidget = widget;
 

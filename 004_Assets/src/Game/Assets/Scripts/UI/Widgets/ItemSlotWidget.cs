@@ -277,7 +277,7 @@ namespace HeroUI.Widgets
         private void ShowAsNew()
         {
             _isNew = true;
-            if (_displayOptions.NewItem == ItemDisplayOptions.NewItemEffect.KeepAnimation)
+            if (_displayOptions.NewItem == ItemDisplayOptions.NewItemEffect.ShineLoop)
             {
                 NewIndicator.loop = true;
                 NewIndicator.gameObject.SetActive(true);

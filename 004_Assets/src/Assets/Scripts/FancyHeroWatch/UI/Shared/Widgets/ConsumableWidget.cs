@@ -32,7 +32,7 @@ namespace HeroUI.Widgets
             _Sprite.spriteName = consumable.SpriteName;
             Border.color = NGUIMath.IntToColor(NamingConventions.Assets.RarityColorCode(consumable.Rarity));
 
-            if (_displayOptions.AmountDisplayOption == ConsumableAmountDisplayOptions.SimpleAmount)
+            if (_displayOptions.AmountDisplayOption == ConsumableAmountDisplayOptions.PlainAmount)
             {
                 _AmountLabel.text = consumable.Amount.ToString();
             }

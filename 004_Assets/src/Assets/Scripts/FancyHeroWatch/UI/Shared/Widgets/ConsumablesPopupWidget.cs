@@ -323,7 +323,7 @@ namespace HeroUI
                 if (levelProgress.IsLevelUP)
                 {
                     var rankText = LocalizationManager.GetLocalizedStringWithFormat("Barracks_StatHeader_RegimentRankAndLevel", LocalizationManager.GetLocalizedString(_regiment.ClassName), levelProgress.LevelAfter);
-                    _visualSteps.AddStep(new LevelUpVisualStep(
+                    _visualSteps.AddStep(new HeroUI.Consumables.LevelUpVisualStep(
                         RegimentPortrait._animator, 
                         RegimentPortrait._animationEvent, 
                         RegimentPortrait._levelUpWidget, 

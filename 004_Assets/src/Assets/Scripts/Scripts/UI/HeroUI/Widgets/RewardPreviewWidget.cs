@@ -57,7 +57,7 @@ namespace HeroUI.Widgets
                 parsedReward.category = category;
                 parsedReward.type = "item";
                 parsedReward.name = rewardPreview.SupplyType;
-                rewardWidget.ShowReward(uiFactory, tooltipManager, new Reward(parsedReward));
+                rewardWidget.ShowReward(uiFactory, tooltipManager, new Reward(parsedReward, null));
 				itemRewardPreviewWidget.Show (tooltipManager);
                 currentWidget = itemRewardPreviewWidget;
 				break;
@@ -69,7 +69,7 @@ namespace HeroUI.Widgets
                 upgradeReward.category = category;
                 upgradeReward.type = "regimentUpgrade";
                 upgradeReward.name = rewardPreview.SupplyType;
-                upgradeRewardWidget.ShowReward(uiFactory, tooltipManager, new Reward(upgradeReward));
+                upgradeRewardWidget.ShowReward(uiFactory, tooltipManager, new Reward(upgradeReward, null));
                 upgradeRewardPreviewWidget.Show(tooltipManager);
                 currentWidget = upgradeRewardPreviewWidget;
                 break;

@@ -72,7 +72,7 @@ namespace HeroUI
                 if(resource != null)
                 {
                     widgets[count].gameObject.SetActive(true);
-                    widgets[count].Show(null, resource);
+                    widgets[count].Show(null, resource, null);
                     widgets[count].UiSprite.spriteName = NamingConventions.Assets.RewardChestSupplyIcon(resource.Type);
 
                     if(selected != null && resource.Type == selected.Type)
