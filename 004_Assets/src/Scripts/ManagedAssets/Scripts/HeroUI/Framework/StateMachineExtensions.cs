@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using Stateless;
 
 namespace HeroUI
@@ -15,6 +17,19 @@ namespace HeroUI
                     return (TState)stateInfo.Superstate.UnderlyingState;
             }
             return state;
+        }
+
+        /// <summary>
+        /// an entry action for the transitions into the state whose trigger has no OnEntryFrom action of its own
+        /// </summary>
+        public static StateMachine<TState, TTrigger>.StateConfiguration OnFallbackEntry<TState, TTrigger>(this StateMachine<TState, TTrigger>.StateConfiguration configuration, Action<StateMachine<TState, TTrigger>.Transition> entryAction)
+        {
+            return configuration.OnEntry(transition =>
+            {
+                var stateInfo = configuration.Machine.GetInfo().States.First(info => Equals(info.UnderlyingState, configuration.State));
+                if (!stateInfo.EntryActions.Any(action => action.FromTrigger == transition.Trigger.ToString()))
+                    entryAction(transition);
+            });
         }
     }
 }
