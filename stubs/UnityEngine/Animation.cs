@@ -10,6 +10,11 @@ namespace UnityEngine
     {
     }
 
+    public class AnimatorControllerParameter
+    {
+        public string name { get; set; }
+    }
+
     public class AnimationClip : Object
     {
         public float length { get; set; }
@@ -40,12 +45,18 @@ namespace UnityEngine
     // Keeps the parameters and the state asked for; plays nothing.
     public class Animator : Behaviour
     {
-        readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
+        readonly Dictionary<int, object> values = new Dictionary<int, object>();
         int stateHash;
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
         public bool applyRootMotion { get; set; }
+
+        // The controller's parameters: a stand-in controller declares none.
+        public AnimatorControllerParameter[] parameters
+        {
+            get { return new AnimatorControllerParameter[0]; }
+        }
 
         public float speed { get; set; } = 1f;
 
@@ -70,14 +81,14 @@ namespace UnityEngine
         T Get<T>(int id)
         {
             object value;
-            return parameters.TryGetValue(id, out value) && value is T ? (T)value : default(T);
+            return values.TryGetValue(id, out value) && value is T ? (T)value : default(T);
         }
 
-        public void SetTrigger(string name) { parameters[StringToHash(name)] = true; }
-        public void SetTrigger(int id) { parameters[id] = true; }
-        public void SetBool(string name, bool value) { parameters[StringToHash(name)] = value; }
+        public void SetTrigger(string name) { values[StringToHash(name)] = true; }
+        public void SetTrigger(int id) { values[id] = true; }
+        public void SetBool(string name, bool value) { values[StringToHash(name)] = value; }
         public bool GetBool(string name) { return Get<bool>(StringToHash(name)); }
-        public void SetFloat(string name, float value) { parameters[StringToHash(name)] = value; }
+        public void SetFloat(string name, float value) { values[StringToHash(name)] = value; }
         public float GetFloat(string name) { return Get<float>(StringToHash(name)); }
 
         public void Play(string stateName)
@@ -98,7 +109,7 @@ namespace UnityEngine
 
         public void Rebind()
         {
-            parameters.Clear();
+            values.Clear();
         }
     }
 

@@ -48,9 +48,9 @@ namespace HeroUI
         void ShowConsumablePopup(IRegimentPresenter regiment, Action<bool> onClose);
         PickRegimentPopup ShowPickRegimentsPopup(BattleView.BattleResultsInfo result, Action<IRegimentPresenter> OnSeletedRegiment, RegimentDisplayOptions options);
         PickRegimentPopup ShowPickRegimentsPopup(IEnumerable<string> regimentIds, Action<IRegimentPresenter> OnSeletedRegiment, RegimentDisplayOptions options);
-        BuySlotPopup ShowBuySlotPopup(IExpeditionSlotPresenter slot, Action onConfirm, Action onCancel);
+        BuySlotPopup ShowBuySlotPopup(IExpeditionSlotPresenter slot, Action onConfirm, Action onCancel = null);
         RetryConnectionPopupWidget ShowNetworkOperationFailedPopup(string title, string msg, Action OnClose);
-        SubscriptionPopupScreen ShowSubscriptionOfferPopup(ISubscriptionPresenter subscription, string source, Action onClose);
+        SubscriptionPopupScreen ShowSubscriptionOfferPopup(ISubscriptionPresenter subscription, string source, Action onClose = null);
         TrainingCardSetRewardsPopupWidget ShowSetRewards(IRegimentUpgradeSetPresenter upgradeSet, IRegimentPresenter regiment, IDictionary<StatType, ARegimentStatWidget> statWidgets, Action finishUpgradeSet);
     }
 }

@@ -242,7 +242,7 @@ namespace HeroUI.Screens.Inventory
 
 		public void OnSell(InventoryTab tab)
 		{
-			if(tab == InventoryTab.ITEMS)
+			if(tab == InventoryTab.Items)
 			{
 				SellItem();
 			}

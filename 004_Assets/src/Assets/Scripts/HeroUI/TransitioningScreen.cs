@@ -36,7 +36,7 @@ namespace HeroUI
 
 		protected bool OutAnimationRunning { get { return _outAnimationRunning; } }
 
-		protected void ShowTransitionInAnimation(float animationDelay)
+		protected void ShowTransitionInAnimation(float animationDelay = 0f)
 		{
 			if(_inAnimationRunning)
 			{

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using BattleExtension;
+using BattleLogic;
 using BattleView;
 using HeroUI.Rewards;
 using UnityEngine;

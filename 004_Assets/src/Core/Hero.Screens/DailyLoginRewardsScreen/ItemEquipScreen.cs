@@ -75,7 +75,7 @@ namespace HeroUI.Screens.Barracks
 			_lastSlot = item.Slots.Slot;
 			_item = regiment.Items.FirstOrDefault (i => i.Slots.Slot == _lastSlot);
 
-			var equippableItems = _viewPresenter.GetItemsForRegimentOnSlot (regiment, _lastSlot);
+			IEnumerable<IItemPresenter> equippableItems = _viewPresenter.GetItemsForRegimentOnSlot (regiment, _lastSlot);
 			equippableItems = SortUnequippedItems(equippableItems, regiment.StarLevel);
 
 			ShowUnequippedItems(equippableItems);
@@ -104,7 +104,7 @@ namespace HeroUI.Screens.Barracks
 			_item = regiment.Items.FirstOrDefault (i => i.Slots.Slot == slot.Slot);
 			_lastSlot = slot.Slot;
 
-			var equippableItems = _viewPresenter.GetItemsForRegimentOnSlot (regiment, slot.Slot);
+			IEnumerable<IItemPresenter> equippableItems = _viewPresenter.GetItemsForRegimentOnSlot (regiment, slot.Slot);
 			equippableItems = equippableItems.OrderBy(i => (i.GetRequiredStarLevel() > regiment.StarLevel) ? 1 : 0);
 
 			if (_item != null)

@@ -76,7 +76,7 @@ namespace HeroUI.Screens.Barracks
 			_view.EquipItem (item);
 		}
 
-		public void LoadItems(IRegimentPresenter regiment, ItemDisplayOptions options)
+		public void LoadItems(IRegimentPresenter regiment, ItemDisplayOptions options = default(ItemDisplayOptions))
 		{
 			IEnumerable<IItemPresenter> items = regiment.Items;
 

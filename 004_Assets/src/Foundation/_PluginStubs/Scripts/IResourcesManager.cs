@@ -10,6 +10,8 @@ public interface IResourcesManager
 {
     void InitAssetBundleLoadingFromJson(ResourcesBundle bundleData);
 
+    ResourcesData Data { get; }
+
     bool UseLocalBundles { get; }
 
     string GetMockAssetBundleFolder();
@@ -32,7 +34,7 @@ public interface IResourcesManager
 
     bool IsCached(string assetId);
 
-    void Preload(string assetId, bool reportErrorWhenMissing, bool persistent, Action<Object> onPreloaded);
+    void Preload(string assetId, bool reportErrorWhenMissing = true, bool persistent = false, Action<Object> onPreloaded = null);
 
     void PreloadPackage(string packageId, bool reportErrorWhenMissing, bool persistentInCache);
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -11,7 +10,7 @@ public abstract class GameLoader : MonoBehaviour
 {
     protected bool _finishedLoading;
 
-    private List<Action> _onFinishedLoading = new List<Action>();
+    protected Action _onFinishedLoading;
 
     public virtual void Init()
     {
@@ -24,7 +23,7 @@ public abstract class GameLoader : MonoBehaviour
 
     public virtual void Destroy()
     {
-        _onFinishedLoading.Clear();
+        _onFinishedLoading = null;
     }
 
     public virtual void OnApplicationPause()
@@ -47,20 +46,7 @@ public abstract class GameLoader : MonoBehaviour
         }
         else
         {
-            _onFinishedLoading.Add(onFinishedLoading);
-        }
-    }
-
-    protected virtual void Update()
-    {
-        if (_finishedLoading && _onFinishedLoading.Count > 0)
-        {
-            var callbacks = new List<Action>(_onFinishedLoading);
-            _onFinishedLoading.Clear();
-            foreach (var callback in callbacks)
-            {
-                callback();
-            }
+            _onFinishedLoading += onFinishedLoading;
         }
     }
 

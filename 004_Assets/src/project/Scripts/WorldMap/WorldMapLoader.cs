@@ -493,7 +493,7 @@ public class WorldMapLoader : GameLoader
             GameFlowManager._UIStateMachine.OpenBrigandIsland(poi);
         }
 
-        GameFlowManager._TutorialController.TryStartingTutorial(TutorialEntryPoint.ChangedUIState, State.WorldMap.ToString());
+        GameFlowManager._TutorialController.TryStartingTutorial(TutorialEntryPoint.ChangedUIState, HeroUI.State.WorldMap.ToString());
 
         GameFlowManager._ShopController.InitializeInAppPurchaseAndConsumeUnconsumedProducts();
         GameFlowManager._AchievementController.UpdateAchievementProgress();

@@ -56,7 +56,7 @@ namespace HeroUI {
 
 		public void ShowRegiment(IRegimentPresenter regiment)
         {
-            if ((regiment.State == RegimentState.Owned)
+            if ((regiment.State == RegimentState.Active)
                 || (regiment.State == RegimentState.Recovering)
                 || (regiment.State == RegimentState.Locked))
             {
@@ -177,7 +177,7 @@ namespace HeroUI {
         {
             UnlockButton.gameObject.SetActive(false);
             waitingOnCommand = true;
-            CommandsFactory.UnlockRegimentCommand(_regiment).ExecuteAsync((bool success) =>
+            Commands.CommandsFactory.UnlockRegimentCommand(_regiment).ExecuteAsync((bool success) =>
             {
                 waitingOnCommand = false;
                 if(success)
