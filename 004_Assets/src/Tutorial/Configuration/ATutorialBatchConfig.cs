@@ -103,6 +103,29 @@ namespace Tutorial.Configuration
 			return new UIButtonClickedCriteria(buttonName, isFailState);
 		}
 
+		/// The name of the world map's battle indicator of the reachable mission with the id (null if there is none).
+		protected string GetReachableMissionElement(string missionId)
+		{
+			APlayableMission mission = GetReachableMission(missionId);
+			return mission != null ? GameFlowManager._ViewPresenter.GetMission(mission._ShireId).Id : null;
+		}
+
+		/// The id that tapping the reachable mission with the id reports (null if there is none).
+		protected string GetReachableMissionId(string missionId)
+		{
+			APlayableMission mission = GetReachableMission(missionId);
+			return mission != null ? mission._MissionId : null;
+		}
+
+		private static APlayableMission GetReachableMission(string missionId)
+		{
+			foreach (APlayableMission mission in GameFlowManager._WorldMapController._PlayableMissions.Values) {
+				if (mission._Shire._Reachable && mission._MissionId == missionId)
+					return mission;
+			}
+			return null;
+		}
+
 		/// The name of the battle tile's object at (x, y), which tutorial arrows attach to.
 		public static string TileAt(int x, int y)
 		{

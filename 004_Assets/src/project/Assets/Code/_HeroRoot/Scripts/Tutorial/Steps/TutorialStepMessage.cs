@@ -12,7 +12,7 @@ namespace Tutorial.Steps
 		protected string _attachableName = null;
 		protected string _text = null;
 		protected GameObject _textGo = null;
-		protected MessageBoxPosition _position = MessageBoxPosition.BottomCenter;
+		protected MessageBoxPosition _position = MessageBoxPosition.Bottom;
 
 		public TutorialStepMessage( string id, bool isSavePoint, string text, bool showBlockedInteractionIndicator, MessageBoxPosition position )
 			: base( id, isSavePoint )
