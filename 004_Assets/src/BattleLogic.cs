@@ -357,6 +357,8 @@ namespace BattleLogic
 
     public class HeroBattleState
     {
+        static TypeCloner<HeroBattleState> clonner = new TypeCloner<HeroBattleState>();
+
 	    public EventHandler<HeroBattleState>  OnTurnWillChangeEventHandler { get; set; }
 	    public EventHandler<HeroBattleState>  OnTurnChangedEventHandler { get; set; }
         private GameStateEventDispatcher eventDispatcher;
@@ -437,6 +439,15 @@ namespace BattleLogic
         public bool TurnOver()
         {
             return CurrentPlayer().Units.All (unit => unit.IsTurnOver ());
+        }
+
+        public object Clone()
+        {
+            var oldDispatcher = EventDispatcher;
+            EventDispatcher = null;
+            var newState = clonner.CloneType(this);
+            EventDispatcher = oldDispatcher;
+            return newState;
         }
 
         public void Surrender(BaseHeroPlayer surrenderedPlayer)

@@ -222,5 +222,9 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public float duration { get; set; } = 5f;
+
+        public void Play()
+        {
+        }
     }
 }

@@ -282,4 +282,12 @@ namespace UnityEngine
 
         public Material material { get; set; } = new Material((Material)null) { name = "Font Material" };
     }
+
+    // Combining meshes only speeds up drawing: nothing to do here.
+    public static class StaticBatchingUtility
+    {
+        public static void Combine(GameObject staticBatchRoot)
+        {
+        }
+    }
 }

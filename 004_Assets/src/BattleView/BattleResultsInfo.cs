@@ -85,7 +85,6 @@ namespace BattleView
 					return global::UnitType.Boss;
 				case UnitClass.Pike:
 					return global::UnitType.Pike;
-				case UnitClass.Monster:
 				default:
 					return global::UnitType.None;
 			}

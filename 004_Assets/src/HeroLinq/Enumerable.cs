@@ -82,6 +82,11 @@ namespace HeroLinq
 			return System.Linq.Enumerable.OrderBy(source, keySelector);
 		}
 
+		public static IOrderedEnumerable<TSource> OrderBy<TSource, TKey>(this IEnumerable<TSource> source, Func<TSource, TKey> keySelector, IComparer<TKey> comparer)
+		{
+			return System.Linq.Enumerable.OrderBy(source, keySelector, comparer);
+		}
+
 		public static IOrderedEnumerable<TSource> OrderByDescending<TSource, TKey>(this IEnumerable<TSource> source, Func<TSource, TKey> keySelector)
 		{
 			return System.Linq.Enumerable.OrderByDescending(source, keySelector);

@@ -60,7 +60,7 @@ namespace BattleView
 			UnitSetup.OnPortraitSelected += HandleOnArmySetupUnitPortraitSelected;
 			UnitSetup.placement = placement;
 
-			if (UnitSetup.placement == BattleExtension.Enumerations.PlacementTypes.Fixed)
+			if (UnitSetup.placement == BattleExtension.Enumerations.PlacementTypes.Manual)
 			{
 				UnitSetup.Init();
 			}
@@ -73,7 +73,7 @@ namespace BattleView
 
 		public void ShowUnitPlacementHud()
 		{
-			if(UnitSetup.placement == BattleExtension.Enumerations.PlacementTypes.Fixed)
+			if(UnitSetup.placement == BattleExtension.Enumerations.PlacementTypes.Manual)
 			{
 				UnitSetup.Show();
 			}

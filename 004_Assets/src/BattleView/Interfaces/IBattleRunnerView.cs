@@ -9,14 +9,10 @@ using BattleView.UIStateMachine;
 namespace BattleView
 {
     // The battle runner's view as the UI states and the HUD see it: players, units, and the user's actions.
-    public interface IBattleRunnerView
+    public interface IBattleRunnerView : IViewDataSourceDelegate
     {
         BaseHeroPlayer CurrentPlayer { get; }
         BaseHeroPlayer GetPlayer(IPlayerDefinition playerDefinition);
-        PlayerView GetPlayerView(BaseHeroPlayer player);
-        UnitView GetUnitView(BaseUnit unit);
-        IUnit GetUnit(BaseUnit unit);
-        void StopInputs();
         void AttackTarget(BaseUnit attacker, ITile targetTile);
         void MoveUnit(IUnit unit, ITile pendingMovementTile);
         void MoveAttack(IUnit unit, ITile pendingMovementTile, ITile attackTile);

@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using BattleExtension;
+using BattleExtension.Configuration;
 using BattleLogic;
 using BattleLogic.Tiles;
 using BattleLogic.Units;
 using BattleView.Players;
+using BattleView.UIStateMachine;
 
 namespace BattleView
 {
@@ -12,6 +14,8 @@ namespace BattleView
     public interface IViewDataSourceDelegate
     {
         UnitView GetUnitView(BaseUnit unit);
+        IUnit GetUnit(BaseUnit unit);
+        IUnitDefinition GetUnitDefinition(BaseUnit unit);
         UnitResult GetUnitResult(BaseUnit unit);
         RegimentCoreGamePortraitWidget GetUnitPortrait(BaseUnit unit);
         BaseHeroPlayer GetPlayer(int index);
@@ -21,5 +25,6 @@ namespace BattleView
         void RemoveUnit(BaseUnit unit);
         void RemoveTileItem(TileItem tileItem);
         void CreateUnitView(SpawnContext context, BaseHeroPlayer player, BaseUnit baseUnit, ITile tile, Action<UnitView> unitLoadedCallback);
+        void StopInputs();
     }
 }

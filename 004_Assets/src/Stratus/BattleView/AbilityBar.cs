@@ -57,6 +57,31 @@ namespace BattleView
             _isHuman = isHuman;
         }
 
+        public void Show(BattleView.UIStateMachine.IUnit unit, bool showPassives)
+        {
+            gameObject.SetActive(true);
+            currentUnit = unit;
+
+            UnloadIcons();
+
+            var sortingIndex = 0;
+            foreach (var ability in unit.Base.Abilities)
+            {
+                AddAbilityIcon(ability, sortingIndex++, false);
+            }
+            if (showPassives)
+            {
+                foreach (var ability in unit.Base.PassiveAbilities)
+                {
+                    AddAbilityIcon(ability, sortingIndex++, true);
+                }
+            }
+
+            Table.Reposition();
+
+            RefreshInfoPopup();
+        }
+
         public void Hide()
         {
             if (gameObject.activeSelf)

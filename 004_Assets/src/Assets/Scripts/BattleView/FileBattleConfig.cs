@@ -67,7 +67,7 @@ namespace BattleView
                 else
                  if (JSONStatePlayer)
                 {
-                    ParsedUserSession state = JsonMapper.ToObject<ParsedUserSession>(JSONStatePlayer.JsonState.text);
+                    BattleExtension.Configuration.ParsedUserSession state = JsonMapper.ToObject<BattleExtension.Configuration.ParsedUserSession>(JSONStatePlayer.JsonState.text);
 
                     var unitTemplateFactory = new UnitTemplateJsonParser(JSONStatePlayer.JsonSource.GetUnitTemplates());
                     var regimentsFactory = new RegimentsFactoryJsonParser(JSONStatePlayer.JsonSource.GetRegiments(), unitTemplateFactory);

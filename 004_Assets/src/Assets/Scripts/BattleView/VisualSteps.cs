@@ -102,7 +102,7 @@ public class AddBuffToUnitsVisualStep : VisualStep
 		foreach(BattleExtension.UnitView unit in unitList)
 		{
 			if(unit != null) {
-				battleHud.ShowBuff(unit, buff);
+				battleHud.ShowBuff(unit, buff, true);
 			}
 		}
 
@@ -195,7 +195,7 @@ public class SmoothMovementVisualStep : MovementVisualStep
 
 			},
 			delegate() {
-				this.unit.View3d.OnFinishMoving(AnimationEvents.OnAnimationEnd);
+				this.unit.View3d.OnFinishMoving(AnimationEvents.OnAnimationEnd, null);
 				this.battleHud.UpdateBuffs(this.unit, this.buffs);
 				Finish();
 			}

@@ -6,4 +6,7 @@ public class ParticlePivotInformationBundle
 {
     public string _ParticleName;
     public int _PivotPoint;
+
+    public string particleName { get { return _ParticleName; } }
+    public int pivotPoint { get { return _PivotPoint; } }
 }

@@ -33,6 +33,7 @@ namespace BattleExtension.Enumerations {
         MagicalAura,
         BloodFrenzy,
         TaintingPresence,
+        Volley,
         None
     }
 }

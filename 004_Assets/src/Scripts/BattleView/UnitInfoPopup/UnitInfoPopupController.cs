@@ -71,7 +71,7 @@ namespace BattleView
 			foreach ( AbilityTypes abilityValue in Enum.GetValues(typeof( AbilityTypes )) )
 			{
 				if ( abilityValue == AbilityTypes.MagicalAttack ) continue;
-				if ( abilityValue == AbilityTypes.Undefined ) continue;
+				if ( abilityValue == AbilityTypes.None ) continue;
 				
 				if ( abilityDefinition.Contains( abilityValue ) == true )
 				{

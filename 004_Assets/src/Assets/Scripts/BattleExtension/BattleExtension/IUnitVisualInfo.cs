@@ -27,6 +27,7 @@ namespace BattleExtension
 		IEnumerable<ITile> BattlefieldControlTiles { get; }
 		Dictionary<BaseUnit, DamagePrediction> GetCombinedDamagePredictionTargets(IActiveAbility ability);
 		Dictionary<BaseUnit, DamagePrediction> GetDamagePredictionTargets(IActiveAbility ability, ITile tile);
+		DamagePrediction GetSelfDamagePrediction(ITile tile);
 		IEnumerable<ITile> ZoneOfTerror { get; }
 	}
 }

@@ -17,6 +17,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Tutorial;
 using UnityEngine;
+using BuffTypes = BattleExtension.BuffTypes;
 namespace BattleView
 {
 	public class BattleEventVisualizer : IGameStateEventListener, IGameStateVisitor
@@ -310,7 +311,7 @@ namespace BattleView
 				{
 					return;
 				}
-				if (visualInfoForUnit.IsHindered && showStoppers && bUnit.MovementType == MovementType.Ground)
+				if (visualInfoForUnit.IsHindered && showStoppers && bUnit.MovementType == MovementType.Walking)
 				{
 					BattleInfoText.Generators.AddMovementHinderedToQueue(bUnit.CurrentTile, bUnit.CurrentTile.TerrainEffects(this._battleRunner.GetBoard()), unitView.BITQueue);
 					unitView.StartQueue();

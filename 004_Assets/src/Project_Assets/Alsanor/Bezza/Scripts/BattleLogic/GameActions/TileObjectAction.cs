@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using BattleLogic.Units;
 
 namespace BattleLogic.Actions
@@ -13,6 +14,24 @@ namespace BattleLogic.Actions
         public TileObjectAction(TileObject source)
         {
             this.Source = source;
+        }
+
+        // The same action in another state of the battle (a clone of this one): its units are those on the same tiles there.
+        public PlayerAction CopyFrom(HeroBattleState battle)
+        {
+            var copy = (TileObjectAction)MemberwiseClone();
+            for (var type = GetType(); type != typeof(PlayerAction); type = type.BaseType)
+            {
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    var tileObject = field.GetValue(this) as TileObject;
+                    if (tileObject != null)
+                    {
+                        field.SetValue(copy, tileObject.CurrentTile.GetContent(battle.Board));
+                    }
+                }
+            }
+            return copy;
         }
 
         public override void FinishTurn()
