@@ -233,5 +233,9 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public float duration { get; set; } = 5f;
+
+        public void Play()
+        {
+        }
     }
 }
