@@ -227,7 +227,7 @@ namespace HeroUI.Widgets
                 };
 
                 IResourceController resourceController = GameFlowManager._Instance.ResourceController;
-                var upgradePresenter = new RewardUpgradePresenter(gm, regimentUpgradeID, resourceController);
+                var upgradePresenter = new RewardUpgradePresenter(gm, regimentUpgradeID, resourceController, 1);
                 bool canBeUsed = GameFlowManager._Instance.RegimentUpgradesController.CanUpgradeBeUsedByAnyRegiment(upgrade.id);
 
                 tw.Show(upgradePresenter, trainingCardDisplayOptions, category);
