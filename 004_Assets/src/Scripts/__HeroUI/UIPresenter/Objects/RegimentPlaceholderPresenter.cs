@@ -149,7 +149,7 @@ namespace HeroUI.Presenter.Objects
                     _artHeadId = _regiment.artHeadId.Value;
                     _regimentAtlasPath = NamingConventions.Paths.RegimentPlaceholderIllustrationAtlasPath(_unitType);
                     _portraitAtlasPath = NamingConventions.Paths.PortraitAtlasPath(_species);
-                    _portraitIcon = NamingConventions.Assets.RegimentIcon(_species, _unitType, _artHeadId);
+                    _portraitIcon = NamingConventions.Assets.RegimentIcon(_species, _unitType, _artHeadId, false);
                     FallbackPortraitIcon = NamingConventions.Assets.RegimentPlaceholderIcon(_unitType);
                 }
                 else

@@ -219,7 +219,7 @@ namespace HeroUI.Presenter.Objects
 
         public bool IsForgingAffordable
         {
-            get { return _presenterSource.CanAfford(ForgingCosts); }
+            get { return _presenterSource.CanAfford(ForgingCosts, false); }
         }
 
         public bool IsForgingAffordableWithHC
