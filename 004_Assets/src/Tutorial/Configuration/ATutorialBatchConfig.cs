@@ -126,10 +126,10 @@ namespace Tutorial.Configuration
 			return null;
 		}
 
-		/// The name of the battle tile's object at (x, y), which tutorial arrows attach to.
+		/// The name of the battle tile's collision object at (x, y): tutorial arrows attach to it, its selection is reported under it.
 		public static string TileAt(int x, int y)
 		{
-			return string.Format("Tile_{0}_{1}", x, y);
+			return string.Format("Collision_{0}_{1}", x, y);
 		}
 	}
 }

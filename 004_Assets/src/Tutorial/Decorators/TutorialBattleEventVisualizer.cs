@@ -1,7 +1,7 @@
 using BattleLogic;
 using BattleLogic.Units;
 
-namespace Tutorial.Decorators
+namespace Tutorial
 {
 	/// <summary>
 	/// Tells the tutorial what happens in the battle: a new turn, the end of the battle, and an attack or ability

@@ -14,7 +14,7 @@ namespace Tutorial
         protected override void SetTriggers()
         {
             AddTrigger(new Tutorial.Triggers.TutorialTriggerEntryPoint(TutorialEntryPoint.ChangedUIState, HeroUI.State.Barracks.ToString()));
-            AddTrigger(new TriggerCanAffordARegimentPromotionWithShards());
+            AddTrigger(new Tutorial.Triggers.TriggerCanAffordARegimentPromotionWithShards());
         }
 
         protected override void SetPreAndPostConditions() { }

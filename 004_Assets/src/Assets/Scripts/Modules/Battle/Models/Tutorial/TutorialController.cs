@@ -141,7 +141,7 @@ namespace Tutorial {
 			return tutorialConfig != null;
 		}
 
-		public void TryStartingTutorial(TutorialEntryPoint entryPoint, string entryPointArg, Action<bool> OnUnblock = null) {
+		public void TryStartingTutorial(TutorialEntryPoint entryPoint, string entryPointArg = null, Action<bool> OnUnblock = null) {
 			if (entryPoint != TutorialEntryPoint.FinishedTutorial) {
 				EntryPoint = entryPoint;
 				EntryPointArg = entryPointArg;
