@@ -2,15 +2,15 @@ using UnityEngine;
 
 namespace HeroUI.Widgets
 {
-	// The particle effect on a training card portrait, shown when its upgrade is finished or applied.
+	// The burst of particles on a training card's portrait when its upgrade finishes.
 	public class TrainingCardPortraitParticleEffect : MonoBehaviour
 	{
-		public GameObject Effect;
+		public ParticleSystem Effect;
 
 		public void ShowEffect()
 		{
-			Effect.SetActive(false);
-			Effect.SetActive(true);
+			Effect.gameObject.SetActive(true);
+			Effect.Play();
 		}
 	}
 }
