@@ -146,7 +146,7 @@ public class ProvinceExplorationController : IWaitingTimeObserver, IProvinceUnlo
             _worldMapView.PulseShire(shireid, 0.1f);
         }
 
-        if (this._networkStatus.Status != NetworkStatus.Online) return;
+        if (this._networkStatus.Status != Hero.Network.NetworkStatus.Online) return;
         if (this._provinceController.IsProvinceBusy(province.Id)) return;
 
         var provinceID = province.Id;

@@ -469,7 +469,7 @@ public class ProvinceController
 			_onProvinceDiscovered(_discoveringProvinceId);
 		}
 
-		GameFlowManager._TutorialController.TryStartingTutorial(Tutorial.TutorialEntryPoint.ProvinceDiscovered);
+		GameFlowManager._TutorialController.TryStartingTutorial(Tutorial.TutorialEntryPoint.ProvinceDiscovered, string.Empty);
 
 		_discoveringProvinceId = string.Empty;
 	}

@@ -339,7 +339,7 @@ namespace Hero.Network
 					Exception ex = WWWErrorException.Parse(web, SbsCred);
 					if(ex is UpdateMandatoryException)
 					{
-						Hero.GameFlowManager._Instance.ChangeGameModule(GameModule.ForceUpdate);
+						GameFlowManager._Instance.ChangeGameModule(GameModule.ForceUpdate);
 						onError(ex);
 					}
 					else if(retry < RETRY_MAX && ex is WWWDnsAutoBan)

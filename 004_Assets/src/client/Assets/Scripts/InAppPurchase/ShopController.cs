@@ -390,8 +390,8 @@ public class ShopController
                 Reward reward = rewardToken.Rewards.FirstOrDefault();
                 if (reward.RewardType == RewardType.Resource)
                 {
-                    ResourceRewardPresenter resourceRewardPresenter = new ResourceRewardPresenter(reward);
-                    viewPresenter.TriggerResourceGranted(resourceRewardPresenter.Type);
+                    HeroUI.Rewards.RewardResourcePresenter resourceRewardPresenter = new HeroUI.Rewards.RewardResourcePresenter(reward.SupplyType, reward.Amount);
+                    viewPresenter.TriggerResourceGranted(resourceRewardPresenter.Type, null);
                     popupFactory.ShowPaymentSuccessfulPopup(resourceRewardPresenter, () =>
                     {
                         DebugLog.Debug("TODO: Animate the diamonds");
@@ -441,7 +441,7 @@ public class ShopController
                 Alsanor.Services.ErrorAnalytics.Log.Error("IapNoRewardsException", "No rewards could be displayed", userInfo);
                 popupFactory.ShowPaymentFailedPopup(LocalizationManager.GetLocalizedString("Shop_InAppPurchaseValidationFailed_popup_title"),
                                                         LocalizationManager.GetLocalizedString("Shop_InAppPurchaseFailed_UnknownError_text"),
-                                                        true);
+                                                        true, null);
                 if (_onFail != null)
                 {
                     _onFail();

@@ -9,6 +9,7 @@ namespace Alsanor.Services.Identity
         IdentityVerifiedFirstTime,
         IdentityChanged,
         IdentityChangedToNew,
-        IdentityChangedFromNone
+        IdentityChangedFromNone,
+        PrimaryIdentityChanged
     }
 }
