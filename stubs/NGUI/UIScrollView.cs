@@ -14,6 +14,11 @@ public class UIScrollView : MonoBehaviour
 	public bool restrictWithinPanel = true;
 	public bool disableDragIfFits;
 
+	public delegate void OnDragNotification();
+
+	// Called when the user starts dragging the content (the stand-in takes no drags).
+	public OnDragNotification onDragStarted;
+
 	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
 
 	// The bounds of the content, in the scroll view's space, measured each time they are read.

@@ -15,7 +15,7 @@ namespace HeroUI
 {
     public interface IPopupFactory
     {
-        void ShowPaymentFailedPopup(string localizedTitle, string localizedText, bool reloadWorldMapOnClose, Action onClose);
+        void ShowPaymentFailedPopup(string localizedTitle, string localizedText, bool reloadWorldMapOnClose, Action onClose = null);
         ShopScreen ShowShopScreen(Action onClose, string source);
         void SetCurrentPopup(IPopup popup);
         NotEnoughDiamondsPopup ShowNotEnoughDiamondsPopup(ICostPresenter diamonds, string currencySource);

@@ -1,4 +1,3 @@
-using HeroUI.GlobalState;
 using HeroUI.Presenter.Objects;
 using HeroUI.Widgets;
 using System;

@@ -75,7 +75,7 @@ namespace HeroUI.Leaderboard
 
 	    public void OnEntry()
 		{
-			OnEntryWithArguments(new AnimationInformation(animationDelay: 0.0f, shouldPlayEntryAnimation:false));
+			OnEntryWithArguments(new AnimationInformation(0.0f, false));
 		}
 
 		public void OnEntryWithArguments(AnimationInformation animationInfo)
@@ -166,7 +166,7 @@ namespace HeroUI.Leaderboard
 
 		private void RefreshRanking(LeaderboardRankingType type)
 		{
-			if(_view.SeasonState == Season.lifetime){
+			if(_view.SeasonState == Season.allTime){
 				 RankingResults cachedResults = GetCachedResults(type) as RankingResults;
 	            if (cachedResults == null)
 				{

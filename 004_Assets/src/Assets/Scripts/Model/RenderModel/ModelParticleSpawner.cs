@@ -162,7 +162,7 @@ public class ModelParticleSpawner : MonoBehaviour
 	/// <returns>The particle config hash.</returns>
 	string ParticleConfigHash (ParticleType type, ParticlePivotInformationBundle infoBundle)
 	{
-		return string.Format("{0}{1}{2}", infoBundle.pivotPoint, infoBundle.particleName, type); 
+		return string.Format("{0}{1}{2}", infoBundle._PivotPoint, infoBundle._ParticleName, type); 
 	}
 
 	/// <summary>

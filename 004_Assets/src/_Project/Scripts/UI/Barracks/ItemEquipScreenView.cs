@@ -154,7 +154,7 @@ namespace HeroUI.Screens.Barracks
 
         if (!isLocked)
         {
-          _equippedItem.MarkItemSelected();
+          _equippedItem.MarkItemSelected(true);
         }
 
         HookEvents(_equippedItem);

@@ -168,7 +168,7 @@ namespace HeroUI.Screens.WorldMap
             tracking.send();
             
             _services.ViewPresenter.MerchantActions.BuyMerchantItem(merchantElementPresenter.Id);
-            merchantItemWidget.MarkSoldOut();
+            merchantItemWidget.MarkSoldOut(true);
             merchantItemWidget.AnimateSoldOut();
         }
 
