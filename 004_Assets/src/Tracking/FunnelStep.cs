@@ -11,8 +11,15 @@ namespace Hero.Tracking
 		const string FUNNEL_TRACKING_CALL = "funnel";
 		const string FUNNEL_STEP = "step";
 		const string REACHED_KEY_PREFIX = "funnel_";
+		const string MAX_REACHED_KEY = "max_funnel_step";
 
 		private readonly string _name;
+
+		/// <summary>The step the player reached last (steps come in the funnel's order).</summary>
+		public static string MaxReached
+		{
+			get { return PlayerPrefs.GetString(MAX_REACHED_KEY, string.Empty); }
+		}
 
 		public FunnelStep(string name)
 		{
@@ -27,6 +34,7 @@ namespace Hero.Tracking
 				return;
 			}
 			PlayerPrefs.SetInt(reachedKey, 1);
+			PlayerPrefs.SetString(MAX_REACHED_KEY, _name);
 			PlayerPrefs.Save();
 
 			var data = new Dictionary<string, object>();

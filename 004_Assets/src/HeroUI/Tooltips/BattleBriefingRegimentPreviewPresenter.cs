@@ -9,7 +9,7 @@ namespace HeroUI.Tooltips
 		public int Level { get; private set; }
 		public string Description { get; private set; }
 
-		public BattleBriefingRegimentPreviewPresenter (PVSEMissionRegiment regimentPreview, Regiment statelessRegiment)
+		public BattleBriefingRegimentPreviewPresenter (PVSEMissionRegiment regimentPreview, global::Regiment statelessRegiment)
 		{
 			Name = statelessRegiment._I18nTitle;
 			Description = statelessRegiment._I18nDesc;

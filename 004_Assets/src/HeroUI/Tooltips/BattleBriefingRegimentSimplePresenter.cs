@@ -9,7 +9,7 @@ namespace HeroUI.Tooltips
 		public int Level { get; private set; }
 		public string Description { get; private set; }
 
-		public BattleBriefingRegimentSimplePresenter (ParsedStatefulRegiment regimentData, Regiment statelessRegiment)
+		public BattleBriefingRegimentSimplePresenter (ParsedStatefulRegiment regimentData, global::Regiment statelessRegiment)
 		{
 			Name = statelessRegiment._I18nTitle;
 			Description = statelessRegiment._I18nDesc;

@@ -139,7 +139,7 @@ namespace HeroUI.Screens.BrigandIsland
             DebugLog.Info("AssaultScreen.OnStateChangeTimeout");
             IPVSEPresenter pvsePresenter = _services.ViewPresenter.PVSEPresenter;
 
-            if (pvsePresenter.AccessState == Hero.Network.PVSEAccessState.Inactive) {
+            if (pvsePresenter.AccessState == PVSEAccessState.Open) {
                 DebugLog.Info("AssaultScreen.OnStateChangeTimeout. Switching to Open State");
                 _services.UIStateMachine.OpenBrigandIslandState(State.BrigandIslandOpen);
             }

@@ -117,7 +117,7 @@ namespace HeroUI.Screens.BrigandIsland
             DebugLog.Info("BrigandOpenScreen.OnStateChangeTimeout");
             IPVSEPresenter pvsePresenter = _services.ViewPresenter.PVSEPresenter;
 
-            if (pvsePresenter.AccessState == Hero.Network.PVSEAccessState.Inactive) {
+            if (pvsePresenter.AccessState == PVSEAccessState.Open) {
                 DebugLog.Info("BrigandOpenScreen.OnStateChangeTimeout. UpdateState");
                 UpdateState(false);
 

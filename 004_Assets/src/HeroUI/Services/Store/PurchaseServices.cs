@@ -27,7 +27,7 @@ public class PurchaseServices : BaseService
 		}
 		else if(HeroLinq.Enumerable.FirstOrDefault(shopItem.Cost).Type == PurchaseServices.DIAMONDS)
 		{
-			if(!(Service.ViewPresenter.CanAfford(shopItem.Cost)))
+			if(!(Service.ViewPresenter.CanAfford(shopItem.Cost, false)))
 			{
 				Service.PopupFactory.ShowNotEnoughDiamondsPopup(HeroLinq.Enumerable.FirstOrDefault(shopItem.Cost), "gacha");
 			}
@@ -104,7 +104,7 @@ public class PurchaseServices : BaseService
 			track.SetCostParameters(cost);
 		}
 		bool		isGold = cost.Type == PurchaseServices.GOLD;
-		bool		canAfford = Service.ViewPresenter.CanAfford(cost);
+		bool		canAfford = Service.ViewPresenter.CanAfford(cost, false);
 		
 		if(canAfford)
 		{

@@ -8,6 +8,8 @@ using Hero.Models;
 /// </summary>
 public class FeaturesUnlockController {
 
+	public event Action<FeatureType> OnFeatureUnlocked;
+
 	private List<FeatureType> _globallyUnlockedFeatures = new List<FeatureType>();
 	private List<FeatureType> _unlockedFeatures = new List<FeatureType>();
 
@@ -17,16 +19,13 @@ public class FeaturesUnlockController {
 		_unlockedFeatures.Clear();
 		if ( unlocks != null && unlocks.features != null ) {
 			foreach ( string feature in unlocks.features.Keys ) {
-				UnlockFeature( feature );
+				AddFeature( _unlockedFeatures, GetFeature( feature ) );
 			}
 		}
 		_globallyUnlockedFeatures.Clear();
 		if ( globalUnlocks != null ) {
 			foreach ( string feature in globalUnlocks ) {
-				FeatureType featureType = GetFeature( feature );
-				if ( featureType != FeatureType.None && !_globallyUnlockedFeatures.Contains( featureType ) ) {
-					_globallyUnlockedFeatures.Add( featureType );
-				}
+				AddFeature( _globallyUnlockedFeatures, GetFeature( feature ) );
 			}
 		}
 	}
@@ -41,9 +40,17 @@ public class FeaturesUnlockController {
 
 	public void UnlockFeature( string feature ) {
 		FeatureType featureType = GetFeature( feature );
-		if ( featureType != FeatureType.None && !_unlockedFeatures.Contains( featureType ) ) {
-			_unlockedFeatures.Add( featureType );
+		if ( AddFeature( _unlockedFeatures, featureType ) && OnFeatureUnlocked != null ) {
+			OnFeatureUnlocked( featureType );
 		}
+	}
+
+	private static bool AddFeature( List<FeatureType> features, FeatureType featureType ) {
+		if ( featureType == FeatureType.None || features.Contains( featureType ) ) {
+			return false;
+		}
+		features.Add( featureType );
+		return true;
 	}
 
 	public bool IsFeatureUnlocked( FeatureType feature ) {

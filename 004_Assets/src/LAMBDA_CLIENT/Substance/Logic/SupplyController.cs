@@ -12,8 +12,21 @@ public class SupplyController {
 
 	private Dictionary<string, ParsedResource> _supplies = new Dictionary<string, ParsedResource>();
 	private string _hardCurrencyType;
+	private InstantCurrencyController _instantCurrencyController;
 
-	public SupplyController( InstantCurrencyController instantCurrencyController, GameModel gameModel ) {}
+	public SupplyController( InstantCurrencyController instantCurrencyController, GameModel gameModel ) {
+		_instantCurrencyController = instantCurrencyController;
+	}
+
+	public Dictionary<string, int> _Supplies {
+		get {
+			var supplies = new Dictionary<string, int>();
+			foreach ( var supply in _supplies ) {
+				supplies[ supply.Key ] = supply.Value.stock;
+			}
+			return supplies;
+		}
+	}
 
 	public void LoadSuppliesFromUserState( Dictionary<string, ParsedResource> resources ) {
 		_supplies = resources ?? new Dictionary<string, ParsedResource>();
@@ -34,6 +47,14 @@ public class SupplyController {
 	public int GetAmountOfSupply( string supplyType ) {
 		ParsedResource resource;
 		return supplyType != null && _supplies.TryGetValue( supplyType, out resource ) ? resource.stock : 0;
+	}
+
+	public bool CanInstaBuy( string supplyType ) {
+		return _instantCurrencyController.CanBeBoughtInstantly( supplyType );
+	}
+
+	public int CalculateInstaBuyCost( string supplyType, int remainingResources ) {
+		return _instantCurrencyController.CalculateInstaBuyCost( supplyType, remainingResources );
 	}
 
 	public bool CanAfford( string supplyType, int amount ) {

@@ -511,7 +511,7 @@ namespace HeroUI.Screens.ForgeUnits
 
 			if (_item != null)
 			{
-				_item.ShowItem(item);
+				_item.ShowItem(item, new ItemDisplayOptions());
 			}
 
 			if (Upgrade != null)

@@ -128,7 +128,7 @@ namespace HeroUI.Screens.Barracks
 
     public void TeleportToRegiment(IRegimentPresenter regiment)
     {
-      RegimentGrid.TeleportScrollViewTo(regiment, runAnimation: true);
+      RegimentGrid.TeleportScrollViewTo(regiment, teleport: false);
     }
 
     public void UpdateRecoverAllButton(IRegimentCollection _regimentCollection)

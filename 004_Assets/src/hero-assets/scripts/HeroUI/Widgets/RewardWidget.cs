@@ -226,7 +226,7 @@ namespace HeroUI.Widgets
                     NewCard = TrainingCardDisplayOptions.NewCardEffect.NoEffect,
                 };
 
-                IResourceController resourceController = GameFlowManager._Instance.ResourceController;
+                Hero.Controllers.IResourceController resourceController = GameFlowManager._Instance.ResourceController;
                 var upgradePresenter = new RewardUpgradePresenter(gm, regimentUpgradeID, resourceController, 1);
                 bool canBeUsed = GameFlowManager._Instance.RegimentUpgradesController.CanUpgradeBeUsedByAnyRegiment(upgrade.id);
 

@@ -106,7 +106,7 @@ namespace HeroUI.Screens.Forge
 
 		private void OnConfirmInstantFinish()
 		{
-			if (_viewPresenter.CanAfford(new [] {_item.CurrentForging.InstantFinishCost}))
+			if (_viewPresenter.CanAfford(new [] {_item.CurrentForging.InstantFinishCost}, false))
 			{
 				ReallyInstantFinish();
 			}

@@ -45,7 +45,7 @@ namespace HeroUI.Screens.BrigandIsland
 
             var pvse = _viewPresenter.PVSEPresenter;
 
-            if (pvse.AccessState == PVSEAccessState.MonthlyRefill)
+            if (pvse.AccessState == PVSEAccessState.Open)
             {
                 _executor.OpenBrigandIslandState(State.BrigandIslandOpen);
                 return;

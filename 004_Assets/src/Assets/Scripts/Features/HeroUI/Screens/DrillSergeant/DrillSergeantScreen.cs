@@ -293,7 +293,7 @@ namespace HeroUI.Screens.DrillSergeant
 		{
 			if (_regiment == null || regiment.Id != _regiment.Id || forceReloadUpdateCards)
 			{
-				_view.UpgradeCardSets.Show(_services.UiFactory, _services.ViewPresenter, regiment);
+				_view.UpgradeCardSets.Show(_services.UiFactory, _services.ViewPresenter, regiment, true);
 			}
 
 			_regiment = regiment;
@@ -429,7 +429,7 @@ namespace HeroUI.Screens.DrillSergeant
 		void ReloadCardSets(bool resort = false)
 		{
 			if(resort)
-				_view.UpgradeCardSets.Show(_services.UiFactory, _services.ViewPresenter, _regiment);
+				_view.UpgradeCardSets.Show(_services.UiFactory, _services.ViewPresenter, _regiment, false);
 			else
 				_view.UpgradeCardSets.ReloadSetStates();
 		}
