@@ -17,8 +17,14 @@ namespace HeroUI
 
 		public GenericTwoButtonPopup(IUnityResourceInstantiator factory, System.Action onConfirmCallback, System.Action onCancelCallback, IPopupFactory popupFactory,
 			string title = null, string message = null, string okButton = null, string cancelButton = null)
+			: this(factory.GetInstance<SwitchToNewUserPopupWidget>(), onConfirmCallback, onCancelCallback, popupFactory, title, message, okButton, cancelButton)
 		{
-			_popup = factory.GetInstance<SwitchToNewUserPopupWidget>();
+		}
+
+		protected GenericTwoButtonPopup(PopupWidget popup, System.Action onConfirmCallback, System.Action onCancelCallback, IPopupFactory popupFactory,
+			string title, string message, string okButton, string cancelButton)
+		{
+			_popup = popup;
 			_onCancelCallback = onCancelCallback;
 			_onConfirmCallback = onConfirmCallback;
 			_popupFactory = popupFactory;

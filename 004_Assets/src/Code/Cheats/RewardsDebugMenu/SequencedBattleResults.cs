@@ -35,7 +35,7 @@ public class SequencedBattleResults : ABattleResultScreen
 	public override void Show(BattleResultsInfo info, TimerController timerController, Action OnFinished)
 	{
 		var localizationKey = "Game_Ended_Victory";
-		if (info.GetEndReason() == GameEndReason.SurrenderFirstUnitDeleted)
+		if (info.GetEndReason() == GameEndReason.Surrender)
 		{
 			localizationKey = "Game_Ended_Surrender";
 			Animator.SetBool("Defeat", true);

@@ -29,7 +29,6 @@ using Hero.Security;
 using Hero.Tracking;
 using Hero.Utils;
 using Tutorial;
-using Tutorial.Decorators;
 using UnityEngine;
 using Alsanor.DeviceInfo;
 using Alsanor.Services.ErrorAnalytics;

@@ -31,38 +31,7 @@ namespace BattleView
 
         protected virtual void RotateToTarget(Vector3 targetPos)
         {
-            Quaternion targetRotation = GetLookRotation(transform.position, targetPos);
-            StartCoroutine(RotateTransformOverTime(transform, targetRotation, 0.2f));
-        }
-
-        private Quaternion GetLookRotation(Vector3 currentPosition, Vector3 lookAtPosition, bool ignoreLookAtY = true)
-        {
-            if (ignoreLookAtY) {
-                lookAtPosition.y = currentPosition.y;
-            }
-            return Quaternion.LookRotation(lookAtPosition - currentPosition);
-        }
-
-        private IEnumerator RotateTransformOverTime(Transform transform, Quaternion targetRotation, float totalRotationDuration)
-        {
-            var startRotation = transform.rotation;
-            var startedTurning = HeroTime.UtcNow;
-
-            var millisecsDuration = totalRotationDuration * 1000f;
-
-            while (transform.rotation != targetRotation)
-            {
-                var curTime = (float) (HeroTime.UtcNow - startedTurning).TotalMilliseconds / millisecsDuration;
-
-                if (curTime > 1.0f)
-                {
-                    transform.rotation = targetRotation;
-                    break;
-                }
-
-                transform.rotation = Quaternion.Lerp(startRotation, targetRotation, curTime);
-                yield return null;
-            }
+            StartCoroutine(AnimationUtils.RotateTransformOverTime(transform, targetPos, 0.2f, true));
         }
 
         protected void DispatchParticles(ParticleEvents particleEvent, ParticlePivotConfiguration particlePivotConfig)

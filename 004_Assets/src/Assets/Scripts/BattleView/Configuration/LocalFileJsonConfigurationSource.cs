@@ -9,17 +9,17 @@ namespace BattleView.Configuration
     public class LocalFileJsonConfigurationSource: IJsonConfigurationSource
     {
 
-        private string _map = string.Empty;
-        private string _spawnData = string.Empty;
-        private string _itemData = string.Empty;
-        private string _tileType = string.Empty;
-        private string _scalarTables = string.Empty;
-        private string _effects = string.Empty;
-        private string _unitsTemplates = string.Empty;
-        private string _regiments = string.Empty;
-        private string _armies = string.Empty;
-        private string _shires = string.Empty;
-        private string _battleConfig = string.Empty;
+        protected string _map = string.Empty;
+        protected string _spawnData = string.Empty;
+        protected string _itemData = string.Empty;
+        protected string _tileType = string.Empty;
+        protected string _scalarTables = string.Empty;
+        protected string _effects = string.Empty;
+        protected string _unitsTemplates = string.Empty;
+        protected string _regiments = string.Empty;
+        protected string _armies = string.Empty;
+        protected string _shires = string.Empty;
+        protected string _battleConfig = string.Empty;
 
         public LocalFileJsonConfigurationSource()
         {
@@ -145,7 +145,7 @@ namespace BattleView.Configuration
             return _battleConfig;
         }
 
-        private string loadJsonStringFromResource(string path)
+        protected string loadJsonStringFromResource(string path)
         {
             TextAsset _JsonText = ResourcesManager.Instance.Load<TextAsset>(path);
 			if( _JsonText == null )

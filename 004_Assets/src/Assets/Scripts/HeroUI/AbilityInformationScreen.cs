@@ -1,0 +1,12 @@
+using HeroUI.Presenter;
+
+namespace HeroUI
+{
+    // A state inside the barracks that the barracks screen shows itself (the state has no view of its own).
+    class AbilityInformationScreen : InitState
+    {
+        public AbilityInformationScreen(IViewPresenter viewPresenter, IUIExecutor uiStateMachine)
+        {
+        }
+    }
+}
