@@ -36,7 +36,9 @@ namespace HeroUI.Screens.WorldMap
         public void OnExit(bool IsReentry)
         {
             _services.TimerController.UnScheduleEvent("expeditionsscreen.remaining_time");
-            Hide();
+            if (_view.gameObject.activeInHierarchy) {
+                _view.Hide();
+            }
         }
 
         public bool CloseRequest()
