@@ -209,7 +209,7 @@ namespace HeroUI.Screens.DrillSergeant
 			var flashStatTypes = new List<StatType>();
 			for (int i = 0; i < statDiffs.Stats.Values.Count; i++) {
 				var val = statDiffs.Stats.Values[i];
-				if (val.Comparision != PrevValueType.NotChanged) {
+				if (val.Comparision != ComparisionType.Neutral) {
 					flashStatTypes.Add (statDiffs.Stats.Keys[i]);
 				}
 			}
