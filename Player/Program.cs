@@ -1,0 +1,96 @@
+// The start: the host's part of Unity's player and no more. It builds the boot scene (the objects holding
+// GameFlowManager and Server, as that scene would), keeps the game's files under a data folder, points the
+// client at the game server stand-in, runs frames, shows the screen as text and takes the user's input:
+//   show                 the screen as text
+//   click <path>         touch an object (its path as `show` prints it)
+//   type <path> <text>   type into an input, then submit it
+//   frames [n]           run n frames (default 30, one second)
+//   quit
+// Settings (environment): HERO_API_ENDPOINT (default http://127.0.0.1:8642, the game server stand-in) and
+// HERO_DATA_PATH (default ./PlayerData, Unity's persistentDataPath).
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Player
+{
+    static class Program
+    {
+        const int FramesAfterInput = 30;
+
+        static int Main(string[] args)
+        {
+            Application.persistentDataPath = Path.GetFullPath(Environment.GetEnvironmentVariable("HERO_DATA_PATH") ?? "PlayerData");
+            Directory.CreateDirectory(Application.persistentDataPath);
+            MetaData.ApiEndpoint = Environment.GetEnvironmentVariable("HERO_API_ENDPOINT") ?? "http://127.0.0.1:8642";
+
+            Scenes.Register();
+            SceneManager.LoadScene(Scenes.Boot);
+            RunFrames(FramesAfterInput);
+            Console.Write(ScreenText.Show());
+
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                var words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0)
+                    continue;
+                try
+                {
+                    if (!Run(words))
+                        break;
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("! " + e.Message);
+                }
+            }
+            PlayerLoop.Quit();
+            return 0;
+        }
+
+        static bool Run(string[] words)
+        {
+            switch (words[0])
+            {
+                case "quit":
+                    return false;
+                case "show":
+                    Console.Write(ScreenText.Show());
+                    return true;
+                case "frames":
+                    RunFrames(words.Length > 1 ? int.Parse(words[1]) : FramesAfterInput);
+                    return true;
+                case "click":
+                    UICamera.Click(Find(words));
+                    break;
+                case "type":
+                    var input = Find(words).GetComponent<UIInput>();
+                    input.Insert(words.Length > 2 ? words[2] : "");
+                    input.Submit();
+                    break;
+                default:
+                    Console.WriteLine("! commands: show, click <path>, type <path> <text>, frames [n], quit");
+                    return true;
+            }
+            RunFrames(FramesAfterInput);
+            Console.Write(ScreenText.Show());
+            return true;
+        }
+
+        static GameObject Find(string[] words)
+        {
+            var go = words.Length > 1 ? GameObject.Find("/" + words[1]) : null;
+            if (go == null)
+                throw new ArgumentException("no active object " + (words.Length > 1 ? words[1] : ""));
+            return go;
+        }
+
+        static void RunFrames(int count)
+        {
+            for (int i = 0; i < count; i++)
+                PlayerLoop.RunFrame();
+        }
+    }
+}

@@ -1,0 +1,48 @@
+// The scenes of the game's build, made by the host as Unity loads them: each holds just the objects that the code
+// looks up in it (FindObjectOfType) with the project's own components. The scenes themselves are engine assets and
+// are not in the repo.
+using Alsanor.ThreadSafe.Unity3D;
+using BattleView.Loader;
+using Hero.Notifications;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Player
+{
+    static class Scenes
+    {
+        internal const string Boot = "Boot";
+
+        internal static void Register()
+        {
+            SceneManager.Register(Boot, BuildBoot);
+            SceneManager.Register("MetaGameInitialization", BuildMetaGame);
+            SceneManager.Register("WorldMapInitialization", BuildMetaGame);
+            SceneManager.Register("WorldMap", BuildWorldMap);
+            SceneManager.Register("Battle", () => new GameObject("BattleLoader", typeof(BattleLoader)));
+            SceneManager.Register("CoreGameInitialization", () => { });
+            SceneManager.Register("ForceUpdate", () => { });
+            SceneManager.Register("ForceAssetBundleDownload", () => { });
+        }
+
+        // The boot scene: the backend connection and the game flow manager with the behaviours beside it.
+        static void BuildBoot()
+        {
+            new GameObject("Server", typeof(Hero.Network.Server));
+            var flow = new GameObject("GameFlowManager", typeof(SchedulerBehaviour), typeof(NotificationsLifeCycleDispatcher), typeof(FingerGestures));
+            flow.AddComponent<GameFlowManager>();
+        }
+
+        // The meta game's scene: its loader, which logs in and loads the world map.
+        static void BuildMetaGame()
+        {
+            var loader = new GameObject("WorldMapLoader").AddComponent<WorldMapLoader>();
+            loader._worldMapFingerGestures = new GameObject("WorldMapFingerGestures", typeof(TapRecognizer));
+        }
+
+        static void BuildWorldMap()
+        {
+            new GameObject("WorldMap", typeof(WorldMapViewHandler), typeof(RootSystems));
+        }
+    }
+}
