@@ -87,10 +87,17 @@ namespace Player
             return go;
         }
 
+        // Frames run at their pace in real time, as on a device, so that the network's answers come in between them.
         static void RunFrames(int count)
         {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
             for (int i = 0; i < count; i++)
+            {
                 PlayerLoop.RunFrame();
+                var ahead = (int)((i + 1) * PlayerLoop.FrameStep * 1000 - clock.ElapsedMilliseconds);
+                if (ahead > 0)
+                    System.Threading.Thread.Sleep(ahead);
+            }
         }
     }
 }

@@ -25,12 +25,15 @@ namespace Player
             SceneManager.Register("ForceAssetBundleDownload", () => { });
         }
 
-        // The boot scene: the backend connection and the game flow manager with the behaviours beside it.
+        // The boot scene: the resources manager (ResourcesManager.Instance looks for it at this path), and the game flow
+        // manager with the backend connection and the behaviours beside it (kept across scenes by the scheduler).
         static void BuildBoot()
         {
-            new GameObject("Server", typeof(Hero.Network.Server));
-            var flow = new GameObject("GameFlowManager", typeof(SchedulerBehaviour), typeof(NotificationsLifeCycleDispatcher), typeof(FingerGestures));
-            flow.AddComponent<GameFlowManager>();
+            var resources = new GameObject("ResourcesManager");
+            resources.transform.SetParent(new GameObject("PersistentScripts").transform, false);
+            resources.AddComponent<ResourcesManager>();
+            var flow = new GameObject("GameFlowManager", typeof(SchedulerBehaviour), typeof(Hero.Network.Server), typeof(NotificationsLifeCycleDispatcher), typeof(FingerGestures));
+            flow.AddComponent<GameFlowManager>()._loadingScreenPrototype = Resources.Load<GameObject>("UI/LoadingScreenPanel").GetComponent<LoadingScreenPanel>();
         }
 
         // The meta game's scene: its loader, which logs in and loads the world map.
