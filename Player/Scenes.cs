@@ -32,7 +32,7 @@ namespace Player
             var resources = new GameObject("ResourcesManager");
             resources.transform.SetParent(new GameObject("PersistentScripts").transform, false);
             resources.AddComponent<ResourcesManager>();
-            var flow = new GameObject("GameFlowManager", typeof(SchedulerBehaviour), typeof(Hero.Network.Server), typeof(NotificationsLifeCycleDispatcher), typeof(FingerGestures));
+            var flow = new GameObject("GameFlowManager", typeof(SchedulerBehaviour), typeof(Hero.Network.Server), typeof(NotificationsLifeCycleDispatcher), typeof(VideoAdsService), typeof(FingerGestures));
             flow.AddComponent<GameFlowManager>()._loadingScreenPrototype = Resources.Load<GameObject>("UI/LoadingScreenPanel").GetComponent<LoadingScreenPanel>();
         }
 
