@@ -12,7 +12,9 @@ namespace Tests.Foundation
         public void TheDeviceLanguageChoosesTheBundledTextsAndAnUnknownOneFallsBackToEnglish()
         {
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "LocalizationTests-" + Path.GetRandomFileName());
-            var flow = new GameObject("flow").AddComponent<GameFlowManager>();
+            var go = new GameObject("flow");
+            go.SetActive(false); // the game flow manager is not started here: only its bundled localization is used
+            var flow = go.AddComponent<GameFlowManager>();
             CultureInfo before = CultureInfo.CurrentCulture;
             try
             {
