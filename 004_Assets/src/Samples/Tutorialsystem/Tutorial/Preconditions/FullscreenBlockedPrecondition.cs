@@ -63,7 +63,7 @@ namespace Tutorial.Preconditions {
 			_blockerGo.name = BLOCKER_NAME;
 			_blockerGo.GetComponent<FullscreenBlockerView>().OnBlockedTap = () => Report(_action, _actionId);
 
-			if(_buttonName != null) {
+			if(!string.IsNullOrEmpty(_buttonName)) {
 				GameObject buttonGo = GameObject.Find(_buttonName);
 				if(buttonGo == null) {
 					_failed = true;
