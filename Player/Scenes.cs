@@ -45,7 +45,8 @@ namespace Player
 
         static void BuildWorldMap()
         {
-            new GameObject("WorldMap", typeof(WorldMapViewHandler), typeof(RootSystems));
+            var worldMap = new GameObject("WorldMap", typeof(WorldMapViewHandler), typeof(CameraSettings));
+            worldMap.AddComponent<RootSystems>().CameraSettings = worldMap.GetComponent<CameraSettings>();
         }
     }
 }
