@@ -47,6 +47,7 @@ namespace Player
         {
             var worldMap = new GameObject("WorldMap", typeof(WorldMapViewHandler), typeof(CameraSettings));
             worldMap.AddComponent<RootSystems>().CameraSettings = worldMap.GetComponent<CameraSettings>();
+            new GameObject("province_1_NamePos").transform.SetParent(worldMap.transform, false); // the config's province
         }
     }
 }
