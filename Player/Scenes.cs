@@ -48,6 +48,13 @@ namespace Player
             var worldMap = new GameObject("WorldMap", typeof(WorldMapViewHandler), typeof(CameraSettings));
             worldMap.AddComponent<RootSystems>().CameraSettings = worldMap.GetComponent<CameraSettings>();
             new GameObject("province_1_NamePos").transform.SetParent(worldMap.transform, false); // the config's province
+            // the map's art for the config's shire: its mesh with the parts the world map view takes
+            var mesh = new GameObject("shire_1_Mesh");
+            mesh.transform.SetParent(new GameObject("Map_Continent_01_01").transform, false);
+            new GameObject("shire_1_Collision", typeof(BoxCollider)).transform.SetParent(mesh.transform, false);
+            new GameObject("shire_1_Border", typeof(MeshRenderer)).transform.SetParent(mesh.transform, false);
+            new GameObject("shire_1_TokenPos").transform.SetParent(mesh.transform, false);
+            new GameObject("shire_1_Map", typeof(MeshRenderer), typeof(WorldMapShireFeedback)).transform.SetParent(mesh.transform, false);
         }
     }
 }
