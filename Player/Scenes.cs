@@ -46,8 +46,10 @@ namespace Player
         static void BuildWorldMap()
         {
             var worldMap = new GameObject("WorldMap", typeof(WorldMapViewHandler), typeof(CameraSettings));
-            worldMap.GetComponent<WorldMapViewHandler>().ConfigObject = new WorldMapVisualConfigObject { Config = new WorldMapVisualConfig {
+            var handler = worldMap.GetComponent<WorldMapViewHandler>();
+            handler.ConfigObject = new WorldMapVisualConfigObject { Config = new WorldMapVisualConfig {
                 Continents = new[] { new WorldMapVisualConfig.WorldMapContinent { Id = "continent_1", Assets = new WorldMapVisualConfig.WorldMapAsset[0] } } } };
+            handler._GatchaShips = new Transform[0];
             worldMap.AddComponent<RootSystems>().CameraSettings = worldMap.GetComponent<CameraSettings>();
             new GameObject("province_1_NamePos").transform.SetParent(worldMap.transform, false); // the config's province
             // the map's art for the config's shire: its mesh with the parts the world map view takes
