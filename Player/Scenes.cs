@@ -45,7 +45,20 @@ namespace Player
 
         static void BuildWorldMap()
         {
-            new GameObject("WorldMap", typeof(WorldMapViewHandler), typeof(RootSystems));
+            var worldMap = new GameObject("WorldMap", typeof(WorldMapViewHandler), typeof(CameraSettings));
+            var handler = worldMap.GetComponent<WorldMapViewHandler>();
+            handler.ConfigObject = new WorldMapVisualConfigObject { Config = new WorldMapVisualConfig {
+                Continents = new[] { new WorldMapVisualConfig.WorldMapContinent { Id = "continent_1", Assets = new WorldMapVisualConfig.WorldMapAsset[0] } } } };
+            handler._GatchaShips = new Transform[0];
+            worldMap.AddComponent<RootSystems>().CameraSettings = worldMap.GetComponent<CameraSettings>();
+            new GameObject("province_1_NamePos").transform.SetParent(worldMap.transform, false); // the config's province
+            // the map's art for the config's shire: its mesh with the parts the world map view takes
+            var mesh = new GameObject("shire_1_Mesh");
+            mesh.transform.SetParent(new GameObject("Map_Continent_01_01").transform, false);
+            new GameObject("shire_1_Collision", typeof(BoxCollider)).transform.SetParent(mesh.transform, false);
+            new GameObject("shire_1_Border", typeof(MeshRenderer)).transform.SetParent(mesh.transform, false);
+            new GameObject("shire_1_TokenPos").transform.SetParent(mesh.transform, false);
+            new GameObject("shire_1_Map", typeof(MeshRenderer), typeof(WorldMapShireFeedback)).transform.SetParent(mesh.transform, false);
         }
     }
 }
