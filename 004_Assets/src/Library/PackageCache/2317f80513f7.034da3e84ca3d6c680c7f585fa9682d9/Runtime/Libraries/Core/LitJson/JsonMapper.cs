@@ -128,7 +128,7 @@ namespace Alsanor.LitJSON {
 			if (dictionary != null) {
 				Type valueType = type.IsGenericType ? type.GetGenericArguments()[1] : typeof(object);
 				foreach (JProperty property in obj.Properties()) {
-					dictionary[property.Name] = ReadValue(valueType, property.Value);
+					dictionary[type.IsGenericType ? ReadPrimitive(type.GetGenericArguments()[0], property.Name) : property.Name] = ReadValue(valueType, property.Value);
 				}
 				return instance;
 			}
