@@ -51,7 +51,7 @@ namespace Tests.Presenters
                 regiments.LoadPlayerRegiments(model.User.ParsedUserSession.user.regiments, true);
 
                 IRegimentPresenter regiment = Assert.Single(source.GetPlayerOwnedRegiments());
-                Assert.Equal("regiment_1", regiment.Id);
+                Assert.Equal("GUA_1", regiment.Id);
                 Assert.Equal("regiment_1_title", regiment.Name);
                 Assert.Equal(1, regiment.Level);
                 Assert.Equal(20, regiment.CurrentStackSize);
