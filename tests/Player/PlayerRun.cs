@@ -1,0 +1,46 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+
+namespace Tests.Player
+{
+    // Runs the start (Player) as a user does: against the game server stand-in on a free port, with a fresh data
+    // folder, typing the given lines; returns what it printed.
+    public static class PlayerRun
+    {
+        public static string Play(params string[] input)
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string data = Path.Combine(Path.GetTempPath(), "hero-player-" + Guid.NewGuid().ToString("N"));
+            using (var server = new GameServer.HeroGameServer(port))
+            {
+                server.Start();
+                var start = new ProcessStartInfo("dotnet", "exec \"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"")
+                {
+                    RedirectStandardInput = true,
+                    RedirectStandardOutput = true,
+                    UseShellExecute = false
+                };
+                start.Environment["HERO_API_ENDPOINT"] = server.BaseUrl;
+                start.Environment["HERO_DATA_PATH"] = data;
+                using (var player = Process.Start(start))
+                {
+                    var output = player.StandardOutput.ReadToEndAsync();
+                    foreach (var line in input)
+                        player.StandardInput.WriteLine(line);
+                    player.StandardInput.WriteLine("quit");
+                    player.StandardInput.Close();
+                    if (!player.WaitForExit(180000))
+                        player.Kill(true);
+                    Directory.Delete(data, true);
+                    return output.Result;
+                }
+            }
+        }
+    }
+}
