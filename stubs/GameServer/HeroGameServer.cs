@@ -28,6 +28,10 @@ namespace GameServer
         private readonly Dictionary<string, Device> _devices = new Dictionary<string, Device>();
         private readonly Dictionary<string, string> _sessions = new Dictionary<string, string>();
         private readonly Dictionary<string, JsonObject> _users = new Dictionary<string, JsonObject>();
+        // the localization of each locale (Data/localization.<locale>.json; localization.json is English) and the
+        // locale each user switched to
+        private readonly Dictionary<string, string> _localizations = new Dictionary<string, string>();
+        private readonly Dictionary<string, string> _switchedLocales = new Dictionary<string, string>();
 
         private class Device
         {
@@ -49,6 +53,9 @@ namespace GameServer
             }
             _configJson = File.ReadAllText(Path.Combine(dataFolder, "config.json"));
             _localizationJson = File.ReadAllText(Path.Combine(dataFolder, "localization.json"));
+            _localizations["en"] = _localizationJson;
+            foreach (string file in Directory.GetFiles(dataFolder, "localization.*.json"))
+                _localizations[Path.GetFileName(file).Split('.')[1]] = File.ReadAllText(file);
             _userTemplate = File.ReadAllText(Path.Combine(dataFolder, "user.json"));
             _listener.Prefixes.Add(BaseUrl + "/");
         }
@@ -139,6 +146,11 @@ namespace GameServer
             if (path == "/files/localization.json")
             {
                 return _localizationJson;
+            }
+            string localization;
+            if (path.StartsWith("/files/localization.") && _localizations.TryGetValue(path.Split('.')[1], out localization))
+            {
+                return localization;
             }
             if (path == "/api/user/register" && request.HttpMethod == "POST")
             {
@@ -269,10 +281,11 @@ namespace GameServer
             {
                 case "login":
                     user["lastLogin"] = now;
-                    user["settings"]["matchedLocale"] = Text(payload, "language") ?? "en";
+                    string language = Text(payload, "language"), switched;
+                    user["settings"]["matchedLocale"] = _switchedLocales.TryGetValue(userId, out switched) ? switched : language != null && _localizations.ContainsKey(language) ? language : "en";
                     return Session(user, now);
                 case "switch_locale":
-                    user["settings"]["matchedLocale"] = Text(payload, "locale");
+                    user["settings"]["matchedLocale"] = _switchedLocales[userId] = Text(payload, "locale");
                     return "{}";
                 case "start_expedition":
                     return StartExpedition(user, payload, now);
@@ -316,13 +329,18 @@ namespace GameServer
 
         private string Session(JsonObject user, int now)
         {
+            string locale = (string)user["settings"]["matchedLocale"];
+            if (!_localizations.ContainsKey(locale))
+            {
+                locale = "en";
+            }
             var setup = new JsonObject
             {
                 ["serverTime"] = now,
                 ["config_file_url"] = BaseUrl + "/files/config.json",
                 ["config_file_hash"] = Hex(MD5.HashData(Encoding.UTF8.GetBytes(_configJson))),
-                ["localization_file_url"] = BaseUrl + "/files/localization.json",
-                ["localization_file_hash"] = Hex(MD5.HashData(Encoding.UTF8.GetBytes(_localizationJson)))
+                ["localization_file_url"] = BaseUrl + "/files/localization." + locale + ".json",
+                ["localization_file_hash"] = Hex(MD5.HashData(Encoding.UTF8.GetBytes(_localizations[locale])))
             };
             return new JsonObject { ["user"] = user.DeepClone(), ["setup"] = setup }.ToJsonString();
         }

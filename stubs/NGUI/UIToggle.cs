@@ -6,12 +6,21 @@ public class UIToggle : MonoBehaviour
 {
 	static List<UIToggle> list = new List<UIToggle>();
 
+	// The toggle whose onChange runs.
+	public static UIToggle current;
+
 	public int group;
 	public bool startsActive;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	bool mValue;
 	bool mStarted;
+
+	public bool value
+	{
+		get { return mStarted ? mValue : startsActive; }
+		set { Set(value); }
+	}
 
 	void OnEnable()
 	{
@@ -50,6 +59,9 @@ public class UIToggle : MonoBehaviour
 				if (other != this && other.group == group) other.Set(false);
 		}
 		mValue = state;
+		UIToggle previous = current;
+		current = this;
 		EventDelegate.Execute(onChange);
+		current = previous;
 	}
 }

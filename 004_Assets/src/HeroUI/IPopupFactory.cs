@@ -36,6 +36,7 @@ namespace HeroUI
         void ShowPlayerProfile(string requestedUserId, string playerName, string points);
         void ShowBracketInfoPopup(IEnumerable<IRewardPreviewPresenter> rewards, int bracket, Action OnClosed);
         void ShowSettingsScreen();
+        void ShowCredits();
         void CloseCurrentPopup();
         void ShowTrainingCard(IUpgradePresenter upgradeOfType, IRegimentUpgradeSetPresenter upgradeSet, IRegimentPresenter _regiment, IRegimentUpgradeSetItemPresenter upgradeSetItem, Action<IRegimentUpgradeSetPresenter, IRegimentUpgradeSetItemPresenter> handleOnUpgrade, Action handleOnUpgradeClose);
         void ShowForgingItemInstantFinishPopup(IItemPresenter item, Action onConfirm, Action onCancel);

@@ -47,6 +47,11 @@ public class LanguageSettingsView : MonoBehaviour
 		});
 	}
 	
+	public void HandleOnCreditsClicked()
+	{
+		_screenServices.PopupFactory.ShowCredits();
+	}
+	
 	public void HandleOnCloseClicked()
 	{
 		if(_onClose != null)
