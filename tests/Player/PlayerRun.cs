@@ -12,34 +12,50 @@ namespace Tests.Player
     {
         public static string Play(params string[] input)
         {
+            using (var server = new GameServer.HeroGameServer(FreePort()))
+            {
+                server.Start();
+                return Run(server.BaseUrl, input);
+            }
+        }
+
+        // The same with the game server unreachable: nothing listens where the Player sends its requests.
+        public static string PlayUnreachable(params string[] input)
+        {
+            return Run("http://127.0.0.1:" + FreePort(), input);
+        }
+
+        static int FreePort()
+        {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
+            return port;
+        }
+
+        static string Run(string endpoint, string[] input)
+        {
             string data = Path.Combine(Path.GetTempPath(), "hero-player-" + Guid.NewGuid().ToString("N"));
-            using (var server = new GameServer.HeroGameServer(port))
+            var start = new ProcessStartInfo("dotnet", "exec \"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"")
             {
-                server.Start();
-                var start = new ProcessStartInfo("dotnet", "exec \"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"")
-                {
-                    RedirectStandardInput = true,
-                    RedirectStandardOutput = true,
-                    UseShellExecute = false
-                };
-                start.Environment["HERO_API_ENDPOINT"] = server.BaseUrl;
-                start.Environment["HERO_DATA_PATH"] = data;
-                using (var player = Process.Start(start))
-                {
-                    var output = player.StandardOutput.ReadToEndAsync();
-                    foreach (var line in input)
-                        player.StandardInput.WriteLine(line);
-                    player.StandardInput.WriteLine("quit");
-                    player.StandardInput.Close();
-                    if (!player.WaitForExit(180000))
-                        player.Kill(true);
-                    Directory.Delete(data, true);
-                    return output.Result;
-                }
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                UseShellExecute = false
+            };
+            start.Environment["HERO_API_ENDPOINT"] = endpoint;
+            start.Environment["HERO_DATA_PATH"] = data;
+            using (var player = Process.Start(start))
+            {
+                var output = player.StandardOutput.ReadToEndAsync();
+                foreach (var line in input)
+                    player.StandardInput.WriteLine(line);
+                player.StandardInput.WriteLine("quit");
+                player.StandardInput.Close();
+                if (!player.WaitForExit(180000))
+                    player.Kill(true);
+                Directory.Delete(data, true);
+                return output.Result;
             }
         }
     }
