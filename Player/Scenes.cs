@@ -34,6 +34,14 @@ namespace Player
             resources.AddComponent<ResourcesManager>();
             var flow = new GameObject("GameFlowManager", typeof(SchedulerBehaviour), typeof(Hero.Network.Server), typeof(NotificationsLifeCycleDispatcher), typeof(VideoAdsService), typeof(FingerGestures));
             flow.AddComponent<GameFlowManager>()._loadingScreenPrototype = Resources.Load<GameObject>("UI/LoadingScreenPanel").GetComponent<LoadingScreenPanel>();
+            // the music: its two sources that it fades between, and blank clips for the songs (art)
+            var music = new GameObject("MusicController", typeof(AudioSource), typeof(AudioSource));
+            music.SetActive(false);
+            var controller = music.AddComponent<Audio.MusicController>();
+            controller.Srcs = music.GetComponents<AudioSource>();
+            controller.Clips = new[] { new AudioClip() };
+            controller.BattleLoop = new AudioClip();
+            music.SetActive(true);
         }
 
         // The meta game's scene: its loader, which logs in and loads the world map.
