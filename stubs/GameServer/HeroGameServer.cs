@@ -305,7 +305,7 @@ namespace GameServer
                 case "reload_merchant":
                     return ReloadMerchant(user, now);
                 case "collect_daily_login_rewards":
-                    return CollectPendingAction(user, Text(payload, "uuid"));
+                    return CollectDailyLoginRewards(user, Text(payload, "uuid"));
                 case "buy_shop_item":
                     // purchases answer unpaid
                     throw new BackendError("PaymentValidationException", "the purchase was not paid");
@@ -485,18 +485,38 @@ namespace GameServer
             return new JsonObject { ["merchant"] = user["merchant"].DeepClone() }.ToJsonString();
         }
 
-        private string CollectPendingAction(JsonObject user, string uuid)
+        // The day's reward of the login reward set goes to the player; the set is rewarded up to that day.
+        private string CollectDailyLoginRewards(JsonObject user, string uuid)
         {
             var actions = (JsonArray)user["pendingActions"];
             foreach (JsonNode action in actions)
             {
                 if ((string)action["uuid"] == uuid)
                 {
+                    JsonNode details = action["details"];
+                    int day = (int)details["rewardedDay"];
+                    JsonNode rewards = Find(Config()["loginRewards"], (string)details["rewardedBonusSetId"], "loginRewardSetId")["loginRewards"];
+                    Grant(user, rewards[day - 1]);
+                    user["loginRewards"]["lastRewardedDay"] = day;
                     actions.Remove(action);
-                    return new JsonObject { ["pendingActions"] = actions.DeepClone() }.ToJsonString();
+                    return new JsonObject
+                    {
+                        ["pendingActions"] = actions.DeepClone(),
+                        ["resources"] = user["resources"].DeepClone(),
+                        ["loginRewards"] = user["loginRewards"].DeepClone()
+                    }.ToJsonString();
                 }
             }
             throw new BackendError("UnknownPendingActionException", "no pending action " + uuid);
+        }
+
+        private static void Grant(JsonObject user, JsonNode reward)
+        {
+            if ((string)reward["type"] == "resource")
+            {
+                JsonNode stock = user["resources"][(string)reward["name"]];
+                stock["stock"] = (int)stock["stock"] + (int)reward["amount"];
+            }
         }
 
         private static JsonNode Regiment(JsonObject user, string regimentId)
@@ -561,11 +581,11 @@ namespace GameServer
             return _config;
         }
 
-        private static JsonNode Find(JsonNode array, string id)
+        private static JsonNode Find(JsonNode array, string id, string key = "id")
         {
             foreach (JsonNode entry in (JsonArray)array)
             {
-                if ((string)entry["id"] == id)
+                if ((string)entry[key] == id)
                 {
                     return entry;
                 }

@@ -80,7 +80,7 @@ public class PendingActionConsumer : IModelObserver, IDisposable
 	private void RefreshCurrentPendingAction()
 	{
 		CurrentPendingActionData = null;
-		if (_gameModel == null || !_gameModel.User.IsInitialized)
+		if (_gameModel == null || !_gameModel.User.IsInitialized || !_gameModel.Config.IsInitialized)
 		{
 			return;
 		}

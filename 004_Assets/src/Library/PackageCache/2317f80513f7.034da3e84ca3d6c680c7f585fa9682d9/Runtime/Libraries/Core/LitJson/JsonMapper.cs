@@ -83,6 +83,10 @@ namespace Alsanor.LitJSON {
 		}
 
 		private static object ReadPrimitive(Type type, object value) {
+			// as LitJson reads it: a whole number that fits an int is an int
+			if (type == typeof(object) && value is long && (long)value >= int.MinValue && (long)value <= int.MaxValue) {
+				return (int)(long)value;
+			}
 			if (type == typeof(object) || type.IsInstanceOfType(value)) {
 				return value;
 			}

@@ -1,0 +1,24 @@
+using Xunit;
+
+namespace Tests.Player
+{
+    // Job 10 from the start: the world map opens with the daily login rewards popup (the stand-in's pending reward of
+    // day 1), its days and rewards; collecting it closes the popup and the day's gold comes in.
+    public class DailyLoginTests
+    {
+        [Fact]
+        public void TheDaysRewardIsShownAndCollected()
+        {
+            string screen = PlayerRun.Play("frames 300", "show",
+                "click UIRoot2D(Clone)/RootPanel/DailyLogin_Panel(Clone)/Selected/CollectButton", "frames 60", "show");
+
+            Assert.Contains("DailyLogin_Panel(Clone)/Title \"Daily rewards\"", screen);
+            Assert.Contains("DailyLoginRewardWidget_1/Reward/ResourceSpriteHandler/Amount \"100\"", screen);
+            Assert.Contains("DailyLoginRewardWidget_2/Reward/ResourceSpriteHandler/Amount \"5\"", screen);
+            Assert.Contains("DailyLogin_Panel(Clone)/Selected/CollectButton/Label \"Collect the reward of day 1\"", screen);
+            string afterCollect = screen.Substring(screen.LastIndexOf("WorldMapButton [click]"));
+            Assert.DoesNotContain("DailyLogin_Panel", afterCollect);
+            Assert.Contains("NavigationRoot_Panel(Clone)/Resource2/Value \"600\"", screen);
+        }
+    }
+}
