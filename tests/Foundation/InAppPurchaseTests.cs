@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Threading;
 using Alsanor.Services.InAppPurchase;
 using Alsanor.Services.InAppPurchase.Configuration;
+using Alsanor.ThreadSafe;
 using UnityEngine;
 using Xunit;
 
@@ -34,6 +36,12 @@ namespace Tests.Foundation
             Assert.Same(gems, Assert.Single(listener.Controller.Products));
 
             listener.Controller.InitiatePurchase(gems);
+            Assert.Null(listener.Failure);
+            for (int i = 0; i < 200 && listener.Failure == null; i++)
+            {
+                Thread.Sleep(10);
+                Scheduler.RunPending();
+            }
             Assert.False(listener.Processed);
             Assert.Same(gems, listener.Failure.purchasedProduct);
             Assert.Equal(PurchaseFailureReason.PaymentDeclined, listener.Failure.reason);

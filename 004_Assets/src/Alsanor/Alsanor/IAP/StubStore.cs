@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Alsanor.Services.InAppPurchase.Configuration;
+using Alsanor.ThreadSafe;
 
 namespace Alsanor.Services.InAppPurchase.Stores
 {
@@ -35,13 +36,15 @@ namespace Alsanor.Services.InAppPurchase.Stores
 			RetrieveProducts(null);
 		}
 
+		// Answers later, on the main thread, as a platform store does.
 		public void Purchase(string productId, string developerPayload)
 		{
-			_storeCallback.OnPurchaseFailed(new PurchaseFailureDescription() {
-				reason = PurchaseFailureReason.PaymentDeclined,
-				productId = productId,
-				message = "The stub store takes no payment"
-			});
+			Scheduler.StartOnWorkerThread(() => Scheduler.ExecuteOnMainThread(() =>
+				_storeCallback.OnPurchaseFailed(new PurchaseFailureDescription() {
+					reason = PurchaseFailureReason.PaymentDeclined,
+					productId = productId,
+					message = "The stub store takes no payment"
+				})));
 		}
 
 		public void FinishTransaction(string productId)
