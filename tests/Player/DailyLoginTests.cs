@@ -16,7 +16,7 @@ namespace Tests.Player
             Assert.Contains("DailyLoginRewardWidget_1/Reward/ResourceSpriteHandler/Amount \"100\"", screen);
             Assert.Contains("DailyLoginRewardWidget_2/Reward/ResourceSpriteHandler/Amount \"5\"", screen);
             Assert.Contains("DailyLogin_Panel(Clone)/Selected/CollectButton/Label \"Collect the reward of day 1\"", screen);
-            string afterCollect = screen.Substring(screen.LastIndexOf("WorldMapButton [click]"));
+            string afterCollect = screen.Substring(screen.LastIndexOf("ProvinceExploration_1/Button [click]"));
             Assert.DoesNotContain("DailyLogin_Panel", afterCollect);
             Assert.Contains("NavigationRoot_Panel(Clone)/Resource2/Value \"600\"", screen);
         }
