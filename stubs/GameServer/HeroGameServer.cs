@@ -21,6 +21,7 @@ namespace GameServer
         private readonly string _configJson;
         private readonly string _localizationJson;
         private readonly string _userTemplate;
+        private readonly string _userVariant;
         private int _sequence;
         private JsonNode _config;
 
@@ -50,6 +51,12 @@ namespace GameServer
             _configJson = File.ReadAllText(Path.Combine(dataFolder, "config.json"));
             _localizationJson = File.ReadAllText(Path.Combine(dataFolder, "localization.json"));
             _userTemplate = File.ReadAllText(Path.Combine(dataFolder, "user.json"));
+            // a variant of the new player (HERO_GAME_SERVER_PLAYER=<name>): Data/user.<name>.json's entries replace the template's
+            string variant = Environment.GetEnvironmentVariable("HERO_GAME_SERVER_PLAYER");
+            if (!string.IsNullOrEmpty(variant))
+            {
+                _userVariant = File.ReadAllText(Path.Combine(dataFolder, "user." + variant + ".json"));
+            }
             _listener.Prefixes.Add(BaseUrl + "/");
         }
 
@@ -257,6 +264,13 @@ namespace GameServer
         private JsonObject NewUser(string userId)
         {
             var user = (JsonObject)JsonNode.Parse(_userTemplate);
+            if (_userVariant != null)
+            {
+                foreach (var entry in (JsonObject)JsonNode.Parse(_userVariant))
+                {
+                    user[entry.Key] = entry.Value.DeepClone();
+                }
+            }
             user["player"]["name"] = "Player " + userId.Substring(0, 6);
             return user;
         }

@@ -1,15 +1,17 @@
+using System;
 using Xunit;
 
 namespace Tests.Player
 {
-    // Job 10 from the start: the world map opens with the daily login rewards popup (the stand-in's pending reward of
-    // day 1), its days and rewards; collecting it closes the popup and the day's gold comes in.
+    // Job 10 from the start: a player with a daily login reward pending (the stand-in's "daily-login" player) sees the
+    // daily login rewards popup on the world map, its days and rewards; collecting it closes the popup and the day's
+    // gold comes in.
     public class DailyLoginTests
     {
         [Fact]
         public void TheDaysRewardIsShownAndCollected()
         {
-            string screen = PlayerRun.Play("frames 300", "show",
+            string screen = PlayWithDailyReward("frames 300", "show",
                 "click UIRoot2D(Clone)/RootPanel/DailyLogin_Panel(Clone)/Selected/CollectButton", "frames 60", "show");
 
             Assert.Contains("DailyLogin_Panel(Clone)/Title \"Daily rewards\"", screen);
@@ -18,7 +20,21 @@ namespace Tests.Player
             Assert.Contains("DailyLogin_Panel(Clone)/Selected/CollectButton/Label \"Collect the reward of day 1\"", screen);
             string afterCollect = screen.Substring(screen.LastIndexOf("ProvinceExploration_1/Button [click]"));
             Assert.DoesNotContain("DailyLogin_Panel", afterCollect);
-            Assert.Contains("NavigationRoot_Panel(Clone)/Resource2/Value \"600\"", screen);
+            Assert.Contains("NavigationRoot_Panel(Clone)/Resource2/Value \"600\"", afterCollect);
+        }
+
+        // The Player against the stand-in's player variant that has the reward of day 1 pending.
+        internal static string PlayWithDailyReward(params string[] input)
+        {
+            Environment.SetEnvironmentVariable("HERO_GAME_SERVER_PLAYER", "daily-login");
+            try
+            {
+                return PlayerRun.Play(input);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("HERO_GAME_SERVER_PLAYER", null);
+            }
         }
     }
 }

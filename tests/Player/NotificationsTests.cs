@@ -2,14 +2,14 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 14 from the start: the stand-in's pending action (a daily login reward) is shown at the world map's entry,
+    // Job 14 from the start: a pending action from the stand-in (a daily login reward) is shown at the world map's entry,
     // and leaving its popup without the collect button still claims it: the popup goes and the reward comes in once.
     public class NotificationsTests
     {
         [Fact]
         public void APendingActionIsClaimedWhenItsPopupIsLeft()
         {
-            string screen = PlayerRun.Play("frames 300", "show",
+            string screen = DailyLoginTests.PlayWithDailyReward("frames 300", "show",
                 "click UIRoot2D(Clone)/RootPanel/NavigationRoot_Panel(Clone)/WorldMapButton", "frames 60", "show");
 
             Assert.Contains("DailyLogin_Panel(Clone)/Selected/CollectButton [click]", screen);

@@ -10,13 +10,12 @@ namespace Tests.Player
         public void AnInAppPurchaseIsAnsweredUnpaid()
         {
             string screen = PlayerRun.Play("frames 300",
-                "click UIRoot2D(Clone)/RootPanel/DailyLogin_Panel(Clone)/Selected/CollectButton", "frames 60",
                 "click UIRoot2D(Clone)/RootPanel/NavigationRoot_Panel(Clone)/ShopButton", "show",
-                "click UIRoot2D(Clone)/RootPanel/Shop_Panel(Clone)/Grid/ShopWidget_45/BuyButton", "frames 30", "show");
+                "click UIRoot2D(Clone)/RootPanel/Shop_Panel(Clone)/Grid/ShopWidget_42/BuyButton", "frames 30", "show");
 
-            Assert.Contains("Shop_Panel(Clone)/Grid/ShopWidget_45/Name \"Handful of diamonds\"", screen);
-            Assert.Contains("PaymentFailedPopupWidget_47/Title \"Purchase failed\"", screen);
-            Assert.Contains("PaymentFailedPopupWidget_47/Description \"The store did not take the payment.\"", screen);
+            Assert.Contains("Shop_Panel(Clone)/Grid/ShopWidget_42/Name \"Handful of diamonds\"", screen);
+            Assert.Contains("PaymentFailedPopupWidget_44/Title \"Purchase failed\"", screen);
+            Assert.Contains("PaymentFailedPopupWidget_44/Description \"The store did not take the payment.\"", screen);
             Assert.DoesNotContain("BadConnectionPopupWidget", screen);
             Assert.Contains("NavigationRoot_Panel(Clone)/Resource3/Value \"20\"", screen);
         }
