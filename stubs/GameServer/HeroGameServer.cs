@@ -21,9 +21,9 @@ namespace GameServer
         private readonly string _configJson;
         private readonly string _localizationJson;
         private readonly string _userTemplate;
-        private readonly string _userVariant;
         private int _sequence;
         private JsonNode _config;
+        private readonly string _userVariant;
 
         // deviceId -> registered device; deviceId -> session secret; userId -> user state
         private readonly Dictionary<string, Device> _devices = new Dictionary<string, Device>();
@@ -51,13 +51,13 @@ namespace GameServer
             _configJson = File.ReadAllText(Path.Combine(dataFolder, "config.json"));
             _localizationJson = File.ReadAllText(Path.Combine(dataFolder, "localization.json"));
             _userTemplate = File.ReadAllText(Path.Combine(dataFolder, "user.json"));
+            _listener.Prefixes.Add(BaseUrl + "/");
             // a variant of the new player (HERO_GAME_SERVER_PLAYER=<name>): Data/user.<name>.json's entries replace the template's
             string variant = Environment.GetEnvironmentVariable("HERO_GAME_SERVER_PLAYER");
             if (!string.IsNullOrEmpty(variant))
             {
                 _userVariant = File.ReadAllText(Path.Combine(dataFolder, "user." + variant + ".json"));
             }
-            _listener.Prefixes.Add(BaseUrl + "/");
         }
 
         public void Start()
