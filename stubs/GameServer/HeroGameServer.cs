@@ -23,6 +23,7 @@ namespace GameServer
         private readonly string _userTemplate;
         private int _sequence;
         private JsonNode _config;
+        private readonly string _userVariant;
 
         // deviceId -> registered device; deviceId -> session secret; userId -> user state
         private readonly Dictionary<string, Device> _devices = new Dictionary<string, Device>();
@@ -58,6 +59,12 @@ namespace GameServer
                 _localizations[Path.GetFileName(file).Split('.')[1]] = File.ReadAllText(file);
             _userTemplate = File.ReadAllText(Path.Combine(dataFolder, "user.json"));
             _listener.Prefixes.Add(BaseUrl + "/");
+            // a variant of the new player (HERO_GAME_SERVER_PLAYER=<name>): Data/user.<name>.json's entries replace the template's
+            string variant = Environment.GetEnvironmentVariable("HERO_GAME_SERVER_PLAYER");
+            if (!string.IsNullOrEmpty(variant))
+            {
+                _userVariant = File.ReadAllText(Path.Combine(dataFolder, "user." + variant + ".json"));
+            }
         }
 
         public void Start()
@@ -269,6 +276,13 @@ namespace GameServer
         private JsonObject NewUser(string userId)
         {
             var user = (JsonObject)JsonNode.Parse(_userTemplate);
+            if (_userVariant != null)
+            {
+                foreach (var entry in (JsonObject)JsonNode.Parse(_userVariant))
+                {
+                    user[entry.Key] = entry.Value.DeepClone();
+                }
+            }
             user["player"]["name"] = "Player " + userId.Substring(0, 6);
             return user;
         }
@@ -318,7 +332,7 @@ namespace GameServer
                 case "reload_merchant":
                     return ReloadMerchant(user, now);
                 case "collect_daily_login_rewards":
-                    return CollectPendingAction(user, Text(payload, "uuid"));
+                    return CollectDailyLoginRewards(user, Text(payload, "uuid"));
                 case "buy_shop_item":
                     // purchases answer unpaid
                     throw new BackendError("PaymentValidationException", "the purchase was not paid");
@@ -503,18 +517,38 @@ namespace GameServer
             return new JsonObject { ["merchant"] = user["merchant"].DeepClone() }.ToJsonString();
         }
 
-        private string CollectPendingAction(JsonObject user, string uuid)
+        // The day's reward of the login reward set goes to the player; the set is rewarded up to that day.
+        private string CollectDailyLoginRewards(JsonObject user, string uuid)
         {
             var actions = (JsonArray)user["pendingActions"];
             foreach (JsonNode action in actions)
             {
                 if ((string)action["uuid"] == uuid)
                 {
+                    JsonNode details = action["details"];
+                    int day = (int)details["rewardedDay"];
+                    JsonNode rewards = Find(Config()["loginRewards"], (string)details["rewardedBonusSetId"], "loginRewardSetId")["loginRewards"];
+                    Grant(user, rewards[day - 1]);
+                    user["loginRewards"]["lastRewardedDay"] = day;
                     actions.Remove(action);
-                    return new JsonObject { ["pendingActions"] = actions.DeepClone() }.ToJsonString();
+                    return new JsonObject
+                    {
+                        ["pendingActions"] = actions.DeepClone(),
+                        ["resources"] = user["resources"].DeepClone(),
+                        ["loginRewards"] = user["loginRewards"].DeepClone()
+                    }.ToJsonString();
                 }
             }
             throw new BackendError("UnknownPendingActionException", "no pending action " + uuid);
+        }
+
+        private static void Grant(JsonObject user, JsonNode reward)
+        {
+            if ((string)reward["type"] == "resource")
+            {
+                JsonNode stock = user["resources"][(string)reward["name"]];
+                stock["stock"] = (int)stock["stock"] + (int)reward["amount"];
+            }
         }
 
         private static JsonNode Regiment(JsonObject user, string regimentId)
@@ -579,11 +613,11 @@ namespace GameServer
             return _config;
         }
 
-        private static JsonNode Find(JsonNode array, string id)
+        private static JsonNode Find(JsonNode array, string id, string key = "id")
         {
             foreach (JsonNode entry in (JsonArray)array)
             {
-                if ((string)entry["id"] == id)
+                if ((string)entry[key] == id)
                 {
                     return entry;
                 }
