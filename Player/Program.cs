@@ -2,7 +2,7 @@
 // GameFlowManager and Server, as that scene would), keeps the game's files under a data folder, points the
 // client at the game server stand-in, runs frames, shows the screen as text and takes the user's input:
 //   show                 the screen as text
-//   click <path>         touch an object (its path as `show` prints it)
+//   click <path>         touch an object (its path as `show` prints it): a UI object is clicked, a 3d one tapped
 //   type <path> <text>   type into an input, then submit it
 //   frames [n]           run n frames (default 30, one second)
 //   quit
@@ -63,7 +63,11 @@ namespace Player
                     RunFrames(words.Length > 1 ? int.Parse(words[1]) : FramesAfterInput);
                     return true;
                 case "click":
-                    UICamera.Click(Find(words));
+                    var target = Find(words);
+                    if (InWorld(target))
+                        Tap(target);
+                    else
+                        UICamera.Click(target);
                     break;
                 case "type":
                     var input = Find(words).GetComponent<UIInput>();
@@ -85,6 +89,21 @@ namespace Player
             if (go == null)
                 throw new ArgumentException("no active object " + (words.Length > 1 ? words[1] : ""));
             return go;
+        }
+
+        // An object of the 3d world (not under a UI root) that a touch hits: its collider.
+        internal static bool InWorld(GameObject go)
+        {
+            return go.GetComponent<Collider>() != null && go.GetComponentInParent<UIRoot>() == null;
+        }
+
+        // A finger taps the screen where the main camera shows the object, as the game's touch input gets it.
+        static void Tap(GameObject go)
+        {
+            var point = Camera.main.WorldToScreenPoint(go.GetComponent<Collider>().bounds.center);
+            FingerGestures.FingerDown(point);
+            PlayerLoop.RunFrame();
+            FingerGestures.FingerUp();
         }
 
         // Frames run at their pace in real time, as on a device, so that the network's answers come in between them.

@@ -50,12 +50,17 @@ namespace Player
             handler.ConfigObject = new WorldMapVisualConfigObject { Config = new WorldMapVisualConfig {
                 Continents = new[] { new WorldMapVisualConfig.WorldMapContinent { Id = "continent_1", Assets = new WorldMapVisualConfig.WorldMapAsset[0] } } } };
             handler._GatchaShips = new Transform[0];
+            // the map's main camera in its holder (that the camera's pan moves), in front of the map
+            handler._TravelCamera = new GameObject("TravelCamera", typeof(Camera)) { tag = "MainCamera" }.GetComponent<Camera>();
+            handler._TravelCamera.transform.SetParent(new GameObject("CameraHolder").transform, false);
+            handler._TravelCamera.transform.position = new Vector3(0f, 0f, -10f);
             worldMap.AddComponent<RootSystems>().CameraSettings = worldMap.GetComponent<CameraSettings>();
             new GameObject("province_1_NamePos").transform.SetParent(worldMap.transform, false); // the config's province
             // the map's art for the config's shire: its mesh with the parts the world map view takes
             var mesh = new GameObject("shire_1_Mesh");
             mesh.transform.SetParent(new GameObject("Map_Continent_01_01").transform, false);
-            new GameObject("shire_1_Collision", typeof(BoxCollider)).transform.SetParent(mesh.transform, false);
+            var collision = new GameObject("shire_1_Collision", typeof(BoxCollider)) { layer = 13 }; // the layer taps are raycast on
+            collision.transform.SetParent(mesh.transform, false);
             new GameObject("shire_1_Border", typeof(MeshRenderer)).transform.SetParent(mesh.transform, false);
             new GameObject("shire_1_TokenPos").transform.SetParent(mesh.transform, false);
             new GameObject("shire_1_Map", typeof(MeshRenderer), typeof(WorldMapShireFeedback)).transform.SetParent(mesh.transform, false);

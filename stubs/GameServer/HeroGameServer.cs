@@ -21,6 +21,7 @@ namespace GameServer
         private readonly string _configJson;
         private readonly string _localizationJson;
         private readonly string _userTemplate;
+        private readonly JsonNode _missions;
         private int _sequence;
         private JsonNode _config;
 
@@ -50,6 +51,7 @@ namespace GameServer
             _configJson = File.ReadAllText(Path.Combine(dataFolder, "config.json"));
             _localizationJson = File.ReadAllText(Path.Combine(dataFolder, "localization.json"));
             _userTemplate = File.ReadAllText(Path.Combine(dataFolder, "user.json"));
+            _missions = JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "missions.json")));
             _listener.Prefixes.Add(BaseUrl + "/");
         }
 
@@ -385,15 +387,29 @@ namespace GameServer
             }
             if (instantly)
             {
+                // finishing early ends the timer; the client then discovers the province (finish_province_unlock)
                 Spend(user, HardCurrency(), InstantFinishCost((int)queue["availableAt"] - now));
+                queue["availableAt"] = now;
+                return new JsonObject { ["queues"] = user["queues"].DeepClone(), ["resources"] = user["resources"].DeepClone() }.ToJsonString();
             }
             queues.Remove(provinceId);
             ((JsonArray)user["world"]["provinces"]).Add(provinceId);
+            // the discovered province's shires become playable, each with its mission (Data/missions.json)
+            var shires = new JsonArray();
+            foreach (JsonNode shire in (JsonArray)Config()["shires"])
+            {
+                JsonNode playable = (string)shire["provinceId"] == provinceId ? Find(_missions, (string)shire["id"]) : null;
+                if (playable != null)
+                {
+                    ((JsonArray)user["world"]["shires"]).Add(playable.DeepClone());
+                    shires.Add(playable.DeepClone());
+                }
+            }
             return new JsonObject
             {
                 ["queues"] = user["queues"].DeepClone(),
                 ["resources"] = user["resources"].DeepClone(),
-                ["world"] = new JsonObject { ["nextProvinces"] = user["world"]["nextProvinces"].DeepClone() }
+                ["world"] = new JsonObject { ["nextProvinces"] = user["world"]["nextProvinces"].DeepClone(), ["shires"] = shires }
             }.ToJsonString();
         }
 
