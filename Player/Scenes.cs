@@ -56,14 +56,21 @@ namespace Player
             handler._TravelCamera.transform.position = new Vector3(0f, 0f, -10f);
             worldMap.AddComponent<RootSystems>().CameraSettings = worldMap.GetComponent<CameraSettings>();
             new GameObject("province_1_NamePos").transform.SetParent(worldMap.transform, false); // the config's province
-            // the map's art for the config's shire: its mesh with the parts the world map view takes
-            var mesh = new GameObject("shire_1_Mesh");
-            mesh.transform.SetParent(new GameObject("Map_Continent_01_01").transform, false);
-            var collision = new GameObject("shire_1_Collision", typeof(BoxCollider)) { layer = 13 }; // the layer taps are raycast on
-            collision.transform.SetParent(mesh.transform, false);
-            new GameObject("shire_1_Border", typeof(MeshRenderer)).transform.SetParent(mesh.transform, false);
-            new GameObject("shire_1_TokenPos").transform.SetParent(mesh.transform, false);
-            new GameObject("shire_1_Map", typeof(MeshRenderer), typeof(WorldMapShireFeedback)).transform.SetParent(mesh.transform, false);
+            // the map's art for the config's shires, side by side: each one's mesh with the parts the world map view takes, and
+            // where a point of interest's name plate goes
+            var continent = new GameObject("Map_Continent_01_01").transform;
+            for (int i = 1; i <= 2; i++)
+            {
+                var mesh = new GameObject("shire_" + i + "_Mesh");
+                mesh.transform.SetParent(continent, false);
+                mesh.transform.localPosition = new Vector3((i - 1) * 2f, 0f, 0f);
+                var collision = new GameObject("shire_" + i + "_Collision", typeof(BoxCollider)) { layer = 13 }; // the layer taps are raycast on
+                collision.transform.SetParent(mesh.transform, false);
+                new GameObject("shire_" + i + "_Border", typeof(MeshRenderer)).transform.SetParent(mesh.transform, false);
+                new GameObject("shire_" + i + "_TokenPos").transform.SetParent(mesh.transform, false);
+                new GameObject("shire_" + i + "_Map", typeof(MeshRenderer), typeof(WorldMapShireFeedback)).transform.SetParent(mesh.transform, false);
+                new GameObject("shire_" + i + "_NamePos").transform.SetParent(mesh.transform, false);
+            }
         }
     }
 }

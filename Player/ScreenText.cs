@@ -1,5 +1,5 @@
 // The stand-in for drawing: the active UI objects as text, each with its path, its label's text, and what
-// answers a touch (a button, an input, a component with OnClick, or a collider of the 3d world).
+// answers a touch (a button, an input, a component with OnClick, or a collider of the 3d world while a camera shows it).
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -37,7 +37,7 @@ namespace Player
                 parts.Append(" \"").Append(label.text.Replace("\n", " ")).Append('"');
             if (go.GetComponent<UIInput>() != null)
                 parts.Append(" [input]");
-            else if (go.GetComponent<UIButton>() != null || go.GetComponents<MonoBehaviour>().Any(AnswersClick) || Program.InWorld(go))
+            else if (go.GetComponent<UIButton>() != null || go.GetComponents<MonoBehaviour>().Any(AnswersClick) || Program.InWorld(go) && Camera.main != null)
                 parts.Append(" [click]");
             return parts.Length > 0 ? parts.ToString() : null;
         }

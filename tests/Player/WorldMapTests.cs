@@ -2,30 +2,34 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 2 from the start: on the world map the user explores the province (pays its gold), finishes the exploration
-    // at once (pays hard currency), the province is discovered and its shire gets a mission; a tap on the shire opens
-    // the mission briefing, whose start button starts the battle.
+    // Job 2 from the start: on the world map the user opens the harbour (a point of interest) by its name plate and
+    // closes it; explores the province (pays its gold), finishes the exploration at once (pays hard currency), the
+    // province is discovered and its shire gets a mission; a tap on the shire opens the mission briefing.
     public class WorldMapTests
     {
         [Fact]
-        public void ExploresTheProvinceAndOpensTheBriefingOfItsShire()
+        public void OpensTheHarbourExploresTheProvinceAndOpensTheBriefingOfItsShire()
         {
             string screen = PlayerRun.Play(
                 "frames 300",
+                "click UIRoot2D(Clone)/RootPanel/WorldMapElements/NamePlateIndicatorWidget_2/Button",
+                "click UIRoot2D(Clone)/RootPanel/POI_Info_Panel(Clone)/CloseButton",
                 "click UIRoot2D(Clone)/RootPanel/WorldMapElements/ProvinceExploration_1/Button",
-                "click UIRoot2D(Clone)/RootPanel/Exploration_PopupWidget_42/Explore",
-                "click UIRoot2D(Clone)/RootPanel/WorldMapElements/ProvinceExploration_43/Button",
-                "click UIRoot2D(Clone)/RootPanel/InstaFinish_PopupWidget_46/ConfirmCostButton",
+                "click UIRoot2D(Clone)/RootPanel/Exploration_PopupWidget_43/Explore",
+                "click UIRoot2D(Clone)/RootPanel/WorldMapElements/ProvinceExploration_44/Button",
+                "click UIRoot2D(Clone)/RootPanel/InstaFinish_PopupWidget_47/ConfirmCostButton",
                 "frames 60",
                 "click Map_Continent_01_01/shire_1_Mesh/shire_1_Collision");
 
-            Assert.Contains("Exploration_PopupWidget_42/Explore/Cost \"100\"", screen);
+            Assert.Contains("NamePlateIndicatorWidget_2/Neutral/Label \"POI_Harbor_title\"", screen);
+            Assert.Contains("POI_Info_Panel(Clone)/Description \"POI_Harbor_description\"", screen);
+            Assert.Contains("Exploration_PopupWidget_43/Explore/Cost \"100\"", screen);
             Assert.Contains("NavigationRoot_Panel(Clone)/Resource2/Value \"400\"", screen);
-            Assert.Contains("ProvinceExploration_43/Button/Label \"WorldMap_ProvinceExploration_Continue_Button\"", screen);
-            Assert.Contains("InstaFinish_PopupWidget_46/ConfirmCostButton/Cost \"4\"", screen);
+            Assert.Contains("ProvinceExploration_44/Button/Label \"WorldMap_ProvinceExploration_Continue_Button\"", screen);
+            Assert.Contains("InstaFinish_PopupWidget_47/ConfirmCostButton/Cost \"4\"", screen);
             Assert.Contains("NavigationRoot_Panel(Clone)/Resource3/Value \"16\"", screen);
-            Assert.Contains("BattleBriefing_Normal_Widget_47/Title \"WorldMap_Battle_Title_pve\"", screen);
-            Assert.Contains("BattleBriefing_Normal_Widget_47/StartBattleButton [click]", screen);
+            Assert.Contains("BattleBriefing_Normal_Widget_48/Title \"WorldMap_Battle_Title_pve\"", screen);
+            Assert.Contains("BattleBriefing_Normal_Widget_48/StartBattleButton [click]", screen);
         }
     }
 }
