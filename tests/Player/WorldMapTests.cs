@@ -4,7 +4,8 @@ namespace Tests.Player
 {
     // Job 2 from the start: on the world map the user opens the harbour (a point of interest) by its name plate and
     // closes it; explores the province (pays its gold), finishes the exploration at once (pays hard currency), the
-    // province is discovered and its shire gets a mission; a tap on the shire opens the mission briefing.
+    // province is discovered and its shire gets the first of its two missions; a tap on the shire opens the mission
+    // briefing with the shire's liberation reward.
     public class WorldMapTests
     {
         [Fact]
@@ -28,8 +29,9 @@ namespace Tests.Player
             Assert.Contains("ProvinceExploration_44/Button/Label \"WorldMap_ProvinceExploration_Continue_Button\"", screen);
             Assert.Contains("InstaFinish_PopupWidget_47/ConfirmCostButton/Cost \"4\"", screen);
             Assert.Contains("NavigationRoot_Panel(Clone)/Resource3/Value \"16\"", screen);
-            Assert.Contains("BattleBriefing_Normal_Widget_48/Title \"WorldMap_Battle_Title_pve\"", screen);
-            Assert.Contains("BattleBriefing_Normal_Widget_48/StartBattleButton [click]", screen);
+            Assert.Contains("BattleBriefing_Multiple_Widget_48/Title \"WorldMap_Battle_Title_pve\"", screen);
+            Assert.Contains("BattleBriefing_Multiple_Widget_48/LiberationRewards/RewardWidget_53/ResourceSpriteHandler/Amount \"200\"", screen);
+            Assert.Contains("BattleBriefing_Multiple_Widget_48/StartBattleButton [click]", screen);
         }
     }
 }
