@@ -400,8 +400,16 @@ namespace GameServer
         private string PromoteRegiment(JsonObject user, string regimentId)
         {
             JsonNode regiment = Regiment(user, regimentId);
-            regiment["starLevel"] = (int)regiment["starLevel"] + 1;
-            return RegimentDiff(user, regimentId, new JsonObject { ["starLevel"] = (int)regiment["starLevel"] });
+            int starLevel = (int)regiment["starLevel"] + 1;
+            // the config's promotion to the next star level (its index) costs its price
+            JsonNode cost = Find(Config()["regiments"], regimentId)["promotions"][starLevel]["cost"];
+            Spend(user, (string)cost["resource"], (int)cost["amount"]);
+            regiment["starLevel"] = starLevel;
+            return new JsonObject
+            {
+                ["regiments"] = new JsonObject { [regimentId] = new JsonObject { ["starLevel"] = starLevel } },
+                ["resources"] = user["resources"].DeepClone()
+            }.ToJsonString();
         }
 
         // Paid recoveries cost hard currency by the instant finish curve over the time left; rewarded ones are free.

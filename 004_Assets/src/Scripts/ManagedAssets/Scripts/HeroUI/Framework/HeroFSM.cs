@@ -464,6 +464,7 @@ namespace HeroUI
                 .Permit(Trigger.NavBarDrillSergeantButtonPressed, State.WorldMap)
                 .OnEntryFrom(_activePortraitSelectedWithRegimentTrigger, (regiment, transition) => OnStateEntry(State.DrillSergeant, regiment))
                 .OnEntryFrom(_openDrillSergeantWithDelay, delay => OnStateEntry(State.DrillSergeant, delay))
+                .OnEntryFrom(_onNavBarDrillSgtPressedWithDelay, animInfo => OnStateEntry(State.DrillSergeant, animInfo))
                 .OnEntryFrom(_openDrillSergeantWithUnitAndUpgrade, (regiment, card, transition) => OnStateEntry(State.DrillSergeant, regiment, card))
                 .OnExit(t => OnStateExit(State.DrillSergeant, t))
                 .OnFallbackEntry(transition => OnStateEntry(State.DrillSergeant));
