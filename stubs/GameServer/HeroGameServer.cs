@@ -290,6 +290,8 @@ namespace GameServer
                     return FinishProvinceUnlock(user, Text(payload, "provinceId"), true, now);
                 case "promote_regiment":
                     return PromoteRegiment(user, Text(payload, "regimentId"));
+                case "upgrade_regiment_in_set":
+                    return UpgradeRegimentInSet(user, Text(payload, "regimentId"), Text(payload, "setId"), int.Parse(Text(payload, "setIndex")));
                 case "recover_regiments":
                     return RecoverRegiments(user, payload, now);
                 case "equip_item":
@@ -408,6 +410,33 @@ namespace GameServer
             return new JsonObject
             {
                 ["regiments"] = new JsonObject { [regimentId] = new JsonObject { ["starLevel"] = starLevel } },
+                ["resources"] = user["resources"].DeepClone()
+            }.ToJsonString();
+        }
+
+        // A training card from the inventory, at its place in the regiment's upgrade set: it costs the config's
+        // price, adds its stats to the regiment's and finishes that place of the set.
+        private string UpgradeRegimentInSet(JsonObject user, string regimentId, string setId, int setIndex)
+        {
+            JsonNode regiment = Regiment(user, regimentId);
+            JsonNode setItem = regiment["upgradeSetStates"][setId]["upgrades"][setIndex];
+            JsonNode upgrade = Find(Config()["regimentUpgrades"], (string)setItem["upgradeId"]);
+            JsonNode owned = Find(user["inventory"]["regimentUpgrades"], (string)upgrade["id"]);
+            if (owned == null || (int)owned["amount"] < 1)
+            {
+                throw new BackendError("NotEnoughUpgradesException", "no training card " + upgrade["id"]);
+            }
+            Spend(user, (string)upgrade["cost"]["resource"], (int)upgrade["cost"]["amount"]);
+            owned["amount"] = (int)owned["amount"] - 1;
+            foreach (KeyValuePair<string, JsonNode> stat in (JsonObject)upgrade["details"]["stats"])
+            {
+                regiment["stats"][stat.Key] = ((double?)regiment["stats"][stat.Key] ?? 0) + (double)stat.Value;
+            }
+            setItem["state"] = "finished";
+            return new JsonObject
+            {
+                ["regiments"] = new JsonObject { [regimentId] = new JsonObject { ["stats"] = regiment["stats"].DeepClone(), ["upgradeSetStates"] = regiment["upgradeSetStates"].DeepClone() } },
+                ["inventory"] = new JsonObject { ["regimentUpgrades"] = user["inventory"]["regimentUpgrades"].DeepClone() },
                 ["resources"] = user["resources"].DeepClone()
             }.ToJsonString();
         }
