@@ -1,0 +1,35 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests.Player
+{
+    // Job 5 from the start: the barracks' regiment grid, a regiment's stats, abilities and items; equipping an item
+    // from the inventory raises the regiment's attack; promoting it pays the promotion's price.
+    public class BarracksTests
+    {
+        const string Root = "UIRoot2D(Clone)/RootPanel/";
+        const string Barracks = Root + "Barracks_Panel(Clone)/";
+
+        [Fact]
+        public void EquipsAnItemAndPromotesTheRegiment()
+        {
+            string screen = PlayerRun.Play(
+                "frames 300",
+                "click " + Root + "NavigationRoot_Panel(Clone)/BarracksButton",
+                "click " + Root + "RegimentGrid_Panel(Clone)/Grid/Regiment_Grid_Portrait_Widget_21/PortraitContainer/grid_GUA_1",
+                "click " + Barracks + "Items/Weapon/ItemSlotWidget_Weapon",
+                "click " + Root + "Barracks_UnitItems_Panel(Clone)/ScrollView/ItemEquipWidget_sword_1_Level_1/EquipContainer/EquipButton",
+                "click " + Barracks + "Items/Weapon/ItemSlotWidget_Weapon",
+                "click " + Barracks + "PromoteButton",
+                "click " + Root + "Regiment_Promotion_Rewards_Screen(Clone)/ConfirmButton");
+
+            Assert.Contains("RegimentGrid_Panel(Clone)/Title \"RegimentGrid_Title_ArmyCamp\"", screen);
+            Assert.Matches("Abilities/Slot1/AbilityWidget_\\d+/Title \"PushBack_title\"", screen);
+            Assert.Contains("NoItemEquippedLabel \"ItemSlot_Weapon_Empty_With_Equippable_Description\"", screen);
+            Assert.Contains("Barracks_UnitItems_Panel(Clone)/EquippedItem/ItemEquipWidget_sword_1_Level_1/Title \"sword_1_title\"", screen);
+            string last = screen.Substring(screen.LastIndexOf("Regiment_Promotion_Rewards_Screen(Clone)/ConfirmButton"));
+            Assert.Matches("AttackRating/StatWidget_\\d+/Value \"\\[3F3934\\]2\\[-\\]\"", last);
+            Assert.Contains("NavigationRoot_Panel(Clone)/Resource2/Value \"400\"", last);
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using Xunit;
+
+namespace Tests.Player
+{
+    // Job 7 from the start: the inventory's items and training cards tabs with an item's details; the forge shows an
+    // equipped item's upgrade (its level, stats before and after, its price).
+    public class ForgeTests
+    {
+        const string Root = "UIRoot2D(Clone)/RootPanel/";
+        const string Inventory = Root + "Inventory_Panel(Clone)/";
+        const string Forge = Root + "Forge_Panel(Clone)/";
+
+        [Fact]
+        public void ShowsTheInventoryAndAnItemsUpgradeInTheForge()
+        {
+            string screen = PlayerRun.Play(
+                "frames 300",
+                "click " + Root + "NavigationRoot_Panel(Clone)/InventoryButton",
+                "click " + Inventory + "Table/ItemsCell_46/ItemSlotWidget_sword_1_Level_1",
+                "click " + Inventory + "Tabs/Upgrades",
+                "click " + Root + "NavigationRoot_Panel(Clone)/BarracksButton",
+                "click " + Root + "RegimentGrid_Panel(Clone)/Grid/Regiment_Grid_Portrait_Widget_21/PortraitContainer/grid_GUA_1",
+                "click " + Root + "Barracks_Panel(Clone)/Items/Weapon/ItemSlotWidget_Weapon",
+                "click " + Root + "Barracks_UnitItems_Panel(Clone)/ScrollView/ItemEquipWidget_sword_1_Level_1/EquipContainer/EquipButton",
+                "click " + Root + "NavigationRoot_Panel(Clone)/ForgeButton",
+                "click " + Forge + "ScrollView/RegimentWithItemsWidget_61/Items/Weapon/ItemSlotWidget_Weapon");
+
+            Assert.Contains(Inventory + "Details/Name \"sword_1_title\"", screen);
+            Assert.Contains(Inventory + "Details/Level \"Level 1\"", screen);
+            Assert.Contains(Inventory + "Details/Stat/Value \"2\"", screen);
+            Assert.Contains(Inventory + "Table/UpgradesCell_52/TrainingCardPortrait_53/CountFrame/CountLabel \"x1\"", screen);
+            Assert.Contains(Forge + "ItemSelected/Details/Name \"sword_1_title\"", screen);
+            Assert.Contains(Forge + "ItemSelected/Details/CurrentStat/Value \"2\"", screen);
+            Assert.Contains(Forge + "ItemSelected/Details/StatAfter/Value \"[3f3934]4[-]\"", screen);
+            Assert.Contains(Forge + "ItemSelected/UpgradeConfirmation/Upgrade/Cost \"50\"", screen);
+        }
+    }
+}
