@@ -292,6 +292,8 @@ namespace GameServer
                     return PromoteRegiment(user, Text(payload, "regimentId"));
                 case "upgrade_regiment_in_set":
                     return UpgradeRegimentInSet(user, Text(payload, "regimentId"), Text(payload, "setId"), int.Parse(Text(payload, "setIndex")));
+                case "finish_regiment_upgrade_set":
+                    return FinishRegimentUpgradeSet(user, Text(payload, "regimentId"), Text(payload, "setId"));
                 case "recover_regiments":
                     return RecoverRegiments(user, payload, now);
                 case "equip_item":
@@ -428,17 +430,47 @@ namespace GameServer
             }
             Spend(user, (string)upgrade["cost"]["resource"], (int)upgrade["cost"]["amount"]);
             owned["amount"] = (int)owned["amount"] - 1;
+            AddStats(regiment, upgrade);
+            setItem["state"] = "finished";
+            return new JsonObject
+            {
+                ["regiments"] = UpgradedRegimentDiff(regiment, regimentId),
+                ["inventory"] = new JsonObject { ["regimentUpgrades"] = user["inventory"]["regimentUpgrades"].DeepClone() },
+                ["resources"] = user["resources"].DeepClone()
+            }.ToJsonString();
+        }
+
+        // A set whose cards are all trained: it finishes, and its completion bonus upgrades add their stats.
+        private string FinishRegimentUpgradeSet(JsonObject user, string regimentId, string setId)
+        {
+            JsonNode regiment = Regiment(user, regimentId);
+            JsonNode set = regiment["upgradeSetStates"][setId];
+            foreach (JsonNode item in (JsonArray)set["upgrades"])
+            {
+                if ((string)item["state"] != "finished")
+                {
+                    throw new BackendError("UpgradeSetNotFinishedException", "set " + setId + " has cards to train");
+                }
+            }
+            foreach (JsonNode bonus in (JsonArray)Find(Config()["regimentUpgradeSets"], setId)["completionBonus"] ?? new JsonArray())
+            {
+                AddStats(regiment, Find(Config()["regimentUpgrades"], (string)bonus));
+            }
+            set["state"] = "finished";
+            return new JsonObject { ["regiments"] = UpgradedRegimentDiff(regiment, regimentId) }.ToJsonString();
+        }
+
+        private static void AddStats(JsonNode regiment, JsonNode upgrade)
+        {
             foreach (KeyValuePair<string, JsonNode> stat in (JsonObject)upgrade["details"]["stats"])
             {
                 regiment["stats"][stat.Key] = ((double?)regiment["stats"][stat.Key] ?? 0) + (double)stat.Value;
             }
-            setItem["state"] = "finished";
-            return new JsonObject
-            {
-                ["regiments"] = new JsonObject { [regimentId] = new JsonObject { ["stats"] = regiment["stats"].DeepClone(), ["upgradeSetStates"] = regiment["upgradeSetStates"].DeepClone() } },
-                ["inventory"] = new JsonObject { ["regimentUpgrades"] = user["inventory"]["regimentUpgrades"].DeepClone() },
-                ["resources"] = user["resources"].DeepClone()
-            }.ToJsonString();
+        }
+
+        private static JsonObject UpgradedRegimentDiff(JsonNode regiment, string regimentId)
+        {
+            return new JsonObject { [regimentId] = new JsonObject { ["stats"] = regiment["stats"].DeepClone(), ["upgradeSetStates"] = regiment["upgradeSetStates"].DeepClone() } };
         }
 
         // Paid recoveries cost hard currency by the instant finish curve over the time left; rewarded ones are free.
