@@ -2,14 +2,18 @@
 // GameFlowManager and Server, as that scene would), keeps the game's files under a data folder, points the
 // client at the game server stand-in, runs frames, shows the screen as text and takes the user's input:
 //   show                 the screen as text
-//   click <path>         touch an object (its path as `show` prints it): a UI object is clicked, a 3d one tapped
+//   click <path>         touch an object (its path as `show` prints it; `*` in a name stands for any text):
+//                        a UI object is clicked, a 3d one tapped
 //   type <path> <text>   type into an input, then submit it
 //   frames [n]           run n frames (default 30, one second)
 //   quit
 // Settings (environment): HERO_API_ENDPOINT (default http://127.0.0.1:8642, the game server stand-in) and
 // HERO_DATA_PATH (default ./PlayerData, Unity's persistentDataPath).
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -85,10 +89,24 @@ namespace Player
 
         static GameObject Find(string[] words)
         {
-            var go = words.Length > 1 ? GameObject.Find("/" + words[1]) : null;
+            var path = words.Length > 1 ? words[1] : "";
+            var go = path.Contains("*") ? Match(UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null), path.Split('/'), 0) : GameObject.Find("/" + path);
             if (go == null)
-                throw new ArgumentException("no active object " + (words.Length > 1 ? words[1] : ""));
+                throw new ArgumentException("no active object " + path);
             return go;
+        }
+
+        // The first active object along a path whose names may hold `*` for any text (a widget's instance number).
+        static GameObject Match(IEnumerable<Transform> candidates, string[] names, int depth)
+        {
+            var name = new Regex("^" + Regex.Escape(names[depth]).Replace("\\*", ".*") + "$");
+            foreach (var t in candidates.Where(c => c.gameObject.activeInHierarchy && name.IsMatch(c.name)))
+            {
+                var go = depth == names.Length - 1 ? t.gameObject : Match(t.Cast<Transform>(), names, depth + 1);
+                if (go != null)
+                    return go;
+            }
+            return null;
         }
 
         // An object of the 3d world (not under a UI root) that a touch hits: its collider.
