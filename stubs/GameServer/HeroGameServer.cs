@@ -282,6 +282,8 @@ namespace GameServer
                     return UnlockExpeditionRegimentSlot(user, Text(payload, "regimentSlotId"));
                 case "state":
                     return user.ToJsonString();
+                case "request_ranking":
+                    return Ranking(userId, Text(payload, "category"));
                 case "unlock_province":
                     return UnlockProvince(user, Text(payload, "provinceId"), now);
                 case "finish_province_unlock":
@@ -337,6 +339,36 @@ namespace GameServer
             {
                 ["queues"] = user["queues"].DeepClone(),
                 ["expeditionData"] = data.DeepClone()
+            }.ToJsonString();
+        }
+
+        // The players the stand-in holds, by points: trophies ("global") are the player's PvP points; the stand-in
+        // keeps no medals, army scores or skulls, so those categories rank everybody at 0.
+        private string Ranking(string userId, string category)
+        {
+            var ranked = new List<JsonObject>();
+            foreach (var entry in _users)
+            {
+                JsonNode player = entry.Value["player"];
+                int points = category == "global" ? (int)player["pvpp"] : 0;
+                ranked.Add(new JsonObject { ["userId"] = entry.Key, ["name"] = (string)player["name"], ["points"] = points, ["details"] = new JsonObject() });
+            }
+            ranked.Sort((a, b) => (int)b["points"] - (int)a["points"]);
+            JsonObject you = null;
+            var top = new JsonArray();
+            for (int i = 0; i < ranked.Count; i++)
+            {
+                ranked[i]["rank"] = i + 1;
+                if ((string)ranked[i]["userId"] == userId)
+                {
+                    you = (JsonObject)ranked[i].DeepClone();
+                }
+                top.Add(ranked[i]);
+            }
+            return new JsonObject
+            {
+                ["ranking"] = new JsonObject { ["you"] = you, ["top"] = top },
+                ["playerDetails"] = _users[userId]["player"].DeepClone()
             }.ToJsonString();
         }
 
