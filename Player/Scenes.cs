@@ -52,13 +52,20 @@ namespace Player
             handler._GatchaShips = new Transform[0];
             worldMap.AddComponent<RootSystems>().CameraSettings = worldMap.GetComponent<CameraSettings>();
             new GameObject("province_1_NamePos").transform.SetParent(worldMap.transform, false); // the config's province
-            // the map's art for the config's shire: its mesh with the parts the world map view takes
-            var mesh = new GameObject("shire_1_Mesh");
-            mesh.transform.SetParent(new GameObject("Map_Continent_01_01").transform, false);
-            new GameObject("shire_1_Collision", typeof(BoxCollider)).transform.SetParent(mesh.transform, false);
-            new GameObject("shire_1_Border", typeof(MeshRenderer)).transform.SetParent(mesh.transform, false);
-            new GameObject("shire_1_TokenPos").transform.SetParent(mesh.transform, false);
-            new GameObject("shire_1_Map", typeof(MeshRenderer), typeof(WorldMapShireFeedback)).transform.SetParent(mesh.transform, false);
+            // the map's art for the config's shires: each one's mesh with the parts the world map view takes
+            var continent = new GameObject("Map_Continent_01_01");
+            foreach (var shire in new[] { "shire_1", "shire_2", "shire_3" })
+            {
+                var mesh = new GameObject(shire + "_Mesh");
+                mesh.transform.SetParent(continent.transform, false);
+                new GameObject(shire + "_Collision", typeof(BoxCollider)).transform.SetParent(mesh.transform, false);
+                new GameObject(shire + "_Border", typeof(MeshRenderer)).transform.SetParent(mesh.transform, false);
+                new GameObject(shire + "_TokenPos").transform.SetParent(mesh.transform, false);
+                new GameObject(shire + "_Map", typeof(MeshRenderer), typeof(WorldMapShireFeedback)).transform.SetParent(mesh.transform, false);
+            }
+            // where the name plates of the points of interest (expeditions, brigand island) go
+            new GameObject("shire_2_NamePos").transform.SetParent(worldMap.transform, false);
+            new GameObject("shire_3_NamePos").transform.SetParent(worldMap.transform, false);
         }
     }
 }
