@@ -6,7 +6,7 @@ using HeroUI.Presenter.Objects;
 
 namespace HeroUI.Screens.BrigandIsland
 {
-    public class BrigandIslandSubScreen : IUIStateBaseHandler, IPVSEStateChangeObserver
+    public class BrigandIslandSubScreen : IUIStateHandler, IPVSEStateChangeObserver
     {
         protected BrigandIslandSubScreenView _view;
         protected ScreenServices _services;
