@@ -52,20 +52,21 @@ namespace Player
             handler._GatchaShips = new Transform[0];
             worldMap.AddComponent<RootSystems>().CameraSettings = worldMap.GetComponent<CameraSettings>();
             new GameObject("province_1_NamePos").transform.SetParent(worldMap.transform, false); // the config's province
-            // the map's art for the config's shires: each one's mesh with the parts the world map view takes
-            var continent = new GameObject("Map_Continent_01_01");
-            foreach (var shire in new[] { "shire_1", "shire_2", "shire_3" })
+            // the map's art for the config's shires, side by side: each one's mesh with the parts the world map view takes, and
+            // where a point of interest's name plate goes
+            var continent = new GameObject("Map_Continent_01_01").transform;
+            for (int i = 1; i <= 4; i++)
             {
-                var mesh = new GameObject(shire + "_Mesh");
-                mesh.transform.SetParent(continent.transform, false);
-                new GameObject(shire + "_Collision", typeof(BoxCollider)).transform.SetParent(mesh.transform, false);
-                new GameObject(shire + "_Border", typeof(MeshRenderer)).transform.SetParent(mesh.transform, false);
-                new GameObject(shire + "_TokenPos").transform.SetParent(mesh.transform, false);
-                new GameObject(shire + "_Map", typeof(MeshRenderer), typeof(WorldMapShireFeedback)).transform.SetParent(mesh.transform, false);
+                var mesh = new GameObject("shire_" + i + "_Mesh");
+                mesh.transform.SetParent(continent, false);
+                mesh.transform.localPosition = new Vector3((i - 1) * 2f, 0f, 0f);
+                var collision = new GameObject("shire_" + i + "_Collision", typeof(BoxCollider)) { layer = 13 }; // the layer taps are raycast on
+                collision.transform.SetParent(mesh.transform, false);
+                new GameObject("shire_" + i + "_Border", typeof(MeshRenderer)).transform.SetParent(mesh.transform, false);
+                new GameObject("shire_" + i + "_TokenPos").transform.SetParent(mesh.transform, false);
+                new GameObject("shire_" + i + "_Map", typeof(MeshRenderer), typeof(WorldMapShireFeedback)).transform.SetParent(mesh.transform, false);
+                new GameObject("shire_" + i + "_NamePos").transform.SetParent(mesh.transform, false);
             }
-            // where the name plates of the points of interest (expeditions, brigand island) go
-            new GameObject("shire_2_NamePos").transform.SetParent(worldMap.transform, false);
-            new GameObject("shire_3_NamePos").transform.SetParent(worldMap.transform, false);
         }
     }
 }

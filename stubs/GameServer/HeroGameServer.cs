@@ -282,6 +282,8 @@ namespace GameServer
                     return UnlockExpeditionRegimentSlot(user, Text(payload, "regimentSlotId"));
                 case "state":
                     return user.ToJsonString();
+                case "mount_pvse_assault":
+                    return MountPvseAssault(user, Text(payload, "levelId"), now);
                 case "request_ranking":
                     return Ranking(userId, Text(payload, "category"));
                 case "unlock_province":
@@ -369,6 +371,57 @@ namespace GameServer
             {
                 ["ranking"] = new JsonObject { ["you"] = you, ["top"] = top },
                 ["playerDetails"] = _users[userId]["player"].DeepClone()
+            }.ToJsonString();
+        }
+
+        // An assault on a brigand island level costs its entry fee and lasts its duration; its battles (the config's)
+        // are previewed in the transient state, and the first one is the island's shire's mission.
+        private string MountPvseAssault(JsonObject user, string levelId, int now)
+        {
+            JsonNode level = Find(Config()["pvseBattleMode"]["levels"], levelId);
+            if (level == null)
+            {
+                throw new BackendError("UnknownPvseLevelException", "no brigand island level " + levelId);
+            }
+            Spend(user, (string)level["entryFee"]["resource"], (int)level["entryFee"]["amount"]);
+            JsonNode medals = user["world"]["pvseBattleMode"] == null ? null : user["world"]["pvseBattleMode"]["levels"];
+            user["world"]["pvseBattleMode"] = new JsonObject
+            {
+                ["accessState"] = "ASSAULT",
+                ["currentLevelId"] = levelId,
+                ["currentLevelBattleCount"] = 0,
+                ["stateChangeTimestamp"] = now + (int)level["assaultDuration"],
+                ["levels"] = medals == null ? new JsonObject() : medals.DeepClone()
+            };
+            var battles = new JsonArray();
+            foreach (JsonNode battle in (JsonArray)level["battles"])
+            {
+                battles.Add(new JsonObject { ["id"] = (string)battle["id"], ["regiments"] = new JsonArray() });
+            }
+            user["transientState"]["pvseMetaData"] = new JsonObject { ["levels"] = new JsonObject { [levelId] = new JsonObject { ["battles"] = battles } } };
+            string shireId = null;
+            foreach (JsonNode poi in (JsonArray)Config()["poi"])
+            {
+                if (((string)poi["type"]).ToLower() == "pvse")
+                {
+                    shireId = (string)poi["shire_id"];
+                }
+            }
+            JsonNode first = level["battles"][0];
+            var shire = new JsonObject
+            {
+                ["id"] = shireId,
+                ["reachable"] = true,
+                ["mission"] = new JsonObject { ["id"] = (string)first["id"], ["type"] = "PVSE", ["mapId"] = (string)first["mapId"], ["spawnPointSetId"] = (string)first["spawnPointSetId"], ["environmentItems"] = new JsonArray(), ["army"] = new JsonArray() }
+            };
+            var shires = (JsonArray)user["world"]["shires"];
+            shires.Remove(Find(shires, shireId));
+            shires.Add(shire);
+            return new JsonObject
+            {
+                ["resources"] = user["resources"].DeepClone(),
+                ["world"] = new JsonObject { ["pvseBattleMode"] = user["world"]["pvseBattleMode"].DeepClone(), ["shires"] = new JsonArray(shire.DeepClone()) },
+                ["transientState"] = new JsonObject { ["pvseMetaData"] = user["transientState"]["pvseMetaData"].DeepClone() }
             }.ToJsonString();
         }
 

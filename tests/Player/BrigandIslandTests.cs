@@ -3,24 +3,32 @@ using Xunit;
 namespace Tests.Player
 {
     // Job 12 from the start: the brigand island's name plate on the world map opens the island, open for assaults: its
-    // level with the entry fee and duration, and the medals still to win on it.
+    // level with the entry fee and duration, and the medals still to win on it; mounting an assault pays the fee and
+    // puts the island under assault for the level's duration, its battle's briefing shown (the battle itself not started).
     public class BrigandIslandTests
     {
         const string Open = "UIRoot2D(Clone)/RootPanel/BrigandIsland_Panel(Clone)/SubPage/OpenStateWidget(Clone)/";
 
         [Fact]
-        public void OpensTheIslandWithItsLevelAndMedals()
+        public void OpensTheIslandAndMountsAnAssault()
         {
             string screen = PlayerRun.Play("frames 300",
-                "click UIRoot2D(Clone)/RootPanel/WorldMapElements/NamePlateIndicatorWidget_3",
-                "click " + Open + "Open/InfoButton");
+                "click UIRoot2D(Clone)/RootPanel/WorldMapElements/NamePlateIndicatorWidget_3/Button",
+                "click " + Open + "Open/InfoButton", "click " + Open + "Open/MountButton");
+            int mounted = screen.IndexOf("NavigationRoot_Panel(Clone)/Resource2/Value \"450\"");
+            Assert.True(mounted > 0);
+            string assault = screen.Substring(mounted);
 
             Assert.Contains("NamePlateIndicatorWidget_3/Brigand/Label \"POI_poi_brigand_island_title\"", screen);
             Assert.Contains(Open + "Levels/LevelWidget_44/Index \"1\"", screen);
             Assert.Contains(Open + "Open/Duration \"BrigandIsland_Assault_Duration 01:00:00\"", screen);
             Assert.Contains(Open + "Open/MountButton/Price \"50\"", screen);
             Assert.Contains(Open + "Open/Info/Bronze/Text \"BrigandIsland_Open_Bronze_Incompleted\"", screen);
-            Assert.Contains(Open + "Open/Info/Gold/Text \"BrigandIsland_Open_Gold_Incompleted\"", screen);
+            Assert.Contains(Open + "Open/Info/Gold/Text \"BrigandIsland_Open_Gold_Incompleted\"", screen.Substring(0, mounted));
+            Assert.DoesNotContain(Open, assault);
+            Assert.Contains("NamePlateIndicatorWidget_3/Brigand/Timer \"01:00:0", screen);
+            Assert.Contains("AssaultStateWidget(Clone)/Preview/BossMissionWidget(Clone)/Title \"BrigandIsland_Assault_BattleTitle\"", assault);
+            Assert.Contains("AssaultStateWidget(Clone)/TimeRemaining/Timer \"01:00:0", assault);
         }
     }
 }

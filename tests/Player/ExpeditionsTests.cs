@@ -13,7 +13,7 @@ namespace Tests.Player
         public void StartsAnExpeditionWithARegiment()
         {
             string screen = PlayerRun.Play("frames 300",
-                "click UIRoot2D(Clone)/RootPanel/WorldMapElements/NamePlateIndicatorWidget_2",
+                "click UIRoot2D(Clone)/RootPanel/WorldMapElements/NamePlateIndicatorWidget_2/Button",
                 "click " + Panel + "Slots/Slot_slot_1",
                 "click UIRoot2D(Clone)/RootPanel/PickRegiment_PopupWidget_53/Portraits/RegimentPortrait_54",
                 "click " + Panel + "ConfirmButton", "frames 60", "show");
