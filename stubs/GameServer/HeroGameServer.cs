@@ -284,6 +284,8 @@ namespace GameServer
                     return user.ToJsonString();
                 case "mount_pvse_assault":
                     return MountPvseAssault(user, Text(payload, "levelId"), now);
+                case "collect_leaderboard_rewards":
+                    return CollectLeaderboardRewards(user, Text(payload, "uuid"));
                 case "request_ranking":
                     return Ranking(userId, Text(payload, "category"));
                 case "unlock_province":
@@ -371,6 +373,31 @@ namespace GameServer
             {
                 ["ranking"] = new JsonObject { ["you"] = you, ["top"] = top },
                 ["playerDetails"] = _users[userId]["player"].DeepClone()
+            }.ToJsonString();
+        }
+
+        // A season's rewards are the pending action's, as the backend left it when the season ended (with the player's
+        // season states before and after): collecting them claims the action and adds the resources it gives.
+        private string CollectLeaderboardRewards(JsonObject user, string uuid)
+        {
+            JsonNode action = Find(user["pendingActions"], uuid, "uuid");
+            if (action == null)
+            {
+                throw new BackendError("UnknownPendingActionException", "no pending action " + uuid);
+            }
+            JsonNode details = action["details"];
+            foreach (JsonNode reward in (JsonArray)details["rewards"] ?? new JsonArray())
+            {
+                user["resources"][(string)reward["name"]]["stock"] = (int)user["resources"][(string)reward["name"]]["stock"] + (int)reward["amount"];
+            }
+            action["state"] = "Claimed";
+            return new JsonObject
+            {
+                ["state"] = "claimed",
+                ["rewards"] = details["rewards"] == null ? null : new JsonObject { ["rewards"] = details["rewards"].DeepClone() },
+                ["currentSeasonState"] = details["currentSeasonState"]?.DeepClone(),
+                ["previousSeasonState"] = details["previousSeasonState"]?.DeepClone(),
+                ["stateDiff"] = new JsonObject { ["resources"] = user["resources"].DeepClone(), ["pendingActions"] = new JsonArray(action.DeepClone()) }
             }.ToJsonString();
         }
 
@@ -646,11 +673,11 @@ namespace GameServer
             return _config;
         }
 
-        private static JsonNode Find(JsonNode array, string id)
+        private static JsonNode Find(JsonNode array, string id, string key = "id")
         {
             foreach (JsonNode entry in (JsonArray)array)
             {
-                if ((string)entry["id"] == id)
+                if ((string)entry[key] == id)
                 {
                     return entry;
                 }

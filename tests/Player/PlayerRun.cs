@@ -12,12 +12,18 @@ namespace Tests.Player
     {
         public static string Play(params string[] input)
         {
+            return PlayOn(null, input);
+        }
+
+        // The same against a stand-in that serves the configuration and new player of the given folder (its Data/ files).
+        public static string PlayOn(string serverData, params string[] input)
+        {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             string data = Path.Combine(Path.GetTempPath(), "hero-player-" + Guid.NewGuid().ToString("N"));
-            using (var server = new GameServer.HeroGameServer(port))
+            using (var server = new GameServer.HeroGameServer(port, serverData))
             {
                 server.Start();
                 var start = new ProcessStartInfo("dotnet", "exec \"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"")

@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+using System.Text.Json.Nodes;
+using Xunit;
+
+namespace Tests.Player
+{
+    // Job 9 from the start, for a player whose last season ended with a bracket change and rewards still to collect,
+    // while a new season runs: entering the world map collects them and shows the bracket change; the new season's popup,
+    // queued behind it, shows when the world map is entered again (closing a popup returns to the world map state
+    // without entering it anew, so the popup queue goes on only then).
+    public class LeaderboardSeasonTests
+    {
+        const string NavigationBar = "UIRoot2D(Clone)/RootPanel/NavigationRoot_Panel(Clone)/";
+
+        [Fact]
+        public void ShowsTheBracketChangeThenTheNewSeason()
+        {
+            string data = Path.Combine(Path.GetTempPath(), "hero-server-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(data);
+            foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "GameServerData")))
+                File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
+            var config = JsonNode.Parse(File.ReadAllText(Path.Combine(data, "config.json")));
+            config["leaderboard"]["seasons"]["global"] = JsonNode.Parse("[ { \"id\": \"seas0001\", \"start\": 1000, \"end\": 2000 }, { \"id\": \"seas0002\", \"start\": 3000, \"end\": 2000000000 } ]");
+            File.WriteAllText(Path.Combine(data, "config.json"), config.ToJsonString());
+            var user = JsonNode.Parse(File.ReadAllText(Path.Combine(data, "user.json")));
+            user["leaderboard"] = JsonNode.Parse("{ \"global\": { \"seasons\": { \"seas0001\": { \"points\": { \"stock\": 120 }, \"bracket\": { \"reached\": 2, \"rewarded\": 1 } } } } }");
+            user["pendingActions"] = JsonNode.Parse("[ { \"uuid\": \"seas0001_global\", \"actionType\": \"leaderboardSeasonReward\", \"state\": \"Open\", \"details\": { \"leaderboardId\": \"global\", \"seasonId\": \"seas0001\", "
+                + "\"previousSeasonState\": { \"bracket\": 1 }, \"currentSeasonState\": { \"bracket\": 2 } } } ]");
+            File.WriteAllText(Path.Combine(data, "user.json"), user.ToJsonString());
+
+            string screen = PlayerRun.PlayOn(data, "frames 300", "show", "click UIRoot2D(Clone)/RootPanel/SeasonInformationPopupWidget(Clone)/CloseButton",
+                "click " + NavigationBar + "LeaderboardButton", "click " + NavigationBar + "WorldMapButton", "frames 60", "show");
+            Directory.Delete(data, true);
+
+            int closed = screen.IndexOf("SeasonInformationPopupWidget(Clone)/Headline \"LeaderboardPopup_SeasonStart_Title\"");
+            Assert.True(closed > 0);
+            Assert.Contains("SeasonInformationPopupWidget(Clone)/Headline \"Bracket_Changed_Popup_Headline\"", screen.Substring(0, closed));
+            Assert.Contains("SeasonInformationPopupWidget(Clone)/Title \"Season_0002\"", screen.Substring(closed));
+        }
+    }
+}
