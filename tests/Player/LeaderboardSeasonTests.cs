@@ -5,16 +5,41 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 9 from the start, for a player whose last season ended with a bracket change and rewards still to collect,
-    // while a new season runs: entering the world map collects them and shows the bracket change; the new season's popup,
-    // queued behind it, shows when the world map is entered again (closing a popup returns to the world map state
-    // without entering it anew, so the popup queue goes on only then).
+    // Job 9 from the start, for a player whose last season ended with its outcome still to collect, while a new season
+    // runs: entering the world map collects it and shows it (the bracket change, or the season's rewards). The new
+    // season's popup, queued behind, shows when the world map is entered again (closing a popup returns to the world map
+    // state without entering it anew, so the popup queue goes on only then).
     public class LeaderboardSeasonTests
     {
         const string NavigationBar = "UIRoot2D(Clone)/RootPanel/NavigationRoot_Panel(Clone)/";
 
         [Fact]
         public void ShowsTheBracketChangeThenTheNewSeason()
+        {
+            string screen = PlayAfterSeason("\"previousSeasonState\": { \"bracket\": 1 }, \"currentSeasonState\": { \"bracket\": 2 }",
+                "frames 300", "show", "click UIRoot2D(Clone)/RootPanel/SeasonInformationPopupWidget(Clone)/CloseButton",
+                "click " + NavigationBar + "LeaderboardButton", "click " + NavigationBar + "WorldMapButton", "frames 60", "show");
+
+            int closed = screen.IndexOf("SeasonInformationPopupWidget(Clone)/Headline \"LeaderboardPopup_SeasonStart_Title\"");
+            Assert.True(closed > 0);
+            Assert.Contains("SeasonInformationPopupWidget(Clone)/Headline \"Bracket_Changed_Popup_Headline\"", screen.Substring(0, closed));
+            Assert.Contains("SeasonInformationPopupWidget(Clone)/Title \"Season_0002\"", screen.Substring(closed));
+        }
+
+        [Fact]
+        public void CollectsTheSeasonsRewards()
+        {
+            string screen = PlayAfterSeason("\"rewards\": [ { \"name\": \"gold\", \"type\": \"resource\", \"category\": \"\", \"amount\": 100 } ], \"currentSeasonState\": { \"bracket\": 2, \"tier\": 1, \"rank\": 1 }",
+                "frames 300", "show");
+
+            Assert.Contains("SeasonRewardPopupWidget(Clone)/Title \"LeaderboardPopup_SeasonEnd_Title\"", screen);
+            Assert.Contains("SeasonRewardPopupWidget(Clone)/Season \"Season_0001\"", screen);
+            Assert.Contains("SeasonRewardPopupWidget(Clone)/Description \"LeaderboardPopup_SeasonEnd_Desc\"", screen);
+        }
+
+        // The start against a stand-in whose new player had points in the ended season 1 and a pending action for its
+        // outcome (the given details), while season 2 runs.
+        static string PlayAfterSeason(string outcome, params string[] input)
         {
             string data = Path.Combine(Path.GetTempPath(), "hero-server-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(data);
@@ -25,18 +50,17 @@ namespace Tests.Player
             File.WriteAllText(Path.Combine(data, "config.json"), config.ToJsonString());
             var user = JsonNode.Parse(File.ReadAllText(Path.Combine(data, "user.json")));
             user["leaderboard"] = JsonNode.Parse("{ \"global\": { \"seasons\": { \"seas0001\": { \"points\": { \"stock\": 120 }, \"bracket\": { \"reached\": 2, \"rewarded\": 1 } } } } }");
-            user["pendingActions"] = JsonNode.Parse("[ { \"uuid\": \"seas0001_global\", \"actionType\": \"leaderboardSeasonReward\", \"state\": \"Open\", \"details\": { \"leaderboardId\": \"global\", \"seasonId\": \"seas0001\", "
-                + "\"previousSeasonState\": { \"bracket\": 1 }, \"currentSeasonState\": { \"bracket\": 2 } } } ]");
+            user["pendingActions"] = JsonNode.Parse("[ { \"uuid\": \"seas0001_global\", \"actionType\": \"leaderboardSeasonReward\", \"state\": \"Open\", "
+                + "\"details\": { \"leaderboardId\": \"global\", \"seasonId\": \"seas0001\", " + outcome + " } } ]");
             File.WriteAllText(Path.Combine(data, "user.json"), user.ToJsonString());
-
-            string screen = PlayerRun.PlayOn(data, "frames 300", "show", "click UIRoot2D(Clone)/RootPanel/SeasonInformationPopupWidget(Clone)/CloseButton",
-                "click " + NavigationBar + "LeaderboardButton", "click " + NavigationBar + "WorldMapButton", "frames 60", "show");
-            Directory.Delete(data, true);
-
-            int closed = screen.IndexOf("SeasonInformationPopupWidget(Clone)/Headline \"LeaderboardPopup_SeasonStart_Title\"");
-            Assert.True(closed > 0);
-            Assert.Contains("SeasonInformationPopupWidget(Clone)/Headline \"Bracket_Changed_Popup_Headline\"", screen.Substring(0, closed));
-            Assert.Contains("SeasonInformationPopupWidget(Clone)/Title \"Season_0002\"", screen.Substring(closed));
+            try
+            {
+                return PlayerRun.PlayOn(data, input);
+            }
+            finally
+            {
+                Directory.Delete(data, true);
+            }
         }
     }
 }
