@@ -286,6 +286,8 @@ namespace GameServer
                     return MountPvseAssault(user, Text(payload, "levelId"), now);
                 case "collect_leaderboard_rewards":
                     return CollectLeaderboardRewards(user, Text(payload, "uuid"));
+                case "request_leaderboard":
+                    return Leaderboard(Text(payload, "leaderboardId"), now);
                 case "request_ranking":
                     return Ranking(userId, Text(payload, "category"));
                 case "unlock_province":
@@ -374,6 +376,31 @@ namespace GameServer
                 ["ranking"] = new JsonObject { ["you"] = you, ["top"] = top },
                 ["playerDetails"] = _users[userId]["player"].DeepClone()
             }.ToJsonString();
+        }
+
+        // The current season's rankings of a leaderboard: the players with points in it, by points.
+        private string Leaderboard(string leaderboardId, int now)
+        {
+            JsonNode leaderboard = Find(Config()["leaderboard"]["leaderboards"], leaderboardId);
+            string season = null;
+            foreach (JsonNode config in (JsonArray)Config()["leaderboard"]["seasons"][(string)leaderboard["seasonGroup"]])
+            {
+                if ((int)config["start"] <= now)
+                {
+                    season = (string)config["id"];
+                }
+            }
+            var rankings = new List<JsonObject>();
+            foreach (var entry in _users)
+            {
+                JsonNode state = entry.Value["leaderboard"]?[leaderboardId]?["seasons"]?[season];
+                if (state != null)
+                {
+                    rankings.Add(new JsonObject { ["userId"] = entry.Key, ["points"] = (int)state["points"]["stock"], ["playerName"] = (string)entry.Value["player"]["name"] });
+                }
+            }
+            rankings.Sort((a, b) => (int)b["points"] - (int)a["points"]);
+            return new JsonObject { ["rankings"] = new JsonArray(rankings.ToArray()), ["bracketRewardPreview"] = new JsonObject() }.ToJsonString();
         }
 
         // A season's rewards are the pending action's, as the backend left it when the season ended (with the player's

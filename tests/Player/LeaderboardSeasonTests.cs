@@ -8,7 +8,8 @@ namespace Tests.Player
     // Job 9 from the start, for a player whose last season ended with its outcome still to collect, while a new season
     // runs: entering the world map collects it and shows it (the bracket change, or the season's rewards). The new
     // season's popup, queued behind, shows when the world map is entered again (closing a popup returns to the world map
-    // state without entering it anew, so the popup queue goes on only then).
+    // state without entering it anew, so the popup queue goes on only then). The leaderboard's season tab meanwhile shows
+    // the running season, which has no points of the player yet.
     public class LeaderboardSeasonTests
     {
         const string NavigationBar = "UIRoot2D(Clone)/RootPanel/NavigationRoot_Panel(Clone)/";
@@ -24,6 +25,7 @@ namespace Tests.Player
             Assert.True(closed > 0);
             Assert.Contains("SeasonInformationPopupWidget(Clone)/Headline \"Bracket_Changed_Popup_Headline\"", screen.Substring(0, closed));
             Assert.Contains("SeasonInformationPopupWidget(Clone)/Title \"Season_0002\"", screen.Substring(closed));
+            Assert.Contains("Leaderboard_Panel(Clone)/Warlords/SeasonEmpty \"", screen.Substring(0, closed));
         }
 
         [Fact]
