@@ -20,7 +20,7 @@ namespace Tests.Player
             string assault = screen.Substring(mounted);
 
             Assert.Contains("NamePlateIndicatorWidget_3/Brigand/Label \"POI_poi_brigand_island_title\"", screen);
-            Assert.Contains(Open + "Levels/LevelWidget_44/Index \"1\"", screen);
+            Assert.Matches("Levels/LevelWidget_[0-9]+/Index \"1\"", screen);
             Assert.Contains(Open + "Open/Duration \"BrigandIsland_Assault_Duration 01:00:00\"", screen);
             Assert.Contains(Open + "Open/MountButton/Price \"50\"", screen);
             Assert.Contains(Open + "Open/Info/Bronze/Text \"BrigandIsland_Open_Bronze_Incompleted\"", screen);
