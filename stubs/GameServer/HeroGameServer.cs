@@ -311,6 +311,14 @@ namespace GameServer
                     return UnlockExpeditionRegimentSlot(user, Text(payload, "regimentSlotId"));
                 case "state":
                     return user.ToJsonString();
+                case "mount_pvse_assault":
+                    return MountPvseAssault(user, Text(payload, "levelId"), now);
+                case "collect_leaderboard_rewards":
+                    return CollectLeaderboardRewards(user, Text(payload, "uuid"));
+                case "request_leaderboard":
+                    return Leaderboard(Text(payload, "leaderboardId"), now);
+                case "request_ranking":
+                    return Ranking(userId, Text(payload, "category"));
                 case "unlock_province":
                     return UnlockProvince(user, Text(payload, "provinceId"), now);
                 case "finish_province_unlock":
@@ -375,6 +383,137 @@ namespace GameServer
             {
                 ["queues"] = user["queues"].DeepClone(),
                 ["expeditionData"] = data.DeepClone()
+            }.ToJsonString();
+        }
+
+        // The players the stand-in holds, by points: trophies ("global") are the player's PvP points; the stand-in
+        // keeps no medals, army scores or skulls, so those categories rank everybody at 0.
+        private string Ranking(string userId, string category)
+        {
+            var ranked = new List<JsonObject>();
+            foreach (var entry in _users)
+            {
+                JsonNode player = entry.Value["player"];
+                int points = category == "global" ? (int)player["pvpp"] : 0;
+                ranked.Add(new JsonObject { ["userId"] = entry.Key, ["name"] = (string)player["name"], ["points"] = points, ["details"] = new JsonObject() });
+            }
+            ranked.Sort((a, b) => (int)b["points"] - (int)a["points"]);
+            JsonObject you = null;
+            var top = new JsonArray();
+            for (int i = 0; i < ranked.Count; i++)
+            {
+                ranked[i]["rank"] = i + 1;
+                if ((string)ranked[i]["userId"] == userId)
+                {
+                    you = (JsonObject)ranked[i].DeepClone();
+                }
+                top.Add(ranked[i]);
+            }
+            return new JsonObject
+            {
+                ["ranking"] = new JsonObject { ["you"] = you, ["top"] = top },
+                ["playerDetails"] = _users[userId]["player"].DeepClone()
+            }.ToJsonString();
+        }
+
+        // The current season's rankings of a leaderboard: the players with points in it, by points.
+        private string Leaderboard(string leaderboardId, int now)
+        {
+            JsonNode leaderboard = Find(Config()["leaderboard"]["leaderboards"], leaderboardId);
+            string season = null;
+            foreach (JsonNode config in (JsonArray)Config()["leaderboard"]["seasons"][(string)leaderboard["seasonGroup"]])
+            {
+                if ((int)config["start"] <= now)
+                {
+                    season = (string)config["id"];
+                }
+            }
+            var rankings = new List<JsonObject>();
+            foreach (var entry in _users)
+            {
+                JsonNode state = entry.Value["leaderboard"]?[leaderboardId]?["seasons"]?[season];
+                if (state != null)
+                {
+                    rankings.Add(new JsonObject { ["userId"] = entry.Key, ["points"] = (int)state["points"]["stock"], ["playerName"] = (string)entry.Value["player"]["name"] });
+                }
+            }
+            rankings.Sort((a, b) => (int)b["points"] - (int)a["points"]);
+            return new JsonObject { ["rankings"] = new JsonArray(rankings.ToArray()), ["bracketRewardPreview"] = new JsonObject() }.ToJsonString();
+        }
+
+        // A season's rewards are the pending action's, as the backend left it when the season ended (with the player's
+        // season states before and after): collecting them claims the action and adds the resources it gives.
+        private string CollectLeaderboardRewards(JsonObject user, string uuid)
+        {
+            JsonNode action = Find(user["pendingActions"], uuid, "uuid");
+            if (action == null)
+            {
+                throw new BackendError("UnknownPendingActionException", "no pending action " + uuid);
+            }
+            JsonNode details = action["details"];
+            foreach (JsonNode reward in (JsonArray)details["rewards"] ?? new JsonArray())
+            {
+                user["resources"][(string)reward["name"]]["stock"] = (int)user["resources"][(string)reward["name"]]["stock"] + (int)reward["amount"];
+            }
+            action["state"] = "Claimed";
+            return new JsonObject
+            {
+                ["state"] = "claimed",
+                ["rewards"] = details["rewards"] == null ? null : new JsonObject { ["rewards"] = details["rewards"].DeepClone() },
+                ["currentSeasonState"] = details["currentSeasonState"]?.DeepClone(),
+                ["previousSeasonState"] = details["previousSeasonState"]?.DeepClone(),
+                ["stateDiff"] = new JsonObject { ["resources"] = user["resources"].DeepClone(), ["pendingActions"] = new JsonArray(action.DeepClone()) }
+            }.ToJsonString();
+        }
+
+        // An assault on a brigand island level costs its entry fee and lasts its duration; its battles (the config's)
+        // are previewed in the transient state, and the first one is the island's shire's mission.
+        private string MountPvseAssault(JsonObject user, string levelId, int now)
+        {
+            JsonNode level = Find(Config()["pvseBattleMode"]["levels"], levelId);
+            if (level == null)
+            {
+                throw new BackendError("UnknownPvseLevelException", "no brigand island level " + levelId);
+            }
+            Spend(user, (string)level["entryFee"]["resource"], (int)level["entryFee"]["amount"]);
+            JsonNode medals = user["world"]["pvseBattleMode"] == null ? null : user["world"]["pvseBattleMode"]["levels"];
+            user["world"]["pvseBattleMode"] = new JsonObject
+            {
+                ["accessState"] = "ASSAULT",
+                ["currentLevelId"] = levelId,
+                ["currentLevelBattleCount"] = 0,
+                ["stateChangeTimestamp"] = now + (int)level["assaultDuration"],
+                ["levels"] = medals == null ? new JsonObject() : medals.DeepClone()
+            };
+            var battles = new JsonArray();
+            foreach (JsonNode battle in (JsonArray)level["battles"])
+            {
+                battles.Add(new JsonObject { ["id"] = (string)battle["id"], ["regiments"] = new JsonArray() });
+            }
+            user["transientState"]["pvseMetaData"] = new JsonObject { ["levels"] = new JsonObject { [levelId] = new JsonObject { ["battles"] = battles } } };
+            string shireId = null;
+            foreach (JsonNode poi in (JsonArray)Config()["poi"])
+            {
+                if (((string)poi["type"]).ToLower() == "pvse")
+                {
+                    shireId = (string)poi["shire_id"];
+                }
+            }
+            JsonNode first = level["battles"][0];
+            var shire = new JsonObject
+            {
+                ["id"] = shireId,
+                ["reachable"] = true,
+                ["mission"] = new JsonObject { ["id"] = (string)first["id"], ["type"] = "PVSE", ["mapId"] = (string)first["mapId"], ["spawnPointSetId"] = (string)first["spawnPointSetId"], ["environmentItems"] = new JsonArray(), ["army"] = new JsonArray() }
+            };
+            var shires = (JsonArray)user["world"]["shires"];
+            shires.Remove(Find(shires, shireId));
+            shires.Add(shire);
+            return new JsonObject
+            {
+                ["resources"] = user["resources"].DeepClone(),
+                ["world"] = new JsonObject { ["pvseBattleMode"] = user["world"]["pvseBattleMode"].DeepClone(), ["shires"] = new JsonArray(shire.DeepClone()) },
+                ["transientState"] = new JsonObject { ["pvseMetaData"] = user["transientState"]["pvseMetaData"].DeepClone() }
             }.ToJsonString();
         }
 

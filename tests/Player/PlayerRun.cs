@@ -12,7 +12,13 @@ namespace Tests.Player
     {
         public static string Play(params string[] input)
         {
-            using (var server = new GameServer.HeroGameServer(FreePort()))
+            return PlayOn(null, input);
+        }
+
+        // The same against a stand-in that serves the configuration and new player of the given folder (its Data/ files).
+        public static string PlayOn(string serverData, params string[] input)
+        {
+            using (var server = new GameServer.HeroGameServer(FreePort(), serverData))
             {
                 server.Start();
                 return Run(server.BaseUrl, input);
