@@ -13,20 +13,21 @@ namespace Tests.Player
         public void OpensTheIslandAndMountsAnAssault()
         {
             string screen = PlayerRun.Play("frames 300",
-                "click UIRoot2D(Clone)/RootPanel/WorldMapElements/NamePlateIndicatorWidget_3/Button",
-                "click " + Open + "Open/InfoButton", "click " + Open + "Open/MountButton");
+                "click UIRoot2D(Clone)/RootPanel/WorldMapElements/NamePlateIndicatorWidget_4/Button",
+                "click " + Open + "Open/InfoButton", "click " + Open + "Open/MountButton",
+                "click UIRoot2D(Clone)/RootPanel/BrigandIsland_Panel(Clone)/CloseButton");
             int mounted = screen.IndexOf("NavigationRoot_Panel(Clone)/Resource2/Value \"450\"");
             Assert.True(mounted > 0);
             string assault = screen.Substring(mounted);
 
-            Assert.Contains("NamePlateIndicatorWidget_3/Brigand/Label \"POI_poi_brigand_island_title\"", screen);
+            Assert.Contains("NamePlateIndicatorWidget_4/Brigand/Label \"POI_poi_brigand_island_title\"", screen);
             Assert.Matches("Levels/LevelWidget_[0-9]+/Index \"1\"", screen);
             Assert.Contains(Open + "Open/Duration \"BrigandIsland_Assault_Duration 01:00:00\"", screen);
             Assert.Contains(Open + "Open/MountButton/Price \"50\"", screen);
             Assert.Contains(Open + "Open/Info/Bronze/Text \"BrigandIsland_Open_Bronze_Incompleted\"", screen);
             Assert.Contains(Open + "Open/Info/Gold/Text \"BrigandIsland_Open_Gold_Incompleted\"", screen.Substring(0, mounted));
             Assert.DoesNotContain(Open, assault);
-            Assert.Contains("NamePlateIndicatorWidget_3/Brigand/Timer \"01:00:0", screen);
+            Assert.Matches("NamePlateIndicatorWidget_4/Brigand/Timer \"(01:00:0|00:59:5)", assault);
             Assert.Contains("AssaultStateWidget(Clone)/Preview/BossMissionWidget(Clone)/Title \"BrigandIsland_Assault_BattleTitle\"", assault);
             Assert.Contains("AssaultStateWidget(Clone)/TimeRemaining/Timer \"01:00:0", assault);
         }

@@ -14,23 +14,23 @@ namespace Tests.Player
             string screen = PlayerRun.Play(
                 "frames 300",
                 "click " + Root + "NavigationRoot_Panel(Clone)/DrillSgtButton",
-                "click " + Root + "DrillSgt_Panel(Clone)/UpgradeCardSets/TrainingCard_Set_Widget_46/Expanded/Items/TrainingCardItem_0/TrainingCardPortrait_48",
-                "click " + Root + "TrainingCard_Popup_Widget_49/ButtonWidget/UpgradeButton",
-                "click " + Root + "DrillSgt_Panel(Clone)/UpgradeCardSets/TrainingCard_Set_Widget_46/Expanded/FinishButton",
-                "click " + Root + "TrainingCard_Set_Rewards_Screen_52/AcceptButton");
+                "click " + Root + "DrillSgt_Panel(Clone)/UpgradeCardSets/TrainingCard_Set_Widget_*/Expanded/Items/TrainingCardItem_0/TrainingCardPortrait_*",
+                "click " + Root + "TrainingCard_Popup_Widget_*/ButtonWidget/UpgradeButton",
+                "click " + Root + "DrillSgt_Panel(Clone)/UpgradeCardSets/TrainingCard_Set_Widget_*/Expanded/FinishButton",
+                "click " + Root + "TrainingCard_Set_Rewards_Screen_*/AcceptButton");
 
-            Assert.Contains("UpgradeCardSets/TrainingCard_Set_Widget_46/Name \"set_1_title\"", screen);
-            Assert.Contains("Hitpoints/StatWidget_9/Value \"[3F3934]120[-]\"", screen);
-            Assert.Contains("TrainingCard_Popup_Widget_49/Title \"upgrade_1_title\"", screen);
-            Assert.Contains("TrainingCard_Popup_Widget_49/RegimentStats/Value \"+10\"", screen);
-            Assert.Contains("TrainingCard_Popup_Widget_49/ButtonWidget/UpgradeButton/Cost \"50\"", screen);
-            string last = screen.Substring(screen.LastIndexOf("TrainingCard_Popup_Widget_49/CloseButton"));
-            Assert.Contains("Hitpoints/StatWidget_9/Value \"[3F3934]130[-]\"", last);
+            Assert.Matches("UpgradeCardSets/TrainingCard_Set_Widget_\\d+/Name \"set_1_title\"", screen);
+            Assert.Matches("Hitpoints/StatWidget_\\d+/Value \"\\[3F3934\\]120\\[-\\]\"", screen);
+            Assert.Matches("TrainingCard_Popup_Widget_\\d+/Title \"upgrade_1_title\"", screen);
+            Assert.Matches("TrainingCard_Popup_Widget_\\d+/RegimentStats/Value \"\\+10\"", screen);
+            Assert.Matches("TrainingCard_Popup_Widget_\\d+/ButtonWidget/UpgradeButton/Cost \"50\"", screen);
+            string last = screen.Substring(screen.LastIndexOf("/ButtonWidget/UpgradeButton/Cost"));
+            Assert.Matches("Hitpoints/StatWidget_\\d+/Value \"\\[3F3934\\]130\\[-\\]\"", last);
             Assert.Contains("NavigationRoot_Panel(Clone)/Resource2/Value \"450\"", last);
-            Assert.Contains("TrainingCard_Set_Widget_46/Expanded/FinishButton [click]", last);
-            Assert.Contains("TrainingCard_Set_Rewards_Screen_52/SetName \"set_1_title\"", last);
-            string bonus = screen.Substring(screen.LastIndexOf("TrainingCard_Set_Rewards_Screen_52/AcceptButton"));
-            Assert.Contains("DefenseRating/StatWidget_11/Value \"[3F3934]6[-]\"", bonus);
+            Assert.Matches("TrainingCard_Set_Widget_\\d+/Expanded/FinishButton \\[click\\]", last);
+            Assert.Matches("TrainingCard_Set_Rewards_Screen_\\d+/SetName \"set_1_title\"", last);
+            string bonus = screen.Substring(screen.LastIndexOf("/SetName \"set_1_title\""));
+            Assert.Matches("DefenseRating/StatWidget_\\d+/Value \"\\[3F3934\\]6\\[-\\]\"", bonus);
         }
     }
 }

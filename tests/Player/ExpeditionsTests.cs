@@ -13,9 +13,9 @@ namespace Tests.Player
         public void StartsAnExpeditionWithARegiment()
         {
             string screen = PlayerRun.Play("frames 300",
-                "click UIRoot2D(Clone)/RootPanel/WorldMapElements/NamePlateIndicatorWidget_2/Button",
+                "click UIRoot2D(Clone)/RootPanel/WorldMapElements/NamePlateIndicatorWidget_3/Button",
                 "click " + Panel + "Slots/Slot_slot_1",
-                "click UIRoot2D(Clone)/RootPanel/PickRegiment_PopupWidget_53/Portraits/RegimentPortrait_54",
+                "click UIRoot2D(Clone)/RootPanel/PickRegiment_PopupWidget_*/Portraits/RegimentPortrait_*",
                 "click " + Panel + "ConfirmButton", "frames 60", "show");
 
             int started = screen.IndexOf(Panel + "Timer/TimeLeft");
@@ -24,7 +24,7 @@ namespace Tests.Player
             Assert.Contains(Panel + "ConfirmButton/Label \"Button_Start_Expedition\"", screen.Substring(0, started));
             Assert.Contains(Panel + "Slots/Slot_slot_1/Picked/RegimentPortrait_", screen.Substring(0, started));
             Assert.DoesNotContain(Panel + "ConfirmButton", screen.Substring(started));
-            Assert.Contains("NamePlateIndicatorWidget_2/Expedition/Timer \"00:59:", screen.Substring(started));
+            Assert.Contains("NamePlateIndicatorWidget_3/Expedition/Timer \"00:59:", screen.Substring(started));
             Assert.Contains("Projects_Panel(Clone)/Scroll/Grid/ProjectsListItem_", screen.Substring(started));
         }
     }

@@ -16,19 +16,19 @@ namespace Tests.Player
             string screen = PlayerRun.Play(
                 "frames 300",
                 "click " + Root + "NavigationRoot_Panel(Clone)/InventoryButton",
-                "click " + Inventory + "Table/ItemsCell_46/ItemSlotWidget_sword_1_Level_1",
+                "click " + Inventory + "Table/ItemsCell_*/ItemSlotWidget_sword_1_Level_1",
                 "click " + Inventory + "Tabs/Upgrades",
                 "click " + Root + "NavigationRoot_Panel(Clone)/BarracksButton",
-                "click " + Root + "RegimentGrid_Panel(Clone)/Grid/Regiment_Grid_Portrait_Widget_21/PortraitContainer/grid_GUA_1",
+                "click " + Root + "RegimentGrid_Panel(Clone)/Grid/Regiment_Grid_Portrait_Widget_*/PortraitContainer/grid_GUA_1",
                 "click " + Root + "Barracks_Panel(Clone)/Items/Weapon/ItemSlotWidget_Weapon",
                 "click " + Root + "Barracks_UnitItems_Panel(Clone)/ScrollView/ItemEquipWidget_sword_1_Level_1/EquipContainer/EquipButton",
                 "click " + Root + "NavigationRoot_Panel(Clone)/ForgeButton",
-                "click " + Forge + "ScrollView/RegimentWithItemsWidget_61/Items/Weapon/ItemSlotWidget_Weapon");
+                "click " + Forge + "ScrollView/RegimentWithItemsWidget_*/Items/Weapon/ItemSlotWidget_Weapon");
 
             Assert.Contains(Inventory + "Details/Name \"sword_1_title\"", screen);
             Assert.Contains(Inventory + "Details/Level \"Level 1\"", screen);
             Assert.Contains(Inventory + "Details/Stat/Value \"2\"", screen);
-            Assert.Contains(Inventory + "Table/UpgradesCell_52/TrainingCardPortrait_53/CountFrame/CountLabel \"x1\"", screen);
+            Assert.Matches("Table/UpgradesCell_\\d+/TrainingCardPortrait_\\d+/CountFrame/CountLabel \"x1\"", screen);
             Assert.Contains(Forge + "ItemSelected/Details/Name \"sword_1_title\"", screen);
             Assert.Contains(Forge + "ItemSelected/Details/CurrentStat/Value \"2\"", screen);
             Assert.Contains(Forge + "ItemSelected/Details/StatAfter/Value \"[3f3934]4[-]\"", screen);

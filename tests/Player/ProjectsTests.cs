@@ -11,10 +11,10 @@ namespace Tests.Player
         {
             string screen = PlayerRun.Play("frames 300",
                 "click UIRoot2D(Clone)/RootPanel/WorldMapElements/ProvinceExploration_1/Button", "frames 30",
-                "click UIRoot2D(Clone)/RootPanel/Exploration_PopupWidget_42/Explore", "frames 60", "show",
-                "click UIRoot2D(Clone)/RootPanel/Projects_Panel(Clone)/Scroll/Grid/ProjectsListItem_44", "frames 30", "show");
+                "click UIRoot2D(Clone)/RootPanel/Exploration_PopupWidget_*/Explore", "frames 60", "show",
+                "click UIRoot2D(Clone)/RootPanel/Projects_Panel(Clone)/Scroll/Grid/ProjectsListItem_*", "frames 30", "show");
 
-            Assert.Contains("Projects_Panel(Clone)/Scroll/Grid/ProjectsListItem_44/Time \"00:09:5", screen);
+            Assert.Matches("Projects_Panel\\(Clone\\)/Scroll/Grid/ProjectsListItem_\\d+/Time \"00:09:5", screen);
             Assert.Contains("NavigationRoot_Panel(Clone)/Resource2/Value \"400\"", screen);
             Assert.DoesNotContain("Exception", screen);
         }

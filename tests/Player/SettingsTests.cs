@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests.Player
@@ -17,19 +18,21 @@ namespace Tests.Player
 
             Assert.Contains("Settings_Panel(Clone)/MusicToggle/Off \"Off\"", screen);
             Assert.Contains("Settings_Panel(Clone)/SoundToggle/On \"On\"", screen);
-            Assert.Contains("RootPanel/Credits_44/CloseButton [click]", screen);
+            Assert.Matches("RootPanel/Credits_\\d+/CloseButton \\[click\\]", screen);
         }
 
         [Fact]
         public void SwitchingToGermanReloadsTheGameInGerman()
         {
-            string screen = PlayerRun.Play("frames 300", Navigation + "SettingsButton", Settings + "ButtonGrid/LanguageButtonWidget_43",
-                "click UIRoot2D(Clone)/RootPanel/ConfirmLanguagePopupWidget_44/ConfirmButton", "frames 300",
-                Navigation + "SettingsButton", Settings + "ButtonGrid/LanguageButtonWidget_42");
+            string settings = PlayerRun.Play("frames 300", Navigation + "SettingsButton");
+            string german = Regex.Match(settings, "ButtonGrid/(LanguageButtonWidget_\\d+)/Label \"Deutsch\"").Groups[1].Value;
+            string english = Regex.Match(settings, "ButtonGrid/(LanguageButtonWidget_\\d+)/Label \"English\"").Groups[1].Value;
+            string screen = PlayerRun.Play("frames 300", Navigation + "SettingsButton", Settings + "ButtonGrid/" + german,
+                "click UIRoot2D(Clone)/RootPanel/ConfirmLanguagePopupWidget_*/ConfirmButton", "frames 300",
+                Navigation + "SettingsButton", Settings + "ButtonGrid/" + english);
 
-            Assert.Contains("ButtonGrid/LanguageButtonWidget_43/Label \"Deutsch\"", screen);
-            Assert.Contains("ConfirmLanguagePopupWidget_44/Description \"Switch the game to German?\"", screen);
-            Assert.Contains("ConfirmLanguagePopupWidget_44/Description \"Das Spiel auf Englisch umstellen?\"", screen);
+            Assert.Matches("ConfirmLanguagePopupWidget_\\d+/Description \"Switch the game to German\\?\"", screen);
+            Assert.Matches("ConfirmLanguagePopupWidget_\\d+/Description \"Das Spiel auf Englisch umstellen\\?\"", screen);
         }
     }
 }

@@ -11,11 +11,11 @@ namespace Tests.Player
         {
             string screen = PlayerRun.Play("frames 300",
                 "click UIRoot2D(Clone)/RootPanel/NavigationRoot_Panel(Clone)/ShopButton", "show",
-                "click UIRoot2D(Clone)/RootPanel/Shop_Panel(Clone)/Grid/ShopWidget_42/BuyButton", "frames 30", "show");
+                "click UIRoot2D(Clone)/RootPanel/Shop_Panel(Clone)/Grid/ShopWidget_*/BuyButton", "frames 30", "show");
 
-            Assert.Contains("Shop_Panel(Clone)/Grid/ShopWidget_42/Name \"Handful of diamonds\"", screen);
-            Assert.Contains("PaymentFailedPopupWidget_44/Title \"Purchase failed\"", screen);
-            Assert.Contains("PaymentFailedPopupWidget_44/Description \"The store did not take the payment.\"", screen);
+            Assert.Matches("Shop_Panel\\(Clone\\)/Grid/ShopWidget_\\d+/Name \"Handful of diamonds\"", screen);
+            Assert.Matches("PaymentFailedPopupWidget_\\d+/Title \"Purchase failed\"", screen);
+            Assert.Matches("PaymentFailedPopupWidget_\\d+/Description \"The store did not take the payment\\.\"", screen);
             Assert.DoesNotContain("BadConnectionPopupWidget", screen);
             Assert.Contains("NavigationRoot_Panel(Clone)/Resource3/Value \"20\"", screen);
         }

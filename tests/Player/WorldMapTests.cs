@@ -16,22 +16,22 @@ namespace Tests.Player
                 "click UIRoot2D(Clone)/RootPanel/WorldMapElements/NamePlateIndicatorWidget_2/Button",
                 "click UIRoot2D(Clone)/RootPanel/POI_Info_Panel(Clone)/CloseButton",
                 "click UIRoot2D(Clone)/RootPanel/WorldMapElements/ProvinceExploration_1/Button",
-                "click UIRoot2D(Clone)/RootPanel/Exploration_PopupWidget_43/Explore",
-                "click UIRoot2D(Clone)/RootPanel/WorldMapElements/ProvinceExploration_44/Button",
-                "click UIRoot2D(Clone)/RootPanel/InstaFinish_PopupWidget_47/ConfirmCostButton",
+                "click UIRoot2D(Clone)/RootPanel/Exploration_PopupWidget_*/Explore",
+                "click UIRoot2D(Clone)/RootPanel/WorldMapElements/ProvinceExploration_*/Button",
+                "click UIRoot2D(Clone)/RootPanel/InstaFinish_PopupWidget_*/ConfirmCostButton",
                 "frames 60",
                 "click Map_Continent_01_01/shire_1_Mesh/shire_1_Collision");
 
             Assert.Contains("NamePlateIndicatorWidget_2/Neutral/Label \"POI_Harbor_title\"", screen);
             Assert.Contains("POI_Info_Panel(Clone)/Description \"POI_Harbor_description\"", screen);
-            Assert.Contains("Exploration_PopupWidget_43/Explore/Cost \"100\"", screen);
+            Assert.Matches("Exploration_PopupWidget_\\d+/Explore/Cost \"100\"", screen);
             Assert.Contains("NavigationRoot_Panel(Clone)/Resource2/Value \"400\"", screen);
-            Assert.Contains("ProvinceExploration_44/Button/Label \"WorldMap_ProvinceExploration_Continue_Button\"", screen);
-            Assert.Contains("InstaFinish_PopupWidget_47/ConfirmCostButton/Cost \"4\"", screen);
+            Assert.Matches("ProvinceExploration_\\d+/Button/Label \"WorldMap_ProvinceExploration_Continue_Button\"", screen);
+            Assert.Matches("InstaFinish_PopupWidget_\\d+/ConfirmCostButton/Cost \"4\"", screen);
             Assert.Contains("NavigationRoot_Panel(Clone)/Resource3/Value \"16\"", screen);
-            Assert.Contains("BattleBriefing_Multiple_Widget_48/Title \"WorldMap_Battle_Title_pve\"", screen);
-            Assert.Contains("BattleBriefing_Multiple_Widget_48/LiberationRewards/RewardWidget_53/ResourceSpriteHandler/Amount \"200\"", screen);
-            Assert.Contains("BattleBriefing_Multiple_Widget_48/StartBattleButton [click]", screen);
+            Assert.Matches("BattleBriefing_Multiple_Widget_\\d+/Title \"WorldMap_Battle_Title_pve\"", screen);
+            Assert.Matches("BattleBriefing_Multiple_Widget_\\d+/LiberationRewards/RewardWidget_\\d+/ResourceSpriteHandler/Amount \"200\"", screen);
+            Assert.Matches("BattleBriefing_Multiple_Widget_\\d+/StartBattleButton \\[click\\]", screen);
         }
     }
 }
