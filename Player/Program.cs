@@ -2,7 +2,7 @@
 // GameFlowManager and Server, as that scene would), keeps the game's files under a data folder, points the
 // client at the game server stand-in, runs frames, shows the screen as text and takes the user's input:
 //   show                 the screen as text
-//   click <path>         touch an object (its path as `show` prints it)
+//   click <path>         touch an object (its path as `show` prints it): a UI object is clicked, a 3d one tapped
 //   type <path> <text>   type into an input, then submit it
 //   frames [n]           run n frames (default 30, one second)
 //   quit
@@ -19,6 +19,9 @@ namespace Player
     {
         const int FramesAfterInput = 30;
 
+        // the screen as text, on the standard output as the start found it (the game may point the Console elsewhere)
+        static readonly TextWriter Screen = Console.Out;
+
         static int Main(string[] args)
         {
             Application.persistentDataPath = Path.GetFullPath(Environment.GetEnvironmentVariable("HERO_DATA_PATH") ?? "PlayerData");
@@ -28,7 +31,7 @@ namespace Player
             Scenes.Register();
             SceneManager.LoadScene(Scenes.Boot);
             RunFrames(FramesAfterInput);
-            Console.Write(ScreenText.Show());
+            Screen.Write(ScreenText.Show());
 
             string line;
             while ((line = Console.ReadLine()) != null)
@@ -43,7 +46,7 @@ namespace Player
                 }
                 catch (Exception e)
                 {
-                    Console.WriteLine("! " + e.Message);
+                    Screen.WriteLine("! " + e.Message);
                 }
             }
             PlayerLoop.Quit();
@@ -57,13 +60,17 @@ namespace Player
                 case "quit":
                     return false;
                 case "show":
-                    Console.Write(ScreenText.Show());
+                    Screen.Write(ScreenText.Show());
                     return true;
                 case "frames":
                     RunFrames(words.Length > 1 ? int.Parse(words[1]) : FramesAfterInput);
                     return true;
                 case "click":
-                    UICamera.Click(Find(words));
+                    var target = Find(words);
+                    if (InWorld(target))
+                        Tap(target);
+                    else
+                        UICamera.Click(target);
                     break;
                 case "type":
                     var input = Find(words).GetComponent<UIInput>();
@@ -71,11 +78,11 @@ namespace Player
                     input.Submit();
                     break;
                 default:
-                    Console.WriteLine("! commands: show, click <path>, type <path> <text>, frames [n], quit");
+                    Screen.WriteLine("! commands: show, click <path>, type <path> <text>, frames [n], quit");
                     return true;
             }
             RunFrames(FramesAfterInput);
-            Console.Write(ScreenText.Show());
+            Screen.Write(ScreenText.Show());
             return true;
         }
 
@@ -85,6 +92,21 @@ namespace Player
             if (go == null)
                 throw new ArgumentException("no active object " + (words.Length > 1 ? words[1] : ""));
             return go;
+        }
+
+        // An object of the 3d world (not under a UI root) that a touch hits: its collider.
+        internal static bool InWorld(GameObject go)
+        {
+            return go.GetComponent<Collider>() != null && go.GetComponentInParent<UIRoot>() == null;
+        }
+
+        // A finger taps the screen where the main camera shows the object, as the game's touch input gets it.
+        static void Tap(GameObject go)
+        {
+            var point = Camera.main.WorldToScreenPoint(go.GetComponent<Collider>().bounds.center);
+            FingerGestures.FingerDown(point);
+            PlayerLoop.RunFrame();
+            FingerGestures.FingerUp();
         }
 
         // Frames run at their pace in real time, as on a device, so that the network's answers come in between them.

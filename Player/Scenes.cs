@@ -2,6 +2,7 @@
 // looks up in it (FindObjectOfType) with the project's own components. The scenes themselves are engine assets and
 // are not in the repo.
 using Alsanor.ThreadSafe.Unity3D;
+using BattleView;
 using BattleView.Loader;
 using Hero.Notifications;
 using UnityEngine;
@@ -19,21 +20,27 @@ namespace Player
             SceneManager.Register("MetaGameInitialization", BuildMetaGame);
             SceneManager.Register("WorldMapInitialization", BuildMetaGame);
             SceneManager.Register("WorldMap", BuildWorldMap);
-            SceneManager.Register("Battle", () => new GameObject("BattleLoader", typeof(BattleLoader)));
+            SceneManager.Register("Battle", BuildBattle);
+            SceneManager.Register("map_1", () => BuildMap("map_1", 7, 5));
             SceneManager.Register("CoreGameInitialization", () => { });
             SceneManager.Register("ForceUpdate", () => { });
             SceneManager.Register("ForceAssetBundleDownload", () => { });
         }
 
         // The boot scene: the resources manager (ResourcesManager.Instance looks for it at this path), and the game flow
-        // manager with the backend connection and the behaviours beside it (kept across scenes by the scheduler).
+        // manager with the backend connection and the behaviours beside it (kept across scenes by the scheduler; the frame rate
+        // watcher that the battle's tracking reads), and the battle's
+        // prefabs it points at (the context HUD of a mission, the result screen).
         static void BuildBoot()
         {
             var resources = new GameObject("ResourcesManager");
             resources.transform.SetParent(new GameObject("PersistentScripts").transform, false);
             resources.AddComponent<ResourcesManager>();
-            var flow = new GameObject("GameFlowManager", typeof(SchedulerBehaviour), typeof(Hero.Network.Server), typeof(NotificationsLifeCycleDispatcher), typeof(VideoAdsService), typeof(FingerGestures));
-            flow.AddComponent<GameFlowManager>()._loadingScreenPrototype = Resources.Load<GameObject>("UI/LoadingScreenPanel").GetComponent<LoadingScreenPanel>();
+            var flow = new GameObject("GameFlowManager", typeof(SchedulerBehaviour), typeof(Hero.Network.Server), typeof(NotificationsLifeCycleDispatcher), typeof(VideoAdsService), typeof(FingerGestures), typeof(Tools.FPSWatcher));
+            var manager = flow.AddComponent<GameFlowManager>();
+            manager._loadingScreenPrototype = Resources.Load<GameObject>("UI/LoadingScreenPanel").GetComponent<LoadingScreenPanel>();
+            manager.contextBattleHudPrefab = Resources.Load<GameObject>("UI/Battle/GameflowBattleHud").GetComponent<GameflowBattleHud>();
+            manager.battleResults = manager.RewardsPrefab = Resources.Load<GameObject>(LoadingConstants.BATTLE_RESULT_SCREEN).GetComponent<HeroUI.Rewards.BattleResults>();
         }
 
         // The meta game's scene: its loader, which logs in and loads the world map.
@@ -59,6 +66,40 @@ namespace Player
             new GameObject("shire_1_Border", typeof(MeshRenderer)).transform.SetParent(mesh.transform, false);
             new GameObject("shire_1_TokenPos").transform.SetParent(mesh.transform, false);
             new GameObject("shire_1_Map", typeof(MeshRenderer), typeof(WorldMapShireFeedback)).transform.SetParent(mesh.transform, false);
+        }
+    
+        // The battle's scene: its loader with the parts it loads (camera, input, map visuals, the battle runner's view, the
+        // outline of tiles) and the HUD's prefabs.
+        static void BuildBattle()
+        {
+            var loader = new GameObject("BattleLoader", typeof(TimerController), typeof(CameraLoader), typeof(BattlefieldVisualsLoader), typeof(CoreGameCameraSettings)).AddComponent<BattleLoader>();
+            loader.timerController = loader.GetComponent<TimerController>();
+            loader.cameraLoader = loader.GetComponent<CameraLoader>();
+            loader.visualsLoader = loader.GetComponent<BattlefieldVisualsLoader>();
+            loader.runner = Object.Instantiate(Resources.Load<GameObject>("Battle/BattleRunner")).GetComponent<BattleRunnerView>();
+            loader.runner.TimerController = loader.timerController;
+            loader.runner.Prototypes = Object.Instantiate(Resources.Load<GameObject>("Battle/BattleRunnerPrototypes")).GetComponent<BattleRunnerPrototypes>();
+            loader.lineRenderer = loader.runner.Prototypes.LineRenderer;
+            loader.userInput = new GameObject("UserInput", typeof(TapRecognizer)).AddComponent<UserInput>();
+            loader.userInput.Runner = loader.runner;
+            loader.runner.InputController = loader.userInput;
+            loader.battleHudPrefab = Resources.Load<GameObject>("UI/Battle/BattleHud").GetComponent<BattleHud>();
+            loader.flyoutTextManagerPrefab = Resources.Load<GameObject>("UI/Battle/FlyoutTextManager").GetComponent<FlyoutTextManager>();
+            loader.bitSystemPrefab = Resources.Load<GameObject>(LoadingConstants.BIT_SYSTEM_PREFAB).GetComponent<BattleInfoText.BITSystem>();
+        }
+
+        // A battle map's scene: the map's root and a collision object for each of its tiles (rows x columns), a hexagon's
+        // width apart, that the battle's board view puts its tile handles on.
+        static void BuildMap(string name, int rows, int columns)
+        {
+            var map = new GameObject(name);
+            for (int x = 0; x < rows; x++)
+                for (int y = 0; y < columns; y++)
+                {
+                    var tile = new GameObject("Collision_" + x + "_" + y, typeof(BoxCollider));
+                    tile.transform.SetParent(map.transform, false);
+                    tile.transform.localPosition = new Vector3(y * 2f + x % 2, 0f, x * 2f);
+                }
         }
     }
 }

@@ -1,5 +1,5 @@
 // The stand-in for drawing: the active UI objects as text, each with its path, its label's text, and what
-// answers a touch (a button, an input, or a component with OnClick).
+// answers a touch (a button, an input, a component with OnClick, or a 3d object with a collider and a behaviour).
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -37,7 +37,7 @@ namespace Player
                 parts.Append(" \"").Append(label.text.Replace("\n", " ")).Append('"');
             if (go.GetComponent<UIInput>() != null)
                 parts.Append(" [input]");
-            else if (go.GetComponent<UIButton>() != null || go.GetComponents<MonoBehaviour>().Any(AnswersClick))
+            else if (go.GetComponent<UIButton>() != null || go.GetComponents<MonoBehaviour>().Any(AnswersClick) || (Program.InWorld(go) && go.GetComponent<MonoBehaviour>() != null))
                 parts.Append(" [click]");
             return parts.Length > 0 ? parts.ToString() : null;
         }

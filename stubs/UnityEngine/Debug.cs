@@ -1,20 +1,24 @@
-// Stands in for Unity's engine (UnityEngine.Debug): writes the log to the console (warnings and errors to
-// standard error) and tells Application.logMessageReceived.
+// Stands in for Unity's engine (UnityEngine.Debug): writes the log to the standard output (warnings and errors to
+// standard error), as the player's log file, whatever the game sets the Console's writer to, and tells
+// Application.logMessageReceived.
 using System;
+using System.IO;
 
 namespace UnityEngine
 {
     public static class Debug
     {
+        static readonly TextWriter log = new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true };
+
         public static void Log(object message)
         {
-            Console.WriteLine(message);
+            log.WriteLine(message);
             Application.RaiseLogMessage(message == null ? "Null" : message.ToString(), string.Empty, LogType.Log);
         }
 
         public static void LogFormat(string format, params object[] args)
         {
-            Console.WriteLine(format, args);
+            log.WriteLine(format, args);
             Application.RaiseLogMessage(string.Format(format, args), string.Empty, LogType.Log);
         }
 

@@ -33,9 +33,11 @@ public class RegimentTemplate
         return GetLevel(level) != null;
     }
 
+    // 0 for a level beyond the configured ones (the result screen's next level at the highest)
     public int XpForLevel(int level)
     {
-        return GetLevel(level).xp;
+        var info = GetLevel(level);
+        return info == null ? 0 : info.xp;
     }
 
     // the highest level that the xp reaches

@@ -11,7 +11,7 @@ namespace BattleView
     /// </summary>
     public abstract class MonoPlayerConfiguration : MonoBehaviour, IPlayerDefinition
     {
-        public PlayerTypes PlayerType;
+        public PlayerTypes PlayerType = PlayerTypes.Human; // a player the game flow doesn't name a type for is the user
         public PlacementTypes PlacementType;
         public string PlayerId;
 

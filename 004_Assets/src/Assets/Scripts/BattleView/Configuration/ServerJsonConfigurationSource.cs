@@ -5,7 +5,8 @@ namespace BattleView.Configuration
 {
 	/// <summary>
 	/// Json configuration source of a mission: the map's data from the Assets/resource folder, by the mission's
-	/// spawn point set and item data, and the battle's configuration from the configuration file the server sent.
+	/// spawn point set and item data, and the battle's configuration from the configuration file the server sent; the
+	/// shires' missions (their armies) from the user's world.
 	/// </summary>
 	public class ServerJsonConfigurationSource : LocalFileJsonConfigurationSource
 	{
@@ -19,7 +20,7 @@ namespace BattleView.Configuration
 			_effects = JsonMapper.ToJson(configFile.effect_bundles);
 			_unitsTemplates = JsonMapper.ToJson(configFile.regiment_templates);
 			_regiments = JsonMapper.ToJson(configFile.regiments);
-			_shires = JsonMapper.ToJson(configFile.shires);
+			_shires = JsonMapper.ToJson(userSession.user.world.shires);
 			_battleConfig = JsonMapper.ToJson(configFile.battleconfig);
 			onDone();
 		}

@@ -97,6 +97,16 @@ namespace Alsanor.LitJSON {
 		}
 
 		private static object ReadArray(Type type, JArray array) {
+			if (type.IsArray && type.GetArrayRank() == 2) { // a rectangular array, from its rows
+				Type elementType = type.GetElementType();
+				Array result = Array.CreateInstance(elementType, array.Count, array.Count > 0 ? ((JArray)array[0]).Count : 0);
+				for (int i = 0; i < result.GetLength(0); i++) {
+					for (int j = 0; j < result.GetLength(1); j++) {
+						result.SetValue(ReadValue(elementType, array[i][j]), i, j);
+					}
+				}
+				return result;
+			}
 			if (type.IsArray) {
 				Type elementType = type.GetElementType();
 				Array result = Array.CreateInstance(elementType, array.Count);
