@@ -38,7 +38,7 @@ namespace BattleInfoText.Viewers
         }
     }
 
-    // "GenericIconText"
+    // "GenericIconText", "UnitRuleText", "PortraitXPText", "PortraitStacksize"
     public class BITGenericIconTextViewer : BITInfoViewer<BITGenericIconTextInfo>
     {
         public UILabel Label;
