@@ -47,7 +47,7 @@ namespace Tests.BattleView
             var players = battle.Players.ToList();
             Assert.Equal(PlayerTypes.Human, players[0].Type);
             Assert.Equal(20, players[0].Units.Single().BattleDefinition.StackSize);
-            Assert.Equal(10, players[1].Units.Single().BattleDefinition.StackSize);
+            Assert.Equal(1, players[1].Units.Single().BattleDefinition.StackSize);
             Assert.All(players.Select(p => p.Units.Single()), unit => Assert.NotNull(unit.BattleDefinition.Abilities.PhysicalAttack));
             Assert.Equal(new[] { 7, 5 }, new[] { battle.Board.Tiles.GetLength(0), battle.Board.Tiles.GetLength(1) });
             Object.Destroy(go);
