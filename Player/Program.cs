@@ -23,6 +23,9 @@ namespace Player
     {
         const int FramesAfterInput = 30;
 
+        // the screen as text, on the standard output as the start found it (the game may point the Console elsewhere)
+        static readonly TextWriter Screen = Console.Out;
+
         static int Main(string[] args)
         {
             Application.persistentDataPath = Path.GetFullPath(Environment.GetEnvironmentVariable("HERO_DATA_PATH") ?? "PlayerData");
@@ -32,7 +35,7 @@ namespace Player
             Scenes.Register();
             SceneManager.LoadScene(Scenes.Boot);
             RunFrames(FramesAfterInput);
-            Console.Write(ScreenText.Show());
+            Screen.Write(ScreenText.Show());
 
             string line;
             while ((line = Console.ReadLine()) != null)
@@ -47,7 +50,7 @@ namespace Player
                 }
                 catch (Exception e)
                 {
-                    Console.WriteLine("! " + e.Message);
+                    Screen.WriteLine("! " + e.Message);
                 }
             }
             PlayerLoop.Quit();
@@ -61,7 +64,7 @@ namespace Player
                 case "quit":
                     return false;
                 case "show":
-                    Console.Write(ScreenText.Show());
+                    Screen.Write(ScreenText.Show());
                     return true;
                 case "frames":
                     RunFrames(words.Length > 1 ? int.Parse(words[1]) : FramesAfterInput);
@@ -79,11 +82,11 @@ namespace Player
                     input.Submit();
                     break;
                 default:
-                    Console.WriteLine("! commands: show, click <path>, type <path> <text>, frames [n], quit");
+                    Screen.WriteLine("! commands: show, click <path>, type <path> <text>, frames [n], quit");
                     return true;
             }
             RunFrames(FramesAfterInput);
-            Console.Write(ScreenText.Show());
+            Screen.Write(ScreenText.Show());
             return true;
         }
 

@@ -1,5 +1,6 @@
 // The stand-in for drawing: the active UI objects as text, each with its path, its label's text, and what
-// answers a touch (a button, an input, a component with OnClick, or a collider of the 3d world while a camera shows it).
+// answers a touch (a button, an input, a component with OnClick, or a collider of the 3d world while a camera shows it
+// or it has a behaviour).
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -37,7 +38,7 @@ namespace Player
                 parts.Append(" \"").Append(label.text.Replace("\n", " ")).Append('"');
             if (go.GetComponent<UIInput>() != null)
                 parts.Append(" [input]");
-            else if (go.GetComponent<UIButton>() != null || go.GetComponents<MonoBehaviour>().Any(AnswersClick) || Program.InWorld(go) && Camera.main != null)
+            else if (go.GetComponent<UIButton>() != null || go.GetComponents<MonoBehaviour>().Any(AnswersClick) || Program.InWorld(go) && (Camera.main != null || go.GetComponent<MonoBehaviour>() != null))
                 parts.Append(" [click]");
             return parts.Length > 0 ? parts.ToString() : null;
         }

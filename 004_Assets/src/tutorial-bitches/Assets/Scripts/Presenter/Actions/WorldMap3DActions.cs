@@ -8,7 +8,7 @@ namespace HeroUI.Presenter.Actions
         public void DeselectCurrent3DIndicator()
         {
             var loader = GameFlowManager._GameLoader as WorldMapLoader;
-            if (loader != null)
+            if (loader != null && loader._WorldMapController != null) // none once the world map is destroyed for another module
             {
                 loader._WorldMapController.DeselectCurrentlySelectedShire();
             }

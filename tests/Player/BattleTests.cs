@@ -1,0 +1,35 @@
+using Xunit;
+
+namespace Tests.Player
+{
+    // Job 3 from the start: the province's shire is opened from the world map and its briefing starts the battle; the
+    // user deploys the regiment, selects it, moves and attacks by touching the board's tiles, the enemy AI plays its
+    // turns, and the battle ends in the result screen, whose confirm button returns to the world map.
+    public class BattleTests
+    {
+        const string Root = "click UIRoot2D(Clone)/RootPanel/";
+
+        [Fact]
+        public void AMissionsBattleIsPlayedToVictoryAndBackToTheWorldMap()
+        {
+            string screen = PlayerRun.Play("frames 300",
+                Root + "WorldMapElements/ProvinceExploration_1/Button", Root + "Exploration_PopupWidget_*/Explore",
+                Root + "WorldMapElements/ProvinceExploration_*/Button", Root + "InstaFinish_PopupWidget_*/ConfirmCostButton", "frames 60",
+                "click Map_Continent_01_01/shire_1_Mesh/shire_1_Collision", Root + "BattleBriefing_*/StartBattleButton", "frames 300",
+                Root + "BattleHud(Clone)/Player0/UnitsSetup/Grid/RegimentArmySetupPortraitWidget(Clone)/Container/PortraitButton_GUA_1",
+                "click map_1/Collision_0_1", Root + "BattleHud(Clone)/StartBattleButton", "frames 100",
+                "click map_1/Collision_0_1", "click map_1/Collision_3_1", "click map_1/Collision_3_1", "frames 600",
+                "click map_1/Collision_3_1", "click map_1/Collision_4_2", "frames 900",
+                "click map_1/Collision_3_1", "click map_1/Collision_4_2", "frames 600", "show",
+                Root + "BattleResult_Screen(Clone)/VictoryWidget/ConfirmButton", "frames 300", "show");
+
+            Assert.Contains("Player0_Unit0/UiPanel/StackSizePivot/StackSize(Clone)/Amount \"20\"", screen);
+            Assert.Contains("Player1_Unit0/UiPanel/StackSizePivot/StackSize(Clone)/Amount \"1\"", screen);
+            Assert.Contains("BattleHud(Clone)/EndTurnButton [click]", screen);
+            int end = screen.IndexOf("BattleResult_Screen(Clone)/VictoryWidget/Label \"Battle_End_Normal_Victory\"");
+            Assert.True(end > 0);
+            Assert.Contains("NavigationRoot_Panel(Clone)/WorldMapButton [click]", screen.Substring(end));
+            Assert.DoesNotContain("NiceExceptions", screen);
+        }
+    }
+}
