@@ -15,7 +15,7 @@ namespace Tests.Player
         {
             string screen = PlayerRun.Play(
                 "frames 300",
-                "click " + Root + "NavigationRoot_Panel(Clone)/BarracksButton",
+                "click " + Root + "NavigationRoot_Panel(Clone)/Nav_Barracks_Button",
                 "click " + Root + "RegimentGrid_Panel(Clone)/Grid/Regiment_Grid_Portrait_Widget_*/PortraitContainer/grid_GUA_1",
                 "click " + Barracks + "Items/Weapon/ItemSlotWidget_Weapon",
                 "click " + Root + "Barracks_UnitItems_Panel(Clone)/ScrollView/ItemEquipWidget_sword_1_Level_1/EquipContainer/EquipButton",

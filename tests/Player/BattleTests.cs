@@ -28,7 +28,7 @@ namespace Tests.Player
             Assert.Contains("BattleHud(Clone)/EndTurnButton [click]", screen);
             int end = screen.IndexOf("BattleResult_Screen(Clone)/VictoryWidget/Label \"Battle_End_Normal_Victory\"");
             Assert.True(end > 0);
-            Assert.Contains("NavigationRoot_Panel(Clone)/WorldMapButton [click]", screen.Substring(end));
+            Assert.Contains("NavigationRoot_Panel(Clone)/Nav_Map_Button [click]", screen.Substring(end));
             Assert.DoesNotContain("NiceExceptions", screen);
         }
     }

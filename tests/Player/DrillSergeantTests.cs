@@ -13,7 +13,7 @@ namespace Tests.Player
         {
             string screen = PlayerRun.Play(
                 "frames 300",
-                "click " + Root + "NavigationRoot_Panel(Clone)/DrillSgtButton",
+                "click " + Root + "NavigationRoot_Panel(Clone)/Nav_DrillSgt_Button",
                 "click " + Root + "DrillSgt_Panel(Clone)/UpgradeCardSets/TrainingCard_Set_Widget_*/Expanded/Items/TrainingCardItem_0/TrainingCardPortrait_*",
                 "click " + Root + "TrainingCard_Popup_Widget_*/ButtonWidget/UpgradeButton",
                 "click " + Root + "DrillSgt_Panel(Clone)/UpgradeCardSets/TrainingCard_Set_Widget_*/Expanded/FinishButton",

@@ -18,11 +18,11 @@ namespace Tests.Player
                 "click " + Root + "NavigationRoot_Panel(Clone)/InventoryButton",
                 "click " + Inventory + "Table/ItemsCell_*/ItemSlotWidget_sword_1_Level_1",
                 "click " + Inventory + "Tabs/Upgrades",
-                "click " + Root + "NavigationRoot_Panel(Clone)/BarracksButton",
+                "click " + Root + "NavigationRoot_Panel(Clone)/Nav_Barracks_Button",
                 "click " + Root + "RegimentGrid_Panel(Clone)/Grid/Regiment_Grid_Portrait_Widget_*/PortraitContainer/grid_GUA_1",
                 "click " + Root + "Barracks_Panel(Clone)/Items/Weapon/ItemSlotWidget_Weapon",
                 "click " + Root + "Barracks_UnitItems_Panel(Clone)/ScrollView/ItemEquipWidget_sword_1_Level_1/EquipContainer/EquipButton",
-                "click " + Root + "NavigationRoot_Panel(Clone)/ForgeButton",
+                "click " + Root + "NavigationRoot_Panel(Clone)/Nav_Forge_Button",
                 "click " + Forge + "ScrollView/RegimentWithItemsWidget_*/Items/Weapon/ItemSlotWidget_Weapon");
 
             Assert.Contains(Inventory + "Details/Name \"sword_1_title\"", screen);

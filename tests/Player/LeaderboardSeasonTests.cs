@@ -19,7 +19,7 @@ namespace Tests.Player
         {
             string screen = PlayAfterSeason("\"previousSeasonState\": { \"bracket\": 1 }, \"currentSeasonState\": { \"bracket\": 2 }",
                 "frames 300", "show", "click UIRoot2D(Clone)/RootPanel/SeasonInformationPopupWidget(Clone)/CloseButton",
-                "click " + NavigationBar + "LeaderboardButton", "click " + NavigationBar + "WorldMapButton", "frames 60", "show");
+                "click " + NavigationBar + "LeaderboardButton", "click " + NavigationBar + "Nav_Map_Button", "frames 60", "show");
 
             int closed = screen.IndexOf("SeasonInformationPopupWidget(Clone)/Headline \"LeaderboardPopup_SeasonStart_Title\"");
             Assert.True(closed > 0);

@@ -10,7 +10,7 @@ namespace Tests.Player
         public void APendingActionIsClaimedWhenItsPopupIsLeft()
         {
             string screen = DailyLoginTests.PlayWithDailyReward("frames 300", "show",
-                "click UIRoot2D(Clone)/RootPanel/NavigationRoot_Panel(Clone)/WorldMapButton", "frames 60", "show");
+                "click UIRoot2D(Clone)/RootPanel/NavigationRoot_Panel(Clone)/Nav_Map_Button", "frames 60", "show");
 
             Assert.Contains("DailyLogin_Panel(Clone)/Selected/CollectButton [click]", screen);
             string afterLeaving = screen.Substring(screen.LastIndexOf("ProvinceExploration_1/Button [click]"));

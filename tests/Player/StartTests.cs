@@ -11,7 +11,7 @@ namespace Tests.Player
         {
             string screen = PlayerRun.Play("frames 300", "show");
 
-            Assert.Contains("NavigationRoot_Panel(Clone)/WorldMapButton [click]", screen);
+            Assert.Contains("NavigationRoot_Panel(Clone)/Nav_Map_Button [click]", screen);
             Assert.Contains("NavigationRoot_Panel(Clone)/Resource2/Value \"500\"", screen);
             Assert.Contains("ProvinceExploration_1/Button/Label \"province_1_title\"", screen);
         }
