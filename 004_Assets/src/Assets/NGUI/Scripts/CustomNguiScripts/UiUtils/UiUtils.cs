@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// The UI root (LoadingConstants.UI_ROOT_PATH, made once and kept across scenes): its panel that the screens' views go
+// The UI root (LoadingConstants.UI_ROOT_PATH, made in each scene that shows screens): its panel that the screens' views go
 // under, the panel over it for the tutorial, and copying prefabs into it.
 public static class UiUtils
 {
@@ -44,7 +44,6 @@ public static class UiUtils
         if (_uiRoot == null)
         {
             _uiRoot = Object.Instantiate(ResourcesManager.Instance.Load(LoadingConstants.UI_ROOT_PATH)) as GameObject;
-            Object.DontDestroyOnLoad(_uiRoot);
         }
         foreach (UIPanel panel in _uiRoot.GetComponentsInChildren<UIPanel>(true))
         {
