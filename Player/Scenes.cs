@@ -74,7 +74,7 @@ namespace Player
             // the map's art for the config's shires, side by side: each one's mesh with the parts the world map view takes, and
             // where a point of interest's name plate goes
             var continent = new GameObject("Map_Continent_01_01").transform;
-            for (int i = 1; i <= 4; i++)
+            for (int i = 1; i <= 5; i++)
             {
                 var mesh = new GameObject("shire_" + i + "_Mesh");
                 mesh.transform.SetParent(continent, false);

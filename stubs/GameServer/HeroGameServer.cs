@@ -344,7 +344,7 @@ namespace GameServer
                 case "buy_merchant_item":
                     return BuyMerchantItem(user, Text(payload, "itemId"));
                 case "reload_merchant":
-                    return ReloadMerchant(user, now);
+                    return ReloadMerchant(user, Text(payload, "paying") == "True", now);
                 case "collect_daily_login_rewards":
                     return CollectDailyLoginRewards(user, Text(payload, "uuid"));
                 case "buy_shop_item":
@@ -726,19 +726,26 @@ namespace GameServer
                 throw new BackendError("MerchantItemNotAvailableException", "no merchant item " + itemId);
             }
             Spend(user, (string)item["cost"]["resource"], (int)item["cost"]["amount"]);
+            Grant(user, item["reward"]);
             item["used"] = true;
             return new JsonObject { ["merchant"] = user["merchant"].DeepClone(), ["resources"] = user["resources"].DeepClone() }.ToJsonString();
         }
 
-        // The merchant's stock comes back, to regenerate again an hour later.
-        private string ReloadMerchant(JsonObject user, int now)
+        // The merchant's stock comes back, to regenerate again an hour later; reloaded before its time, the player pays
+        // its regeneration cost.
+        private string ReloadMerchant(JsonObject user, bool paying, int now)
         {
+            if (paying)
+            {
+                JsonNode cost = user["transientState"]["merchant"]["regenerationCost"];
+                Spend(user, (string)cost["resource"], (int)cost["amount"]);
+            }
             foreach (JsonNode item in (JsonArray)user["merchant"]["items"])
             {
                 item["used"] = false;
             }
             user["merchant"]["regenerationTime"] = now + 3600;
-            return new JsonObject { ["merchant"] = user["merchant"].DeepClone() }.ToJsonString();
+            return new JsonObject { ["merchant"] = user["merchant"].DeepClone(), ["resources"] = user["resources"].DeepClone() }.ToJsonString();
         }
 
         // The day's reward of the login reward set goes to the player; the set is rewarded up to that day.
