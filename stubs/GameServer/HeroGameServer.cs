@@ -286,6 +286,8 @@ namespace GameServer
                 }
             }
             user["player"]["name"] = "Player " + userId.Substring(0, 6);
+            // the new player's merchant stock lasts an hour, as a reloaded one does
+            user["merchant"]["regenerationTime"] = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3600;
             return user;
         }
 
