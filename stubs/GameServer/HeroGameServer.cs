@@ -336,7 +336,7 @@ namespace GameServer
                 case "equip_item":
                     return EquipItem(user, Text(payload, "regimentId"), Text(payload, "itemId"));
                 case "apply_consumable":
-                    return ApplyConsumable(user, Text(payload, "consumableId"));
+                    return ApplyConsumable(user, Text(payload, "regimentId"), Text(payload, "consumableId"));
                 case "finish_tutorial":
                     return FinishTutorial(user, Text(payload, "tutorialId"), null, now);
                 case "finish_tutorial_step":
@@ -698,14 +698,37 @@ namespace GameServer
             return RegimentDiff(user, regimentId, new JsonObject { ["items"] = items.DeepClone() });
         }
 
-        private string ApplyConsumable(JsonObject user, string consumableId)
+        // A consumable from the inventory on a regiment: it costs the config's price, and its effect (the xp of its
+        // details' amount, as the client's ConsumablePresenter reads it) goes to the regiment, which ranks up through its
+        // template's levels that the xp reaches.
+        private string ApplyConsumable(JsonObject user, string regimentId, string consumableId)
         {
+            JsonNode regiment = Regiment(user, regimentId);
             foreach (JsonNode consumable in (JsonArray)user["inventory"]["consumables"])
             {
                 if ((string)consumable["id"] == consumableId && (int)consumable["amount"] > 0)
                 {
+                    JsonNode config = Find(Config()["consumables"], consumableId);
+                    Spend(user, (string)config["cost"]["resource"], (int)config["cost"]["amount"]);
                     consumable["amount"] = (int)consumable["amount"] - 1;
-                    return new JsonObject { ["inventory"] = new JsonObject { ["consumables"] = user["inventory"]["consumables"].DeepClone() } }.ToJsonString();
+                    int xp = ((int?)regiment["xp"] ?? 0) + (int)config["effect"]["details"]["amount"];
+                    int level = (int)regiment["level"];
+                    JsonNode template = Find(Config()["regiment_templates"], (string)regiment["template"]);
+                    foreach (JsonNode rank in (JsonArray)template["levels"])
+                    {
+                        if ((int)rank["level"] > level && (int)rank["xp"] <= xp)
+                        {
+                            level = (int)rank["level"];
+                        }
+                    }
+                    regiment["xp"] = xp;
+                    regiment["level"] = level;
+                    return new JsonObject
+                    {
+                        ["regiments"] = new JsonObject { [regimentId] = new JsonObject { ["xp"] = xp, ["level"] = level } },
+                        ["inventory"] = new JsonObject { ["consumables"] = user["inventory"]["consumables"].DeepClone() },
+                        ["resources"] = user["resources"].DeepClone()
+                    }.ToJsonString();
                 }
             }
             throw new BackendError("NotEnoughConsumablesException", "no consumable " + consumableId);
