@@ -1,3 +1,4 @@
+using System;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -30,6 +31,42 @@ namespace Tests.Player
             string last = screen.Substring(screen.LastIndexOf("Regiment_Promotion_Rewards_Screen(Clone)/ConfirmButton"));
             Assert.Matches("AttackRating/StatWidget_\\d+/Value \"\\[3F3934\\]2\\[-\\]\"", last);
             Assert.Contains("NavigationRoot_Panel(Clone)/Resource2/Value \"400\"", last);
+        }
+
+        // A wounded regiment (the stand-in's "wounded" player: its recovery runs for years) offers the barracks'
+        // recover all button; confirming its instant finish pays the recovery's price in hard currency and the regiment
+        // is ready again (the button gone).
+        [Fact]
+        public void RecoversAWoundedRegiment()
+        {
+            string screen = PlayWounded(
+                "frames 300",
+                "click " + Root + "NavigationRoot_Panel(Clone)/Nav_Barracks_Button",
+                "click " + Root + "RegimentGrid_Panel(Clone)/Grid/Regiment_Grid_Portrait_Widget_*/PortraitContainer/grid_GUA_1",
+                "click " + Barracks + "RecoverAll",
+                "click " + Root + "InstaFinish_PopupWidget_*/ConfirmCostButton", "frames 30", "show");
+
+            Assert.Contains(Barracks + "RecoverAll/Label \"Barracks_RecoverAll\"", screen);
+            Assert.Matches("InstaFinish_PopupWidget_\\d+/Title \"Barracks_InstaFinish_RecoverAll_Title\"", screen);
+            Assert.Matches("InstaFinish_PopupWidget_\\d+/ConfirmCostButton/Cost \"200\"", screen);
+            string last = screen.Substring(screen.LastIndexOf("InstaFinish_PopupWidget_"));
+            Assert.DoesNotContain(Barracks + "RecoverAll", last);
+            Assert.DoesNotContain("NiceExceptions", last);
+            Assert.Contains("NavigationRoot_Panel(Clone)/Resource3/Value \"50\"", last);
+        }
+
+        // The Player against the stand-in's player variant whose regiment is recovering.
+        static string PlayWounded(params string[] input)
+        {
+            Environment.SetEnvironmentVariable("HERO_GAME_SERVER_PLAYER", "wounded");
+            try
+            {
+                return PlayerRun.Play(input);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("HERO_GAME_SERVER_PLAYER", null);
+            }
         }
     }
 }

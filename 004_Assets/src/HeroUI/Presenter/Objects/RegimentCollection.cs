@@ -162,7 +162,7 @@ namespace HeroUI.Presenter.Objects
         {
             _recoveringUnits--;
 
-            _recoveringObservers.ForEach(o=>
+            new List<IRegimentRecoveringObserver>(_recoveringObservers).ForEach(o=>
                 o.FullRecovery());
 
             if(_recoveringUnits <= 0)
