@@ -1,4 +1,3 @@
-using System;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -39,7 +38,7 @@ namespace Tests.Player
         [Fact]
         public void RecoversAWoundedRegiment()
         {
-            string screen = PlayWounded(
+            string screen = PlayerRun.PlayAs("wounded",
                 "frames 300",
                 "click " + Root + "NavigationRoot_Panel(Clone)/Nav_Barracks_Button",
                 "click " + Root + "RegimentGrid_Panel(Clone)/Grid/Regiment_Grid_Portrait_Widget_*/PortraitContainer/grid_GUA_1",
@@ -53,20 +52,6 @@ namespace Tests.Player
             Assert.DoesNotContain(Barracks + "RecoverAll", last);
             Assert.DoesNotContain("NiceExceptions", last);
             Assert.Contains("NavigationRoot_Panel(Clone)/Resource3/Value \"50\"", last);
-        }
-
-        // The Player against the stand-in's player variant whose regiment is recovering.
-        static string PlayWounded(params string[] input)
-        {
-            Environment.SetEnvironmentVariable("HERO_GAME_SERVER_PLAYER", "wounded");
-            try
-            {
-                return PlayerRun.Play(input);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("HERO_GAME_SERVER_PLAYER", null);
-            }
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using Xunit;
 
 namespace Tests.Player
@@ -11,7 +10,7 @@ namespace Tests.Player
         [Fact]
         public void TheDaysRewardIsShownAndCollected()
         {
-            string screen = PlayWithDailyReward("frames 300", "show",
+            string screen = PlayerRun.PlayAs("daily-login", "frames 300", "show",
                 "click UIRoot2D(Clone)/RootPanel/DailyLogin_Panel(Clone)/Selected/CollectButton", "frames 60", "show");
 
             Assert.Contains("DailyLogin_Panel(Clone)/Title \"Daily rewards\"", screen);
@@ -21,20 +20,6 @@ namespace Tests.Player
             string afterCollect = screen.Substring(screen.LastIndexOf("ProvinceExploration_1/Button [click]"));
             Assert.DoesNotContain("DailyLogin_Panel", afterCollect);
             Assert.Contains("NavigationRoot_Panel(Clone)/Resource2/Value \"600\"", afterCollect);
-        }
-
-        // The Player against the stand-in's player variant that has the reward of day 1 pending.
-        internal static string PlayWithDailyReward(params string[] input)
-        {
-            Environment.SetEnvironmentVariable("HERO_GAME_SERVER_PLAYER", "daily-login");
-            try
-            {
-                return PlayerRun.Play(input);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("HERO_GAME_SERVER_PLAYER", null);
-            }
         }
     }
 }

@@ -9,7 +9,7 @@ namespace Tests.Player
         [Fact]
         public void APendingActionIsClaimedWhenItsPopupIsLeft()
         {
-            string screen = DailyLoginTests.PlayWithDailyReward("frames 300", "show",
+            string screen = PlayerRun.PlayAs("daily-login", "frames 300", "show",
                 "click UIRoot2D(Clone)/RootPanel/NavigationRoot_Panel(Clone)/Nav_Map_Button", "frames 60", "show");
 
             Assert.Contains("DailyLogin_Panel(Clone)/Selected/CollectButton [click]", screen);

@@ -25,6 +25,20 @@ namespace Tests.Player
             }
         }
 
+        // The same against the stand-in's new player variant of the given name (its Data/user.<name>.json).
+        public static string PlayAs(string player, params string[] input)
+        {
+            Environment.SetEnvironmentVariable("HERO_GAME_SERVER_PLAYER", player);
+            try
+            {
+                return Play(input);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("HERO_GAME_SERVER_PLAYER", null);
+            }
+        }
+
         // The same with the game server unreachable: nothing listens where the Player sends its requests.
         public static string PlayUnreachable(params string[] input)
         {
