@@ -308,7 +308,7 @@ namespace GameServer
                 case "start_expedition":
                     return StartExpedition(user, payload, now);
                 case "collect_expedition_rewards":
-                    return CollectExpeditionRewards(user);
+                    return CollectExpeditionRewards(user, Text(payload, "uuid"), now);
                 case "unlock_expedition_regiment_slot":
                     return UnlockExpeditionRegimentSlot(user, Text(payload, "regimentSlotId"));
                 case "state":
@@ -381,10 +381,18 @@ namespace GameServer
             user["queues"]["expedition"] = job;
             JsonNode data = user["expeditionData"];
             data["expeditionCount"] = (int)data["expeditionCount"] + 1;
+            // the regiments sent go on the expedition until its rewards are collected
+            var regiments = new JsonObject();
+            foreach (JsonNode id in (JsonArray)payload["regimentIds"] ?? new JsonArray())
+            {
+                Regiment(user, (string)id)["onExpedition"] = true;
+                regiments[(string)id] = new JsonObject { ["onExpedition"] = true };
+            }
             return new JsonObject
             {
                 ["queues"] = user["queues"].DeepClone(),
-                ["expeditionData"] = data.DeepClone()
+                ["expeditionData"] = data.DeepClone(),
+                ["regiments"] = regiments
             }.ToJsonString();
         }
 
@@ -519,14 +527,49 @@ namespace GameServer
             }.ToJsonString();
         }
 
-        private string CollectExpeditionRewards(JsonObject user)
+        // A finished expedition's rewards: the resources its reward previews (the player's expeditionData) name, each
+        // rolled between its least and most, are added; they come back as the redeemable of the client's transaction id,
+        // which the client reads. The regiments come back from the expedition, and a new one can start.
+        // (The gold and xp that the screen previews by the config's cost curves over the regiments' scores are 0 for the
+        // stand-in's regiments, which have no score.)
+        private string CollectExpeditionRewards(JsonObject user, string uuid, int now)
         {
-            if (user["queues"]["expedition"] == null)
+            JsonNode job = user["queues"]["expedition"];
+            if (job == null)
             {
                 throw new BackendError("NoExpeditionException", "no expedition to collect");
             }
+            var rewards = new JsonArray();
+            foreach (JsonNode preview in (JsonArray)user["expeditionData"]["rewardPreviews"][(string)job["expeditionId"]] ?? new JsonArray())
+            {
+                if ((string)preview["rewardType"] == "resource")
+                {
+                    JsonNode details = preview["details"];
+                    var reward = new JsonObject { ["type"] = "resource", ["name"] = (string)details["name"], ["amount"] = Random.Shared.Next((int)details["min"], (int)details["max"] + 1) };
+                    Grant(user, reward);
+                    rewards.Add(reward);
+                }
+            }
+            string tableId = (string)Find(Config()["expeditions"]["expeditions"], (string)job["expeditionId"])["rewardTableId"];
+            var token = new JsonObject { ["rewardTableId"] = tableId, ["created"] = now, ["rewards"] = rewards };
+            user["redeemables"][uuid] = token;
+            var regiments = new JsonObject();
+            foreach (KeyValuePair<string, JsonNode> regiment in (JsonObject)user["regiments"])
+            {
+                if (regiment.Value["onExpedition"] != null && (bool)regiment.Value["onExpedition"])
+                {
+                    regiment.Value["onExpedition"] = false;
+                    regiments[regiment.Key] = new JsonObject { ["onExpedition"] = false };
+                }
+            }
             ((JsonObject)user["queues"]).Remove("expedition");
-            return new JsonObject { ["queues"] = user["queues"].DeepClone() }.ToJsonString();
+            return new JsonObject
+            {
+                ["queues"] = user["queues"].DeepClone(),
+                ["resources"] = user["resources"].DeepClone(),
+                ["regiments"] = regiments,
+                ["redeemables"] = new JsonObject { [uuid] = token.DeepClone() }
+            }.ToJsonString();
         }
 
         private string UnlockExpeditionRegimentSlot(JsonObject user, string slotId)
