@@ -1,10 +1,12 @@
+using System;
 using Xunit;
 
 namespace Tests.Player
 {
     // Job 11 from the start: the expeditions' name plate on the world map opens the expeditions screen; a regiment
     // picked into the open slot goes on the expedition, which then runs (its timer on the screen, the name plate and
-    // the projects list).
+    // the projects list). An expedition that has ended (the stand-in's "expedition-ended" player) offers its rewards:
+    // collecting them gives what its reward previews name, and the expedition can start again.
     public class ExpeditionsTests
     {
         const string Panel = "UIRoot2D(Clone)/RootPanel/Expeditions_Panel(Clone)/";
@@ -26,6 +28,42 @@ namespace Tests.Player
             Assert.DoesNotContain(Panel + "ConfirmButton", screen.Substring(started));
             Assert.Contains("NamePlateIndicatorWidget_3/Expedition/Timer \"00:59:", screen.Substring(started));
             Assert.Contains("Projects_Panel(Clone)/Scroll/Grid/ProjectsListItem_", screen.Substring(started));
+        }
+
+        [Fact]
+        public void CollectsTheRewardsOfAnEndedExpedition()
+        {
+            string screen = PlayWithEndedExpedition("frames 300", "show",
+                "click UIRoot2D(Clone)/RootPanel/WorldMapElements/NamePlateIndicatorWidget_3/Button", "frames 30", "show",
+                "click " + Panel + "ConfirmButton", "frames 60", "show",
+                "click " + Panel + "CloseButton", "frames 30", "show");
+
+            int collecting = screen.LastIndexOf(Panel + "ConfirmButton/Label \"Button_Collect_Expedition\"");
+            Assert.True(collecting > 0);
+            string before = screen.Substring(0, collecting), after = screen.Substring(collecting);
+            Assert.Contains("NamePlateIndicatorWidget_3/Expedition/Timer \"Expedition_Timer_Name_Claim\"", before);
+            Assert.Contains(Panel + "Slots/Slot_slot_1/Picked/RegimentPortrait_", before);
+            Assert.Contains("NavigationRoot_Panel(Clone)/Resource3/Value \"20\"", before);
+            Assert.Contains("NavigationRoot_Panel(Clone)/Resource3/Value \"25\"", after);
+            Assert.DoesNotContain("NavigationRoot_Panel(Clone)/Resource3/Value \"20\"", after);
+            Assert.Contains(Panel + "ConfirmButton/Label \"Button_Start_Expedition\"", after);
+            Assert.DoesNotContain(Panel + "Slots/Slot_slot_1/Picked", after);
+            Assert.Contains("NamePlateIndicatorWidget_3/Expedition/Label", after);
+            Assert.DoesNotContain("Expedition_Timer_Name_Claim", after);
+        }
+
+        // The Player against the stand-in's player variant whose expedition has ended with its rewards uncollected.
+        static string PlayWithEndedExpedition(params string[] input)
+        {
+            Environment.SetEnvironmentVariable("HERO_GAME_SERVER_PLAYER", "expedition-ended");
+            try
+            {
+                return PlayerRun.Play(input);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("HERO_GAME_SERVER_PLAYER", null);
+            }
         }
     }
 }
