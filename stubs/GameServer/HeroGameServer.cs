@@ -331,6 +331,8 @@ namespace GameServer
                     return UpgradeRegimentInSet(user, Text(payload, "regimentId"), Text(payload, "setId"), int.Parse(Text(payload, "setIndex")));
                 case "finish_regiment_upgrade_set":
                     return FinishRegimentUpgradeSet(user, Text(payload, "regimentId"), Text(payload, "setId"));
+                case "destroy_regiment_upgrade":
+                    return DestroyRegimentUpgrade(user, Text(payload, "upgradeId"), int.Parse(Text(payload, "amount")));
                 case "recover_regiments":
                     return RecoverRegiments(user, payload, now);
                 case "equip_item":
@@ -645,6 +647,28 @@ namespace GameServer
             }
             set["state"] = "finished";
             return new JsonObject { ["regiments"] = UpgradedRegimentDiff(regiment, regimentId) }.ToJsonString();
+        }
+
+        // Training cards sold from the inventory: they leave it, and each pays the config's revenue.
+        private string DestroyRegimentUpgrade(JsonObject user, string upgradeId, int amount)
+        {
+            JsonNode owned = Find(user["inventory"]["regimentUpgrades"], upgradeId);
+            if (owned == null || (int)owned["amount"] < amount)
+            {
+                throw new BackendError("NotEnoughUpgradesException", "not " + amount + " training cards " + upgradeId);
+            }
+            owned["amount"] = (int)owned["amount"] - amount;
+            JsonNode revenue = Find(Config()["regimentUpgrades"], upgradeId)["revenue"];
+            if (revenue != null)
+            {
+                JsonNode stock = user["resources"][(string)revenue["resource"]];
+                stock["stock"] = (int)stock["stock"] + (int)revenue["amount"] * amount;
+            }
+            return new JsonObject
+            {
+                ["inventory"] = new JsonObject { ["regimentUpgrades"] = user["inventory"]["regimentUpgrades"].DeepClone() },
+                ["resources"] = user["resources"].DeepClone()
+            }.ToJsonString();
         }
 
         private static void AddStats(JsonNode regiment, JsonNode upgrade)

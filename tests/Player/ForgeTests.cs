@@ -3,7 +3,8 @@ using Xunit;
 namespace Tests.Player
 {
     // Job 7 from the start: the inventory's items and training cards tabs with an item's details; the forge shows an
-    // equipped item's upgrade (its level, stats before and after, its price).
+    // equipped item's upgrade (its level, stats before and after, its price); a training card sold from the inventory
+    // leaves it and pays its sell value.
     public class ForgeTests
     {
         const string Root = "UIRoot2D(Clone)/RootPanel/";
@@ -33,6 +34,28 @@ namespace Tests.Player
             Assert.Contains(Forge + "ItemSelected/Details/CurrentStat/Value \"2\"", screen);
             Assert.Contains(Forge + "ItemSelected/Details/StatAfter/Value \"[3f3934]4[-]\"", screen);
             Assert.Contains(Forge + "ItemSelected/UpgradeConfirmation/Upgrade/Cost \"50\"", screen);
+        }
+
+        [Fact]
+        public void SellsATrainingCardForItsValue()
+        {
+            string screen = PlayerRun.Play(
+                "frames 300",
+                "click " + Root + "NavigationRoot_Panel(Clone)/InventoryButton",
+                "click " + Inventory + "Tabs/Upgrades",
+                "click " + Inventory + "Table/UpgradesCell_*/TrainingCardPortrait_*",
+                "click " + Inventory + "Details/Sell",
+                "click " + Root + "Sell_PopupWidget_*/ConfirmButton",
+                "frames 60",
+                "show");
+
+            string sold = screen.Substring(screen.LastIndexOf("/Sell_PopupWidget_"));
+            Assert.Contains(Inventory + "Details/Sell/Cost \"20\"", screen);
+            Assert.Matches("Sell_PopupWidget_\\d+/WidgetPosition/SellObjectPopupContentWidget_\\d+/CostAnchor/CostWidget_\\d+/Cost \"20\"", screen);
+            Assert.Contains(Root + "NavigationRoot_Panel(Clone)/Resource2/Value \"500\"", screen);
+            Assert.Contains(Inventory + "ComingSoon \"Inventory_Empty_Upgrades\"", sold);
+            Assert.DoesNotContain("UpgradesCell_", sold);
+            Assert.Contains(Root + "NavigationRoot_Panel(Clone)/Resource2/Value \"520\"", sold);
         }
     }
 }

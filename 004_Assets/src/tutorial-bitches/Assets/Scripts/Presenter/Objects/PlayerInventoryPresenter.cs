@@ -25,7 +25,10 @@ namespace HeroUI.Presenter.Objects
                 var upgrades = new List<IUpgradePresenter>();
                 foreach (var upgrade in _model.User.ParsedUserSession.user.inventory.regimentUpgrades)
                 {
-                    upgrades.Add(GetUpgrade(upgrade.id));
+                    if (upgrade.amount > 0)
+                    {
+                        upgrades.Add(GetUpgrade(upgrade.id));
+                    }
                 }
                 return upgrades;
             }
