@@ -319,6 +319,8 @@ namespace GameServer
                     return Leaderboard(Text(payload, "leaderboardId"), now);
                 case "request_ranking":
                     return Ranking(userId, Text(payload, "category"));
+                case "request_player_profiles":
+                    return PlayerProfiles((JsonArray)payload["userIds"] ?? new JsonArray());
                 case "unlock_province":
                     return UnlockProvince(user, Text(payload, "provinceId"), now);
                 case "finish_province_unlock":
@@ -416,6 +418,37 @@ namespace GameServer
                 ["ranking"] = new JsonObject { ["you"] = you, ["top"] = top },
                 ["playerDetails"] = _users[userId]["player"].DeepClone()
             }.ToJsonString();
+        }
+
+        // The profiles of the asked players that the stand-in holds: their regiments, PvP points and rank by them (after
+        // the players with more); the stand-in keeps no alliances, medals or army scores.
+        private string PlayerProfiles(JsonArray userIds)
+        {
+            var profiles = new JsonObject();
+            foreach (JsonNode id in userIds)
+            {
+                JsonObject user;
+                if (_users.TryGetValue((string)id, out user))
+                {
+                    int points = (int)user["player"]["pvpp"], rank = 1;
+                    foreach (var other in _users)
+                    {
+                        if ((int)other.Value["player"]["pvpp"] > points)
+                        {
+                            rank++;
+                        }
+                    }
+                    profiles[(string)id] = new JsonObject
+                    {
+                        ["regiments"] = user["regiments"].DeepClone(),
+                        ["medals"] = new JsonObject(),
+                        ["armyScore"] = 0,
+                        ["pvpPoints"] = points,
+                        ["rank"] = rank
+                    };
+                }
+            }
+            return new JsonObject { ["profiles"] = profiles }.ToJsonString();
         }
 
         // The current season's rankings of a leaderboard: the players with points in it, by points.
