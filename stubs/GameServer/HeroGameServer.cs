@@ -321,6 +321,8 @@ namespace GameServer
                     return Leaderboard(Text(payload, "leaderboardId"), now);
                 case "request_ranking":
                     return Ranking(userId, Text(payload, "category"));
+                case "request_player_profiles":
+                    return PlayerProfiles((JsonArray)payload["userIds"] ?? new JsonArray());
                 case "unlock_province":
                     return UnlockProvince(user, Text(payload, "provinceId"), now);
                 case "finish_province_unlock":
@@ -333,6 +335,8 @@ namespace GameServer
                     return UpgradeRegimentInSet(user, Text(payload, "regimentId"), Text(payload, "setId"), int.Parse(Text(payload, "setIndex")));
                 case "finish_regiment_upgrade_set":
                     return FinishRegimentUpgradeSet(user, Text(payload, "regimentId"), Text(payload, "setId"));
+                case "destroy_regiment_upgrade":
+                    return DestroyRegimentUpgrade(user, Text(payload, "upgradeId"), int.Parse(Text(payload, "amount")));
                 case "recover_regiments":
                     return RecoverRegiments(user, payload, now);
                 case "equip_item":
@@ -424,6 +428,37 @@ namespace GameServer
                 ["ranking"] = new JsonObject { ["you"] = you, ["top"] = top },
                 ["playerDetails"] = _users[userId]["player"].DeepClone()
             }.ToJsonString();
+        }
+
+        // The profiles of the asked players that the stand-in holds: their regiments, PvP points and rank by them (after
+        // the players with more); the stand-in keeps no alliances, medals or army scores.
+        private string PlayerProfiles(JsonArray userIds)
+        {
+            var profiles = new JsonObject();
+            foreach (JsonNode id in userIds)
+            {
+                JsonObject user;
+                if (_users.TryGetValue((string)id, out user))
+                {
+                    int points = (int)user["player"]["pvpp"], rank = 1;
+                    foreach (var other in _users)
+                    {
+                        if ((int)other.Value["player"]["pvpp"] > points)
+                        {
+                            rank++;
+                        }
+                    }
+                    profiles[(string)id] = new JsonObject
+                    {
+                        ["regiments"] = user["regiments"].DeepClone(),
+                        ["medals"] = new JsonObject(),
+                        ["armyScore"] = 0,
+                        ["pvpPoints"] = points,
+                        ["rank"] = rank
+                    };
+                }
+            }
+            return new JsonObject { ["profiles"] = profiles }.ToJsonString();
         }
 
         // The current season's rankings of a leaderboard: the players with points in it, by points.
@@ -690,6 +725,28 @@ namespace GameServer
             }
             set["state"] = "finished";
             return new JsonObject { ["regiments"] = UpgradedRegimentDiff(regiment, regimentId) }.ToJsonString();
+        }
+
+        // Training cards sold from the inventory: they leave it, and each pays the config's revenue.
+        private string DestroyRegimentUpgrade(JsonObject user, string upgradeId, int amount)
+        {
+            JsonNode owned = Find(user["inventory"]["regimentUpgrades"], upgradeId);
+            if (owned == null || (int)owned["amount"] < amount)
+            {
+                throw new BackendError("NotEnoughUpgradesException", "not " + amount + " training cards " + upgradeId);
+            }
+            owned["amount"] = (int)owned["amount"] - amount;
+            JsonNode revenue = Find(Config()["regimentUpgrades"], upgradeId)["revenue"];
+            if (revenue != null)
+            {
+                JsonNode stock = user["resources"][(string)revenue["resource"]];
+                stock["stock"] = (int)stock["stock"] + (int)revenue["amount"] * amount;
+            }
+            return new JsonObject
+            {
+                ["inventory"] = new JsonObject { ["regimentUpgrades"] = user["inventory"]["regimentUpgrades"].DeepClone() },
+                ["resources"] = user["resources"].DeepClone()
+            }.ToJsonString();
         }
 
         private static void AddStats(JsonNode regiment, JsonNode upgrade)
