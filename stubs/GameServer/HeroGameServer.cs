@@ -348,8 +348,7 @@ namespace GameServer
                 case "collect_daily_login_rewards":
                     return CollectDailyLoginRewards(user, Text(payload, "uuid"));
                 case "buy_shop_item":
-                    // purchases answer unpaid
-                    throw new BackendError("PaymentValidationException", "the purchase was not paid");
+                    return BuyShopItem(user, Text(payload, "uuid"), Text(payload, "shopItemId"), now);
                 default:
                     throw new BackendError(404, "UnknownCommand", "the stand-in does not answer '" + command + "'");
             }
@@ -728,6 +727,47 @@ namespace GameServer
             Spend(user, (string)item["cost"]["resource"], (int)item["cost"]["amount"]);
             item["used"] = true;
             return new JsonObject { ["merchant"] = user["merchant"].DeepClone(), ["resources"] = user["resources"].DeepClone() }.ToJsonString();
+        }
+
+        // A shop item: real-money ones (type "iap") answer unpaid; one bought with game currency costs its current
+        // availability's price (the user's shop item details, as the client shows it), and its contents (the stand-in
+        // config's "contents") go to the player and come back as a reward token redeemable under the purchase's uuid.
+        private string BuyShopItem(JsonObject user, string uuid, string shopItemId, int now)
+        {
+            JsonNode item = Find(Config()["shop"], shopItemId);
+            if (item == null || (string)item["type"] == "iap")
+            {
+                throw new BackendError("PaymentValidationException", "the purchase was not paid");
+            }
+            JsonNode availability = null;
+            foreach (JsonNode offer in (JsonArray)user["transientState"]["shopItemDetails"][shopItemId]?["availabilities"] ?? new JsonArray())
+            {
+                if ((int)offer["from"] <= now && now < (int)offer["until"])
+                {
+                    availability = offer;
+                }
+            }
+            if (availability == null)
+            {
+                throw new BackendError("ShopItemNotAvailableException", "shop item " + shopItemId + " is not on offer");
+            }
+            JsonNode cost = availability["cost"];
+            if (cost != null)
+            {
+                Spend(user, (string)cost["resource"], (int)cost["amount"]);
+            }
+            var contents = (JsonArray)item["contents"] ?? new JsonArray();
+            foreach (JsonNode reward in contents)
+            {
+                Grant(user, reward);
+            }
+            var token = new JsonObject { ["rewardTableId"] = shopItemId, ["created"] = now, ["quality"] = string.Empty, ["rewards"] = contents.DeepClone(), ["used"] = false };
+            user["redeemables"][uuid] = token;
+            return new JsonObject
+            {
+                ["resources"] = user["resources"].DeepClone(),
+                ["redeemables"] = new JsonObject { [uuid] = token.DeepClone() }
+            }.ToJsonString();
         }
 
         // The merchant's stock comes back, to regenerate again an hour later.
