@@ -14,7 +14,7 @@ namespace Tests.Player
             string screen = PlayerRun.Play(
                 "frames 300",
                 "click UIRoot2D(Clone)/RootPanel/WorldMapElements/NamePlateIndicatorWidget_2/Button",
-                "click UIRoot2D(Clone)/RootPanel/POI_Info_Panel(Clone)/CloseButton",
+                "click UIRoot2D(Clone)/RootPanel/Harbour_Panel(Clone)/CloseButton",
                 "click UIRoot2D(Clone)/RootPanel/WorldMapElements/ProvinceExploration_1/Button",
                 "click UIRoot2D(Clone)/RootPanel/Exploration_PopupWidget_*/Explore",
                 "click UIRoot2D(Clone)/RootPanel/WorldMapElements/ProvinceExploration_*/Button",
@@ -23,7 +23,7 @@ namespace Tests.Player
                 "click Map_Continent_01_01/shire_1_Mesh/shire_1_Collision");
 
             Assert.Contains("NamePlateIndicatorWidget_2/Neutral/Label \"POI_Harbor_title\"", screen);
-            Assert.Contains("POI_Info_Panel(Clone)/Description \"POI_Harbor_description\"", screen);
+            Assert.Matches("Harbour_Panel\\(Clone\\)/ScrollView/Grid/ChestWidget_\\d+/Title \"gatcha1_title\"", screen);
             Assert.Matches("Exploration_PopupWidget_\\d+/Explore/Cost \"100\"", screen);
             Assert.Contains("NavigationRoot_Panel(Clone)/Resource2/Value \"400\"", screen);
             Assert.Matches("ProvinceExploration_\\d+/Button/Label \"WorldMap_ProvinceExploration_Continue_Button\"", screen);
