@@ -757,17 +757,30 @@ namespace GameServer
                 Spend(user, (string)cost["resource"], (int)cost["amount"]);
             }
             var contents = (JsonArray)item["contents"] ?? new JsonArray();
+            var diff = new JsonObject();
             foreach (JsonNode reward in contents)
             {
-                Grant(user, reward);
+                if ((string)reward["type"] == "regiment")
+                {
+                    // a locked regiment (the transient state's) joins the player's regiments
+                    string regimentId = (string)reward["name"];
+                    var locked = (JsonObject)user["transientState"]["lockedRegiments"];
+                    JsonNode regiment = locked[regimentId];
+                    locked.Remove(regimentId);
+                    user["regiments"][regimentId] = regiment;
+                    diff["newRegiments"] = new JsonObject { [regimentId] = regiment.DeepClone() };
+                    diff["transientState"] = new JsonObject { ["removedLockedRegiments"] = new JsonArray(regimentId) };
+                }
+                else
+                {
+                    Grant(user, reward);
+                }
             }
             var token = new JsonObject { ["rewardTableId"] = shopItemId, ["created"] = now, ["quality"] = string.Empty, ["rewards"] = contents.DeepClone(), ["used"] = false };
             user["redeemables"][uuid] = token;
-            return new JsonObject
-            {
-                ["resources"] = user["resources"].DeepClone(),
-                ["redeemables"] = new JsonObject { [uuid] = token.DeepClone() }
-            }.ToJsonString();
+            diff["resources"] = user["resources"].DeepClone();
+            diff["redeemables"] = new JsonObject { [uuid] = token.DeepClone() };
+            return diff.ToJsonString();
         }
 
         // The merchant's stock comes back, to regenerate again an hour later.

@@ -4,7 +4,8 @@ using Xunit;
 namespace Tests.Player
 {
     // Job 5 from the start: the barracks' regiment grid, a regiment's stats, abilities and items; equipping an item
-    // from the inventory raises the regiment's attack; promoting it pays the promotion's price.
+    // from the inventory raises the regiment's attack; promoting it pays the promotion's price; a locked regiment is
+    // unlocked with gold.
     public class BarracksTests
     {
         const string Root = "UIRoot2D(Clone)/RootPanel/";
@@ -30,6 +31,27 @@ namespace Tests.Player
             string last = screen.Substring(screen.LastIndexOf("Regiment_Promotion_Rewards_Screen(Clone)/ConfirmButton"));
             Assert.Matches("AttackRating/StatWidget_\\d+/Value \"\\[3F3934\\]2\\[-\\]\"", last);
             Assert.Contains("NavigationRoot_Panel(Clone)/Resource2/Value \"400\"", last);
+        }
+
+        // A locked regiment in the grid opens its information popup with its unlock price (its shop item's); unlocking
+        // it buys the shop item with gold: the regiment's unlock screen shows, and the barracks then hold it.
+        [Fact]
+        public void UnlocksALockedRegimentWithGold()
+        {
+            string screen = PlayerRun.Play(
+                "frames 300",
+                "click " + Root + "NavigationRoot_Panel(Clone)/Nav_Barracks_Button",
+                "click " + Root + "RegimentGrid_Panel(Clone)/Grid/Regiment_Grid_Portrait_Widget_*/PortraitContainer/grid_GUA_2",
+                "click " + Root + "GridInformationPopupWidget_*/Progress/Button", "frames 30",
+                "click " + Root + "Regiment_Unlock_Screen_*/CloseButton", "frames 30", "show");
+
+            int unlocked = screen.IndexOf("Regiment_Unlock_Screen_");
+            Assert.True(unlocked > 0);
+            Assert.Matches("GridInformationPopupWidget_\\d+/Progress/Button/Cost \"200\"", screen.Substring(0, unlocked));
+            Assert.Matches("Regiment_Unlock_Screen_\\d+/Name \"regiment_2_title\"", screen);
+            string closed = screen.Substring(screen.LastIndexOf("Regiment_Unlock_Screen_"));
+            Assert.Contains(Barracks + "RegimentGrid/Grid/Regiment_GUA_2", closed);
+            Assert.Contains("NavigationRoot_Panel(Clone)/Resource2/Value \"300\"", closed);
         }
     }
 }
