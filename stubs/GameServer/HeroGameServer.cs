@@ -288,6 +288,8 @@ namespace GameServer
             user["player"]["name"] = "Player " + userId.Substring(0, 6);
             // the new player's merchant stock lasts an hour, as a reloaded one does
             user["merchant"]["regenerationTime"] = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3600;
+            // the brigand island's current level (the first, for a new player) previews its battles from the start
+            user["transientState"]["pvseMetaData"] = PvseMetaData(Config()["pvseBattleMode"]["levels"][0]);
             return user;
         }
 
@@ -529,12 +531,7 @@ namespace GameServer
                 ["stateChangeTimestamp"] = now + (int)level["assaultDuration"],
                 ["levels"] = medals == null ? new JsonObject() : medals.DeepClone()
             };
-            var battles = new JsonArray();
-            foreach (JsonNode battle in (JsonArray)level["battles"])
-            {
-                battles.Add(new JsonObject { ["id"] = (string)battle["id"], ["regiments"] = new JsonArray() });
-            }
-            user["transientState"]["pvseMetaData"] = new JsonObject { ["levels"] = new JsonObject { [levelId] = new JsonObject { ["battles"] = battles } } };
+            user["transientState"]["pvseMetaData"] = PvseMetaData(level);
             string shireId = null;
             foreach (JsonNode poi in (JsonArray)Config()["poi"])
             {
@@ -559,6 +556,19 @@ namespace GameServer
                 ["world"] = new JsonObject { ["pvseBattleMode"] = user["world"]["pvseBattleMode"].DeepClone(), ["shires"] = new JsonArray(shire.DeepClone()) },
                 ["transientState"] = new JsonObject { ["pvseMetaData"] = user["transientState"]["pvseMetaData"].DeepClone() }
             }.ToJsonString();
+        }
+
+        // A brigand island level's battle previews (the transient state's pvseMetaData): each of the config's battles with
+        // its map's spawn point counts; the stand-in holds no armies (the battles' armyId), so no enemy regiments.
+        private JsonObject PvseMetaData(JsonNode level)
+        {
+            var battles = new JsonArray();
+            foreach (JsonNode battle in (JsonArray)level["battles"])
+            {
+                JsonNode spawnPoints = Config()["maps"][(string)battle["mapId"]]["spawnPointSets"][(string)battle["spawnPointSetId"]];
+                battles.Add(new JsonObject { ["id"] = (string)battle["id"], ["regiments"] = new JsonArray(), ["spawnPointSetData"] = spawnPoints.DeepClone() });
+            }
+            return new JsonObject { ["levels"] = new JsonObject { [(string)level["id"]] = new JsonObject { ["battles"] = battles } } };
         }
 
         // A finished expedition's rewards: the resources its reward previews (the player's expeditionData) name, each

@@ -3,7 +3,8 @@ using Xunit;
 namespace Tests.Player
 {
     // Job 12 from the start: the brigand island's name plate on the world map opens the island, open for assaults: its
-    // level with the entry fee and duration, and the medals still to win on it; mounting an assault pays the fee and
+    // level with the entry fee and duration, its battles' previews (the backend's from the login on; the level's one
+    // battle is its last, the boss's), and the medals still to win on it; mounting an assault pays the fee and
     // puts the island under assault for the level's duration, its battle's briefing shown (the battle itself not started).
     public class BrigandIslandTests
     {
@@ -24,6 +25,9 @@ namespace Tests.Player
             Assert.Matches("Levels/LevelWidget_[0-9]+/Index \"1\"", screen);
             Assert.Contains(Open + "Open/Duration \"BrigandIsland_Assault_Duration 01:00:00\"", screen);
             Assert.Contains(Open + "Open/MountButton/Price \"50\"", screen);
+            Assert.Matches("Open/Preview/ScrollBossPreviewWidget_[0-9]+/Mission/Title \"BrigandIsland_Assault_BattleTitle\"", screen.Substring(0, mounted));
+            Assert.Matches("Open/Preview/ScrollBossPreviewWidget_[0-9]+/Mission/Description \"Battle_UnitAmountDisplay\"", screen.Substring(0, mounted));
+            Assert.DoesNotContain("Open/Preview/ScrollBattlePreviewWidget_", screen);
             Assert.Contains(Open + "Open/Info/Bronze/Text \"BrigandIsland_Open_Bronze_Incompleted\"", screen);
             Assert.Contains(Open + "Open/Info/Gold/Text \"BrigandIsland_Open_Gold_Incompleted\"", screen.Substring(0, mounted));
             Assert.DoesNotContain(Open, assault);
