@@ -618,9 +618,15 @@ namespace GameServer
 
         private string UnlockExpeditionRegimentSlot(JsonObject user, string slotId)
         {
+            // a slot costs the config's price, which the client shows on its buy popup
+            JsonNode cost = Find(Config()["expeditions"]["regimentSlots"], slotId)?["cost"];
+            if (cost != null)
+            {
+                Spend(user, (string)cost["resource"], (int)cost["amount"]);
+            }
             var slots = (JsonArray)user["expeditionData"]["unlockedRegimentSlots"];
             slots.Add(slotId);
-            return new JsonObject { ["expeditionData"] = user["expeditionData"].DeepClone() }.ToJsonString();
+            return new JsonObject { ["resources"] = user["resources"].DeepClone(), ["expeditionData"] = user["expeditionData"].DeepClone() }.ToJsonString();
         }
 
         // Provinces: exploring one costs the config's price and takes its unlock time; finishing it early costs
