@@ -6,7 +6,8 @@ using Xunit;
 namespace Tests.Player
 {
     // Job 9 from the start, for a player whose last season ended with its outcome still to collect, while a new season
-    // runs: entering the world map collects it and shows it (the bracket change, or the season's rewards). The new
+    // runs: entering the world map collects it and shows it (the bracket change, or the season's rewards, whose popup
+    // leads to their chest's screen, and back on the world map the player has them). The new
     // season's popup, queued behind, shows when the world map is entered again (closing a popup returns to the world map
     // state without entering it anew, so the popup queue goes on only then). The leaderboard's season tab meanwhile shows
     // the running season, which has no points of the player yet.
@@ -32,11 +33,21 @@ namespace Tests.Player
         public void CollectsTheSeasonsRewards()
         {
             string screen = PlayAfterSeason("\"rewards\": [ { \"name\": \"gold\", \"type\": \"resource\", \"category\": \"\", \"amount\": 100 } ], \"currentSeasonState\": { \"bracket\": 2, \"tier\": 1, \"rank\": 1 }",
-                "frames 300", "show");
+                "frames 300", "show", "click UIRoot2D(Clone)/RootPanel/SeasonRewardPopupWidget(Clone)/CloseButton", "frames 60", "show",
+                "click UIRoot2D(Clone)/RootPanel/Leaderboard_Season_Rewards_Screen(Clone)/ReturnButton", "frames 30", "show");
 
-            Assert.Contains("SeasonRewardPopupWidget(Clone)/Title \"LeaderboardPopup_SeasonEnd_Title\"", screen);
-            Assert.Contains("SeasonRewardPopupWidget(Clone)/Season \"Season_0001\"", screen);
-            Assert.Contains("SeasonRewardPopupWidget(Clone)/Description \"LeaderboardPopup_SeasonEnd_Desc\"", screen);
+            int closed = screen.IndexOf("Leaderboard_Season_Rewards_Screen(Clone)/");
+            Assert.True(closed > 0);
+            Assert.Contains("SeasonRewardPopupWidget(Clone)/Title \"LeaderboardPopup_SeasonEnd_Title\"", screen.Substring(0, closed));
+            Assert.Contains("SeasonRewardPopupWidget(Clone)/Season \"Season_0001\"", screen.Substring(0, closed));
+            Assert.Contains("SeasonRewardPopupWidget(Clone)/Description \"LeaderboardPopup_SeasonEnd_Desc\"", screen.Substring(0, closed));
+            Assert.Contains(NavigationBar + "Resource2/Value \"500\"", screen.Substring(0, closed));
+            Assert.Contains("Leaderboard_Season_Rewards_Screen(Clone)/Rewards/Reward2/Label \"Gold\"", screen.Substring(closed));
+            Assert.Matches("Leaderboard_Season_Rewards_Screen\\(Clone\\)/Rewards/Reward2/BattleRewardWidget_\\d+/ResourceSpriteHandler/Amount \"100\"", screen.Substring(closed));
+            string last = screen.Substring(screen.LastIndexOf(NavigationBar + "Resource2/Value"));
+            Assert.DoesNotContain("Leaderboard_Season_Rewards_Screen(Clone)/", last);
+            Assert.DoesNotContain("ExceptionScreen", screen);
+            Assert.Contains(NavigationBar + "Resource2/Value \"600\"", last);
         }
 
         // The start against a stand-in whose new player had points in the ended season 1 and a pending action for its
