@@ -22,6 +22,7 @@ namespace GameServer
         private readonly string _localizationJson;
         private readonly string _userTemplate;
         private readonly JsonNode _missions;
+        private readonly JsonNode _rewardTables;
         private int _sequence;
         private JsonNode _config;
         private readonly string _userVariant;
@@ -60,6 +61,7 @@ namespace GameServer
                 _localizations[Path.GetFileName(file).Split('.')[1]] = File.ReadAllText(file);
             _userTemplate = File.ReadAllText(Path.Combine(dataFolder, "user.json"));
             _missions = JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "missions.json")));
+            _rewardTables = JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "rewardTables.json")));
             _listener.Prefixes.Add(BaseUrl + "/");
             // a variant of the new player (HERO_GAME_SERVER_PLAYER=<name>): Data/user.<name>.json's entries replace the template's
             string variant = Environment.GetEnvironmentVariable("HERO_GAME_SERVER_PLAYER");
@@ -460,7 +462,8 @@ namespace GameServer
             return new JsonObject { ["profiles"] = profiles }.ToJsonString();
         }
 
-        // The current season's rankings of a leaderboard: the players with points in it, by points.
+        // The current season's rankings of a leaderboard: the players with points in it, by points; and each bracket's
+        // rewards, as its reward table (Data/rewardTables.json) previews them, under the bracket's name.
         private string Leaderboard(string leaderboardId, int now)
         {
             JsonNode leaderboard = Find(Config()["leaderboard"]["leaderboards"], leaderboardId);
@@ -482,7 +485,15 @@ namespace GameServer
                 }
             }
             rankings.Sort((a, b) => (int)b["points"] - (int)a["points"]);
-            return new JsonObject { ["rankings"] = new JsonArray(rankings.ToArray()), ["bracketRewardPreview"] = new JsonObject() }.ToJsonString();
+            var bracketRewardPreview = new JsonObject();
+            foreach (string brackets in new[] { "pointBasedBrackets", "rankBasedBrackets" })
+            {
+                foreach (JsonNode bracket in (JsonArray)leaderboard[brackets])
+                {
+                    bracketRewardPreview[(string)bracket["name"]] = _rewardTables[(string)bracket["rewardTableId"]]?.DeepClone();
+                }
+            }
+            return new JsonObject { ["rankings"] = new JsonArray(rankings.ToArray()), ["bracketRewardPreview"] = bracketRewardPreview }.ToJsonString();
         }
 
         // A season's rewards are the pending action's, as the backend left it when the season ended (with the player's

@@ -50,22 +50,71 @@ namespace Tests.Player
             Assert.Contains(NavigationBar + "Resource2/Value \"600\"", last);
         }
 
+        // The running season 1's leaderboard, for a player with points in it (120), divides the players by the config's
+        // point-based brackets (from the highest): the player is in bracket 2 (silver, 100-199), bracket 1 is passed. The
+        // chest of the bracket 2's divider opens its information popup with its rewards, as its reward table previews
+        // them (the stand-in's request_leaderboard); a tap on the reward tells it.
+        [Fact]
+        public void ShowsTheBracketsAndABracketsRewards()
+        {
+            string screen = PlayOnData(data =>
+                {
+                    Edit(data, "config.json", config =>
+                    {
+                        config["leaderboard"]["seasons"]["global"] = JsonNode.Parse("[ { \"id\": \"seas0001\", \"start\": 1000, \"end\": 2000000000 } ]");
+                        config["leaderboard"]["leaderboards"][0]["pointBasedBrackets"] = JsonNode.Parse(
+                            "[ { \"id\": 2, \"name\": \"silver\", \"min\": 100, \"max\": 199, \"rewardTableId\": \"league_silver\" }, "
+                            + "{ \"id\": 1, \"name\": \"bronze\", \"min\": 0, \"max\": 99, \"rewardTableId\": \"league_bronze\" } ]");
+                    });
+                    Edit(data, "user.json", user => user["leaderboard"] = JsonNode.Parse("{ \"global\": { \"seasons\": { \"seas0001\": { \"points\": { \"stock\": 120 } } } } }"));
+                    Edit(data, "rewardTables.json", tables =>
+                    {
+                        tables["league_silver"] = JsonNode.Parse("[ { \"rewardType\": \"resource\", \"details\": { \"name\": \"gold\", \"min\": 200, \"max\": 200 } } ]");
+                        tables["league_bronze"] = JsonNode.Parse("[ { \"rewardType\": \"resource\", \"details\": { \"name\": \"gold\", \"min\": 50, \"max\": 50 } } ]");
+                    });
+                },
+                "frames 300", "click UIRoot2D(Clone)/RootPanel/SeasonInformationPopupWidget(Clone)/CloseButton", "click " + NavigationBar + "LeaderboardButton", "frames 60",
+                "click UIRoot2D(Clone)/RootPanel/Leaderboard_Panel(Clone)/Table/LeaderboardBracketDividerCell_*/Chest", "frames 30",
+                "click UIRoot2D(Clone)/RootPanel/BracketInformationPopupWidget_*/Rewards/RewardPreviewWidget_*/Resource_RewardPreview_Widget_*", "show");
+
+            int tapped = screen.IndexOf("BracketInformationPopupWidget_");
+            Assert.True(tapped > 0);
+            string leaderboard = screen.Substring(0, tapped);
+            Assert.Matches("Leaderboard_Panel\\(Clone\\)/Table/LeaderboardBracketDividerCell_\\d+/Name \"Division_2\"", leaderboard);
+            Assert.Matches("Leaderboard_Panel\\(Clone\\)/Table/LeaderboardBracketDividerCell_\\d+/Trophies \"100-199\"", leaderboard);
+            Assert.Matches("Leaderboard_Panel\\(Clone\\)/Table/LeaderboardBracketDividerCell_\\d+/Name \"Division_1\"", leaderboard);
+            Assert.Matches("Leaderboard_Panel\\(Clone\\)/Table/LeaderboardBracketDividerCell_\\d+/Trophies \"Leaderboard_Season_Passed\"", leaderboard);
+            Assert.Matches("Leaderboard_Panel\\(Clone\\)/Table/LeaderboardRankingsTableCell_\\d+/Trophies \"120\"", leaderboard);
+            Assert.Contains("Leaderboard_Panel(Clone)/Warlords/BottomPanel/Bracket \"Division_2\"", leaderboard);
+            string popup = screen.Substring(tapped);
+            Assert.Matches("BracketInformationPopupWidget_\\d+/Title \"Division_2\"", popup);
+            Assert.Matches("BattleBriefing_Reward_Tooltip_\\d+/Text \"\\[\\w+\\]200 Gold\\[-\\]\"", popup);
+        }
+
         // The start against a stand-in whose new player had points in the ended season 1 and a pending action for its
         // outcome (the given details), while season 2 runs.
         static string PlayAfterSeason(string outcome, params string[] input)
+        {
+            return PlayOnData(data =>
+                {
+                    Edit(data, "config.json", config => config["leaderboard"]["seasons"]["global"] = JsonNode.Parse("[ { \"id\": \"seas0001\", \"start\": 1000, \"end\": 2000 }, { \"id\": \"seas0002\", \"start\": 3000, \"end\": 2000000000 } ]"));
+                    Edit(data, "user.json", user =>
+                    {
+                        user["leaderboard"] = JsonNode.Parse("{ \"global\": { \"seasons\": { \"seas0001\": { \"points\": { \"stock\": 120 }, \"bracket\": { \"reached\": 2, \"rewarded\": 1 } } } } }");
+                        user["pendingActions"] = JsonNode.Parse("[ { \"uuid\": \"seas0001_global\", \"actionType\": \"leaderboardSeasonReward\", \"state\": \"Open\", "
+                            + "\"details\": { \"leaderboardId\": \"global\", \"seasonId\": \"seas0001\", " + outcome + " } } ]");
+                    });
+                }, input);
+        }
+
+        // The start against a stand-in whose data folder is a copy of the default one, changed by the given edit.
+        static string PlayOnData(Action<string> edit, params string[] input)
         {
             string data = Path.Combine(Path.GetTempPath(), "hero-server-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(data);
             foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "GameServerData")))
                 File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
-            var config = JsonNode.Parse(File.ReadAllText(Path.Combine(data, "config.json")));
-            config["leaderboard"]["seasons"]["global"] = JsonNode.Parse("[ { \"id\": \"seas0001\", \"start\": 1000, \"end\": 2000 }, { \"id\": \"seas0002\", \"start\": 3000, \"end\": 2000000000 } ]");
-            File.WriteAllText(Path.Combine(data, "config.json"), config.ToJsonString());
-            var user = JsonNode.Parse(File.ReadAllText(Path.Combine(data, "user.json")));
-            user["leaderboard"] = JsonNode.Parse("{ \"global\": { \"seasons\": { \"seas0001\": { \"points\": { \"stock\": 120 }, \"bracket\": { \"reached\": 2, \"rewarded\": 1 } } } } }");
-            user["pendingActions"] = JsonNode.Parse("[ { \"uuid\": \"seas0001_global\", \"actionType\": \"leaderboardSeasonReward\", \"state\": \"Open\", "
-                + "\"details\": { \"leaderboardId\": \"global\", \"seasonId\": \"seas0001\", " + outcome + " } } ]");
-            File.WriteAllText(Path.Combine(data, "user.json"), user.ToJsonString());
+            edit(data);
             try
             {
                 return PlayerRun.PlayOn(data, input);
@@ -74,6 +123,13 @@ namespace Tests.Player
             {
                 Directory.Delete(data, true);
             }
+        }
+
+        static void Edit(string data, string file, Action<JsonNode> edit)
+        {
+            var json = JsonNode.Parse(File.ReadAllText(Path.Combine(data, file)));
+            edit(json);
+            File.WriteAllText(Path.Combine(data, file), json.ToJsonString());
         }
     }
 }
