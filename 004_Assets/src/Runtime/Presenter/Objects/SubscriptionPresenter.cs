@@ -53,8 +53,8 @@ namespace HeroUI.Presenter.Objects
 		{
 			get
 			{
-				var availability = ShopItem.GetCurrentAvailability();
-				return new WaitingTimePresenter(availability._ValidFrom, availability._ValidUntil, null, false);
+				var shopItem = _source.GetShopItem(_shopItemId);
+				return new WaitingTimePresenter(shopItem.ValidFrom, shopItem.ValidUntil, null, false);
 			}
 		}
 
