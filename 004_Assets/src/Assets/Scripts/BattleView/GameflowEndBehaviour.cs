@@ -1,10 +1,13 @@
 using BattleExtension.Logging;
+using Hero.Network;
+using HeroUI.Presenter;
 using HeroUI.Rewards;
 
 namespace BattleView
 {
-    // The end of a mission started by the game flow: shows the battle's results and goes back to the world map.
-    // The backend has no finish battle message, so no rewards come back to the result screen.
+    // The end of a mission started by the game flow: shows the battle's results, sends them to the backend and shows
+    // the rewards it gives (the redeemable of the request's uuid) on the result screen, whose confirm button goes back
+    // to the world map.
     public class GameflowEndBehaviour : UnityBattleEndBehaviour
     {
         private ABattleResultScreen _resultScreenPrefab;
@@ -25,7 +28,29 @@ namespace BattleView
 
         public override void Finish(BattleResultsInfo resultsInfo)
         {
-            _resultScreen.Show(resultsInfo, _timer, Back);
+            _resultScreen.Show(resultsInfo, _timer, null);
+
+            var mission = GameFlowManager._CurrentMission;
+            var gameModel = GameFlowManager._Instance.GameModel;
+            var payload = new FinishBattlePayload
+            {
+                uuid = System.Guid.NewGuid().ToString(),
+                shireId = mission._ShireId,
+                missionId = mission._MissionId,
+                battleResults = new BattleResultsPayload { isVictory = resultsInfo.GetWinner() is BattleExtension.Human }
+            };
+            var message = new FinishBattle(IdentityPreferences.GetIdentity("userId", null), payload);
+
+            GameFlowManager._NetworkPopupSender.SendWithDiff(message, gameModel, delegate()
+            {
+                var token = new RewardToken();
+                ParsedRewardToken redeemable;
+                gameModel.User.ParsedUserSession.user.redeemables.TryGetValue(payload.uuid, out redeemable);
+                token.LoadTokenFromConfig(string.Empty, redeemable ?? new ParsedRewardToken(), new RewardActionExecutor());
+                token.RedeemRewards();
+
+                _resultScreen.OnRewardsReceived(token.Rewards);
+            });
         }
 
         public override void Back()
