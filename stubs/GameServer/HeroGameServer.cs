@@ -313,6 +313,8 @@ namespace GameServer
                     return UnlockExpeditionRegimentSlot(user, Text(payload, "regimentSlotId"));
                 case "state":
                     return user.ToJsonString();
+                case "finish_battle":
+                    return FinishBattle(user, payload, now);
                 case "mount_pvse_assault":
                     return MountPvseAssault(user, Text(payload, "levelId"), now);
                 case "collect_leaderboard_rewards":
@@ -607,6 +609,31 @@ namespace GameServer
             }.ToJsonString();
         }
 
+        // A won mission liberates its shire: the mission leaves the shire's state, and the shire's liberation reward (its
+        // shireUnlockRewards, which the briefing shows) is paid and answered as the redeemable of the client's uuid. A lost
+        // battle wins nothing.
+        private string FinishBattle(JsonObject user, JsonObject payload, int now)
+        {
+            string uuid = Text(payload, "uuid");
+            var token = new JsonObject { ["created"] = now, ["rewards"] = new JsonArray() };
+            var diff = new JsonObject();
+            if ((bool?)payload["battleResults"]?["isVictory"] == true)
+            {
+                JsonNode shire = Find(user["world"]["shires"], Text(payload, "shireId"));
+                ((JsonObject)shire).Remove("mission");
+                foreach (JsonNode reward in (JsonArray)shire["shireUnlockRewards"] ?? new JsonArray())
+                {
+                    Grant(user, reward);
+                    ((JsonArray)token["rewards"]).Add(reward.DeepClone());
+                }
+                diff["world"] = new JsonObject { ["shires"] = new JsonArray(shire.DeepClone()) };
+                diff["resources"] = user["resources"].DeepClone();
+            }
+            user["redeemables"][uuid] = token;
+            diff["redeemables"] = new JsonObject { [uuid] = token.DeepClone() };
+            return diff.ToJsonString();
+        }
+
         private string UnlockExpeditionRegimentSlot(JsonObject user, string slotId)
         {
             var slots = (JsonArray)user["expeditionData"]["unlockedRegimentSlots"];
@@ -629,6 +656,16 @@ namespace GameServer
                 Spend(user, (string)cost["resource"], (int)cost["amount"]);
             }
             user["queues"]["provinces"][provinceId] = new JsonObject { ["id"] = provinceId, ["availableAt"] = now + (int)province["unlockTime"] };
+            // an unlocking province is no longer a next province (the client takes it off its list as it starts the unlock)
+            var nextProvinces = (JsonArray)user["world"]["nextProvinces"];
+            foreach (JsonNode next in nextProvinces)
+            {
+                if ((string)next == provinceId)
+                {
+                    nextProvinces.Remove(next);
+                    break;
+                }
+            }
             return new JsonObject { ["queues"] = user["queues"].DeepClone(), ["resources"] = user["resources"].DeepClone() }.ToJsonString();
         }
 
