@@ -23,6 +23,7 @@ namespace GameServer
         private readonly string _userTemplate;
         private readonly JsonNode _missions;
         private readonly JsonNode _rewardTables;
+        private readonly JsonNode _pvseArmies;
         private int _sequence;
         private JsonNode _config;
         private readonly string _userVariant;
@@ -62,6 +63,7 @@ namespace GameServer
             _userTemplate = File.ReadAllText(Path.Combine(dataFolder, "user.json"));
             _missions = JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "missions.json")));
             _rewardTables = JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "rewardTables.json")));
+            _pvseArmies = JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "pvseArmies.json")));
             _listener.Prefixes.Add(BaseUrl + "/");
             // a variant of the new player (HERO_GAME_SERVER_PLAYER=<name>): Data/user.<name>.json's entries replace the template's
             string variant = Environment.GetEnvironmentVariable("HERO_GAME_SERVER_PLAYER");
@@ -526,7 +528,8 @@ namespace GameServer
         }
 
         // An assault on a brigand island level costs its entry fee and lasts its duration; its battles (the config's)
-        // are previewed in the transient state, and the first one is the island's shire's mission.
+        // are previewed in the transient state, and the first one is the island's shire's mission (its army the battle's
+        // enemy, its performance indicators the medals to win).
         private string MountPvseAssault(JsonObject user, string levelId, int now)
         {
             JsonNode level = Find(Config()["pvseBattleMode"]["levels"], levelId);
@@ -558,7 +561,7 @@ namespace GameServer
             {
                 ["id"] = shireId,
                 ["reachable"] = true,
-                ["mission"] = new JsonObject { ["id"] = (string)first["id"], ["type"] = "PVSE", ["mapId"] = (string)first["mapId"], ["spawnPointSetId"] = (string)first["spawnPointSetId"], ["environmentItems"] = new JsonArray(), ["army"] = new JsonArray() }
+                ["mission"] = new JsonObject { ["id"] = (string)first["id"], ["type"] = "PVSE", ["mapId"] = (string)first["mapId"], ["spawnPointSetId"] = (string)first["spawnPointSetId"], ["environmentItems"] = new JsonArray(), ["army"] = PvseArmy(first), ["performanceIndicator"] = first["performanceIndicator"]?.DeepClone() }
             };
             var shires = (JsonArray)user["world"]["shires"];
             shires.Remove(Find(shires, shireId));
@@ -572,16 +575,22 @@ namespace GameServer
         }
 
         // A brigand island level's battle previews (the transient state's pvseMetaData): each of the config's battles with
-        // its map's spawn point counts; the stand-in holds no armies (the battles' armyId), so no enemy regiments.
+        // its map's spawn point counts and its enemy regiments (its army).
         private JsonObject PvseMetaData(JsonNode level)
         {
             var battles = new JsonArray();
             foreach (JsonNode battle in (JsonArray)level["battles"])
             {
                 JsonNode spawnPoints = Config()["maps"][(string)battle["mapId"]]["spawnPointSets"][(string)battle["spawnPointSetId"]];
-                battles.Add(new JsonObject { ["id"] = (string)battle["id"], ["regiments"] = new JsonArray(), ["spawnPointSetData"] = spawnPoints.DeepClone() });
+                battles.Add(new JsonObject { ["id"] = (string)battle["id"], ["regiments"] = PvseArmy(battle), ["spawnPointSetData"] = spawnPoints.DeepClone() });
             }
             return new JsonObject { ["levels"] = new JsonObject { [(string)level["id"]] = new JsonObject { ["battles"] = battles } } };
+        }
+
+        // A brigand island battle's army (its armyId, the backend's armies: the stand-in's Data/pvseArmies.json).
+        private JsonArray PvseArmy(JsonNode battle)
+        {
+            return (JsonArray)_pvseArmies[(string)battle["armyId"]]?.DeepClone() ?? new JsonArray();
         }
 
         // A finished expedition's rewards: the resources its reward previews (the player's expeditionData) name, each
@@ -631,13 +640,44 @@ namespace GameServer
 
         // A won mission liberates its shire: the mission leaves the shire's state, and the shire's liberation reward (its
         // shireUnlockRewards, which the briefing shows) is paid and answered as the redeemable of the client's uuid. A lost
-        // battle wins nothing.
+        // battle wins nothing. A won battle of the brigand island (the shire of the PVSE point of interest) liberates
+        // nothing: the medals won (the medal ids the player gave the regiments) are recorded on the assault's level,
+        // and the assault, its level's one battle fought, is over (the island open again).
         private string FinishBattle(JsonObject user, JsonObject payload, int now)
         {
             string uuid = Text(payload, "uuid");
             var token = new JsonObject { ["created"] = now, ["rewards"] = new JsonArray() };
             var diff = new JsonObject();
-            if ((bool?)payload["battleResults"]?["isVictory"] == true)
+            bool pvse = false;
+            foreach (JsonNode poi in (JsonArray)Config()["poi"])
+            {
+                pvse |= ((string)poi["type"]).ToLower() == "pvse" && (string)poi["shire_id"] == Text(payload, "shireId");
+            }
+            if (pvse && (bool?)payload["battleResults"]?["isVictory"] == true)
+            {
+                var medalIds = new List<string> { "bronze", "silver", "gold" };
+                JsonObject pvseState = (JsonObject)user["world"]["pvseBattleMode"];
+                string levelId = (string)pvseState["currentLevelId"];
+                int medal = (int?)pvseState["levels"][levelId]?["medal"] ?? 0;
+                foreach (var player in (JsonObject)payload["battleResults"]["regiments"] ?? new JsonObject())
+                {
+                    foreach (var regiment in (JsonObject)player.Value)
+                    {
+                        foreach (JsonNode itemId in (JsonArray)regiment.Value["itemIds"] ?? new JsonArray())
+                        {
+                            medal = Math.Max(medal, medalIds.IndexOf((string)itemId) + 1);
+                        }
+                    }
+                }
+                pvseState["levels"][levelId] = new JsonObject { ["medal"] = medal };
+                pvseState["accessState"] = "OPEN";
+                pvseState["stateChangeTimestamp"] = now;
+                pvseState["currentLevelBattleCount"] = (int)pvseState["currentLevelBattleCount"] + 1;
+                JsonNode shire = Find(user["world"]["shires"], Text(payload, "shireId"));
+                ((JsonObject)shire).Remove("mission");
+                diff["world"] = new JsonObject { ["pvseBattleMode"] = pvseState.DeepClone(), ["shires"] = new JsonArray(shire.DeepClone()) };
+            }
+            else if ((bool?)payload["battleResults"]?["isVictory"] == true)
             {
                 JsonNode shire = Find(user["world"]["shires"], Text(payload, "shireId"));
                 ((JsonObject)shire).Remove("mission");
