@@ -16,6 +16,7 @@ namespace HeroUI.Presenter
 
 		private RegimentsController _regiments;
 		private ItemsController _items;
+		private ItemFusionController _itemOperations;
 		private ShopController _shop;
 		private WorldMapController _worldMap;
 		private Cinematics.CinematicController _cinematics;
@@ -31,6 +32,7 @@ namespace HeroUI.Presenter
 		{
 			_regiments = regiments;
 			_items = items;
+			_itemOperations = itemOperations;
 			_shop = shop;
 			_worldMap = worldMap;
 			_cinematics = cinematics;
@@ -62,7 +64,7 @@ namespace HeroUI.Presenter
 
 		public void ForgeItem(string itemId)
 		{
-			Unsupported("ForgeItem");
+			_itemOperations.UpgradeItem(itemId);
 		}
 
 		public void BuyShopItem(IShopItemPresenter shopItem, ITransactionObserver transactionStatusObserver)
@@ -119,7 +121,7 @@ namespace HeroUI.Presenter
 
 		public void InstantFinishForging(string itemId)
 		{
-			Unsupported("InstantFinishForging");
+			_itemOperations.InstantFinishUpgrade(itemId);
 		}
 
 		public void StartMission(string missionId)

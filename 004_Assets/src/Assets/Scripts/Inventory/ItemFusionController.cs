@@ -18,6 +18,7 @@ public class ItemFusionController
     private ItemsController _items;
     private SupplyController _supplies;
     private InstantCurrencyController _instantCurrency;
+    private GameModel _gameModel;
     private UpgradeQueue<ItemFusionQueueItem> _runningQueue = new UpgradeQueue<ItemFusionQueueItem>("itemfusion");
 
     public Action<string> _OnFusionStarted;
@@ -37,6 +38,7 @@ public class ItemFusionController
         _items = items;
         _supplies = supplies;
         _instantCurrency = instantCurrency;
+        _gameModel = gameModel;
         _runningQueue.Init(timerController);
         _runningQueue._OnQueuedItemCompleted = OnFusionCompleted;
     }
@@ -67,6 +69,50 @@ public class ItemFusionController
             item.StartWaiting(ItemWaitingType.Forging, pair.Value.availableAt);
             _runningQueue.Add(pair.Key, new ItemFusionQueueItem(pair.Key, pair.Value.level, pair.Value.createdAt, pair.Value.availableAt));
         }
+    }
+
+    /// <summary>
+    /// Starts forging the item to its next level: it waits in the queue for the upgrade's duration; the backend
+    /// takes the price and answers with the resources and queues.
+    /// </summary>
+    public void UpgradeItem(string statefulItemId)
+    {
+        StatefulItem item = _items.GetStatefulItem(statefulItemId);
+        int now = TimerController.ConvertToUnixTimestamp(HeroTime.UtcNow);
+        int availableAt = now + GetUpgradeDuration(item, item._Level);
+
+        item.StartWaiting(ItemWaitingType.Forging, availableAt);
+        _runningQueue.Add(statefulItemId, new ItemFusionQueueItem(statefulItemId, item._Level + 1, now, availableAt));
+
+        if (_OnFusionStarted != null)
+        {
+            _OnFusionStarted(statefulItemId);
+        }
+
+        var identity = IdentityPreferences.GetIdentity("userId", null);
+        var upgradeItemRequest = new UpgradeItem(identity, statefulItemId);
+
+        GameFlowManager._NetworkPopupSender.SendWithDiff(upgradeItemRequest, _gameModel, () =>
+        {
+            DebugLog.Info("Received Server Response for UpgradeItem");
+        });
+    }
+
+    /// <summary>
+    /// Finishes the item's forging now: the backend takes the hard currency for the time left, then the item reaches
+    /// its next level.
+    /// </summary>
+    public void InstantFinishUpgrade(string statefulItemId)
+    {
+        _runningQueue.Stop(statefulItemId);
+
+        var identity = IdentityPreferences.GetIdentity("userId", null);
+        var instantFinishRequest = new InstantFinishItemUpgrade(identity, statefulItemId);
+
+        GameFlowManager._NetworkPopupSender.SendWithDiff(instantFinishRequest, _gameModel, () =>
+        {
+            OnFusionCompleted(statefulItemId);
+        });
     }
 
     public bool IsAnyItemUpgrading()
@@ -153,6 +199,7 @@ public class ItemFusionController
         _items = null;
         _supplies = null;
         _instantCurrency = null;
+        _gameModel = null;
     }
 
     private int GetUpgradeCost(StatefulItem item, int level)

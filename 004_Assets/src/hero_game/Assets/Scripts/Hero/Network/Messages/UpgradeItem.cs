@@ -1,0 +1,10 @@
+namespace Hero.Network
+{
+	public class UpgradeItem : StateDiffHeroMessage
+	{
+		public UpgradeItem (string userId, string itemId) : base (userId)
+		{
+			AddParameter ("itemId", itemId);
+		}
+	}
+}
