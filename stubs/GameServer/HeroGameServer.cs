@@ -299,6 +299,7 @@ namespace GameServer
         {
             JsonObject user = _users[userId];
             int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            FinishItemUpgrades(user, now);
             switch (command)
             {
                 case "login":
@@ -345,6 +346,10 @@ namespace GameServer
                     return DestroyRegimentUpgrade(user, Text(payload, "upgradeId"), int.Parse(Text(payload, "amount")));
                 case "recover_regiments":
                     return RecoverRegiments(user, payload, now);
+                case "upgrade_item":
+                    return UpgradeItem(user, Text(payload, "itemId"), now);
+                case "instant_finish_item_upgrade":
+                    return InstantFinishItemUpgrade(user, Text(payload, "itemId"), now);
                 case "equip_item":
                     return EquipItem(user, Text(payload, "regimentId"), Text(payload, "itemId"));
                 case "apply_consumable":
@@ -863,6 +868,76 @@ namespace GameServer
             return RegimentDiff(user, regimentId, new JsonObject { ["items"] = items.DeepClone() });
         }
 
+        // Forging: taking an item to its next level costs the config's base value for its item group times the scalar
+        // table at its level (conversionRates.itemUpgrade, as the client's ItemFusionController computes it) and takes the
+        // duration computed the same way; until then the item waits in queues.itemStates with the level it reaches.
+        private string UpgradeItem(JsonObject user, string itemId, int now)
+        {
+            JsonNode state = ((JsonObject)user["itemStates"])[itemId];
+            if (state == null)
+            {
+                throw new BackendError("UnknownItemException", "no item " + itemId);
+            }
+            int level = (int)state["level"];
+            JsonNode rates = Config()["conversionRates"]["itemUpgrade"];
+            JsonNode item = Find(Config()["items"], (string)state["itemId"]);
+            JsonNode value = rates["itemValue"][(string)item["rarity"]];
+            string group = (string)item["itemGroup"];
+            Spend(user, (string)rates["resourceType"], ItemUpgradeValue(value["costBaseValue"][group], (string)value["costScalar"], level));
+            int duration = ItemUpgradeValue(value["durationBaseValue"][group], (string)value["durationScalar"], level);
+            user["queues"]["itemStates"][itemId] = new JsonObject { ["itemId"] = (string)state["itemId"], ["level"] = level + 1, ["createdAt"] = now, ["availableAt"] = now + duration };
+            return new JsonObject { ["queues"] = user["queues"].DeepClone(), ["resources"] = user["resources"].DeepClone() }.ToJsonString();
+        }
+
+        // Finishing a forging early costs hard currency by the item upgrade's instant finish cost curve over the time left;
+        // the item reaches its level and leaves the queue.
+        private string InstantFinishItemUpgrade(JsonObject user, string itemId, int now)
+        {
+            var queue = (JsonObject)user["queues"]["itemStates"];
+            JsonNode queued = queue[itemId];
+            if (queued == null)
+            {
+                throw new BackendError("ItemNotUpgradingException", "item " + itemId + " is not being forged");
+            }
+            string curveId = (string)Config()["conversionRates"]["itemUpgrade"]["instantFinishCostCurveId"];
+            Spend(user, HardCurrency(), InstantFinishCost((int)queued["availableAt"] - now, curveId));
+            JsonNode state = user["itemStates"][itemId];
+            state["level"] = (int)queued["level"];
+            queue.Remove(itemId);
+            return new JsonObject
+            {
+                ["itemStates"] = new JsonObject { [itemId] = state.DeepClone() },
+                ["queues"] = user["queues"].DeepClone(),
+                ["resources"] = user["resources"].DeepClone()
+            }.ToJsonString();
+        }
+
+        // A forging whose time has come is done: the client completes it by itself and sends nothing, and reads the item's
+        // level from itemStates when it loads the state again.
+        private static void FinishItemUpgrades(JsonObject user, int now)
+        {
+            var queue = (JsonObject)user["queues"]["itemStates"];
+            foreach (var queued in new List<KeyValuePair<string, JsonNode>>(queue))
+            {
+                if ((int)queued.Value["availableAt"] <= now)
+                {
+                    user["itemStates"][queued.Key]["level"] = (int)queued.Value["level"];
+                    queue.Remove(queued.Key);
+                }
+            }
+        }
+
+        // The base value times the scalar table's value at the level (its last value past its end), rounded.
+        private int ItemUpgradeValue(JsonNode baseValue, string scalarTableId, int level)
+        {
+            if (baseValue == null)
+            {
+                return 0;
+            }
+            var scalars = (JsonArray)Find(Config()["scalarTables"], scalarTableId, "scalarMapName")["scalarLvl"];
+            return (int)Math.Round((int)baseValue * (double)scalars[Math.Min(level, scalars.Count - 1)]);
+        }
+
         // A consumable from the inventory on a regiment: it costs the config's price, and its effect (the xp of its
         // details' amount, as the client's ConsumablePresenter reads it) goes to the regiment, which ranks up through its
         // template's levels that the xp reaches.
@@ -1049,15 +1124,16 @@ namespace GameServer
             stock["stock"] = (int)stock["stock"] - amount;
         }
 
-        // The config's instant finish cost curve ([seconds, cost] points, linear between them) at the time left.
-        private int InstantFinishCost(int secondsLeft)
+        // The config's instant finish cost curve ([seconds, cost] points, linear between them) at the time left; the
+        // general one unless a curve is named.
+        private int InstantFinishCost(int secondsLeft, string curveId = null)
         {
             if (secondsLeft <= 0)
             {
                 return 0;
             }
-            JsonNode curveId = Config()["conversionRates"]["instantFinish"]["costCurve"];
-            var points = (JsonArray)Find(Config()["cost_curves"], (string)curveId)["curve"];
+            curveId = curveId ?? (string)Config()["conversionRates"]["instantFinish"]["costCurve"];
+            var points = (JsonArray)Find(Config()["cost_curves"], curveId)["curve"];
             double previousX = 0, previousY = 0;
             foreach (JsonNode point in points)
             {
