@@ -4,7 +4,8 @@ namespace Tests.Player
 {
     // Job 7 from the start: the inventory's items and training cards tabs with an item's details; the forge shows an
     // equipped item's upgrade (its level, stats before and after, its price); a training card sold from the inventory
-    // leaves it and pays its sell value.
+    // leaves it and pays its sell value; an equipped item forged to its next level (the price paid in gold, its timer
+    // running) and finished at once with hard currency.
     public class ForgeTests
     {
         const string Root = "UIRoot2D(Clone)/RootPanel/";
@@ -34,6 +35,34 @@ namespace Tests.Player
             Assert.Contains(Forge + "ItemSelected/Details/CurrentStat/Value \"2\"", screen);
             Assert.Contains(Forge + "ItemSelected/Details/StatAfter/Value \"[3f3934]4[-]\"", screen);
             Assert.Contains(Forge + "ItemSelected/UpgradeConfirmation/Upgrade/Cost \"50\"", screen);
+        }
+
+        [Fact]
+        public void ForgesAnItemAndFinishesItInstantly()
+        {
+            string screen = PlayerRun.Play(
+                "frames 300",
+                "click " + Root + "NavigationRoot_Panel(Clone)/Nav_Barracks_Button",
+                "click " + Root + "RegimentGrid_Panel(Clone)/Grid/Regiment_Grid_Portrait_Widget_*/PortraitContainer/grid_GUA_1",
+                "click " + Root + "Barracks_Panel(Clone)/Items/Weapon/ItemSlotWidget_Weapon",
+                "click " + Root + "Barracks_UnitItems_Panel(Clone)/ScrollView/ItemEquipWidget_sword_1_Level_1/EquipContainer/EquipButton",
+                "click " + Root + "NavigationRoot_Panel(Clone)/Nav_Forge_Button",
+                "click " + Forge + "ScrollView/RegimentWithItemsWidget_*/Items/Weapon/ItemSlotWidget_Weapon",
+                "click " + Forge + "ItemSelected/UpgradeConfirmation/Upgrade",
+                "frames 60",
+                "click " + Root + "ForgingProgress_Panel(Clone)/InstaFinishButton",
+                "click " + Root + "InstaFinish_PopupWidget_*/ConfirmCostButton",
+                "frames 60",
+                "click " + Forge + "ScrollView/RegimentWithItemsWidget_*/Items/Weapon/ItemSlotWidget_Weapon");
+
+            string forged = screen.Substring(screen.LastIndexOf(Forge + "ItemSelected/Details/Icon/"));
+            Assert.Matches("ForgingProgress_Panel\\(Clone\\)/TimeLeft \"00:00:5\\d\"", screen);
+            Assert.Contains(Root + "ForgingProgress_Panel(Clone)/InstaFinishButton/FinishCost \"1\"", screen);
+            Assert.Contains(Root + "NavigationRoot_Panel(Clone)/Resource2/Value \"450\"", screen);
+            Assert.Contains(Forge + "ItemSelected/Details/Icon/ItemSlotWidget_sword_1_Level_2", forged);
+            Assert.Contains(Forge + "ItemSelected/Details/CurrentStat/Value \"4\"", forged);
+            Assert.Contains(Root + "NavigationRoot_Panel(Clone)/Resource3/Value \"19\"", forged);
+            Assert.DoesNotContain("ForgingProgress_Panel", forged);
         }
 
         [Fact]
