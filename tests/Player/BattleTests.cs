@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Tests.Player
@@ -11,20 +12,26 @@ namespace Tests.Player
     {
         const string Root = "click UIRoot2D(Clone)/RootPanel/";
 
-        [Fact]
-        public void AMissionsBattleIsPlayedToVictoryAndBackToTheWorldMap()
+        // The start to the province's shire's battle: the province explored and finished at once, the briefing's battle
+        // started, the regiment deployed and the battle begun; then the given input.
+        static string[] Started(params string[] input)
         {
-            string screen = PlayerRun.Play("frames 300",
+            return new[] { "frames 300",
                 Root + "WorldMapElements/ProvinceExploration_1/Button", Root + "Exploration_PopupWidget_*/Explore",
                 Root + "WorldMapElements/ProvinceExploration_*/Button", Root + "InstaFinish_PopupWidget_*/ConfirmCostButton", "frames 60",
                 "click Map_Continent_01_01/shire_1_Mesh/shire_1_Collision", Root + "BattleBriefing_*/StartBattleButton", "frames 300",
                 Root + "BattleHud(Clone)/Player0/UnitsSetup/Grid/RegimentArmySetupPortraitWidget(Clone)/Container/PortraitButton_GUA_1",
-                "click map_1/Collision_0_1", Root + "BattleHud(Clone)/StartBattleButton", "frames 100",
-                "click map_1/Collision_0_1", "click map_1/Collision_3_1", "click map_1/Collision_3_1", "frames 600",
+                "click map_1/Collision_0_1", Root + "BattleHud(Clone)/StartBattleButton", "frames 100" }.Concat(input).ToArray();
+        }
+
+        [Fact]
+        public void AMissionsBattleIsPlayedToVictoryAndBackToTheWorldMap()
+        {
+            string screen = PlayerRun.Play(Started("click map_1/Collision_0_1", "click map_1/Collision_3_1", "click map_1/Collision_3_1", "frames 600",
                 "click map_1/Collision_3_1", "click map_1/Collision_4_2", "frames 900",
                 "click map_1/Collision_3_1", "click map_1/Collision_4_2", "frames 600", "show",
                 Root + "BattleResult_Screen(Clone)/VictoryWidget/ConfirmButton", "frames 300", "show",
-                "click Map_Continent_01_01/shire_1_Mesh/shire_1_Collision", "frames 30", "show");
+                "click Map_Continent_01_01/shire_1_Mesh/shire_1_Collision", "frames 30", "show"));
 
             Assert.Contains("Player0_Unit0/UiPanel/StackSizePivot/StackSize(Clone)/Amount \"20\"", screen);
             Assert.Contains("Player1_Unit0/UiPanel/StackSizePivot/StackSize(Clone)/Amount \"1\"", screen);
@@ -45,15 +52,9 @@ namespace Tests.Player
         [Fact]
         public void ARetreatWinsNothingAndLeavesTheMission()
         {
-            string screen = PlayerRun.Play("frames 300",
-                Root + "WorldMapElements/ProvinceExploration_1/Button", Root + "Exploration_PopupWidget_*/Explore",
-                Root + "WorldMapElements/ProvinceExploration_*/Button", Root + "InstaFinish_PopupWidget_*/ConfirmCostButton", "frames 60",
-                "click Map_Continent_01_01/shire_1_Mesh/shire_1_Collision", Root + "BattleBriefing_*/StartBattleButton", "frames 300",
-                Root + "BattleHud(Clone)/Player0/UnitsSetup/Grid/RegimentArmySetupPortraitWidget(Clone)/Container/PortraitButton_GUA_1",
-                "click map_1/Collision_0_1", Root + "BattleHud(Clone)/StartBattleButton", "frames 100",
-                Root + "BattleHud(Clone)/SurrenderButton", Root + "BattleHud(Clone)/RetreatPopup/ConfirmButton", "frames 600", "show",
+            string screen = PlayerRun.Play(Started(Root + "BattleHud(Clone)/SurrenderButton", Root + "BattleHud(Clone)/RetreatPopup/ConfirmButton", "frames 600", "show",
                 Root + "BattleResult_Screen(Clone)/DefeatWidget/ConfirmButton", "frames 300",
-                "click Map_Continent_01_01/shire_1_Mesh/shire_1_Collision", "frames 30", "show");
+                "click Map_Continent_01_01/shire_1_Mesh/shire_1_Collision", "frames 30", "show"));
 
             int end = screen.IndexOf("BattleResult_Screen(Clone)/DefeatWidget/Label \"Battle_Surrender\"");
             Assert.True(end > 0);
