@@ -4,10 +4,11 @@ using Xunit;
 namespace Tests.Player
 {
     // Job 3 from the start: the province's shire is opened from the world map and its briefing starts the battle; the
-    // user deploys the regiment, selects it, moves and attacks by touching the board's tiles, the enemy AI plays its
-    // turns, and the battle ends in the result screen, whose confirm button returns to the world map. The battle's end is
-    // sent to the backend (finish_battle): the won mission liberates its shire, whose reward (200 gold) the result screen
-    // shows and the navigation bar's gold takes in, and the shire holds no mission any more.
+    // user deploys the regiment, selects it (its damage prediction shows over the enemy in reach), moves and attacks by
+    // touching the board's tiles, the enemy AI plays its turns, and the battle ends in the result screen, whose confirm
+    // button returns to the world map. The battle's end is sent to the backend (finish_battle): the won mission
+    // liberates its shire, whose reward (200 gold) the result screen shows and the navigation bar's gold takes in, and
+    // the shire holds no mission any more.
     public class BattleTests
     {
         const string Root = "click UIRoot2D(Clone)/RootPanel/";
@@ -36,6 +37,8 @@ namespace Tests.Player
             Assert.Contains("Player0_Unit0/UiPanel/StackSizePivot/StackSize(Clone)/Amount \"20\"", screen);
             Assert.Contains("Player1_Unit0/UiPanel/StackSizePivot/StackSize(Clone)/Amount \"1\"", screen);
             Assert.Contains("BattleHud(Clone)/EndTurnButton [click]", screen);
+            // the selected regiment's prediction over the enemy in its reach before the last attack: its one man killed
+            Assert.Contains("Player1_Unit0/UiPanel/Prediction(Clone)/Widget/Label \"1-1\"", screen);
             int end = screen.IndexOf("BattleResult_Screen(Clone)/VictoryWidget/Label \"Battle_End_Normal_Victory\"");
             Assert.True(end > 0);
             string after = screen.Substring(end);
