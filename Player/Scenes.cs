@@ -24,19 +24,19 @@ namespace Player
             SceneManager.Register("map_1", () => BuildMap("map_1", 7, 5));
             SceneManager.Register("CoreGameInitialization", () => { });
             SceneManager.Register("ForceUpdate", () => { });
-            SceneManager.Register("ForceAssetBundleDownload", () => { });
+            SceneManager.Register("ForceAssetBundleDownload", BuildForceAssetBundleDownload);
         }
 
         // The boot scene: the resources manager (ResourcesManager.Instance looks for it at this path), and the game flow
         // manager with the backend connection and the behaviours beside it (kept across scenes by the scheduler; the frame rate
-        // watcher that the battle's tracking reads), and the battle's
+        // watcher that the battle's tracking reads; the asset bundles' download), and the battle's
         // prefabs it points at (the context HUD of a mission, the result screen).
         static void BuildBoot()
         {
             var resources = new GameObject("ResourcesManager");
             resources.transform.SetParent(new GameObject("PersistentScripts").transform, false);
             resources.AddComponent<ResourcesManager>();
-            var flow = new GameObject("GameFlowManager", typeof(SchedulerBehaviour), typeof(Hero.Network.Server), typeof(NotificationsLifeCycleDispatcher), typeof(VideoAdsService), typeof(FingerGestures), typeof(Tools.FPSWatcher));
+            var flow = new GameObject("GameFlowManager", typeof(SchedulerBehaviour), typeof(Hero.Network.Server), typeof(NotificationsLifeCycleDispatcher), typeof(VideoAdsService), typeof(FingerGestures), typeof(Tools.FPSWatcher), typeof(HeroUI.Download.ResourceDownload));
             var manager = flow.AddComponent<GameFlowManager>();
             manager._loadingScreenPrototype = Resources.Load<GameObject>("UI/LoadingScreenPanel").GetComponent<LoadingScreenPanel>();
             manager.contextBattleHudPrefab = Resources.Load<GameObject>("UI/Battle/GameflowBattleHud").GetComponent<GameflowBattleHud>();
@@ -106,6 +106,13 @@ namespace Player
             loader.battleHudPrefab = Resources.Load<GameObject>("UI/Battle/BattleHud").GetComponent<BattleHud>();
             loader.flyoutTextManagerPrefab = Resources.Load<GameObject>("UI/Battle/FlyoutTextManager").GetComponent<FlyoutTextManager>();
             loader.bitSystemPrefab = Resources.Load<GameObject>(LoadingConstants.BIT_SYSTEM_PREFAB).GetComponent<BattleInfoText.BITSystem>();
+        }
+
+        // The scene that missing asset bundles force: its loader and the download widget it starts.
+        static void BuildForceAssetBundleDownload()
+        {
+            var loader = new GameObject("AssetBundleDownloadLoader").AddComponent<AssetBundleDownloadLoader>();
+            loader._downloadWidget = Object.Instantiate(Resources.Load<GameObject>("UI/AssetBundleDownloadWidget")).GetComponent<HeroUI.Widgets.AssetBundleDownloadWidget>();
         }
 
         // A battle map's scene: the map's root and a collision object for each of its tiles (rows x columns), a hexagon's

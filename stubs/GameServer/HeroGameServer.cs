@@ -24,6 +24,7 @@ namespace GameServer
         private readonly JsonNode _missions;
         private readonly JsonNode _rewardTables;
         private readonly JsonNode _pvseArmies;
+        private readonly string _assetsJson;
         private int _sequence;
         private JsonNode _config;
         private readonly string _userVariant;
@@ -64,6 +65,7 @@ namespace GameServer
             _missions = JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "missions.json")));
             _rewardTables = JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "rewardTables.json")));
             _pvseArmies = JsonNode.Parse(File.ReadAllText(Path.Combine(dataFolder, "pvseArmies.json")));
+            _assetsJson = File.ReadAllText(Path.Combine(dataFolder, "assets.json"));
             _listener.Prefixes.Add(BaseUrl + "/");
             // a variant of the new player (HERO_GAME_SERVER_PLAYER=<name>): Data/user.<name>.json's entries replace the template's
             string variant = Environment.GetEnvironmentVariable("HERO_GAME_SERVER_PLAYER");
@@ -164,6 +166,16 @@ namespace GameServer
             if (path.StartsWith("/files/localization.") && _localizations.TryGetValue(path.Split('.')[1], out localization))
             {
                 return localization;
+            }
+            // the asset bundles' manifest and its files (blank placeholder art of the manifest's sizes)
+            if (path == "/assets/assets.json")
+            {
+                return _assetsJson;
+            }
+            JsonNode asset = parts.Length == 2 && parts[0] == "assets" ? JsonNode.Parse(_assetsJson)["AssetBundleRef"]["files"][parts[1]] : null;
+            if (asset != null)
+            {
+                return new string(' ', (int)asset["byteLength"]);
             }
             if (path == "/api/user/register" && request.HttpMethod == "POST")
             {
@@ -386,7 +398,10 @@ namespace GameServer
                 ["config_file_url"] = BaseUrl + "/files/config.json",
                 ["config_file_hash"] = Hex(MD5.HashData(Encoding.UTF8.GetBytes(_configJson))),
                 ["localization_file_url"] = BaseUrl + "/files/localization." + locale + ".json",
-                ["localization_file_hash"] = Hex(MD5.HashData(Encoding.UTF8.GetBytes(_localizations[locale])))
+                ["localization_file_hash"] = Hex(MD5.HashData(Encoding.UTF8.GetBytes(_localizations[locale]))),
+                ["asset_file_manifest"] = "assets.json",
+                ["asset_file_hash"] = Hex(MD5.HashData(Encoding.UTF8.GetBytes(_assetsJson))),
+                ["asset_sources"] = new JsonArray(BaseUrl + "/assets/")
             };
             return new JsonObject { ["user"] = user.DeepClone(), ["setup"] = setup }.ToJsonString();
         }
