@@ -63,6 +63,27 @@ public class InvasionsController : IModelObserver
 		}
 	}
 
+	// Replaces the enemy target of the shire's mission with another (force: before its replacement is free, paying
+	// its price); the backend answers the shire's new mission, which the world map loads before the change is told.
+	public void ReplaceTarget(string shireId, bool force, Action onSuccess)
+	{
+		var identity = IdentityPreferences.GetIdentity(IdentityPreferences.Keys.userId, null);
+		var request = new Hero.Network.ReplaceMissionTarget(identity, shireId, force);
+
+		GameFlowManager._NetworkPopupSender.SendWithDiff(request, _gameModel, () =>
+		{
+			Commands.CommandsFactory.ReloadWorldmapCommand().Execute();
+			if (_onTargetChanged != null)
+			{
+				_onTargetChanged(shireId);
+			}
+			if (onSuccess != null)
+			{
+				onSuccess();
+			}
+		});
+	}
+
 	public void SetPlayerNameFromBackend(string name)
 	{
 		_playerName = name;
