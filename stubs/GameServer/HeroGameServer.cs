@@ -334,6 +334,8 @@ namespace GameServer
                     return user.ToJsonString();
                 case "finish_battle":
                     return FinishBattle(user, payload, now);
+                case "replace_mission_target":
+                    return ReplaceMissionTarget(user, Text(payload, "shireId"), (bool?)payload["force"] == true, now);
                 case "mount_pvse_assault":
                     return MountPvseAssault(user, Text(payload, "levelId"), now);
                 case "collect_leaderboard_rewards":
@@ -712,6 +714,45 @@ namespace GameServer
             user["redeemables"][uuid] = token;
             diff["redeemables"] = new JsonObject { [uuid] = token.DeepClone() };
             return diff.ToJsonString();
+        }
+
+        // A shire's mission gets another enemy target: before its replacement is free (its respawnableAt), forcing it costs
+        // the battle type's missionRespawn price; the shire's next mission of Data/missions.json (another army) takes its
+        // place, free to replace again after the type's timer.
+        private string ReplaceMissionTarget(JsonObject user, string shireId, bool force, int now)
+        {
+            JsonNode shire = Find(user["world"]["shires"], shireId);
+            JsonNode mission = shire?["mission"];
+            if (mission == null || mission["respawnableAt"] == null)
+            {
+                throw new BackendError("MissionNotReplaceableException", "shire " + shireId + " has no replaceable mission");
+            }
+            JsonNode respawn = Config()["gameconfig"]["battleConfig"]["typeConfig"][(string)mission["type"]]["missionRespawn"];
+            if ((int)mission["respawnableAt"] > now)
+            {
+                if (!force)
+                {
+                    throw new BackendError("MissionNotReplaceableYetException", "shire " + shireId + "'s mission is not replaceable yet");
+                }
+                Spend(user, (string)respawn["price"]["resource"], (int)respawn["price"]["amount"]);
+            }
+            var missions = new List<JsonNode>();
+            foreach (JsonNode entry in (JsonArray)_missions)
+            {
+                if ((string)entry["id"] == shireId)
+                {
+                    missions.Add(entry["mission"]);
+                }
+            }
+            int current = missions.FindIndex(other => (string)other["id"] == (string)mission["id"]);
+            JsonNode next = missions[(current + 1) % missions.Count].DeepClone();
+            next["respawnableAt"] = now + (int)respawn["timerLength"];
+            shire["mission"] = next;
+            return new JsonObject
+            {
+                ["resources"] = user["resources"].DeepClone(),
+                ["world"] = new JsonObject { ["shires"] = new JsonArray(shire.DeepClone()) }
+            }.ToJsonString();
         }
 
         private string UnlockExpeditionRegimentSlot(JsonObject user, string slotId)
