@@ -59,7 +59,10 @@ namespace HeroUI.Presenter
 
 		public void SellItem(IItemPresenter item)
 		{
-			Unsupported("SellItem");
+			foreach (string itemId in item.Ids.Take(Math.Max(1, item.SellAmount)).ToList())
+			{
+				_itemOperations.SellItem(itemId);
+			}
 		}
 
 		public void ForgeItem(string itemId)

@@ -115,6 +115,29 @@ public class ItemFusionController
         });
     }
 
+    /// <summary>
+    /// Sells the item: it leaves the inventory; the backend takes it off the item states and pays what destroying it
+    /// gives back (CalculateDestroyCraft), answering with the resources.
+    /// </summary>
+    public void SellItem(string statefulItemId)
+    {
+        StatefulItem item = _items.GetInventoryItem(statefulItemId);
+        _items.DestroyInventoryItem(item, new List<string> { statefulItemId });
+
+        if (_OnItemDisenchanted != null)
+        {
+            _OnItemDisenchanted(item);
+        }
+
+        var identity = IdentityPreferences.GetIdentity("userId", null);
+        var sellItemRequest = new SellItem(identity, statefulItemId);
+
+        GameFlowManager._NetworkPopupSender.SendWithDiff(sellItemRequest, _gameModel, () =>
+        {
+            DebugLog.Info("Received Server Response for SellItem");
+        });
+    }
+
     public bool IsAnyItemUpgrading()
     {
         return _runningQueue.HasItems();

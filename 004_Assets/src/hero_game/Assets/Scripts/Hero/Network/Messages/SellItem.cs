@@ -1,0 +1,10 @@
+namespace Hero.Network
+{
+	public class SellItem : StateDiffHeroMessage
+	{
+		public SellItem (string userId, string itemId) : base (userId)
+		{
+			AddParameter ("itemId", itemId);
+		}
+	}
+}
