@@ -364,6 +364,8 @@ namespace GameServer
                     return UpgradeItem(user, Text(payload, "itemId"), now);
                 case "instant_finish_item_upgrade":
                     return InstantFinishItemUpgrade(user, Text(payload, "itemId"), now);
+                case "sell_item":
+                    return SellItem(user, Text(payload, "itemId"));
                 case "equip_item":
                     return EquipItem(user, Text(payload, "regimentId"), Text(payload, "itemId"));
                 case "apply_consumable":
@@ -965,6 +967,31 @@ namespace GameServer
                 ["queues"] = user["queues"].DeepClone(),
                 ["resources"] = user["resources"].DeepClone()
             }.ToJsonString();
+        }
+
+        // Selling an item: it leaves the item states and pays what destroying it gives back, the crafting factor's share of
+        // what forging it to its level cost (conversionRates.itemUpgrade, as the client's ItemFusionController computes it).
+        private string SellItem(JsonObject user, string itemId)
+        {
+            var states = (JsonObject)user["itemStates"];
+            JsonNode state = states[itemId];
+            if (state == null)
+            {
+                throw new BackendError("UnknownItemException", "no item " + itemId);
+            }
+            JsonNode rates = Config()["conversionRates"]["itemUpgrade"];
+            JsonNode item = Find(Config()["items"], (string)state["itemId"]);
+            JsonNode value = rates["itemValue"][(string)item["rarity"]];
+            double factor = (double)rates["craftingFactor"];
+            int invested = 0;
+            for (int level = 1; value != null && level < (int)state["level"]; level++)
+            {
+                invested += ItemUpgradeValue(value["costBaseValue"][(string)item["itemGroup"]], (string)value["costScalar"], level);
+            }
+            JsonNode stock = user["resources"][(string)rates["resourceType"]];
+            stock["stock"] = (int)stock["stock"] + (factor < 0 ? 0 : (int)Math.Floor(invested * factor));
+            states.Remove(itemId);
+            return new JsonObject { ["removedItemStates"] = new JsonArray(itemId), ["resources"] = user["resources"].DeepClone() }.ToJsonString();
         }
 
         // A forging whose time has come is done: the client completes it by itself and sends nothing, and reads the item's
