@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Text.Json.Nodes;
 using Xunit;
 
 namespace Tests.Player
@@ -5,7 +8,7 @@ namespace Tests.Player
     // Job 7 from the start: the inventory's items and training cards tabs with an item's details; the forge shows an
     // equipped item's upgrade (its level, stats before and after, its price); a training card sold from the inventory
     // leaves it and pays its sell value; an equipped item forged to its next level (the price paid in gold, its timer
-    // running) and finished at once with hard currency.
+    // running) and finished at once with hard currency; an item sold from the inventory leaves it and pays its price.
     public class ForgeTests
     {
         const string Root = "UIRoot2D(Clone)/RootPanel/";
@@ -85,6 +88,44 @@ namespace Tests.Player
             Assert.Contains(Inventory + "ComingSoon \"Inventory_Empty_Upgrades\"", sold);
             Assert.DoesNotContain("UpgradesCell_", sold);
             Assert.Contains(Root + "NavigationRoot_Panel(Clone)/Resource2/Value \"520\"", sold);
+        }
+
+        // A sword forged to level 2 (the new player's, in a copy of the stand-in's data) sells for the config's crafting
+        // factor (1) of what forging it cost (50 gold at level 1).
+        [Fact]
+        public void SellsAnItemForItsPrice()
+        {
+            string data = Path.Combine(Path.GetTempPath(), "hero-server-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(data);
+            foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "GameServerData")))
+                File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
+            var user = JsonNode.Parse(File.ReadAllText(Path.Combine(data, "user.json")));
+            user["itemStates"]["item_1"]["level"] = 2;
+            File.WriteAllText(Path.Combine(data, "user.json"), user.ToJsonString());
+            string screen;
+            try
+            {
+                screen = PlayerRun.PlayOn(data,
+                    "frames 300",
+                    "click " + Root + "NavigationRoot_Panel(Clone)/InventoryButton",
+                    "click " + Inventory + "Table/ItemsCell_*/ItemSlotWidget_sword_1_Level_2",
+                    "click " + Inventory + "Details/Sell",
+                    "click " + Root + "Sell_PopupWidget_*/ConfirmButton",
+                    "frames 60",
+                    "show");
+            }
+            finally
+            {
+                Directory.Delete(data, true);
+            }
+
+            string sold = screen.Substring(screen.LastIndexOf("/Sell_PopupWidget_"));
+            Assert.Contains(Inventory + "Details/Sell/Cost \"50\"", screen);
+            Assert.Matches("Sell_PopupWidget_\\d+/WidgetPosition/SellObjectPopupContentWidget_\\d+/CostAnchor/CostWidget_\\d+/Cost \"50\"", screen);
+            Assert.Contains(Root + "NavigationRoot_Panel(Clone)/Resource2/Value \"500\"", screen);
+            Assert.DoesNotContain("ItemSlotWidget_sword_1", sold);
+            Assert.Contains("ItemSlotWidget_banner_1_Level_1", sold);
+            Assert.Contains(Root + "NavigationRoot_Panel(Clone)/Resource2/Value \"550\"", sold);
         }
     }
 }
