@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using System.Text.Json.Nodes;
 using Xunit;
 
 namespace Tests.Player
@@ -95,29 +92,14 @@ namespace Tests.Player
         [Fact]
         public void SellsAnItemForItsPrice()
         {
-            string data = Path.Combine(Path.GetTempPath(), "hero-server-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(data);
-            foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "GameServerData")))
-                File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
-            var user = JsonNode.Parse(File.ReadAllText(Path.Combine(data, "user.json")));
-            user["itemStates"]["item_1"]["level"] = 2;
-            File.WriteAllText(Path.Combine(data, "user.json"), user.ToJsonString());
-            string screen;
-            try
-            {
-                screen = PlayerRun.PlayOn(data,
-                    "frames 300",
-                    "click " + Root + "NavigationRoot_Panel(Clone)/InventoryButton",
-                    "click " + Inventory + "Table/ItemsCell_*/ItemSlotWidget_sword_1_Level_2",
-                    "click " + Inventory + "Details/Sell",
-                    "click " + Root + "Sell_PopupWidget_*/ConfirmButton",
-                    "frames 60",
-                    "show");
-            }
-            finally
-            {
-                Directory.Delete(data, true);
-            }
+            string screen = PlayerRun.PlayOnData(data => PlayerRun.Edit(data, "user.json", user => user["itemStates"]["item_1"]["level"] = 2),
+                "frames 300",
+                "click " + Root + "NavigationRoot_Panel(Clone)/InventoryButton",
+                "click " + Inventory + "Table/ItemsCell_*/ItemSlotWidget_sword_1_Level_2",
+                "click " + Inventory + "Details/Sell",
+                "click " + Root + "Sell_PopupWidget_*/ConfirmButton",
+                "frames 60",
+                "show");
 
             string sold = screen.Substring(screen.LastIndexOf("/Sell_PopupWidget_"));
             Assert.Contains(Inventory + "Details/Sell/Cost \"50\"", screen);

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -57,17 +55,17 @@ namespace Tests.Player
         [Fact]
         public void ShowsTheBracketsAndABracketsRewards()
         {
-            string screen = PlayOnData(data =>
+            string screen = PlayerRun.PlayOnData(data =>
                 {
-                    Edit(data, "config.json", config =>
+                    PlayerRun.Edit(data, "config.json", config =>
                     {
                         config["leaderboard"]["seasons"]["global"] = JsonNode.Parse("[ { \"id\": \"seas0001\", \"start\": 1000, \"end\": 2000000000 } ]");
                         config["leaderboard"]["leaderboards"][0]["pointBasedBrackets"] = JsonNode.Parse(
                             "[ { \"id\": 2, \"name\": \"silver\", \"min\": 100, \"max\": 199, \"rewardTableId\": \"league_silver\" }, "
                             + "{ \"id\": 1, \"name\": \"bronze\", \"min\": 0, \"max\": 99, \"rewardTableId\": \"league_bronze\" } ]");
                     });
-                    Edit(data, "user.json", user => user["leaderboard"] = JsonNode.Parse("{ \"global\": { \"seasons\": { \"seas0001\": { \"points\": { \"stock\": 120 } } } } }"));
-                    Edit(data, "rewardTables.json", tables =>
+                    PlayerRun.Edit(data, "user.json", user => user["leaderboard"] = JsonNode.Parse("{ \"global\": { \"seasons\": { \"seas0001\": { \"points\": { \"stock\": 120 } } } } }"));
+                    PlayerRun.Edit(data, "rewardTables.json", tables =>
                     {
                         tables["league_silver"] = JsonNode.Parse("[ { \"rewardType\": \"resource\", \"details\": { \"name\": \"gold\", \"min\": 200, \"max\": 200 } } ]");
                         tables["league_bronze"] = JsonNode.Parse("[ { \"rewardType\": \"resource\", \"details\": { \"name\": \"gold\", \"min\": 50, \"max\": 50 } } ]");
@@ -95,41 +93,16 @@ namespace Tests.Player
         // outcome (the given details), while season 2 runs.
         static string PlayAfterSeason(string outcome, params string[] input)
         {
-            return PlayOnData(data =>
+            return PlayerRun.PlayOnData(data =>
                 {
-                    Edit(data, "config.json", config => config["leaderboard"]["seasons"]["global"] = JsonNode.Parse("[ { \"id\": \"seas0001\", \"start\": 1000, \"end\": 2000 }, { \"id\": \"seas0002\", \"start\": 3000, \"end\": 2000000000 } ]"));
-                    Edit(data, "user.json", user =>
+                    PlayerRun.Edit(data, "config.json", config => config["leaderboard"]["seasons"]["global"] = JsonNode.Parse("[ { \"id\": \"seas0001\", \"start\": 1000, \"end\": 2000 }, { \"id\": \"seas0002\", \"start\": 3000, \"end\": 2000000000 } ]"));
+                    PlayerRun.Edit(data, "user.json", user =>
                     {
                         user["leaderboard"] = JsonNode.Parse("{ \"global\": { \"seasons\": { \"seas0001\": { \"points\": { \"stock\": 120 }, \"bracket\": { \"reached\": 2, \"rewarded\": 1 } } } } }");
                         user["pendingActions"] = JsonNode.Parse("[ { \"uuid\": \"seas0001_global\", \"actionType\": \"leaderboardSeasonReward\", \"state\": \"Open\", "
                             + "\"details\": { \"leaderboardId\": \"global\", \"seasonId\": \"seas0001\", " + outcome + " } } ]");
                     });
                 }, input);
-        }
-
-        // The start against a stand-in whose data folder is a copy of the default one, changed by the given edit.
-        static string PlayOnData(Action<string> edit, params string[] input)
-        {
-            string data = Path.Combine(Path.GetTempPath(), "hero-server-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(data);
-            foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "GameServerData")))
-                File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
-            edit(data);
-            try
-            {
-                return PlayerRun.PlayOn(data, input);
-            }
-            finally
-            {
-                Directory.Delete(data, true);
-            }
-        }
-
-        static void Edit(string data, string file, Action<JsonNode> edit)
-        {
-            var json = JsonNode.Parse(File.ReadAllText(Path.Combine(data, file)));
-            edit(json);
-            File.WriteAllText(Path.Combine(data, file), json.ToJsonString());
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.Json.Nodes;
 
 namespace Tests.Player
 {
@@ -23,6 +24,32 @@ namespace Tests.Player
                 server.Start();
                 return Run(server.BaseUrl, input);
             }
+        }
+
+        // The same against a stand-in whose data folder is a copy of the default one, changed by the given edit.
+        public static string PlayOnData(Action<string> edit, params string[] input)
+        {
+            string data = Path.Combine(Path.GetTempPath(), "hero-server-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(data);
+            foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "GameServerData")))
+                File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
+            edit(data);
+            try
+            {
+                return PlayOn(data, input);
+            }
+            finally
+            {
+                Directory.Delete(data, true);
+            }
+        }
+
+        // Changes the given file of a stand-in's data folder.
+        public static void Edit(string data, string file, Action<JsonNode> edit)
+        {
+            var json = JsonNode.Parse(File.ReadAllText(Path.Combine(data, file)));
+            edit(json);
+            File.WriteAllText(Path.Combine(data, file), json.ToJsonString());
         }
 
         // The same against the stand-in's new player variant of the given name (its Data/user.<name>.json).
