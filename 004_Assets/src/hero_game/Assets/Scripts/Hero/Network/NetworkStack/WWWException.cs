@@ -111,7 +111,7 @@ namespace Hero.Network
                     }
                     else if (classifier.type.Equals(typeof (UpdatePlayerNameFailedException).Name))
                     {
-						exception = new UpdatePlayerNameFailedException (message, classifier);
+						exception = new UpdatePlayerNameFailedException (message, classifier, classifier.subType);
                     }
                     else if (classifier.type.Equals(typeof (UpdateMandatoryException).Name))
                     {
