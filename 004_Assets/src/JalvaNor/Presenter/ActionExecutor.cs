@@ -19,6 +19,7 @@ namespace HeroUI.Presenter
 		private ItemFusionController _itemOperations;
 		private ShopController _shop;
 		private WorldMapController _worldMap;
+		private InvasionsController _invasions;
 		private Cinematics.CinematicController _cinematics;
 		private Hero.Controllers.ConsumablesController _consumables;
 		private Hero.Controllers.PVSEController _pvse;
@@ -35,6 +36,7 @@ namespace HeroUI.Presenter
 			_itemOperations = itemOperations;
 			_shop = shop;
 			_worldMap = worldMap;
+			_invasions = invasions;
 			_cinematics = cinematics;
 			_consumables = consumables;
 			_pvse = pvse;
@@ -141,7 +143,7 @@ namespace HeroUI.Presenter
 
 		public void SetPlayerName(string newName, Action<string> OnSuccess, Action OnNotAllowed, Action OnNotAvailable, Action OnInternalError)
 		{
-			Unsupported("SetPlayerName");
+			_invasions.SetPlayerName(newName, OnSuccess, OnNotAllowed, OnNotAvailable, OnInternalError);
 		}
 
 		public void AllowAssetBundleCellularDownload(bool value)

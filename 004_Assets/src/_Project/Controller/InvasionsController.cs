@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Hero.Models;
+using Hero.Network;
 using HeroUI;
 
 // Holds the invasions (other players' armies to attack) that the user state offers, by their mission id,
@@ -77,6 +78,37 @@ public class InvasionsController : IModelObserver
 			return;
 		}
 		_popupFactory.ShowNameInputPopup(() => onSuccess(_playerName), onCancel);
+	}
+
+	// Asks the backend for the player's new name: it answers the player with the name as it stored it (which comes
+	// back through the user state's player), or why it refused the name (taken by another player, not allowed).
+	public void SetPlayerName(string newName, Action<string> onSuccess, Action onNotAllowed, Action onNotAvailable, Action onInternalError)
+	{
+		var identity = IdentityPreferences.GetIdentity("userId", null);
+		GameFlowManager._NetworkPopupSender.SendWithDiff(new UpdatePlayerName(identity, newName), _gameModel, () =>
+		{
+			onSuccess(_playerName);
+		}, onError: exception =>
+		{
+			var failed = exception as UpdatePlayerNameFailedException;
+			if (failed == null)
+			{
+				return false;
+			}
+			if (failed.IsTaken)
+			{
+				onNotAvailable();
+			}
+			else if (failed.IsNotAllowed)
+			{
+				onNotAllowed();
+			}
+			else
+			{
+				onInternalError();
+			}
+			return true;
+		});
 	}
 
 	public void OnModelReloaded(IModel model)
