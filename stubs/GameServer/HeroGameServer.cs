@@ -132,7 +132,12 @@ namespace GameServer
             catch (BackendError e)
             {
                 status = e.Status;
-                body = new JsonObject { ["message"] = e.Message, ["classification"] = "error", ["type"] = e.Type }.ToJsonString();
+                var error = new JsonObject { ["message"] = e.Message, ["classification"] = "error", ["type"] = e.Type };
+                if (e.SubType != null)
+                {
+                    error["subType"] = e.SubType;
+                }
+                body = error.ToJsonString();
             }
             catch (Exception e)
             {
@@ -294,6 +299,8 @@ namespace GameServer
         private JsonObject NewUser(string userId)
         {
             var user = (JsonObject)JsonNode.Parse(_userTemplate);
+            // the new player's name, unless a variant's player replaces it (unnamed: a player who has not chosen one yet)
+            user["player"]["name"] = "Player " + userId.Substring(0, 6);
             if (_userVariant != null)
             {
                 foreach (var entry in (JsonObject)JsonNode.Parse(_userVariant))
@@ -301,7 +308,6 @@ namespace GameServer
                     user[entry.Key] = entry.Value.DeepClone();
                 }
             }
-            user["player"]["name"] = "Player " + userId.Substring(0, 6);
             // the new player's merchant stock lasts an hour, as a reloaded one does
             user["merchant"]["regenerationTime"] = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3600;
             // the brigand island's current level (the first, for a new player) previews its battles from the start
@@ -364,6 +370,8 @@ namespace GameServer
                     return UpgradeItem(user, Text(payload, "itemId"), now);
                 case "instant_finish_item_upgrade":
                     return InstantFinishItemUpgrade(user, Text(payload, "itemId"), now);
+                case "update_player_name":
+                    return UpdatePlayerName(userId, user, Text(payload, "name"));
                 case "equip_item":
                     return EquipItem(user, Text(payload, "regimentId"), Text(payload, "itemId"));
                 case "apply_consumable":
@@ -903,6 +911,21 @@ namespace GameServer
             return new JsonObject { ["regiments"] = diff, ["resources"] = user["resources"].DeepClone() }.ToJsonString();
         }
 
+        // The player's name: stored as given, unless another player holds it (UpdatePlayerNameFailedException, TAKEN);
+        // answered as the player.
+        private string UpdatePlayerName(string userId, JsonObject user, string name)
+        {
+            foreach (var other in _users)
+            {
+                if (other.Key != userId && string.Equals((string)other.Value["player"]["name"], name, StringComparison.OrdinalIgnoreCase))
+                {
+                    throw new BackendError("UpdatePlayerNameFailedException", "the name " + name + " is taken") { SubType = "TAKEN" };
+                }
+            }
+            user["player"]["name"] = name;
+            return new JsonObject { ["player"] = user["player"].DeepClone() }.ToJsonString();
+        }
+
         private string EquipItem(JsonObject user, string regimentId, string itemId)
         {
             if (((JsonObject)user["itemStates"])[itemId] == null)
@@ -1283,6 +1306,9 @@ namespace GameServer
             public int Status { get; private set; }
 
             public string Type { get; private set; }
+
+            // the error's detail that the client reads from some types (subType)
+            public string SubType { get; set; }
         }
     }
 }
