@@ -146,7 +146,7 @@ namespace HeroUI.Presenter
 
 		public void SetPlayerName(string newName, Action<string> OnSuccess, Action OnNotAllowed, Action OnNotAvailable, Action OnInternalError)
 		{
-			Unsupported("SetPlayerName");
+			_invasions.SetPlayerName(newName, OnSuccess, OnNotAllowed, OnNotAvailable, OnInternalError);
 		}
 
 		public void AllowAssetBundleCellularDownload(bool value)
