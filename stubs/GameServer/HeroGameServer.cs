@@ -1000,12 +1000,8 @@ namespace GameServer
                 throw new BackendError("UnknownItemException", "no item " + itemId);
             }
             int level = (int)state["level"];
-            JsonNode rates = Config()["conversionRates"]["itemUpgrade"];
-            JsonNode item = Find(Config()["items"], (string)state["itemId"]);
-            JsonNode value = rates["itemValue"][(string)item["rarity"]];
-            string group = (string)item["itemGroup"];
-            Spend(user, (string)rates["resourceType"], ItemUpgradeValue(value["costBaseValue"][group], (string)value["costScalar"], level));
-            int duration = ItemUpgradeValue(value["durationBaseValue"][group], (string)value["durationScalar"], level);
+            Spend(user, (string)Config()["conversionRates"]["itemUpgrade"]["resourceType"], ItemUpgradeValue(state, "cost", level));
+            int duration = ItemUpgradeValue(state, "duration", level);
             user["queues"]["itemStates"][itemId] = new JsonObject { ["itemId"] = (string)state["itemId"], ["level"] = level + 1, ["createdAt"] = now, ["availableAt"] = now + duration };
             return new JsonObject { ["queues"] = user["queues"].DeepClone(), ["resources"] = user["resources"].DeepClone() }.ToJsonString();
         }
@@ -1044,13 +1040,11 @@ namespace GameServer
                 throw new BackendError("UnknownItemException", "no item " + itemId);
             }
             JsonNode rates = Config()["conversionRates"]["itemUpgrade"];
-            JsonNode item = Find(Config()["items"], (string)state["itemId"]);
-            JsonNode value = rates["itemValue"][(string)item["rarity"]];
             double factor = (double)rates["craftingFactor"];
             int invested = 0;
-            for (int level = 1; value != null && level < (int)state["level"]; level++)
+            for (int level = 1; level < (int)state["level"]; level++)
             {
-                invested += ItemUpgradeValue(value["costBaseValue"][(string)item["itemGroup"]], (string)value["costScalar"], level);
+                invested += ItemUpgradeValue(state, "cost", level);
             }
             JsonNode stock = user["resources"][(string)rates["resourceType"]];
             stock["stock"] = (int)stock["stock"] + (factor < 0 ? 0 : (int)Math.Floor(invested * factor));
@@ -1073,14 +1067,19 @@ namespace GameServer
             }
         }
 
-        // The base value times the scalar table's value at the level (its last value past its end), rounded.
-        private int ItemUpgradeValue(JsonNode baseValue, string scalarTableId, int level)
+        // An item's upgrade cost or duration (kind "cost" or "duration") at the level: its rarity's base value for its item
+        // group (conversionRates.itemUpgrade) times the scalar table's value at the level (its last value past its end),
+        // rounded.
+        private int ItemUpgradeValue(JsonNode state, string kind, int level)
         {
+            JsonNode item = Find(Config()["items"], (string)state["itemId"]);
+            JsonNode value = Config()["conversionRates"]["itemUpgrade"]["itemValue"][(string)item["rarity"]];
+            JsonNode baseValue = value?[kind + "BaseValue"][(string)item["itemGroup"]];
             if (baseValue == null)
             {
                 return 0;
             }
-            var scalars = (JsonArray)Find(Config()["scalarTables"], scalarTableId, "scalarMapName")["scalarLvl"];
+            var scalars = (JsonArray)Find(Config()["scalarTables"], (string)value[kind + "Scalar"], "scalarMapName")["scalarLvl"];
             return (int)Math.Round((int)baseValue * (double)scalars[Math.Min(level, scalars.Count - 1)]);
         }
 

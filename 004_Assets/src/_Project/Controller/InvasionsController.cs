@@ -68,8 +68,8 @@ public class InvasionsController : IModelObserver
 	// its price); the backend answers the shire's new mission, which the world map loads before the change is told.
 	public void ReplaceTarget(string shireId, bool force, Action onSuccess)
 	{
-		var identity = IdentityPreferences.GetIdentity(IdentityPreferences.Keys.userId, null);
-		var request = new Hero.Network.ReplaceMissionTarget(identity, shireId, force);
+		var identity = IdentityPreferences.GetIdentity("userId", null);
+		var request = new ReplaceMissionTarget(identity, shireId, force);
 
 		GameFlowManager._NetworkPopupSender.SendWithDiff(request, _gameModel, () =>
 		{
