@@ -31,6 +31,7 @@ namespace Player
             Application.persistentDataPath = Path.GetFullPath(Environment.GetEnvironmentVariable("HERO_DATA_PATH") ?? "PlayerData");
             Directory.CreateDirectory(Application.persistentDataPath);
             MetaData.ApiEndpoint = Environment.GetEnvironmentVariable("HERO_API_ENDPOINT") ?? "http://127.0.0.1:8642";
+            MetaData.TrackingEndpoint = Environment.GetEnvironmentVariable("HERO_TRACKING_ENDPOINT") ?? MetaData.ApiEndpoint + "/w";
 
             Scenes.Register();
             SceneManager.LoadScene(Scenes.Boot);

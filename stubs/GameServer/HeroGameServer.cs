@@ -195,6 +195,12 @@ namespace GameServer
                 Console.WriteLine("client log {0}: {1}", parts[2], request.QueryString["message"]);
                 return "{}";
             }
+            // the tracking's events, which the Player points here
+            if (path == "/w" && request.HttpMethod == "POST")
+            {
+                Console.WriteLine("tracked {0}", JsonNode.Parse(body)["type"]);
+                return "{}";
+            }
             if (parts.Length == 4 && parts[0] == "api" && parts[1] == "user" && request.HttpMethod == "POST")
             {
                 string userId = CheckSession(request, body, path);
@@ -720,6 +726,10 @@ namespace GameServer
                 }
                 diff["world"] = new JsonObject { ["shires"] = new JsonArray(shire.DeepClone()) };
                 diff["resources"] = user["resources"].DeepClone();
+                // the won missions' counter, which the config's achievements count
+                JsonNode counters = user["metaData"]["counters"];
+                counters["missionsWon"] = ((int?)counters["missionsWon"] ?? 0) + 1;
+                diff["metaData"] = user["metaData"].DeepClone();
             }
             user["redeemables"][uuid] = token;
             diff["redeemables"] = new JsonObject { [uuid] = token.DeepClone() };

@@ -66,6 +66,7 @@ namespace GooglePlayGames
         /// <summary>nobody is signed in: the progress is not reported</summary>
         public void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
+            Debug.Log("Google Play Games: achievement " + achievementID + " at " + progress + "% not reported: nobody is signed in");
             callback(false);
         }
 

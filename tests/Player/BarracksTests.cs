@@ -56,7 +56,8 @@ namespace Tests.Player
         }
 
         // A locked regiment in the grid opens its information popup with its unlock price (its shop item's); unlocking
-        // it buys the shop item with gold: the regiment's unlock screen shows, and the barracks then hold it.
+        // it buys the shop item with gold: the regiment's unlock screen shows and plays its cinematic (job 21), and the
+        // barracks then hold it.
         [Fact]
         public void UnlocksALockedRegimentWithGold()
         {
@@ -71,6 +72,7 @@ namespace Tests.Player
             Assert.True(unlocked > 0);
             Assert.Matches("GridInformationPopupWidget_\\d+/Progress/Button/Cost \"200\"", screen.Substring(0, unlocked));
             Assert.Matches("Regiment_Unlock_Screen_\\d+/Name \"regiment_2_title\"", screen);
+            Assert.Matches("PlayFullScreenMovie: .*GUA_2_Unlock\\.mp4", screen);
             string closed = screen.Substring(screen.LastIndexOf("Regiment_Unlock_Screen_"));
             Assert.Contains(Barracks + "RegimentGrid/Grid/Regiment_GUA_2", closed);
             Assert.Contains("NavigationRoot_Panel(Clone)/Resource2/Value \"300\"", closed);

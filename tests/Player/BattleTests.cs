@@ -8,7 +8,8 @@ namespace Tests.Player
     // touching the board's tiles, the enemy AI plays its turns, and the battle ends in the result screen, whose confirm
     // button returns to the world map. The battle's end is sent to the backend (finish_battle): the won mission
     // liberates its shire, whose reward (200 gold) the result screen shows and the navigation bar's gold takes in, and
-    // the shire holds no mission any more.
+    // the shire holds no mission any more; the won mission completes the config's achievement, which the world map
+    // reports to Google Play Games (job 20), where nobody is signed in.
     public class BattleTests
     {
         const string Root = "click UIRoot2D(Clone)/RootPanel/";
@@ -48,10 +49,12 @@ namespace Tests.Player
             Assert.Contains("NavigationRoot_Panel(Clone)/Resource2/Value \"600\"", after);
             // the liberated shire opens no briefing
             Assert.DoesNotContain("BattleBriefing", after);
+            Assert.Contains("Google Play Games: achievement achievement_liberator at 100% not reported", after);
             Assert.DoesNotContain("NiceExceptions", screen);
         }
 
-        // A lost battle (the user retreats) wins nothing: the gold stays and the shire's mission is still there.
+        // A lost battle (the user retreats) wins nothing: the gold stays, the shire's mission is still there and no
+        // achievement is reached.
         [Fact]
         public void ARetreatWinsNothingAndLeavesTheMission()
         {
@@ -64,6 +67,7 @@ namespace Tests.Player
             string after = screen.Substring(end);
             Assert.Contains("NavigationRoot_Panel(Clone)/Resource2/Value \"400\"", after);
             Assert.Matches("BattleBriefing_Multiple_Widget_\\d+/StartBattleButton \\[click\\]", after);
+            Assert.DoesNotContain("Google Play Games: achievement", screen);
             Assert.DoesNotContain("NiceExceptions", screen);
         }
     }

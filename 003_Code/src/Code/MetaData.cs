@@ -7,6 +7,7 @@ public class MetaData
     public static string sbsGameId = "YOUR_SBS_GAME_ID";
     public static string FB_APP_ID = "YOUR_FACEBOOK_APP_ID";
     public static string TRACKING_ENV = "release";
+    public static string TrackingEndpoint = "tracking.example/w";
     public static string bundledConfigurationHash = "e3c7d87a49c4bcb58158d918bad99f7f";
     
     public static string GooglePlayGameServicesAppId = "YOUR_GOOGLE_PLAY_GAME_SERVICES_APP_ID";

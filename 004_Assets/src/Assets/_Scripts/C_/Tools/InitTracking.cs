@@ -8,7 +8,7 @@ public class InitTracking : MonoBehaviour
     {
         GameObject obj = this.gameObject;
         DontDestroyOnLoad(obj);
-        Tracking.Init("tracking.example/w", true);
+        Tracking.Init(MetaData.TrackingEndpoint, true);
         DebugLog.Info("Initialized Alsanor.Tracking");
         OnrampFunnel.Awake.Track();
         TrackAndroidDeviceInformationData pTrackDeviceInformationData = new TrackAndroidDeviceInformationData();
