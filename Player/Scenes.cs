@@ -27,10 +27,10 @@ namespace Player
             SceneManager.Register("ForceAssetBundleDownload", BuildForceAssetBundleDownload);
         }
 
-        // The boot scene: the tracking's start (kept across scenes), the resources manager (ResourcesManager.Instance looks for it at this path), and the game flow
-        // manager with the backend connection and the behaviours beside it (kept across scenes by the scheduler; the frame rate
-        // watcher that the battle's tracking reads; the asset bundles' download), and the battle's
-        // prefabs it points at (the context HUD of a mission, the result screen).
+        // The boot scene: the tracking's start (kept across scenes), the resources manager (ResourcesManager.Instance looks
+        // for it at this path), and the game flow manager with the backend connection and the behaviours beside it (kept
+        // across scenes by the scheduler; the frame rate watcher that the battle's tracking reads; the asset bundles'
+        // download), and the battle's prefabs it points at (the context HUD of a mission, the result screen).
         static void BuildBoot()
         {
             new GameObject("Tracking", typeof(InitTracking));

@@ -72,7 +72,7 @@ namespace Tests.Player
             return Run("http://127.0.0.1:" + FreePort(), input);
         }
 
-        static int FreePort()
+        internal static int FreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text.Json;
 using System.Threading.Tasks;
 using Xunit;
@@ -16,10 +15,7 @@ namespace Tests.Player
         [Fact]
         public void TheSessionIsTracked()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/w/";
-            probe.Stop();
+            string url = "http://127.0.0.1:" + PlayerRun.FreePort() + "/w/";
             var endpoint = new HttpListener();
             endpoint.Prefixes.Add(url);
             endpoint.Start();
