@@ -4,7 +4,7 @@ using BattleLogic.Effects;
 using BattleLogic.Units;
 
 namespace BattleLogic.Tiles {
-    public interface ITile : ITargetable {
+    public interface ITile : ITargetable, Immutable {
         int X { get; }
         int Y { get; }
         int Offset { get; }

@@ -290,7 +290,7 @@ namespace BattleLogic
     /// <summary>
     /// Structure for the hexagonal tiles.\n
     /// </summary>
-    public class PositionsContainer
+    public class PositionsContainer : Immutable
     {
         public PositionsContainer(int width, int height, int offset = 0)
         {

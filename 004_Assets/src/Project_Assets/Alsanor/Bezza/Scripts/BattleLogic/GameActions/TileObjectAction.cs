@@ -16,7 +16,7 @@ namespace BattleLogic.Actions
             this.Source = source;
         }
 
-        // The same action in another state of the battle (a clone of this one): its units are those on the same tiles there.
+        // The same action in another state of the battle (a clone of this one): its units (and a sequence's steps' units) are those on the same tiles there.
         public PlayerAction CopyFrom(HeroBattleState battle)
         {
             var copy = (TileObjectAction)MemberwiseClone();
@@ -28,6 +28,11 @@ namespace BattleLogic.Actions
                     if (tileObject != null)
                     {
                         field.SetValue(copy, tileObject.CurrentTile.GetContent(battle.Board));
+                    }
+                    var actions = field.GetValue(this) as TileObjectAction[];
+                    if (actions != null)
+                    {
+                        field.SetValue(copy, Array.ConvertAll(actions, action => (TileObjectAction)action.CopyFrom(battle)));
                     }
                 }
             }
