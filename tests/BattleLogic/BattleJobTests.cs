@@ -14,6 +14,7 @@ namespace Tests.BattleLogic
         [InlineData(PlayerTypes.FastGreedyAI, PlayerTypes.AntiRangedAI)]
         [InlineData(PlayerTypes.DamagePreventionAI, PlayerTypes.AntiMagesAI)]
         [InlineData(PlayerTypes.AggressiveAI, PlayerTypes.StupidAI)]
+        [InlineData(PlayerTypes.MCTS, PlayerTypes.StupidAI)]
         public void BattleFromJsonIsPlayedByAIsToAWinner(PlayerTypes red, PlayerTypes blue)
         {
             var battle = new Battle(red, blue);

@@ -128,6 +128,8 @@ namespace BattleExtension.Factories
 					return new DamagePreventionAI();
 			case PlayerTypes.AggressiveAI:
 					return new RandomAggressiveAI();
+			case PlayerTypes.MCTS:
+					return new BattleLogic.Players.MCTS.AggressiveMCTS();
                 case PlayerTypes.Replay:
 					return new Replay();
                 case PlayerTypes.Networked:
