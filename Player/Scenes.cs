@@ -59,9 +59,10 @@ namespace Player
             loader._worldMapFingerGestures = new GameObject("WorldMapFingerGestures", typeof(TapRecognizer));
         }
 
+        // The world map's scene: its view, the music's shuffler (a song again after a battle) and the map's art.
         static void BuildWorldMap()
         {
-            var worldMap = new GameObject("WorldMap", typeof(WorldMapViewHandler), typeof(CameraSettings));
+            var worldMap = new GameObject("WorldMap", typeof(WorldMapViewHandler), typeof(CameraSettings), typeof(Audio.MusicShuffler));
             var handler = worldMap.GetComponent<WorldMapViewHandler>();
             handler.ConfigObject = new WorldMapVisualConfigObject { Config = new WorldMapVisualConfig {
                 Continents = new[] { new WorldMapVisualConfig.WorldMapContinent { Id = "continent_1", Assets = new WorldMapVisualConfig.WorldMapAsset[0] } } } };
