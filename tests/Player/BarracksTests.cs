@@ -4,8 +4,8 @@ using Xunit;
 namespace Tests.Player
 {
     // Job 5 from the start: the barracks' regiment grid, a regiment's stats, abilities and items; equipping an item
-    // from the inventory raises the regiment's attack; promoting it pays the promotion's price; a locked regiment is
-    // unlocked with gold.
+    // from the inventory raises the regiment's attack, and the regiment chosen again loads its model with the item's
+    // weapon; promoting it pays the promotion's price; a locked regiment is unlocked with gold.
     public class BarracksTests
     {
         const string Root = "UIRoot2D(Clone)/RootPanel/";
@@ -20,6 +20,8 @@ namespace Tests.Player
                 "click " + Root + "RegimentGrid_Panel(Clone)/Grid/Regiment_Grid_Portrait_Widget_*/PortraitContainer/grid_GUA_1",
                 "click " + Barracks + "Items/Weapon/ItemSlotWidget_Weapon",
                 "click " + Root + "Barracks_UnitItems_Panel(Clone)/ScrollView/ItemEquipWidget_sword_1_Level_1/EquipContainer/EquipButton",
+                "click " + Root + "NavigationRoot_Panel(Clone)/Nav_Barracks_Button",
+                "click " + Root + "RegimentGrid_Panel(Clone)/Grid/Regiment_Grid_Portrait_Widget_*/PortraitContainer/grid_GUA_1",
                 "click " + Barracks + "Items/Weapon/ItemSlotWidget_Weapon",
                 "click " + Barracks + "PromoteButton",
                 "click " + Root + "Regiment_Promotion_Rewards_Screen(Clone)/ConfirmButton");
@@ -31,6 +33,7 @@ namespace Tests.Player
             string last = screen.Substring(screen.LastIndexOf("Regiment_Promotion_Rewards_Screen(Clone)/ConfirmButton"));
             Assert.Matches("AttackRating/StatWidget_\\d+/Value \"\\[3F3934\\]2\\[-\\]\"", last);
             Assert.Contains("NavigationRoot_Panel(Clone)/Resource2/Value \"400\"", last);
+            Assert.DoesNotContain("NiceExceptions", screen);
         }
 
         // A wounded regiment (the stand-in's "wounded" player: its recovery runs for years) offers the barracks'
