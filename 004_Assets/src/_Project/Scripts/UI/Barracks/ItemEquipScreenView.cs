@@ -250,7 +250,7 @@ namespace HeroUI.Screens.Barracks
         {
           item.MarkUnselected();
         }
-        else if (_selectedItemPresenter.Id == _equippedItem.Item.Id)
+        else if (_equippedItem.Item != null && _selectedItemPresenter.Id == _equippedItem.Item.Id)
         {
           _equippedItem.MarkUnselected();
         }
