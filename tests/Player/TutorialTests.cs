@@ -3,8 +3,8 @@ using Xunit;
 namespace Tests.Player
 {
     // Job 15 from the start: inspecting an item with crit chance in the barracks (after another slot's item was inspected)
-    // starts the config's crit chance batch over the screen; each tap on its blocker shows the next step, the last one
-    // finishes it, and inspecting again doesn't start it anew.
+    // shows the chance it adds and starts the config's crit chance batch over the screen; each tap on its blocker shows
+    // the next step, the last one finishes it, and inspecting again doesn't start it anew.
     public class TutorialTests
     {
         const string Root = "click UIRoot2D(Clone)/RootPanel/";
@@ -25,6 +25,7 @@ namespace Tests.Player
             int first = screen.IndexOf("TutorialText(Clone)/Top \"Crit_Tutorial1_Intro\"");
             int second = screen.IndexOf("TutorialText(Clone)/Top \"Crit_Tutorial2_Values\"");
             Assert.True(first > 0 && second > first);
+            Assert.Matches("CriticalChance/StatWidget_\\d+/Value \"\\[00A014\\]5%\\[-\\]\"", screen.Substring(0, first));
             string after = screen.Substring(screen.LastIndexOf("Crit_Tutorial2_Values"));
             Assert.DoesNotContain("TutorialText", after.Substring(after.IndexOf('\n')));
             Assert.DoesNotContain("FullscreenBlockerView", after.Substring(after.IndexOf('\n')));
