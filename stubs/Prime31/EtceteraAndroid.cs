@@ -1,5 +1,8 @@
 // Stand-in for Prime31.EtceteraAndroid, Prime31's Etcetera plugin for Android: local notifications.
-// There is no Android here: a scheduled notification gets an id and is never shown, so none is ever opened.
+// There is no Android here: a scheduled notification gets an id and is logged (its id, the seconds until it fires and
+// its title), and is never shown, so none is ever opened.
+using UnityEngine;
+
 namespace Prime31
 {
     public static class EtceteraAndroid
@@ -10,6 +13,7 @@ namespace Prime31
             string smallIcon, string largeIcon, int requestCode)
         {
             lastNotificationId++;
+            Debug.Log("Etcetera: notification " + lastNotificationId + " scheduled in " + secondsFromNow + "s: " + title);
             return lastNotificationId;
         }
 
