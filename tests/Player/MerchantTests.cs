@@ -5,10 +5,12 @@ namespace Tests.Player
     // Job 8 from the start: the dwarf merchant's name plate on the world map opens the merchant screen with its items
     // (reward and price); the user buys an item through its confirmation popup, pays its price in hard currency, gets
     // its reward and the item is sold out; the screen's refresh button pays the merchant's regeneration cost and brings
-    // the stock back.
+    // the stock back. Reloaded until the hard currency is gone, the item bought again opens the not enough diamonds
+    // popup, which closes.
     public class MerchantTests
     {
         const string Panel = "UIRoot2D(Clone)/RootPanel/DwarfMerchant_Panel(Clone)/";
+        const string Confirm = "UIRoot2D(Clone)/RootPanel/MerchantBuyConfirmPopupWidget_*/";
 
         [Fact]
         public void BuysTheMerchantsItemAndReloadsTheStock()
@@ -16,12 +18,16 @@ namespace Tests.Player
             string screen = PlayerRun.Play("frames 300", "show",
                 "click UIRoot2D(Clone)/RootPanel/WorldMapElements/NamePlateIndicatorWidget_5/Button",
                 "click " + Panel + "Grid/Item_0/BuyButton",
-                "click UIRoot2D(Clone)/RootPanel/MerchantBuyConfirmPopupWidget_*/BuyButton",
-                "click " + Panel + "RefreshButton");
+                "click " + Confirm + "BuyButton",
+                "click " + Panel + "RefreshButton", "click " + Panel + "RefreshButton", "click " + Panel + "RefreshButton",
+                "click " + Panel + "Grid/Item_0/BuyButton",
+                "click " + Confirm + "BuyButton",
+                "click UIRoot2D(Clone)/RootPanel/NotEnoughDiamondsPopupWidget_*/CancelButton");
 
             int bought = screen.IndexOf("NavigationRoot_Panel(Clone)/Resource3/Value \"15\"");
             int reloaded = screen.IndexOf("NavigationRoot_Panel(Clone)/Resource3/Value \"10\"");
-            Assert.True(bought > 0 && reloaded > bought);
+            int spent = screen.IndexOf("NavigationRoot_Panel(Clone)/Resource3/Value \"0\"");
+            Assert.True(bought > 0 && reloaded > bought && spent > reloaded);
             string before = screen.Substring(0, bought), after = screen.Substring(bought, reloaded - bought);
             Assert.Contains("NamePlateIndicatorWidget_5/Merchant/Label \"POI_poi_merchant_title\"", before);
             Assert.Matches("Grid/Item_0/ElementPivot/RewardWidget_\\d+/ResourceSpriteHandler/Amount \"200\"", before);
@@ -31,6 +37,13 @@ namespace Tests.Player
             Assert.Contains(Panel + "Grid/Item_0/SoldOut/Label \"DwarfMerchant_SoldOut_Label\"", after);
             Assert.DoesNotContain("SoldOut", screen.Substring(reloaded));
             Assert.Matches("DwarfMerchant_Panel\\(Clone\\)/TimeLeft \"DwarfMerchant_Refresh_Description (01:00:00|00:59:\\d\\d)\"", screen.Substring(reloaded));
+            string unpaid = screen.Substring(spent);
+            Assert.Matches("NotEnoughDiamondsPopupWidget_\\d+/Title \"Not_Enough_Diamonds_ShopAvailable_Popup_Title\"", unpaid);
+            Assert.Matches("NotEnoughDiamondsPopupWidget_\\d+/Description \"Not_Enough_Diamonds_ShopAvailable_Popup_Description\"", unpaid);
+            Assert.Matches("NotEnoughDiamondsPopupWidget_\\d+/ConfirmButton/Label \"Not_Enough_Diamonds_ShopAvailable_Popup_Button\"", unpaid);
+            Assert.Matches("NotEnoughDiamondsPopupWidget_\\d+/CancelButton/Label \"Diamonds_Popup_Shop_Cancel\"", unpaid);
+            Assert.Contains(Panel + "Grid/Item_0/BuyButton", screen.Substring(screen.LastIndexOf("NotEnoughDiamondsPopupWidget_")));
+            Assert.DoesNotContain("NiceExceptions", screen);
         }
     }
 }
