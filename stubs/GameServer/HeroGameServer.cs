@@ -567,7 +567,7 @@ namespace GameServer
 
         // An assault on a brigand island level costs its entry fee and lasts its duration; its battles (the config's)
         // are previewed in the transient state, and the first one is the island's shire's mission (its army the battle's
-        // enemy, its performance indicators the medals to win).
+        // enemy, its performance indicators the medals to win; its map's item data the one that the shires' missions name).
         private string MountPvseAssault(JsonObject user, string levelId, int now)
         {
             JsonNode level = Find(Config()["pvseBattleMode"]["levels"], levelId);
@@ -599,7 +599,7 @@ namespace GameServer
             {
                 ["id"] = shireId,
                 ["reachable"] = true,
-                ["mission"] = new JsonObject { ["id"] = (string)first["id"], ["type"] = "PVSE", ["mapId"] = (string)first["mapId"], ["spawnPointSetId"] = (string)first["spawnPointSetId"], ["environmentItems"] = new JsonArray(), ["army"] = PvseArmy(first), ["performanceIndicator"] = first["performanceIndicator"]?.DeepClone() }
+                ["mission"] = new JsonObject { ["id"] = (string)first["id"], ["type"] = "PVSE", ["mapId"] = (string)first["mapId"], ["spawnPointSetId"] = (string)first["spawnPointSetId"], ["itemDataId"] = "ItemData", ["environmentItems"] = new JsonArray(), ["army"] = PvseArmy(first), ["performanceIndicator"] = first["performanceIndicator"]?.DeepClone() }
             };
             var shires = (JsonArray)user["world"]["shires"];
             shires.Remove(Find(shires, shireId));
