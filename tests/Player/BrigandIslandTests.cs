@@ -25,14 +25,14 @@ namespace Tests.Player
             Assert.Matches("Levels/LevelWidget_[0-9]+/Index \"1\"", screen);
             Assert.Contains(Open + "Open/Duration \"BrigandIsland_Assault_Duration 01:00:00\"", screen);
             Assert.Contains(Open + "Open/MountButton/Price \"50\"", screen);
-            Assert.Matches("Open/Preview/ScrollBossPreviewWidget_[0-9]+/Mission/Title \"BrigandIsland_Assault_BattleTitle\"", screen.Substring(0, mounted));
-            Assert.Matches("Open/Preview/ScrollBossPreviewWidget_[0-9]+/Mission/Description \"Battle_UnitAmountDisplay\"", screen.Substring(0, mounted));
+            Assert.Matches("Open/Preview/ScrollBossPreviewWidget_[0-9]+/Mission/Title \"Battle 1\"", screen.Substring(0, mounted));
+            Assert.Matches("Open/Preview/ScrollBossPreviewWidget_[0-9]+/Mission/Description \"Regiments: 1 against 1\"", screen.Substring(0, mounted));
             Assert.DoesNotContain("Open/Preview/ScrollBattlePreviewWidget_", screen);
             Assert.Contains(Open + "Open/Info/Bronze/Text \"BrigandIsland_Open_Bronze_Incompleted\"", screen);
             Assert.Contains(Open + "Open/Info/Gold/Text \"BrigandIsland_Open_Gold_Incompleted\"", screen.Substring(0, mounted));
             Assert.DoesNotContain(Open, assault);
             Assert.Matches("NamePlateIndicatorWidget_4/Brigand/Timer \"(01:00:0|00:59:5)", assault);
-            Assert.Contains("AssaultStateWidget(Clone)/Preview/BossMissionWidget(Clone)/Title \"BrigandIsland_Assault_BattleTitle\"", assault);
+            Assert.Contains("AssaultStateWidget(Clone)/Preview/BossMissionWidget(Clone)/Title \"Battle 1\"", assault);
             Assert.Contains("AssaultStateWidget(Clone)/TimeRemaining/Timer \"01:00:0", assault);
         }
 

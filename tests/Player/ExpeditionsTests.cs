@@ -20,7 +20,7 @@ namespace Tests.Player
                 "click UIRoot2D(Clone)/RootPanel/PickRegiment_PopupWidget_*/Portraits/RegimentPortrait_*",
                 "click " + Panel + "ConfirmButton", "frames 60", "show");
 
-            int started = screen.IndexOf(Panel + "Timer/TimeLeft");
+            int started = screen.IndexOf(Panel + "Timer/TimeLeft \"Time left: 0");
             Assert.True(started > 0);
             Assert.Contains(Panel + "Expeditions/Button_expedition_1/Duration \"01:00:00\"", screen.Substring(0, started));
             Assert.Contains(Panel + "ConfirmButton/Label \"Button_Start_Expedition\"", screen.Substring(0, started));

@@ -38,7 +38,7 @@ namespace Tests.Player
             Assert.True(closed > 0);
             Assert.Contains("SeasonRewardPopupWidget(Clone)/Title \"LeaderboardPopup_SeasonEnd_Title\"", screen.Substring(0, closed));
             Assert.Contains("SeasonRewardPopupWidget(Clone)/Season \"Season_0001\"", screen.Substring(0, closed));
-            Assert.Contains("SeasonRewardPopupWidget(Clone)/Description \"LeaderboardPopup_SeasonEnd_Desc\"", screen.Substring(0, closed));
+            Assert.Contains("SeasonRewardPopupWidget(Clone)/Description \"You finished the season at rank 1 in Division_2, Tier_2_1. Trophies: 120\"", screen.Substring(0, closed));
             Assert.Contains(NavigationBar + "Resource2/Value \"500\"", screen.Substring(0, closed));
             Assert.Contains("Leaderboard_Season_Rewards_Screen(Clone)/Rewards/Reward2/Label \"Gold\"", screen.Substring(closed));
             Assert.Matches("Leaderboard_Season_Rewards_Screen\\(Clone\\)/Rewards/Reward2/BattleRewardWidget_\\d+/ResourceSpriteHandler/Amount \"100\"", screen.Substring(closed));
