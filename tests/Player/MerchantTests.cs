@@ -38,8 +38,8 @@ namespace Tests.Player
             Assert.DoesNotContain("SoldOut", screen.Substring(reloaded));
             Assert.Matches("DwarfMerchant_Panel\\(Clone\\)/TimeLeft \"DwarfMerchant_Refresh_Description (01:00:00|00:59:\\d\\d)\"", screen.Substring(reloaded));
             string unpaid = screen.Substring(spent);
-            Assert.Matches("NotEnoughDiamondsPopupWidget_\\d+/Title \"Not_Enough_Diamonds_ShopAvailable_Popup_Title\"", unpaid);
-            Assert.Matches("NotEnoughDiamondsPopupWidget_\\d+/Description \"Not_Enough_Diamonds_ShopAvailable_Popup_Description\"", unpaid);
+            Assert.Matches("NotEnoughDiamondsPopupWidget_\\d+/Title \"Not enough diamonds\"", unpaid);
+            Assert.Matches("NotEnoughDiamondsPopupWidget_\\d+/Description \"Diamonds needed: 5. Get more in the shop\\?\"", unpaid);
             Assert.Matches("NotEnoughDiamondsPopupWidget_\\d+/ConfirmButton/Label \"Not_Enough_Diamonds_ShopAvailable_Popup_Button\"", unpaid);
             Assert.Matches("NotEnoughDiamondsPopupWidget_\\d+/CancelButton/Label \"Diamonds_Popup_Shop_Cancel\"", unpaid);
             Assert.Contains(Panel + "Grid/Item_0/BuyButton", screen.Substring(screen.LastIndexOf("NotEnoughDiamondsPopupWidget_")));
