@@ -68,7 +68,8 @@ namespace BattleLogic
             else if (instance is Delegate)
             {
                 // A delegate can't be made uninitialized: the same methods, on the copies of their targets.
-                return Delegate.Combine(((Delegate)instance).GetInvocationList().Select(d => Delegate.CreateDelegate(instanceType, Copy(d.Target), d.Method)).ToArray());
+                return Delegate.Combine(((Delegate)instance).GetInvocationList()
+                    .Select(d => Delegate.CreateDelegate(instanceType, Copy(d.Target), d.Method)).ToArray());
             }
 
             var copy = DeduceInstance(instance, instanceType);
