@@ -113,7 +113,7 @@ namespace BattleLogic.Players.MCTS
 				var path = new List<ArrayTree> ();
 				path.Add (tree);
 				if (newNode != null) {
-					path.Add (newNode);
+					path.Insert (0, newNode);
 				}
 				return path;
 			}
