@@ -63,6 +63,16 @@ namespace Tests.BattleLogic
             Assert.Equal(new[] { "3,1", "4,2", "2,2" }, runner.GetPlayer(0).Units.Select(u => u.CurrentTile.X + "," + u.CurrentTile.Y));
         }
 
+        // A unit turns to the tile it acts on (BattleEventVisualizer's look at): for a neighbour, that neighbour.
+        [Fact]
+        public void AUnitLooksAtTheNeighbourItActsOn()
+        {
+            var runner = Start(PlayerTypes.Human, PlayerTypes.Human);
+
+            Assert.Same(runner.GetTile(1, 1), runner.lookAtTile(runner.GetTile(0, 1), runner.GetTile(1, 1)));
+            Assert.Same(runner.GetTile(2, 2), runner.lookAtTile(runner.GetTile(1, 2), runner.GetTile(2, 2)));
+        }
+
         private static string Move(int fromX, int fromY, int toX, int toY)
         {
             return JsonMapper.ToJson(new MoveRecord { FromX = fromX, FromY = fromY, ToX = toX, ToY = toY });

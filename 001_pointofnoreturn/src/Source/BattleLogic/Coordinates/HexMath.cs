@@ -16,7 +16,7 @@ namespace BattleLogic.Coordinates
 
         public static AxialCoord ToAxialCoord(this CubeCoordinate c)
         {
-            return new AxialCoord(c.X, c.Y + ((c.X - (c.X & 1)) / 2));
+            return new AxialCoord(c.X, c.Z + ((c.X - (c.X & 1)) / 2));
         }
 
         public static CubeCoordinate GetCoordinate(this ITile tile)
