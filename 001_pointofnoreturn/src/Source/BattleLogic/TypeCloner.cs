@@ -135,12 +135,17 @@ namespace BattleLogic
         /// <param name="instance">The array instance.</param>
         private object CloneArray(Array instance)
         {
+            if (visited.ContainsKey(instance))
+            {
+                return visited[instance];
+            }
             int arrayLength = instance.Length;
             Array copiedArray = null;
             switch (instance.Rank)
             {
                 case 1:
                     copiedArray = (Array)Activator.CreateInstance(instance.GetType(), arrayLength);
+                    visited.Add(instance, copiedArray);
                     for (int i = 0; i < arrayLength; i++)
                     {
                         object arrayValue = Copy(instance.GetValue(i));
@@ -151,6 +156,7 @@ namespace BattleLogic
                     var one = instance.GetLength(0);
                     var two = instance.GetLength(1);
                     copiedArray = (Array)Activator.CreateInstance(instance.GetType(), one, two);
+                    visited.Add(instance, copiedArray);
                     for (int i = 0; i < one; i++)
                     {
                         for (int j = 0; j < two; j++)
@@ -164,7 +170,6 @@ namespace BattleLogic
                     throw new ArgumentException(string.Format("Arrays of {0} dimensions are not supported",
                                                               instance.Rank));
             }
-            visited.Add(instance, copiedArray);
             return copiedArray;
         }
 
