@@ -6,7 +6,7 @@ namespace BattleExtension
 {
 	public class NetworkedPlayer : BaseHeroPlayer
 	{
-		private Queue<PlayerAction> _networkActions;
+		private Queue<PlayerAction> _networkActions = new Queue<PlayerAction>();
 		
 		public NetworkedPlayer () {
 			
@@ -18,7 +18,7 @@ namespace BattleExtension
 		
 		public override PlayerAction Play (HeroBattleState state)
 		{
-			return _networkActions.Dequeue();
+			return _networkActions.Count > 0 ? _networkActions.Dequeue() : null;
 		}		
 	}
 }
