@@ -65,12 +65,13 @@ namespace HeroUI.Widgets
 		{
 			if (_portraits.Count != regiments.Count)
 			{
-				for (var i = 0; i < _portraits.Keys.Count; i++)
+				for (var i = _portraits.Keys.Count - 1; i >= 0; i--)
 				{
 					var regiment = regiments.Find(r => r.Id == _portraits.Keys[i]);
 					if (regiment == null)
 					{
 						Destroy(_portraits.Values[i].gameObject);
+						_portraits.Remove(_portraits.Keys[i]);
 					}
 				}
 			}
