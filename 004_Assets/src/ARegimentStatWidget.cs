@@ -159,12 +159,12 @@ namespace HeroUI.Screens.Barracks
             switch (benefit)
             {
                 case ComparisionType.Negative:
-                    CompareTriangle.cachedGameObject.SetActive(false);
+                    CompareTriangle.cachedGameObject.SetActive(true);
                     CompareTriangle.flip = UIBasicSprite.Flip.Vertically;
                     CompareTriangle.color = new Color(0.8352941f, 0.105882354f, 0.105882354f);
                     break;
                 case ComparisionType.Positive:
-                    CompareTriangle.cachedGameObject.SetActive(false);
+                    CompareTriangle.cachedGameObject.SetActive(true);
                     CompareTriangle.flip = UIBasicSprite.Flip.Nothing;
                     CompareTriangle.color = new Color(0.0f, 0.627451f, 0.078431375f);
                     break;
