@@ -37,6 +37,8 @@ namespace BattleLogic
             var damageSystem = new DamageSystem(modifier(UnitStats), UnitsLeft, RandomGenerator, Class);
             damageSystem.MinMultiplier = MinMultiplier;
             damageSystem.MaxMultiplier = MaxMultiplier;
+            damageSystem.residualHP = residualHP;
+            damageSystem.originalHP = originalHP;
             return damageSystem;
         }
 
