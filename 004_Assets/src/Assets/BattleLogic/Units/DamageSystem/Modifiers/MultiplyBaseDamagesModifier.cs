@@ -55,7 +55,7 @@ namespace BattleLogic
         {
             get
             {
-                return 0.0;
+                return base.CriticalHitChance;
             }
         }
     }
