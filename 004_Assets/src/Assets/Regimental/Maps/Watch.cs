@@ -95,7 +95,10 @@ public class Watch
 	{
 		var finishedWatch = Report(id);
 		DebugLog.Info("Report for {0}", id);
-		PrintReportInternal(finishedWatch, 1);
+		if(finishedWatch != null)
+		{
+			PrintReportInternal(finishedWatch, 1);
+		}
 	}
 
 	private static void PrintReportInternal(FinishedWatch report, int level)
