@@ -130,6 +130,8 @@ public class CoroutineWaitVisualStep : VisualStep
 {
 	static int id = 0;
 
+	private class CoroutineHost : MonoBehaviour {}
+
 	float _seconds;
 	MonoBehaviour _mb;
 
@@ -137,7 +139,7 @@ public class CoroutineWaitVisualStep : VisualStep
 		this._seconds = seconds;
 
 		GameObject go = new GameObject("WaitVisualStepObject" + id, 
-			typeof(MonoBehaviour));
+			typeof(CoroutineHost));
 		
 		this._mb = go.GetComponent<MonoBehaviour>();
 		
