@@ -274,6 +274,7 @@ namespace HeroUI.Download
 				}
 			}
 			StopAllCoroutines();
+			waitForWifiCoroutine = null;
 
 			assetsPending.Clear();
 			finishedSyncWithBackend = false;
@@ -326,7 +327,7 @@ namespace HeroUI.Download
         }
 
         public static bool IsFileOnDisk(string md5) {
-            string uri = GetLocalUrl(md5);
+            string uri = Path.Combine(Path.Combine(Application.persistentDataPath, "gameAssets"), md5);
             return File.Exists(uri);
         }
 
@@ -529,6 +530,8 @@ namespace HeroUI.Download
 					yield return new WaitForSeconds(WAITING_TIME_AFTER_DOWNLOAD);
 				}
                 
+				assetsPending.Push(file);
+				downloadRoutines[coroutineNum] = null;
 				if (waitForWifiCoroutine == null) {
 					waitForWifiCoroutine = StartCoroutine(WaitForDownloadAllowedAndPossible());
 				}
