@@ -39,7 +39,7 @@ public static class LocalizationManager
         }
 
         string localizedValue = null;
-        if (!_localizedStrings.TryGetValue(labelText.ToLower(), out localizedValue))
+        if (!_localizedStrings.TryGetValue(labelText.ToLowerInvariant(), out localizedValue))
         {
             return defaultText ?? labelText;
         }
