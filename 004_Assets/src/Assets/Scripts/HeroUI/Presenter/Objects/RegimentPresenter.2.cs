@@ -243,7 +243,7 @@ namespace HeroUI.Presenter.Objects
             int current = CurrentXP - min;
             int max = MaxLevelXP - min;
 
-            retVal = (float) current/max;
+            retVal = max == 0 ? 1f : (float) current/max;
 
             return retVal;
         }
@@ -809,6 +809,7 @@ namespace HeroUI.Presenter.Objects
             _fullRecovery = true;
             _recoveringObservers.ForEach(o => o.FullRecovery());
             _recoveringObservers.Clear();
+            _fullRecovery = false;
         }
 
         public void RemainingTimeChanged()
