@@ -140,7 +140,7 @@ namespace HeroUI
 					((TweenTransform)transitionOutTween).from = _transitionOutGO.transform;
 				}
 				transitionOutTween.ResetToBeginning();
-				transitionOutTween.onFinished.Add(new EventDelegate(OnTransitionOutFinished));
+				transitionOutTween.SetOnFinished(new EventDelegate(OnTransitionOutFinished));
 			}
 			else
 			{
