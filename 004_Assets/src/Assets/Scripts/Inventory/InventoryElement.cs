@@ -72,6 +72,8 @@ public class InventoryElement
                 ParsedItem = aggregatedItemState,
                 ItemState = CreateStatefulItem(id, aggregatedItemState)
             };
+            if (item.ItemState == null)
+                return;
             item.ItemState.Inventory = this;
 
             AggregatedItemsDict.Add(key, item);
@@ -113,9 +115,9 @@ public class InventoryElement
 
         if (cItem != null)
         {
-            item.ItemState.SetLevel(value);
+            cItem.ItemState.ItemState.SetLevel(value);
             if (Aggregated)
-                item.ItemState.SetKey(StatefulItem.CreateKey(item.ItemState.GetItemId(), value));
+                cItem.ItemState.ItemState.SetKey(StatefulItem.CreateKey(cItem.ItemState.ItemState.GetItemId(), value));
             Add(cItem);
         }
         else
