@@ -477,7 +477,7 @@ public class ItemsController
                     if (breakIfBiggerScoreFound)
                         break;                    
                 }
-                else if (checkScore < itemScore)
+                else if (checkScore < itemScore && scoreDiffResult != 1)
                 {
                     scoreDiffResult = -1;
                 }
