@@ -81,8 +81,8 @@ namespace BattleLogic.Abilities
 						bool ignoreAttackerDamage = false;
 
 						if (unitDamagePair.Unit != Target) { // Should only ignore attacker bonuses for targets other than the original
-							minDamageToDeal = unitDamagePair.Damage;
-							maxDamageToDeal = unitDamagePair.Damage;
+							minDamageToDeal = DamageFalloff ? unitDamagePair.Damage : finalIgnitionDMin;
+							maxDamageToDeal = DamageFalloff ? unitDamagePair.Damage : finalIgnitionDMax;
 							ignoreAttackerDamage = true;
 							ignoreBonuses = true;
 						}
