@@ -162,6 +162,8 @@ namespace Tutorial {
 			var tutorialConfig = GetTutorialToBeStarted();
 			if(tutorialConfig != null)
 				StartTutorial(tutorialConfig, OnUnblock);
+			else if(OnUnblock != null)
+				OnUnblock(false);
 		}
 
 		void FinishTutorialBatch() {
