@@ -21,6 +21,7 @@ namespace Hero.Network {
 		private UIRoot _uiRoot;
 		private BadConnectionPopupWidget _badConnectionPopup;
 		private RetryConnectionPopupWidget _retryPopup;
+		private Action _retryAction;
 		private int _pendingRequests;
 
 		public void Init (Server server, INetworkStatusPresenter networkStatusPresenter) {
@@ -61,6 +62,7 @@ namespace Hero.Network {
 
 		public void ShowRetryPopup (bool isNetworkError, string exceptionUUID, Action onRetry, string titleOverride = null, string textOverride = null, string buttonOverride = null, bool reportException = false) {
 			HideRetryPopup();
+			_retryAction = onRetry;
 
 			string title = titleOverride ?? (isNetworkError ? "Network_Popup_Operation_Failed_Title" : "Exception_Popup_Title");
 			string text = textOverride ?? (isNetworkError ? "Network_Popup_Operation_Failed_Message" : "Exception_Popup_Description");
@@ -134,7 +136,7 @@ namespace Hero.Network {
 				return;
 			}
 
-			ShowRetryPopup(true, null, resend);
+			ShowRetryPopup(true, null, _retryAction + resend);
 		}
 
 		private UIRoot GetUIRoot () {
@@ -153,6 +155,7 @@ namespace Hero.Network {
 
 			_retryPopup.Hide();
 			_retryPopup = null;
+			_retryAction = null;
 		}
 	}
 }
