@@ -280,7 +280,7 @@ namespace HeroUI.Rewards
 		}
 
 		public bool HasNextRank {
-			get { return HasRank (statefulRegiment._Level + 1); }
+			get { return HasRank ((statefulRegiment != null ? statefulRegiment._Level : level) + 1); }
 		}
 
 		public bool HasRank (int rank)
@@ -293,7 +293,7 @@ namespace HeroUI.Rewards
 		}
 
 		public int CurrentXP {
-			get { return statefulRegiment._CurrentXP; }
+			get { return statefulRegiment != null ? statefulRegiment._CurrentXP : 0; }
 		}
 
 		public int MaxLevelXP {
@@ -305,7 +305,7 @@ namespace HeroUI.Rewards
 			if (regimentTemplate.HasLevel (level)) {
 				return regimentTemplate.XpForLevel (level);
 			} 
-			return statefulRegiment._CurrentXP;
+			return CurrentXP;
 		}
 
 		public int Level {
