@@ -31,6 +31,7 @@ namespace LevelEditor
 			if (doSomit) {
 				c = connect ();
 				c.sendData (string.Format("polyCube()", stringToSend));
+				doSomit = false;
 			}
 			if (closeSocket) {
 				c.closeConnection ();
