@@ -306,7 +306,7 @@ public class VideoAdsService : MonoBehaviour, Hero.Models.IModelObserver, IVideo
         if (secondsPassed >= AD_REWARD_FALLBACK_MIN_SECONDS_PASSED && _onReward != null)
         {
           SendTrackingData("AdFallbackGrantedReward");
-          _onReward();
+          NotifyRewardCallbackOnce();
         }
       }
     }
