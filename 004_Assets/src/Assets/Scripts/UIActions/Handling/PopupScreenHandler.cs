@@ -45,19 +45,19 @@ public class PopupScreenHandler : UIHandler
 
     public Action _Button1Callback
     {
-        set { _button1Callback = value; }
+        set { if (_callbacks != null) _callbacks[0] = _callbacks[0] - _button1Callback + value; _button1Callback = value; }
         get { return _button1Callback; }
     }
 
     public Action _Button2Callback
     {
-        set { _button2Callback = value; }
+        set { if (_callbacks != null) _callbacks[1] = _callbacks[1] - _button2Callback + value; _button2Callback = value; }
         get { return _button2Callback; }
     }
 
     public Action _Button3Callback
     {
-        set { _button3Callback = value; }
+        set { if (_callbacks != null) _callbacks[2] = _callbacks[2] - _button3Callback + value; _button3Callback = value; }
         get { return _button3Callback; }
     }
 
@@ -80,6 +80,7 @@ public class PopupScreenHandler : UIHandler
 
     public override void OnDestroy()
     { 
+        if (_buttons != null)
         for (int i =  0; i < BUTTON_AMOUNT; i++){
             _buttons[i] = null;
             _buttonLabels[i] = null;
@@ -91,6 +92,7 @@ public class PopupScreenHandler : UIHandler
 
     public void Hide()
     {
+        if (_callbacks != null)
         for (int i = 0; i < BUTTON_AMOUNT; i++)
             _callbacks[i] = null;
 
