@@ -596,7 +596,7 @@ namespace BattleView
 		{
 			NormalParticle particle = new NormalParticle("Env_Fire_01", null);
 			TileView tileView = this._tilesDelegate.GetTileView(gameEvent.Tile);
-			tileView.AddParticle("Fire", particle);
+			tileView.AddParticle("Env_Fire_01", particle);
 		}
 		public void Visit(FireEffectDeactivatedEvent gameEvent)
 		{
@@ -1058,12 +1058,15 @@ namespace BattleView
 				{
 					BattleInfoText.Generators.AddUsedAbilityToQueue(AbilityTypes.CounterShock, unitView.BITQueue);
 					unitView.StartQueue();
+					NormalParticle normalParticle = new NormalParticle(NamingConventions.Assets.ParticleName(NamingConventions.Assets.GenericParticleCounter, 1), this._timerController);
+					normalParticle.Load(unitView.GetRootTransform(), false);
 				}
-				NormalParticle normalParticle = new NormalParticle(NamingConventions.Assets.ParticleName(NamingConventions.Assets.GenericParticleCounter, 1), this._timerController);
-				normalParticle.Load(unitView.GetRootTransform(), false);
 				UnitView unitView2 = this._unitsDelegate.GetUnitView(attack.Attacker);
 				GetHitVisualStep getHitVisualStep = this.GetHurtUnitStep(unitView2, attack, false);
-				getHitVisualStep.Execute();
+				if (getHitVisualStep != null)
+				{
+					getHitVisualStep.Execute();
+				}
 				if (unitView2 != null)
 				{
 					ParticleFXUnitController controller = unitView2.GetController<ParticleFXUnitController>();
