@@ -38,6 +38,7 @@ public class TimerWidget : MonoBehaviour
 			counter--;
 			return counter;
 		};
+		StartCountdown();
 	}
 
 	public void StartTimer(Func<int> getRemainingTime, bool displayDays = false)
