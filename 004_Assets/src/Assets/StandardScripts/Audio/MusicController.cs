@@ -36,14 +36,14 @@ namespace Audio
         {
             if (_switchCount > 0)
             {
+                var song = Clips[UnityEngine.Random.Range(0, Clips.Length)];
+                SwitchTo(song);
+
                 float volume = SoundSettings.GetVolume(SoundType.Music);
-                if (volume > 0.0f)
+                if (volume > 0.0f && !_playing)
                 {
                     FadeIn(volume);
                 }
-
-                var song = Clips[UnityEngine.Random.Range(0, Clips.Length)];
-                SwitchTo(song);
             }
             ++_switchCount;
         }
@@ -158,8 +158,8 @@ namespace Audio
                 }
                 else
                 {
-                    FadeIn(SoundSettings.GetVolume(SoundType.Music));
                     _currentSource = nextSource;
+                    FadeIn(SoundSettings.GetVolume(SoundType.Music));
                 }
             }
         }
