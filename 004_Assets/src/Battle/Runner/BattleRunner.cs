@@ -75,7 +75,7 @@ namespace BattleExtensions.Runner
 		public void InitEnvironment(IBattleDefinition battle)
 		{
 			_envDefToBaseUnit = new Dictionary<IEnvironmentUnitDefinition, BaseUnit>();
-			if (battle.Board.ItemData != null)
+			if (battle.Environment != null)
 			{
 				InitEnvironment(battle.Environment, battle.BattleConfig, _state);
 			}
