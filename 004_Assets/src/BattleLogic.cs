@@ -41,7 +41,10 @@ namespace BattleLogic
 
             if (from == this.cachedPathfindSource)
             {
-                this.cachedDistances.TryGetValue(to, out result);
+                if (!this.cachedDistances.TryGetValue(to, out result))
+                {
+                    result = -1;
+                }
             }
 
             return result;

@@ -27,7 +27,7 @@ namespace BattleLogic
                     Board.PrecacheSingleSourcePathfindDistances(attacker.CurrentTile, attacker);
 
                     distance = Board.GetCachedPathfindDistance(attacker.CurrentTile, attackerTile);
-                    if (distance == 0) distance = attacker.MovementRange;
+                    if (distance == -1) distance = attacker.MovementRange;
                 }
                 hasToCheckInformerCache = Owner == attacker && distance == attacker.MovementRange;
             }
