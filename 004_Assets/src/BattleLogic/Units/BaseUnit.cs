@@ -99,7 +99,7 @@ namespace BattleLogic.Units
         public void RemoveDamageBonus(IDamagePostMultiplier bonus)
         {
             MultiplicativeBonusModifiers.Remove(bonus);
-            EventDispatcher?.EmitEvent(new BonusPostMultiplierChangedEvent(this, bonus, true));
+            EventDispatcher?.EmitEvent(new BonusPostMultiplierChangedEvent(this, bonus, false));
         }
 
         //Adds a Modifier to this unit.
@@ -155,6 +155,7 @@ namespace BattleLogic.Units
             set
             {
                 _baseStats = value;
+                _cachedModifiedStats = null;
             }
         }
 
@@ -165,7 +166,7 @@ namespace BattleLogic.Units
         public override int MovementRange
         {
             get { return UnitStats.Movement; }
-            set { BaseStats.Movement = value; }
+            set { BaseStats.Movement = value; _cachedModifiedStats = null; }
         }
 
         public int Power
@@ -174,6 +175,7 @@ namespace BattleLogic.Units
             {
                 BaseStats.DamageMin = value;
                 BaseStats.DamageMax = value;
+                _cachedModifiedStats = null;
             }
         } 
 
