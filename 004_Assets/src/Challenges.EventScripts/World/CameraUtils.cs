@@ -321,11 +321,11 @@ public class CameraUtils {
     }
 
     protected virtual Vector3 transformToLocalPlane(Vector3 worldPosition) {
-        return this.clampPlane.TransformPoint(worldPosition);
+        return this.clampPlane.InverseTransformPoint(worldPosition);
     }
 
     protected virtual Vector3 transformFromLocalPaneToGlobal(Vector3 localPosition) {
-        return this.clampPlane.InverseTransformPoint(localPosition);
+        return this.clampPlane.TransformPoint(localPosition);
     }
 
     protected virtual Vector2 from3DTo2D(Vector3 point) {
