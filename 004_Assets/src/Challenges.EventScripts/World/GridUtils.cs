@@ -63,8 +63,8 @@ public class GridUtils {
     }
 
     protected virtual void worldToGridPosition(Vector3 worldPosition, out int x, out int y) {
-        x = worldOriginOffset() - (int)worldPosition.x;
-        y = worldOriginOffset() - (int)worldPosition.z;
+        x = worldOriginOffset() - Mathf.FloorToInt(worldPosition.x);
+        y = worldOriginOffset() - Mathf.FloorToInt(worldPosition.z);
     }
 
     protected virtual int worldOriginOffset() {
