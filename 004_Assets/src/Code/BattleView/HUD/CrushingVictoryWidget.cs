@@ -33,7 +33,7 @@ namespace BattleView
 				if(!_hasCrushingVictory)
 					return false;
 
-				return _lossesLeft >= 0 || _turnsLeft >= 0;
+				return (!_missionHasLossLimit || _lossesLeft >= 0) && (!_missionHasTurnLimit || _turnsLeft >= 0);
 			}
 		}
 
@@ -116,7 +116,7 @@ namespace BattleView
 				}
 			}
 			else{
-				if(_missionHasLossLimit)
+				if(_missionHasLossLimit && _lossesLeft < 0)
 				{
 					description = LocalizationManager.GetLocalizedString("Crushing_Victory_Failed_Losses");
 				}
