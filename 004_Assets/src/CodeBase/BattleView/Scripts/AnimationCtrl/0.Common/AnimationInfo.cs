@@ -25,7 +25,9 @@ public static class AnimationInfoExtensions
         }
         if (onFinish != null)
         {
-            var runner = animation.GetComponent<AnimationInfoRunner>() ?? animation.gameObject.AddComponent<AnimationInfoRunner>();
+            var runner = animation.GetComponent<AnimationInfoRunner>();
+            if (runner == null)
+                runner = animation.gameObject.AddComponent<AnimationInfoRunner>();
             runner.StartCoroutine(AnimationInfoRunner.After(length, onFinish));
         }
         return length;
