@@ -83,8 +83,8 @@ namespace HeroUI.Screens.Barracks
 			if (_item != null)
 			{
 				var isRegimentInPromotion = regiment.State == RegimentState.Locked;
-				_equippedItem = item;
-				_view.ShowEquippedItem (item, isRegimentInPromotion, regiment.StarLevel);
+				_equippedItem = _item;
+				_view.ShowEquippedItem (_item, isRegimentInPromotion, regiment.StarLevel);
 				_view.SelectUnequippedItem (item);
 			}
 			else
