@@ -92,6 +92,11 @@ public class ResourcesManager: MonoBehaviour, IResourcesManager
     /// </summary>
     private AssetBundle _shadersBundle = null;
 
+    /// <summary>
+    /// True while the AssetBundle containing shaders is being loaded
+    /// </summary>
+    private bool _shadersBundleLoading = false;
+
     #endregion
 
     #region public events
@@ -344,6 +349,7 @@ public class ResourcesManager: MonoBehaviour, IResourcesManager
     }
 
     private IEnumerator CacheShaderAssetBundleEnum() {
+        _shadersBundleLoading = true;
         var shaderBundlePath = GetAssetBundlePath(_assetBundles[SHADER_BUNDLE].hash);
         using (WWW request = WWW.LoadFromCacheOrDownload(shaderBundlePath, 0)) {
             yield return request;
@@ -354,6 +360,7 @@ public class ResourcesManager: MonoBehaviour, IResourcesManager
                 _shadersBundle = request.assetBundle;
             }
         }
+        _shadersBundleLoading = false;
     }
 
     /// <summary>
@@ -667,6 +674,7 @@ public class ResourcesManager: MonoBehaviour, IResourcesManager
                 if (_loadingTasks.ContainsKey(assetBundlePath))
                     _loadingTasks[assetBundlePath].Add(onBundleLoaded);
                 else {
+                    _loadingTasks.Add(assetBundlePath, new List<Action<Object>> { onBundleLoaded });
                     yield return LoadAssetBundleFromCacheOrDownload(assetBundlePath, 0, onBundleLoaded);
                 } 
             } else {
@@ -722,6 +730,8 @@ public class ResourcesManager: MonoBehaviour, IResourcesManager
         }
         else if (file.Contains(_assetBundles[SHADER_BUNDLE].hash) || file.Contains(SHADER_BUNDLE))
         {
+            while (_shadersBundleLoading)
+                yield return null;
             DebugLog.Debug("Returning shader dependencie for file '{0}'", file);
             loadedAsset = _shadersBundle;
         }
