@@ -244,7 +244,10 @@ namespace HeroUI.Widgets
             {
                 doShow = false;
             }
-            Improvement.gameObject.SetActive(doShow);
+            if (Improvement != null)
+            {
+                Improvement.gameObject.SetActive(doShow);
+            }
         }
 
         private void ChangeDisplay(bool isEmpty)
