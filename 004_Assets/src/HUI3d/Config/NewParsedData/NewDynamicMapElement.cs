@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 public class NewDynamicMapElement
 {
@@ -12,11 +13,11 @@ public class NewDynamicMapElement
     public NewDynamicMapElement(NewParsedDynamicMapElement element)
     {
         _type = element.type;
-        float.TryParse(element.x, out _posX);
-        float.TryParse(element.y, out _posY);
-        float.TryParse(element.z, out _posZ);
-        float.TryParse(element.rotation_y, out _rotY);
-        float.TryParse(element.scale, out _scale);
+        float.TryParse(element.x, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _posX);
+        float.TryParse(element.y, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _posY);
+        float.TryParse(element.z, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _posZ);
+        float.TryParse(element.rotation_y, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _rotY);
+        float.TryParse(element.scale, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _scale);
     }
 
     public string Type
