@@ -60,6 +60,28 @@ namespace Tests.Network
             Assert.Equal("PaymentValidationException", Fail(buy, device, session));
         }
 
+        // Hero.Network.Server as the game sends through it: a message that needs credentials, sent before there are
+        // any, fails to its caller, and the queue goes on to the next message.
+        [Fact]
+        public void AMessageSentBeforeTheCredentialsFailsAndTheQueueGoesOn()
+        {
+            var server = new GameObject("Server").AddComponent<Server>();
+            Exception error = null;
+            CredentialsResponsePayload device = null;
+
+            server.SendAsync<CredentialsResponsePayload>(new Login("user-1"), null, e => error = e);
+            server.SendAsync<CredentialsResponsePayload>(new Register(null, "device-2"), r => device = r);
+            for (int frame = 0; device == null && frame < 300; frame++)
+            {
+                PlayerLoop.RunFrame();
+                Thread.Sleep(10);
+            }
+
+            Assert.IsType<NoSessionException>(error);
+            Assert.False(string.IsNullOrEmpty(device.UserId));
+            UnityEngine.Object.Destroy(server.gameObject);
+        }
+
         private class ParsedConfigFileCurves
         {
             public ParsedCostCurve[] cost_curves;

@@ -295,14 +295,25 @@ namespace Hero.Network
 			_busy = true;
 			_requestTime = 0f;
 				
-			string url = HeroMessageToUrl(msg);
-			WWWForm form = HeroMessageToForm(msg);
-			
-			string path = new Uri(url).AbsolutePath;
-			Dictionary<string, string> headers = HeroMessageToHeaders(msg, form, path);
-			_cookieStore.AddCookies(ref headers);
-			
-			var web = new WWW(url, form != null ? form.data : null, headers);
+			WWW web;
+			try
+			{
+				string url = HeroMessageToUrl(msg);
+				WWWForm form = HeroMessageToForm(msg);
+				
+				string path = new Uri(url).AbsolutePath;
+				Dictionary<string, string> headers = HeroMessageToHeaders(msg, form, path);
+				_cookieStore.AddCookies(ref headers);
+				
+				web = new WWW(url, form != null ? form.data : null, headers);
+			}
+			catch(Exception ex)
+			{
+				_requestTime = 0f;
+				_busy = false;
+				onError(ex);
+				yield break;
+			}
 			float startTime = Time.realtimeSinceStartup;
 			
 			while(!web.isDone && _requestTime < _timeOutValue)
