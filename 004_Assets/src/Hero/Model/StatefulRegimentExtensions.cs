@@ -92,7 +92,7 @@ public static class ParsedStatefulRegimentExtensions {
         regiment.name = parsedRegiment.name;
         regiment.recoveryPerUnit = parsedRegiment.recoveryPerUnit;
         regiment.stackSize = parsedRegiment.stackSize;
-        regiment.stats = parsedRegiment.stats.toNewParsedStats();
+        regiment.stats = parsedRegiment.stats != null ? parsedRegiment.stats.toNewParsedStats() : null;
         regiment.template = parsedRegiment.template;
         return regiment;
     }

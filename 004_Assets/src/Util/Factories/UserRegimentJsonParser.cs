@@ -34,6 +34,12 @@ namespace BattleExtension.Configuration
 
         private void setBaseStats(NewParsedUserRegiment parsedRegiment)
         {
+            if (parsedRegiment.stats == null)
+            {
+                setAbilities(parsedRegiment);
+                return;
+            }
+
             if (parsedRegiment.stats.IsDefined(parsedRegiment.stats.attackRating))
             {
                 baseStats.Attack = parsedRegiment.stats.attackRating;
