@@ -364,7 +364,11 @@ public class ParsedUserStateDiff {
             }
 
             if(transientState.bosses != null) {
-                if(transState.bosses == null) {
+                if(transState.bosses != null) {
+                    foreach(var boss in transientState.bosses) {
+                        transState.bosses[boss.Key] = boss.Value;
+                    }
+                } else {
                     transState.bosses = transientState.bosses;
                 }
                 gameModel.User.NotifyValueChanged("user.transientState.bosses", userState.transientState.bosses);
