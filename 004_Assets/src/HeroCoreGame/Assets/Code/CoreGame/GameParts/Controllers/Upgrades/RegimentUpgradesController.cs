@@ -153,7 +153,10 @@ namespace Hero.Controllers
 		public void SellUpgrade(string upgradeId, int amount)
 		{
 			DeductUpgradeFromInventory(upgradeId, amount);
-			GrantRevenue(upgradeId);
+			for (int i = 0; i < amount; i++)
+			{
+				GrantRevenue(upgradeId);
+			}
 
 			if (OnUpgradeDestroyed != null) 
 			{
