@@ -80,9 +80,9 @@ namespace HeroUI.Presenter.Objects
                         ProgressBefore = 1,
                         ProgressAfter = 1,
                         IsLevelUP = false,
-                        LevelAfter = regiment.Level,
-                        FrameRarityAfter = regiment.BorderRarityForLevel(regiment.Level),
-                        FrameSpriteNameAfter = regiment.BorderSpriteForLevel(regiment.Level)
+                        LevelAfter = levelIterator,
+                        FrameRarityAfter = regiment.BorderRarityForLevel(levelIterator),
+                        FrameSpriteNameAfter = regiment.BorderSpriteForLevel(levelIterator)
                     };
                     progress.Add(currentLevel);
                     break;
