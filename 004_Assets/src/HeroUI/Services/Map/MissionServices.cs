@@ -198,6 +198,8 @@ public class MissionServices : BaseService, IMissionReplacedObserver, IMissionDi
 		}
 		
 		Service.ViewPresenter.WorldMap3DActions.DeselectCurrent3DIndicator();
+		if(_mission != null)
+			_mission.RemoveDifficultyChangedListener(this);
 		_mission = null;
 	}
 	
