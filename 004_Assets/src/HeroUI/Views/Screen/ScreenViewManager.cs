@@ -55,8 +55,9 @@ public class ScreenViewManager
 			if(_actives[i] != screen)
 				_actives[i].Lock();
 		}
-		if(screen != null && !_actives.Contains(screen))
+		if(screen != null)
 		{
+			_actives.Remove(screen);
 			_actives.Add(screen);
 			screen.UnLock();
 		}
