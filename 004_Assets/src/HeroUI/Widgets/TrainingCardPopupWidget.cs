@@ -67,6 +67,11 @@ namespace HeroUI.Widgets
         {
             RegimentStats.SetWidgetWidth(350);
             var stat = upgrade.AffectedStats.FirstOrDefault();
+            RegimentStats.gameObject.SetActive(stat != null);
+            if (stat == null)
+            {
+                return;
+            }
             RegimentStats.SetContent("+" + stat.StringValue, stat.ShortTitle, stat.Description, stat.IconName, stat.Comparision);
             RegimentStats.HideCompareTriangle();
         }
