@@ -243,15 +243,20 @@ namespace BattleView
 
     public class CastTreeOfHealVisualStep : VisualStep
     {
+        private UnitView _caster;
+        private TileView _treeTile;
+
         public CastTreeOfHealVisualStep(UnitView caster, TileView treeTile)
             : base()
         {
-            DebugLog.Info("Casting that tree!!!");
-            caster.StartAttacking(null, () => { }, null, false, false, 2, treeTile);
+            _caster = caster;
+            _treeTile = treeTile;
         }
 
         protected override void ExecuteInternal()
         {
+            DebugLog.Info("Casting that tree!!!");
+            _caster.StartAttacking(null, () => { }, null, false, false, 2, _treeTile);
             Finish();
         }
     }
@@ -472,6 +477,7 @@ namespace BattleView
             }
             else
             {
+                pendingActions = 1;
                 CallOnDefenderGotHit(null);
                 HandleFinishAnimation();
                 FinishedAnAction();
@@ -546,7 +552,7 @@ namespace BattleView
                     ctrl.Fire(_tileTo.GetTransform(), () => 
                     {
                         CameraUtils.Shake("mortarExplodeMain", 0f);
-                        _onFinish();
+                        Finish();
                     });
                 }
                 else
@@ -554,7 +560,7 @@ namespace BattleView
                     ctrl.Fragment(_tileFrom.GetTransform(), _tileTo.GetTransform(), () =>
                     {
                         CameraUtils.Shake("mortarExplode", 0f);
-                        _onFinish();
+                        Finish();
                     });
                 }
             }
