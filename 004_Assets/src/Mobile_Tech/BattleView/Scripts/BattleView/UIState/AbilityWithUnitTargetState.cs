@@ -25,11 +25,11 @@ namespace BattleView.UIStateMachine.States
 
 		public override void OnEntry(bool isReentry)
 		{
-			var possibleAttackTargetsCount = selectedUnit.VisualInfo.GetCombinedDamagePredictionTargets((IActiveAbility)selectedUnit.View.GetCurrentAbility()).Count();
+			var possibleAttackTargetsCount = selectedUnit.View.GetCurrentAbility() is IActiveAbility ? selectedUnit.VisualInfo.GetCombinedDamagePredictionTargets((IActiveAbility)selectedUnit.View.GetCurrentAbility()).Count() : 0;
 
 			var currentAbility = selectedUnit.View.GetCurrentAbility();
 
-			if(possibleAttackTargetsCount == 0 && !(currentAbility is AttackAbility))
+			if(possibleAttackTargetsCount == 0 && currentAbility is IActiveAbility && !(currentAbility is AttackAbility))
 			{
 				selectedUnit.View.SetCurrentAbility(selectedUnit.Base.Abilities.Find( ab => ab is AttackAbility ));
 				executor.ShowAbilityBar(selectedUnit, true);
