@@ -13,7 +13,10 @@ namespace BattleView.StackSize {
             if (AmountLabel == null) {
                 AmountLabel = gameObject.AddComponent<UILabel>();
             }
-            _animator = GetComponent<UnitViewStackSizeAnimator>() ?? gameObject.AddComponent<UnitViewStackSizeAnimator>();
+            _animator = GetComponent<UnitViewStackSizeAnimator>();
+            if (_animator == null) {
+                _animator = gameObject.AddComponent<UnitViewStackSizeAnimator>();
+            }
             _animator.Init(unitsLeft, hp, AmountLabel, AmountLabel.transform);
         }
 
