@@ -195,7 +195,7 @@ namespace BattleLogic.Players
             for (var i = 0; i < action.Action.Actions.Length; i++)
             {
                 var act = action.Action.Actions[i] as NoCritsPhysicalAttackAction;
-                var target = act.Target as EnvironmentUnit;
+                var target = act != null ? act.Target as EnvironmentUnit : null;
 
                 if (act != null && ((target != null && target.Ally == action.Player) || act.Target.Owner == action.Player))
                 {
