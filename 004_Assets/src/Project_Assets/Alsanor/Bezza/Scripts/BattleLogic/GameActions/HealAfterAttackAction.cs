@@ -15,7 +15,8 @@ namespace BattleLogic.Actions
 
 		public override void Apply (HeroBattleState state)
         {
-			_unit.EventDispatcher.EmitEvent (_healEffectEvent);
+			if (_unit.EventDispatcher != null && _healEffectEvent != null)
+				_unit.EventDispatcher.EmitEvent (_healEffectEvent);
 		}
 
 		private void UnitAttackedCallback (UnitAttackedEvent gameEvent)
