@@ -26,6 +26,11 @@ public class LightningTrail : MonoBehaviour
             Vector3 orientation = cam.transform.up;
             float width = Mathf.Max(worldLenght / SpriteCount, MinHeight);
             _short = worldLenght < LodSwitchDistance;
+            MeshRenderer rend = _meshGen.GetComponent<MeshRenderer>();
+            if (rend != null)
+            {
+                rend.sharedMaterial = !_short ? LightningMat : ShortLightninMat;
+            }
             Debug.Log("Using short lod");
             _meshGen.GenerateMesh(points, width, width, worldLenght, orientation, false, SampleRate);
             _running = true;
@@ -93,6 +98,7 @@ public class LightningTrail : MonoBehaviour
         {
             if (_running)
             {
+                selectedMat = !_short ? LightningMat : ShortLightninMat;
                 index++;
                 if (index % 2 == 0)
                 {
