@@ -68,6 +68,7 @@ namespace HeroUI.Widgets
         {
             Unhook();
             Regiment = regiment;
+            _state = RegimentVisualState.none;
             ShowWithOptions(displayOptions, false);
         }
 
@@ -538,6 +539,7 @@ namespace HeroUI.Widgets
         {
             // Refresh to also update shard progress
             Refresh();
+            UpdateShardProgress();
         }
 
         public void ResourceChanged(int amount)
