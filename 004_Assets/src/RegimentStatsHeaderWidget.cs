@@ -64,6 +64,8 @@ namespace HeroUI.Widgets
             SetClassIcon(regiment.ClassIcon);
             if (regiment.MaxLevelXP > 0)
             {
+                if (RegimentXP != null) RegimentXP.gameObject.SetActive(true);
+                if (LevelProgress != null) LevelProgress.gameObject.SetActive(true);
                 SetXPProgress(regiment.XPProgressString, regiment.LevelProgress);
             } else
             {
