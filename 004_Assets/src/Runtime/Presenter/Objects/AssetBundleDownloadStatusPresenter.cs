@@ -55,8 +55,8 @@ namespace HeroUI.Presenter.Objects
 		public float CurrentProgress {
 			get {
 				if (this.context.GetAssetsPending() <= 0)
-					return 0;
-				return this.context.GetAssetsTotal() / this.context.GetAssetsPending();
+					return 1;
+				return (float)(this.context.GetAssetsTotal() - this.context.GetAssetsPending()) / this.context.GetAssetsTotal();
 			}
 		}
 
