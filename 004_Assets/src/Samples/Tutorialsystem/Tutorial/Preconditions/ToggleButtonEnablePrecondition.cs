@@ -34,7 +34,7 @@ namespace Tutorial.Preconditions {
 		/// Apply this instance to its full extent.
 		/// </summary>
 		public void Apply() {
-			if (_cachedGo.ContainsKey(_goName)) {
+			if (_cachedGo.ContainsKey(_goName) && _cachedGo[_goName] != null) {
 				_go = _cachedGo[_goName];
 			}
 			else {
@@ -42,8 +42,8 @@ namespace Tutorial.Preconditions {
 			}
 			
 			if(_go != null) {
-				if (!_cachedGo.ContainsKey(_goName)) {
-					_cachedGo.Add(_goName, _go);
+				if (!_cachedGo.ContainsKey(_goName) || _cachedGo[_goName] != _go) {
+					_cachedGo[_goName] = _go;
 				}
 				
 				UIButton button = _go.GetComponent<UIButton>();
