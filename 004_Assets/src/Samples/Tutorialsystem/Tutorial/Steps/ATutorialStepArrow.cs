@@ -70,8 +70,9 @@ namespace Tutorial.Steps {
 			int index = 0;
 			foreach( var attachableName in attachableNames ) {
 				// instantiate arrow prefab
-				if( _arrowHolder != null )
-					_arrowGos[index] = _arrowHolder.GetArrow();
+				if( _arrowHolder == null )
+					break;
+				_arrowGos[index] = _arrowHolder.GetArrow();
 				_arrowGos[index].SetActive(true);
 				
 				// find what to attach arrow to
