@@ -36,8 +36,8 @@ namespace BattleView
                 StartCoroutine(ChainWait(finishBlocking, finishHit));
             } else {
                 this.finishHit = finishHit;
+                this.finishWait = finishBlocking;
             }
-            this.finishWait = finishBlocking;
 
             this.died = died;
 
@@ -123,11 +123,15 @@ namespace BattleView
         {
             if( ! _animator.HasParameter( "Hit" ) )
             {
-                FinishAllAfterDelay(autoFinishDelay);
+                if (active) {
+                    FinishAllAfterDelay(autoFinishDelay);
+                }
                 return;
             }
 
-            finished = false;
+            if (active) {
+                finished = false;
+            }
             _animator.SetBool( "Hit", active);
         }
 
@@ -135,11 +139,15 @@ namespace BattleView
         {
             if( ! _animator.HasParameter( "Die" ) )
             {
-                FinishAllAfterDelay(autoFinishDelay);
+                if (active) {
+                    FinishAllAfterDelay(autoFinishDelay);
+                }
                 return;
             }
 
-            finished = false;
+            if (active) {
+                finished = false;
+            }
             _animator.SetBool( "Die", active);
         }
 
