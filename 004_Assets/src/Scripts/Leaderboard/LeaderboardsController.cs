@@ -299,7 +299,7 @@ namespace HeroUI.Leaderboard
                 _currentTransaction = _pendingTransactions.Dequeue();
                 SendCollectRewards(_currentTransaction);
             }
-            else
+            else if (!_isPolling)
             {
                 OnAllTransactionsFinished();
             }
