@@ -126,6 +126,7 @@ namespace HeroUI
                 .Permit(Trigger.OpenBarracksWithRegiment, State.Barracks)
                 .Permit(Trigger.OpenDrillSergeant, State.DrillSergeant)
                 .Permit(Trigger.OpenForgeUnits, State.ForgeUnits)
+                .Permit(Trigger.OpenBarracks, State.Barracks)
                 .Permit(Trigger.OpenNavigationRoot, State.NavigationRoot)
                 .Permit(Trigger.OpenLeaderboard, State.Leaderboard)
                 .Permit(Trigger.OpenBattleLog, State.BattleLog)
@@ -224,6 +225,7 @@ namespace HeroUI
                 .Permit(Trigger.CloseState, State.WorldMap)
                 .Permit(Trigger.OpenBrigandIslandOpen, State.BrigandIslandOpen)
                 .Permit(Trigger.OpenBrigandIslandAssault, State.BrigandIslandAssault)
+                .Permit(Trigger.OpenBrigandIslandClosed, State.BrigandIslandClosed)
                 .OnExit(t => OnStateExit(State.BrigandIsland, t))
                 .OnEntryFrom(_openBrigandIslandPoiTrigger, poi => OnStateEntry(State.BrigandIsland, poi))
                 .OnFallbackEntry(transition => OnStateEntry(State.BrigandIsland));
@@ -489,7 +491,7 @@ namespace HeroUI
                 .SubstateOf(State.ForgeUnits)
                 .Permit(Trigger.BackToForge, State.ForgeUnits)
                 .Permit(Trigger.CloseState, State.WorldMap)
-                .OnEntry(() => OnStateEntry(State.CurrentForging))
+                .OnFallbackEntry(transition => OnStateEntry(State.CurrentForging))
                 .OnEntryFrom(_openCurrentForging, (item, onItemTapped) => OnStateEntry(State.CurrentForging, item, onItemTapped))
                 .OnExit(t => OnStateExit(State.CurrentForging, t));
 
