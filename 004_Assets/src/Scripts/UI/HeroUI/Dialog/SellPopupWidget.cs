@@ -38,6 +38,7 @@ namespace HeroUI.Widgets
             }
             else
             {
+                _currentQuantity = 1;
                 SellMore.gameObject.SetActive(false);
                 SellLess.gameObject.SetActive(false);
             }
@@ -68,6 +69,7 @@ namespace HeroUI.Widgets
             }
             else
             {
+                _currentQuantity = 1;
                 SellMore.gameObject.SetActive(false);
                 SellLess.gameObject.SetActive(false);
             }
