@@ -363,7 +363,7 @@ namespace BattleExtension
         {
             get
             {
-                string title = viewDef.I18nTitle;
+                string title = viewDef == null ? null : viewDef.I18nTitle;
                 return title;
             }
         }
