@@ -17,6 +17,7 @@ namespace HeroUI.Widgets
         public void ShowFor(IRegimentPresenter regiment)
         {
             _regiment = regiment;
+            UpdateText();
         }
 
         public void Hide()
