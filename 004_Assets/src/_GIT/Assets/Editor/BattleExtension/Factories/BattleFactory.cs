@@ -319,8 +319,8 @@ namespace BattleExtension.Factories
 					if(abilityDefinition != null && abilityDefinition.LightningAttack != null)
 					lightningAttack = abilityDefinition.LightningAttack;
 				}
-				if(lightningAttack == null)
-				{ return; }
+				if(lightningAttack != null)
+				{
 
 				var unitMagicalAttackAbility = unit.Abilities.FirstOrDefault(ab => ab is MagicalAttackAbility);
 				var unitAttackAbility = unit.Abilities.FirstOrDefault(ab => ab is AttackAbility);
@@ -340,6 +340,7 @@ namespace BattleExtension.Factories
 				unit.Abilities.Insert(0, new LightningAttackAbility(unit,
 				    lightningAttack.IgnitionChance,
 				    lightningAttack.DamageFalloff, ldamageType));
+				}
 			}
 			if (AbilitiesDefinitionExtension.Contains(definition.Abilities, AbilityTypes.MonsterSlayer))
 			{
