@@ -269,7 +269,7 @@ namespace HeroUI.Screens.Barracks
         {
           item.MarkSelected();
         }
-        else if (selected.Id == _equippedItem.Item.Id)
+        else if (_equippedItem.Item != null && selected.Id == _equippedItem.Item.Id)
         {
           _equippedItem.MarkSelected();
         }
