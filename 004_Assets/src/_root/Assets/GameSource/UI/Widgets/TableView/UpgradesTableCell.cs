@@ -61,6 +61,7 @@ namespace HeroUI
             {
                 if(upgrade != null)
                 {
+                    widgets[count].gameObject.SetActive(true);
                     widgets[count].ShowGroup(upgrade, new TrainingCardDisplayOptions { ShowCounter = true, NewCard = TrainingCardDisplayOptions.NewCardEffect.NoEffect });
                     bool canApply = GameFlowManager._Instance.RegimentUpgradesController.CanUpgradeBeUsedByAnyRegiment(upgrade.Id);
                     widgets[count].ApplyToAnyUnitImprovement.gameObject.SetActive(canApply);
