@@ -365,7 +365,7 @@ namespace BattleExtension.Configuration{
             TreeHP = treeHP;
             CastRange = castRange;
             Count = count;
-            Type = AbilityTypes.TreeOfHealing;
+            Type = AbilityTypes.TreeOfCorruption;
         }
 
         public TreeOfCorruptionDefinition(ITreeOfCorruptionDefinition copy)
