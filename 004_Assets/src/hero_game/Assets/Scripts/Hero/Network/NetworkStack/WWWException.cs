@@ -65,7 +65,7 @@ namespace Hero.Network
 
                 var classifier = exception.ErrorClassification;
 
-                if (classifier != null)
+                if (classifier != null && classifier.type != null)
                 {
                     //Authentication
                     if (classifier.type.Equals(typeof (NoDeviceCredentialsException).Name))
