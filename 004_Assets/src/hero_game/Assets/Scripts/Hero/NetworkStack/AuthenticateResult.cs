@@ -37,7 +37,7 @@ namespace Hero.Network
 
 		public override string ToString ()
 		{
-			return string.Format ("[CredentialsResponsePayload: DeviceId={0}, Password={1}, UserId={2}]", DeviceId, Password, UserId);
+			return string.Format ("[CredentialsResponsePayload: DeviceId={0}, Password={1}, UserId={2}]", DeviceId, string.IsNullOrEmpty (Password) ? string.Empty : "***", UserId);
 		}
 	}
 
