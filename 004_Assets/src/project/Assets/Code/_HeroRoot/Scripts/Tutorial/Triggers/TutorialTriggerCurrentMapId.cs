@@ -10,8 +10,10 @@ namespace Tutorial.Triggers
 		
 		public override bool ShouldFireTrigger()
 		{
+			if (GameFlowManager._CurrentMission == null)
+				return false;
 			string missionId = GameFlowManager._CurrentMission._MapId;
-			return missionId.Equals(this.mapId);
+			return missionId != null && missionId.Equals(this.mapId);
 		}
 
 		private string mapId;
