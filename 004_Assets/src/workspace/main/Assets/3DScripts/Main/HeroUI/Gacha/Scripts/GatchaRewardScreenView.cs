@@ -295,6 +295,10 @@ public class GatchaRewardScreenView : MonoBehaviour
 
 	public void SetChestType(string shopItemArtPackage)
 	{
+		foreach (UnityEngine.Transform child in ChestRigPivot)
+		{
+			UnityEngine.Object.Destroy(child.gameObject);
+		}
 		ChestRigPivot.DetachChildren();
 
 		var asset = NamingConventions.Assets.RewardChestAsset(shopItemArtPackage);
