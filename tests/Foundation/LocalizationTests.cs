@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests.Foundation
 {
-    // Job 16: the bundled Resources/Localization.<locale>.json, chosen by the device locale, answers the game's texts.
+    // The bundled Resources/Localization.<locale>.json, chosen by the device locale, answers the game's texts.
     public class LocalizationTests
     {
         [Fact]

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests.Network
 {
-    // Job 1's first half against the game server stand-in: the client's own messages, signed by its
+    // Registration, authentication and login against the game server stand-in: the client's own messages, signed by its
     // RequestSigning, sent as WWW requests that the frame loop waits on.
     // (Hero.Network.Server sends them the same way in the game; the Player runs it against the stand-in.)
     public class LoginTests : IDisposable

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 17 from the start: for a player whose game forces the download of missing asset bundles (stand-in variant
+    // From the start: for a player whose game forces the download of missing asset bundles (stand-in variant
     // asset-download), the login leads to the download screen in place of the world map; the stand-in's manifest lists
     // two bundles, which are downloaded while the screen's widget follows them, and then the game goes on to the world map.
     public class AssetBundleDownloadTests

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 5 from the start: the barracks' regiment grid, a regiment's stats, abilities and items; equipping an item
+    // From the start: the barracks' regiment grid, a regiment's stats, abilities and items; equipping an item
     // from the inventory raises the regiment's attack, and the regiment chosen again loads its model with the item's
     // weapon; promoting it pays the promotion's price; a locked regiment is unlocked with gold.
     public class BarracksTests
@@ -59,7 +59,7 @@ namespace Tests.Player
         }
 
         // A locked regiment in the grid opens its information popup with its unlock price (its shop item's); unlocking
-        // it buys the shop item with gold: the regiment's unlock screen shows and plays its cinematic (job 21), and the
+        // it buys the shop item with gold: the regiment's unlock screen shows and plays its cinematic, and the
         // barracks then hold it.
         [Fact]
         public void UnlocksALockedRegimentWithGold()

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 3 from the start: the navigation bar's battle log button shows once the player has an event history
+    // From the start: the navigation bar's battle log button shows once the player has an event history
     // (stand-in variant battle-log: one past battle, in shire_1); it opens the battle log, which lists the battle with
     // its description and how long ago it was.
     public class BattleLogTests

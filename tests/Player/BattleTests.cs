@@ -3,13 +3,13 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 3 from the start: the province's shire is opened from the world map and its briefing starts the battle; the
+    // From the start: the province's shire is opened from the world map and its briefing starts the battle; the
     // user deploys the regiment, selects it (its damage prediction shows over the enemy in reach), moves and attacks by
     // touching the board's tiles, the enemy AI plays its turns, and the battle ends in the result screen, whose confirm
     // button returns to the world map. The battle's end is sent to the backend (finish_battle): the won mission
     // liberates its shire, whose reward (200 gold) the result screen shows and the navigation bar's gold takes in, and
     // the shire holds no mission any more; the won mission completes the config's achievement, which the world map
-    // reports to Google Play Games (job 20), where nobody is signed in.
+    // reports to Google Play Games, where nobody is signed in.
     public class BattleTests
     {
         const string Root = "click UIRoot2D(Clone)/RootPanel/";

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 12 from the start: the brigand island's name plate on the world map opens the island, open for assaults: its
+    // From the start: the brigand island's name plate on the world map opens the island, open for assaults: its
     // level with the entry fee and duration, its battles' previews (the backend's from the login on; the level's one
     // battle is its last, the boss's), and the medals still to win on it; mounting an assault pays the fee and
     // puts the island under assault for the level's duration, its battle's briefing shown (the battle itself not started).

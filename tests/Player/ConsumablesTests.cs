@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 8 from the start: from the barracks, a regiment's consumables popup applies an xp potion of the player's
+    // From the start: from the barracks, a regiment's consumables popup applies an xp potion of the player's
     // inventory to the regiment: its price is paid, its xp goes to the regiment (the popup's and the barracks' xp) and
     // one potion fewer is left in the inventory's consumables tab.
     public class ConsumablesTests

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 10 from the start: a player with a daily login reward pending (the stand-in's "daily-login" player) sees the
+    // From the start: a player with a daily login reward pending (the stand-in's "daily-login" player) sees the
     // daily login rewards popup on the world map, its days and rewards; collecting it closes the popup and the day's
     // gold comes in.
     public class DailyLoginTests

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 6 from the start: the drill sergeant shows the regiment's stats and its upgrade set; training the set's card
+    // From the start: the drill sergeant shows the regiment's stats and its upgrade set; training the set's card
     // pays its price and adds its hit points to the regiment's; finishing the set adds its completion bonus (armour).
     public class DrillSergeantTests
     {

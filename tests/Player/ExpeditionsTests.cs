@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 11 from the start: the expeditions' name plate on the world map opens the expeditions screen; a regiment
+    // From the start: the expeditions' name plate on the world map opens the expeditions screen; a regiment
     // picked into the open slot goes on the expedition, which then runs (its timer on the screen, the name plate and
     // the projects list). An expedition that has ended (the stand-in's "expedition-ended" player) offers its rewards:
     // collecting them gives what its reward previews name, and the expedition can start again. That player's third

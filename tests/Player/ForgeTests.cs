@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 7 from the start: the inventory's items and training cards tabs with an item's details; the forge shows an
+    // From the start: the inventory's items and training cards tabs with an item's details; the forge shows an
     // equipped item's upgrade (its level, stats before and after, its price); a training card sold from the inventory
     // leaves it and pays its sell value; an equipped item forged to its next level (the price paid in gold, its timer
     // running) and finished at once with hard currency; an item sold from the inventory leaves it and pays its price.

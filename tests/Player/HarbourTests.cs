@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 8 from the start: the harbour's name plate opens the harbour with its ship (a shop item of type gatcha) and
+    // From the start: the harbour's name plate opens the harbour with its ship (a shop item of type gatcha) and
     // its price in gold; buying it pays the price, and the reward screen shows the ship's contents (diamonds), which
     // the player then has.
     public class HarbourTests

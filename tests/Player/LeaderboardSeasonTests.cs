@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 9 from the start, for a player whose last season ended with its outcome still to collect, while a new season
+    // From the start, for a player whose last season ended with its outcome still to collect, while a new season
     // runs: entering the world map collects it and shows it (the bracket change, or the season's rewards, whose popup
     // leads to their chest's screen, and back on the world map the player has them). The new
     // season's popup, queued behind, shows when the world map is entered again (closing a popup returns to the world map

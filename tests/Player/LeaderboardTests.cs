@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 9 from the start: the navigation bar opens the leaderboard; its season tab tells that the stand-in runs no
+    // From the start: the navigation bar opens the leaderboard; its season tab tells that the stand-in runs no
     // season; the all-time view ranks the stand-in's players by the chosen tab; tapping a player there opens the
     // player's profile (points, rank, regiments) as the stand-in holds it.
     public class LeaderboardTests

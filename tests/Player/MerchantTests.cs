@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 8 from the start: the dwarf merchant's name plate on the world map opens the merchant screen with its items
+    // From the start: the dwarf merchant's name plate on the world map opens the merchant screen with its items
     // (reward and price); the user buys an item through its confirmation popup, pays its price in hard currency, gets
     // its reward and the item is sold out; the screen's refresh button pays the merchant's regeneration cost and brings
     // the stock back. Reloaded until the hard currency is gone, the item bought again opens the not enough diamonds

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 18 from the start: with the game server unreachable the device's registration fails and the network popup
+    // From the start: with the game server unreachable the device's registration fails and the network popup
     // (failed, or offline once the network status says so) offers to retry; a retry sends the request again (it
     // fails again, so a new popup comes up).
     public class NetworkPopupTests

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 14 from the start: a pending action from the stand-in (a daily login reward) is shown at the world map's entry,
+    // From the start: a pending action from the stand-in (a daily login reward) is shown at the world map's entry,
     // and leaving its popup without the collect button still claims it: the popup goes and the reward comes in once.
     // A province explored, then the game quit: its local notification is scheduled for the exploration's end.
     public class NotificationsTests

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 13 from the start: exploring a province starts a project; the world map's projects list shows it with its
+    // From the start: exploring a province starts a project; the world map's projects list shows it with its
     // timer, and tapping it focuses the province on the world map.
     public class ProjectsTests
     {

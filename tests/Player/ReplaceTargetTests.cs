@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 2 from the start: a shire's mission whose target can be replaced (the stand-in's "replace-target" player: its
+    // From the start: a shire's mission whose target can be replaced (the stand-in's "replace-target" player: its
     // mission has a replacement time) shows the replace button with its price in the briefing; confirmed in the
     // replacement popup, the player pays the diamonds and the briefing shows the mission's new enemy (its next army).
     public class ReplaceTargetTests

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 16 from the start: the navigation bar's settings button opens the settings screen with the config's
+    // From the start: the navigation bar's settings button opens the settings screen with the config's
     // languages, the music and sound toggles and the credits; switching the language asks to confirm, tells the
     // stand-in and reloads the world map in the new language.
     public class SettingsTests

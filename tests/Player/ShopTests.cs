@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 8 from the start: the navigation bar's shop button opens the diamond shop with the store's offer; buying it
+    // From the start: the navigation bar's shop button opens the diamond shop with the store's offer; buying it
     // goes to the store stand-in, which takes no payment, and the game shows its payment failed popup.
     public class ShopTests
     {

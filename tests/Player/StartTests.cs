@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 1 from the start: the Player boots, registers and logs in against the stand-in, loads the player state
+    // From the start: the Player boots, registers and logs in against the stand-in, loads the player state
     // and opens the world map with its navigation bar.
     public class StartTests
     {

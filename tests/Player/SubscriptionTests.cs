@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 20 from the start: a player who has seen the diamond subscription's offer (stand-in variant subscription)
+    // From the start: a player who has seen the diamond subscription's offer (stand-in variant subscription)
     // finds it in the world map's projects list; tapping it opens the subscription popup with the offer's shipments
     // from the config; buying it is a real-money purchase, which the store stand-in declines: the game shows its
     // payment failed popup and no diamonds come in.

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Jobs 2 and 3 from the start: tooltips open in the tooltip container over the screen. The mission briefing's enemy
+    // From the start: tooltips open in the tooltip container over the screen. The mission briefing's enemy
     // portrait shows the unit's tooltip (name, class and rank); a tap elsewhere closes it.
     public class TooltipsTests
     {

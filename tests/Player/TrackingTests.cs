@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 20 from the start: the boot scene's tracking sends the session's start, the onramp funnel's first step, the
+    // From the start: the boot scene's tracking sends the session's start, the onramp funnel's first step, the
     // device's information and, as the program exits, the session's end to the tracking endpoint that the setting points at.
     public class TrackingTests
     {

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 15 from the start: inspecting an item with crit chance in the barracks (after another slot's item was inspected)
+    // From the start: inspecting an item with crit chance in the barracks (after another slot's item was inspected)
     // shows the chance it adds and starts the config's crit chance batch over the screen; each tap on its blocker shows
     // the next step, the last one finishes it, and inspecting again doesn't start it anew.
     public class TutorialTests

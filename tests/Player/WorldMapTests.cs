@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests.Player
 {
-    // Job 2 from the start: on the world map the user opens the harbour (a point of interest) by its name plate and
+    // From the start: on the world map the user opens the harbour (a point of interest) by its name plate and
     // closes it; explores the province (pays its gold), finishes the exploration at once (pays hard currency), the
     // province is discovered and its shire gets the first of its two missions; a tap on the shire opens the mission
     // briefing with the shire's liberation reward.

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests.Presenters
 {
-    // Job 5, barracks: the new player's regiments from the game server stand-in's config and user state,
+    // Barracks: the new player's regiments from the game server stand-in's config and user state,
     // loaded into the controllers as GameFlowManager.LoadConfig/ReloadUserState do, shown by the presenter source.
     public class BarracksRegimentsTests
     {

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests.Presenters
 {
-    // Job 5, recover: the wait of a regiment recovering its losses, as the barracks show it
+    // Recovery: the wait of a regiment recovering its losses, as the barracks show it
     // (the presenter source makes it from the regiment's recovery start and end).
     public class WaitingTimeTests
     {

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests.Tutorial
 {
-    // Job 15: a new player's tutorial, joined as the game joins it (GameFlowManager.Init, LoadConfig, ReloadUserState):
+    // A new player's tutorial, joined as the game joins it (GameFlowManager.Init, LoadConfig, ReloadUserState):
     // the crit chance batch starts when an item with crit chance is inspected, each tap on its blocker advances it, and
     // the game server stand-in records it as done, so that it does not start again.
     public class TutorialTests

@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests.BattleLogic
 {
     [Collection("Battle")]
-    public class BattleJobTests
+    public class BattlePlayTests
     {
         [Theory]
         [InlineData(PlayerTypes.FastGreedyAI, PlayerTypes.AntiRangedAI)]
