@@ -51,7 +51,7 @@ public class Regiment3dFactory
 			}
 			ResourcesManager.Instance.LoadAsync<GameObject>(NamingConventions.Paths.WeaponPath(weapon), weaponPrefab =>
 			{
-				var weaponModel = (Object.Instantiate(weaponPrefab) as GameObject).GetComponent<WeaponModelConfiguration>();
+				var weaponModel = Object.Instantiate(weaponPrefab).GetComponent<WeaponModelConfiguration>();
 				var pivots = model.Model.GetComponentInChildren<CharacterWeaponPivots>();
 				if (pivots != null && weaponModel != null)
 				{
@@ -78,7 +78,7 @@ public class Regiment3dFactory
 
 	private static CharacterModelConfiguration CreateModel(GameObject prefab)
 	{
-		var model = Object.Instantiate(prefab) as GameObject;
+		var model = Object.Instantiate(prefab);
 		return new CharacterModelConfiguration
 		{
 			Model = model,

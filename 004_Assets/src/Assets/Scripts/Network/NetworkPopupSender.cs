@@ -142,7 +142,7 @@ namespace Hero.Network {
 		private UIRoot GetUIRoot () {
 			if (_uiRoot == null) {
 				GameObject prefab = ResourcesManager.Instance.Load(LoadingConstants.UIROOT2D_NETWORK_POPUP) as GameObject;
-				GameObject root = GameObject.Instantiate(prefab) as GameObject;
+				GameObject root = GameObject.Instantiate(prefab);
 				_uiRoot = root.GetComponent<UIRoot>();
 			}
 			return _uiRoot;

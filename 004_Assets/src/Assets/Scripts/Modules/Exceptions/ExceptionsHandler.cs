@@ -48,7 +48,7 @@ public class ExceptionsHandler
 			return;
 		}
 
-		var screen = UnityEngine.Object.Instantiate(prefab) as GameObject;
+		var screen = UnityEngine.Object.Instantiate(prefab);
 		_exceptionScreen = new ExceptionScreenPanelController();
 		_exceptionScreen._Handler = screen.GetComponentInChildren<ExceptionScreenHandler>();
 		_exceptionScreen.Init();

@@ -103,7 +103,7 @@ namespace BattleView
             {
                 return null;
             }
-            var fx = (GameObject)Instantiate(prefab, position, Quaternion.identity);
+            var fx = Instantiate(prefab, position, Quaternion.identity);
             fx.transform.parent = parent;
             return fx;
         }
