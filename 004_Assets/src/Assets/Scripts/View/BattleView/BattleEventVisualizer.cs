@@ -287,19 +287,19 @@ namespace BattleView
 					});
 				}
 			}
-			TileView tileView2 = this.findBestLookAtTileForUnit(move.Unit as BaseUnit);
+			TileView lookAtTileView = this.findBestLookAtTileForUnit(move.Unit as BaseUnit);
 			MovementVisualStep result = null;
 			MovableUnit movableUnit = bUnit;
 			CharacterParticlesPivots controller = unitView.GetController<CharacterParticlesPivots>();
-			bool flag = controller != null && controller.UseSmoothCurves;
-			bool flag2 = movableUnit != null && bUnit.MovementType == MovementType.Flying;
-			if (flag || flag2)
+			bool useSmoothCurves = controller != null && controller.UseSmoothCurves;
+			bool isFlying = movableUnit != null && bUnit.MovementType == MovementType.Flying;
+			if (useSmoothCurves || isFlying)
 			{
-				result = new SmoothMovementVisualStep(this._battleHud, unitView, queue, visualInfoForUnit.Buffs, tileView2, flag2);
+				result = new SmoothMovementVisualStep(this._battleHud, unitView, queue, visualInfoForUnit.Buffs, lookAtTileView, isFlying);
 			}
 			else
 			{
-				result = new MovementVisualStep(this._battleHud, unitView, queue, visualInfoForUnit.Buffs, tileView2);
+				result = new MovementVisualStep(this._battleHud, unitView, queue, visualInfoForUnit.Buffs, lookAtTileView);
 			}
 			result.OnExecuteStart = delegate
 			{
@@ -320,15 +320,15 @@ namespace BattleView
 				{
 					while (enumerator.MoveNext())
 					{
-						ITile current2 = enumerator.Current;
-						BaseUnit baseUnit = current2.GetContent(this._battleRunner.GetBoard()) as BaseUnit;
+						ITile neighbour = enumerator.Current;
+						BaseUnit baseUnit = neighbour.GetContent(this._battleRunner.GetBoard()) as BaseUnit;
 						if (baseUnit != null && baseUnit.Owner == bUnit.Owner)
 						{
-							UnitView unitView2 = this._unitsDelegate.GetUnitView(baseUnit);
-							if (unitView2 != null)
+							UnitView neighbourView = this._unitsDelegate.GetUnitView(baseUnit);
+							if (neighbourView != null)
 							{
-								IUnitVisualInfo visualInfoForUnit2 = this._battleRunner.GetVisualInfoForUnit(baseUnit);
-								this._battleHud.UpdateBuffs(unitView2, visualInfoForUnit2.Buffs);
+								IUnitVisualInfo neighbourInfo = this._battleRunner.GetVisualInfoForUnit(baseUnit);
+								this._battleHud.UpdateBuffs(neighbourView, neighbourInfo.Buffs);
 							}
 						}
 					}
@@ -352,8 +352,8 @@ namespace BattleView
 			{
 				while (enumerator.MoveNext())
 				{
-					EffectEvent current = enumerator.Current;
-					current.Accept(this);
+					EffectEvent effect = enumerator.Current;
+					effect.Accept(this);
 				}
 			}
 			this.StopParallelizing();
@@ -361,42 +361,42 @@ namespace BattleView
 			{
 				while (enumerator2.MoveNext())
 				{
-					ExplodeEvent current2 = enumerator2.Current;
-					current2.Accept(this);
+					ExplodeEvent explosion = enumerator2.Current;
+					explosion.Accept(this);
 				}
 			}
 			using (List<IGameStateEvent>.Enumerator enumerator3 = turnChanged.Events.Events.GetEnumerator())
 			{
 				while (enumerator3.MoveNext())
 				{
-					IGameStateEvent current3 = enumerator3.Current;
-					if (current3 is BuffChangedEvent)
+					IGameStateEvent stateEvent = enumerator3.Current;
+					if (stateEvent is BuffChangedEvent)
 					{
-						this.Visit((BuffChangedEvent)current3);
+						this.Visit((BuffChangedEvent)stateEvent);
 					}
 					else
 					{
-						if (current3 is BonusPostMultiplierChangedEvent)
+						if (stateEvent is BonusPostMultiplierChangedEvent)
 						{
-							this.Visit((BonusPostMultiplierChangedEvent)current3);
+							this.Visit((BonusPostMultiplierChangedEvent)stateEvent);
 						}
 						else
 						{
-							if (current3 is TreeHealedEvent)
+							if (stateEvent is TreeHealedEvent)
 							{
-								this.Visit((TreeHealedEvent)current3);
+								this.Visit((TreeHealedEvent)stateEvent);
 							}
 							else
 							{
-								if (current3 is TreeCorruptedEvent)
+								if (stateEvent is TreeCorruptedEvent)
 								{
-									this.Visit((TreeCorruptedEvent)current3);
+									this.Visit((TreeCorruptedEvent)stateEvent);
 								}
 								else
 								{
-									if (current3 is UnitRemovedEvent)
+									if (stateEvent is UnitRemovedEvent)
 									{
-										this.Visit((UnitRemovedEvent)current3);
+										this.Visit((UnitRemovedEvent)stateEvent);
 									}
 								}
 							}
@@ -467,14 +467,14 @@ namespace BattleView
 			this._resultsInfo.SetWinner(gameEnded.Winner);
 			this._resultsInfo.SetEndReason(gameEnded.Reason);
 			IEnumerable<TileItemView> tileItemViews = this._unitsDelegate.GetTileItemViews();
-			bool flag = false;
+			bool hasLoot = false;
 			if (tileItemViews.Count<TileItemView>() > 0)
 			{
-				flag = true;
+				hasLoot = true;
 				RemoveLootsVisualStep removeLootsVisualStep = new RemoveLootsVisualStep(tileItemViews, this._timerController);
 				this.QueueVisualStep(removeLootsVisualStep);
 			}
-			EndBattleVisualStep endBattleVisualStep = new EndBattleVisualStep(this._battleEnd, this._resultsInfo, this._battleHud, this._timerController, this._tutorial, this._sounds, this._unitsDelegate, flag);
+			EndBattleVisualStep endBattleVisualStep = new EndBattleVisualStep(this._battleEnd, this._resultsInfo, this._battleHud, this._timerController, this._tutorial, this._sounds, this._unitsDelegate, hasLoot);
 			this.QueueVisualStep(endBattleVisualStep);
 			this._uiStateMachine.GoToGameEnded();
 		}
@@ -552,14 +552,14 @@ namespace BattleView
 		}
 		public void Visit(LanceDancedEvent ld)
 		{
-			MovementVisualStep visualStep = this.moveStepFromEvent(ld.AttackerMove, false);
-			MovementVisualStep visualStep2 = this.moveStepFromEvent(ld.DefenderMove, false);
-			visualStep.WaitForAnimationFinish = false;
-			this.QueueVisualStep(visualStep);
-			this.QueueVisualStep(visualStep2);
+			MovementVisualStep attackerMoveStep = this.moveStepFromEvent(ld.AttackerMove, false);
+			MovementVisualStep defenderMoveStep = this.moveStepFromEvent(ld.DefenderMove, false);
+			attackerMoveStep.WaitForAnimationFinish = false;
+			this.QueueVisualStep(attackerMoveStep);
+			this.QueueVisualStep(defenderMoveStep);
 			UnitAttackedEvent attack = ld.Attack;
-			AttackVisualStep visualStep3 = this.attackStepFromEvent(attack, 0, false, AbilityTypes.LanceDance);
-			this.QueueVisualStep(visualStep3);
+			AttackVisualStep attackStep = this.attackStepFromEvent(attack, 0, false, AbilityTypes.LanceDance);
+			this.QueueVisualStep(attackStep);
 		}
 		public void Visit(NovaEvent gameEvent)
 		{
@@ -777,7 +777,7 @@ namespace BattleView
 		public void Visit(DualShotEvent gameEvent)
 		{
 			int animationId = 2;
-			bool flag = true;
+			bool isFirstShot = true;
 			using (List<IGameStateEvent>.Enumerator enumerator = gameEvent.Events.Events.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
@@ -786,8 +786,8 @@ namespace BattleView
 					if (current is UnitAttackedEvent)
 					{
 						UnitAttackedEvent attack = current as UnitAttackedEvent;
-						AbilityTypes ability = flag ? AbilityTypes.DualShot : AbilityTypes.Volley;
-						flag = false;
+						AbilityTypes ability = isFirstShot ? AbilityTypes.DualShot : AbilityTypes.Volley;
+						isFirstShot = false;
 						AttackVisualStep visualStep = this.attackStepFromEvent(attack, animationId, false, ability);
 						this.QueueVisualStep(visualStep);
 						animationId++;
@@ -874,19 +874,19 @@ namespace BattleView
 		private void CalculateAttackStatistics(UnitAttackedEvent attack)
 		{
 			IUnitVisualInfo visualInfoForUnit = this._battleRunner.GetVisualInfoForUnit(attack.Defender);
-			UnitResult unitResult = this._unitsDelegate.GetUnitResult(attack.Attacker);
-			unitResult.Statistics.TotalDamageDealt += attack.CappedDamage;
-			UnitResult unitResult2 = this._unitsDelegate.GetUnitResult(attack.Defender);
-			int stackSizeLeft = unitResult2.Statistics.StackSizeLeft;
+			UnitResult attackerResult = this._unitsDelegate.GetUnitResult(attack.Attacker);
+			attackerResult.Statistics.TotalDamageDealt += attack.CappedDamage;
+			UnitResult defenderResult = this._unitsDelegate.GetUnitResult(attack.Defender);
+			int stackSizeLeft = defenderResult.Statistics.StackSizeLeft;
 			int stackSize = visualInfoForUnit.StackSize;
-			int num = stackSizeLeft - stackSize;
-			unitResult.Statistics.TotalUnitsKilled += num;
-			unitResult2.Statistics.StackSizeLeft = visualInfoForUnit.StackSize;
+			int unitsKilled = stackSizeLeft - stackSize;
+			attackerResult.Statistics.TotalUnitsKilled += unitsKilled;
+			defenderResult.Statistics.StackSizeLeft = visualInfoForUnit.StackSize;
 			bool defenderDied = attack.DefenderDied;
-			bool flag = attack.Defender is EnvironmentUnit;
-			if ((defenderDied && !flag) || (defenderDied && (attack.Defender as EnvironmentUnit).Ally != attack.Attacker.Owner))
+			bool defenderIsEnvironment = attack.Defender is EnvironmentUnit;
+			if ((defenderDied && !defenderIsEnvironment) || (defenderDied && (attack.Defender as EnvironmentUnit).Ally != attack.Attacker.Owner))
 			{
-				unitResult.Statistics.TotalKillingBlows++;
+				attackerResult.Statistics.TotalKillingBlows++;
 			}
 		}
 		public IEnumerator WaitUntilFinishedOrEndOfTurnFinished()
@@ -967,7 +967,7 @@ namespace BattleView
 				attackerUV.StartQueue();
 			}, delegate(ParticlePivotInformationBundle particleInfo)
 			{
-				float num = 0f;
+				float shakeAmount = 0f;
 				foreach (IGameStateEvent current in Events)
 				{
 					UnitAttackedEvent unitAttackedEvent = current as UnitAttackedEvent;
@@ -976,10 +976,10 @@ namespace BattleView
 						UnitView unitView = this._unitsDelegate.GetUnitView(unitAttackedEvent.Defender);
 						NormalParticle normalParticle = new NormalParticle(particleInfo.particleName, this._timerController);
 						normalParticle.Load(unitView.GetRootTransform(), false);
-						num += CameraUtils.GetShakeValue("novaIncrement");
+						shakeAmount += CameraUtils.GetShakeValue("novaIncrement");
 					}
 				}
-				CameraUtils.Shake("novaBase", num);
+				CameraUtils.Shake("novaBase", shakeAmount);
 			}, this._timerController);
 			this.QueueVisualStep(fakeAttack);
 			this.HurtEverybody(attackerUV, Events.OfType<UnitAttackedEvent>(), false, true);
@@ -990,8 +990,8 @@ namespace BattleView
 		}
 		public void ShowIfMovedWhileCrippled(BaseUnit unit)
 		{
-			bool flag = unit.StatModifiers.Aggregate(false, (bool val, IStatsModifier mod) => val || mod is MovementOverrideDebuff);
-			if (flag)
+			bool isCrippled = unit.StatModifiers.Aggregate(false, (bool val, IStatsModifier mod) => val || mod is MovementOverrideDebuff);
+			if (isCrippled)
 			{
 				GenericVisualStep genericVisualStep = new GenericVisualStep();
 				genericVisualStep.OnExecuteFinish = delegate
@@ -1061,15 +1061,15 @@ namespace BattleView
 					NormalParticle normalParticle = new NormalParticle(NamingConventions.Assets.ParticleName(NamingConventions.Assets.GenericParticleCounter, 1), this._timerController);
 					normalParticle.Load(unitView.GetRootTransform(), false);
 				}
-				UnitView unitView2 = this._unitsDelegate.GetUnitView(attack.Attacker);
-				GetHitVisualStep getHitVisualStep = this.GetHurtUnitStep(unitView2, attack, false);
+				UnitView attackerView = this._unitsDelegate.GetUnitView(attack.Attacker);
+				GetHitVisualStep getHitVisualStep = this.GetHurtUnitStep(attackerView, attack, false);
 				if (getHitVisualStep != null)
 				{
 					getHitVisualStep.Execute();
 				}
-				if (unitView2 != null)
+				if (attackerView != null)
 				{
-					ParticleFXUnitController controller = unitView2.GetController<ParticleFXUnitController>();
+					ParticleFXUnitController controller = attackerView.GetController<ParticleFXUnitController>();
 					if (controller != null)
 					{
 						if (hasCounterShockFX)
@@ -1228,11 +1228,11 @@ namespace BattleView
 				this.Visit(current);
 			}
 			this.StopParallelizing();
-			foreach (IGameStateEvent current2 in gameEvent.Events.Events)
+			foreach (IGameStateEvent stateEvent in gameEvent.Events.Events)
 			{
-				if (current2 is GameEndedEvent)
+				if (stateEvent is GameEndedEvent)
 				{
-					this.Visit((GameEndedEvent)current2);
+					this.Visit((GameEndedEvent)stateEvent);
 				}
 			}
 		}
@@ -1281,25 +1281,25 @@ namespace BattleView
 					attackVisualStep.Timeout = 1.5f;
 					this.QueueVisualStep(attackVisualStep);
 				}
-				List<UnitAttackedEvent> list = new List<UnitAttackedEvent>();
-				List<UnitAttackedEvent> list2 = new List<UnitAttackedEvent>();
+				List<UnitAttackedEvent> hitsOnOthers = new List<UnitAttackedEvent>();
+				List<UnitAttackedEvent> hitsOnCaster = new List<UnitAttackedEvent>();
 				for (int i = 1; i < gameEvent.Attacks.Count; i++)
 				{
 					UnitAttackedEvent unitAttackedEvent = gameEvent.Attacks[i];
 					if (unitAttackedEvent.Defender == gameEvent.Caster)
 					{
-						list2.Add(unitAttackedEvent);
+						hitsOnCaster.Add(unitAttackedEvent);
 					}
 					else
 					{
-						list.Add(unitAttackedEvent);
+						hitsOnOthers.Add(unitAttackedEvent);
 					}
 				}
 				UnitView attackerUV = this._unitsDelegate.GetUnitView(gameEvent.Caster);
 				UnitView defenderUV = this._unitsDelegate.GetUnitView(gameEvent.Attacks[0].Defender);
 				this.StartParallelizing();
-				this.HurtEverybody(attackerUV, list, false, false);
-				this.HurtEverybody(defenderUV, list2, false, false);
+				this.HurtEverybody(attackerUV, hitsOnOthers, false, false);
+				this.HurtEverybody(defenderUV, hitsOnCaster, false, false);
 				this.StopParallelizing();
 			}
 		}
