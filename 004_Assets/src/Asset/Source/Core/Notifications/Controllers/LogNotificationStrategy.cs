@@ -12,8 +12,8 @@ namespace Hero.Notifications
 		
 		public int ScheduleLocalNotification(INotificationData notification)
 		{
-			var fireDateString = notification.FireDateUnix - HeroTime.UtcNowUnix; 
-			DebugLog.Info("Notifications: Scheduling local notification title: \"{0}\" desc: \"{1}\" happening in : {2}s", notification.Title, notification.Description, fireDateString);
+			var fireDateSeconds = notification.FireDateUnix - HeroTime.UtcNowUnix; 
+			DebugLog.Info("Notifications: Scheduling local notification title: \"{0}\" desc: \"{1}\" happening in : {2}s", notification.Title, notification.Description, fireDateSeconds);
 			return -1;
 		}
 		
