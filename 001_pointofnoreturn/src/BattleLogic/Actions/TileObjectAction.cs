@@ -1,34 +1,30 @@
-using HeroLinq;
-
-using BattleLogic.Tiles;
-using BattleLogic.Abilities;
+using BattleLogic;
 using BattleLogic.Units;
+using System;
 
 namespace BattleLogic.Actions
 {
-	public static class ActionExtensions {
-		public static bool IsOffensive(this PlayerAction action) {
-			var isOffencive = action is TileObjectAction && (
-				action is AttackAction ||
-				action is AbilityAction ||
-				action is SequenceAction);return isOffencive;
+    [Serializable]
+	public abstract class TileObjectAction : PlayerAction
+	{
+		public TileObjectAction (TileObject source)
+		{
+			this.Source = source;
 		}
 
-		public static bool IsAbilityAction(this PlayerAction action) {
-			return action is TileObjectAction && action.IsOffensive() && !action.IsDefaultAttack();
+		public TileObject Source { get; private set; }
+
+		public override BaseHeroPlayer Player {
+			get{ return Source.Owner;}
+			set{ throw new NotSupportedException ("Owner is deduced from TileObject Source");}
 		}
 
-		public static bool IsDefaultAttack(this PlayerAction action) {
-			if (action is TileObjectAction) {
-				if (action is AttackAction) {
-					return true;
-				} else if (action is SequenceAction) {
-					var a = (action as SequenceAction).Actions.ToArray ();
-					return a.Length == 2 && a [0] is MoveAction && a [1] is AttackAction;
-				}
-				return false;
+		public override void FinishTurn ()
+		{
+			if (Source != null) {
+				Source.FinishTurn ();
 			}
-			return false;
 		}
+
 	}
 }
