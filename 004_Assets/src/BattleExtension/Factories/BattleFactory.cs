@@ -321,25 +321,24 @@ namespace BattleExtension.Factories
 				}
 				if(lightningAttack != null)
 				{
+					var unitMagicalAttackAbility = unit.Abilities.FirstOrDefault(ab => ab is MagicalAttackAbility);
+					var unitAttackAbility = unit.Abilities.FirstOrDefault(ab => ab is AttackAbility);
 
-				var unitMagicalAttackAbility = unit.Abilities.FirstOrDefault(ab => ab is MagicalAttackAbility);
-				var unitAttackAbility = unit.Abilities.FirstOrDefault(ab => ab is AttackAbility);
+					DamageType ldamageType = DamageType.Physical;
+					if (unitMagicalAttackAbility != null)
+					{
+						ldamageType = DamageType.Magical;
+						unit.Abilities.Remove(unitMagicalAttackAbility);
+					}
+					else if (unitAttackAbility != null)
+					{
+						ldamageType = DamageType.Physical;
+						unit.Abilities.Remove(unitAttackAbility);
+					}
 
-				DamageType ldamageType = DamageType.Physical;
-				if (unitMagicalAttackAbility != null)
-				{
-					ldamageType = DamageType.Magical;
-					unit.Abilities.Remove(unitMagicalAttackAbility);
-				}
-				else if (unitAttackAbility != null)
-				{
-					ldamageType = DamageType.Physical;
-					unit.Abilities.Remove(unitAttackAbility);
-				}
-
-				unit.Abilities.Insert(0, new LightningAttackAbility(unit,
-				    lightningAttack.IgnitionChance,
-				    lightningAttack.DamageFalloff, ldamageType));
+					unit.Abilities.Insert(0, new LightningAttackAbility(unit,
+					    lightningAttack.IgnitionChance,
+					    lightningAttack.DamageFalloff, ldamageType));
 				}
 			}
 			if (AbilitiesDefinitionExtension.Contains(definition.Abilities, AbilityTypes.MonsterSlayer))
