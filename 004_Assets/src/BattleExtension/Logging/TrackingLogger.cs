@@ -67,9 +67,9 @@ namespace BattleExtension.Logging
             funnelTrackAttack = false;
         }
 
-        if(funnelTrackKill)
+        if (defenderDied)
         {
-            if (defenderDied)
+            if(funnelTrackKill)
             {
                 switch(_trackingInfo.enemyLosses)
                 {
@@ -81,8 +81,8 @@ namespace BattleExtension.Logging
                     Hero.Tracking.OnrampFunnel.Tutorial_Battle_1_Kill_Unit2.Track();
                     break;
                 }
-                _trackingInfo.enemyLosses++;
             }
+            _trackingInfo.enemyLosses++;
         }
       }
       else
