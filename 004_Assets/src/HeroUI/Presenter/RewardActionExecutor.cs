@@ -8,7 +8,7 @@ namespace HeroUI.Presenter
 
         public void AddResource(string supplyType, int amount)
         {
-            GameFlowManager._SupplyController.DeductFromSupply(supplyType, amount);
+            GameFlowManager._SupplyController.DeductFromSupply(supplyType, -amount);
         }
 
         public void AddFeature(string featureId)
