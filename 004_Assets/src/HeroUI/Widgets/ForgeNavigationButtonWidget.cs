@@ -27,6 +27,12 @@ namespace HeroUI.Widgets
 			{
 				this.WaitingProgressWidget.HideWaiting();
 			}
+			_forgeStatusObserver.UnRegisterStartFusingObserver(this);
+			if (_itemFusing != null)
+			{
+				_itemFusing.UnlistenFusing(this);
+				_itemFusing = null;
+			}
 			base.Dispose();
 		}
 
