@@ -3,8 +3,8 @@ using Xunit;
 namespace Tests.Player
 {
     // From the start: the inventory's items and training cards tabs with an item's details; the forge shows an
-    // equipped item's upgrade (its level, stats before and after, its price); a training card sold from the inventory
-    // leaves it and pays its sell value; an equipped item forged to its next level (the price paid in gold, its timer
+    // equipped item's upgrade (its level, stats before and after, its price), and an unequipped one's from its own
+    // inventory; a training card sold from the inventory leaves it and pays its sell value; an equipped item forged to its next level (the price paid in gold, its timer
     // running) and finished at once with hard currency; an item sold from the inventory leaves it and pays its price.
     public class ForgeTests
     {
@@ -34,6 +34,18 @@ namespace Tests.Player
             Assert.Contains(Forge + "ItemSelected/Details/Name \"sword_1_title\"", screen);
             Assert.Contains(Forge + "ItemSelected/Details/CurrentStat/Value \"2\"", screen);
             Assert.Contains(Forge + "ItemSelected/Details/StatAfter/Value \"[3f3934]4[-]\"", screen);
+            Assert.Contains(Forge + "ItemSelected/UpgradeConfirmation/Upgrade/Cost \"50\"", screen);
+        }
+
+        [Fact]
+        public void ShowsAnUnequippedItemsUpgradeFromTheForgesInventory()
+        {
+            string screen = PlayerRun.Play(
+                "frames 300",
+                "click " + Root + "NavigationRoot_Panel(Clone)/Nav_Forge_Button",
+                "click " + Forge + "ScrollView/ItemsCell_*/ItemSlotWidget_sword_1_Level_1");
+
+            Assert.Contains(Forge + "ItemSelected/Details/Name \"sword_1_title\"", screen);
             Assert.Contains(Forge + "ItemSelected/UpgradeConfirmation/Upgrade/Cost \"50\"", screen);
         }
 

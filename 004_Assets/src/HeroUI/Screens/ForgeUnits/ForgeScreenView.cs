@@ -61,6 +61,7 @@ namespace HeroUI.Screens.ForgeUnits
 		private IRegimentPresenter _currentSelectedRegiment;
 		
 		private RegimentWithItemsWidget _regimentWithItemsCellPrefab;
+		private ItemsTableCell _itemsCellPrefab;
 		private ItemSlotWidget _item;
 
 		private List<IUIWidget> _statWidgets = new List<IUIWidget>();
@@ -143,6 +144,7 @@ namespace HeroUI.Screens.ForgeUnits
 		{
 			_regimentWithItemsCellPrefab =
 			ResourcesManager.Instance.Load<RegimentWithItemsWidget>(LoadingConstants.REGIMENT_WITH_ITEMS_WIDGET);
+			_itemsCellPrefab = ResourcesManager.Instance.Load<ItemsTableCell>(LoadingConstants.ITEMSCELL);
 		}
 
 		public void DeselectItem()
@@ -873,7 +875,7 @@ namespace HeroUI.Screens.ForgeUnits
 		{
 			if (_regiments != null)
 			{
-				return numRegimentCells();	
+				return numRegimentCells() + (_items != null && _items.Length > 0 ? 2 + (_items.Length + 3) / 4 : 0);
 			}
 
 			return 0;
@@ -881,7 +883,7 @@ namespace HeroUI.Screens.ForgeUnits
 
 		public override float GetHeightForCellAtIndex(int index)
 		{
-			float result = _regimentWithItemsCellPrefab.Widget.height;
+			float result = index < numRegimentCells() ? _regimentWithItemsCellPrefab.Widget.height : _itemsCellPrefab.Widget.height;
 			
 			return result;
 		}
@@ -910,6 +912,7 @@ namespace HeroUI.Screens.ForgeUnits
 				}
 
 			}
+			result.ShowItems(itemsOfRow, _currentSelectedItem);
 
 			return result;
 
@@ -960,6 +963,14 @@ namespace HeroUI.Screens.ForgeUnits
 
 			IUITableViewCell result = null;
 			
+			if (index >= numRegimentCells() + 2)
+			{
+				return GetItemCellAtIndex(scrollView, index - numRegimentCells() - 2);
+			}
+			if (index >= numRegimentCells())
+			{
+				return GetSeparatorCellAtIndex(scrollView, index);
+			}
 			result = GetRegimentCellAtIndex(scrollView, index);
 			
 			return result;
