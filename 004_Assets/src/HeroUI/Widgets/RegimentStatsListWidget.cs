@@ -146,8 +146,8 @@ namespace HeroUI.Widgets
             Hook();
             SetStats(stats);
             SetDecimateTargets(regiment);
-            RefreshRegimentStackSize();
             Show();
+            RefreshRegimentStackSize();
         }
 
         private void RefreshRegimentStackSize()
