@@ -113,6 +113,19 @@ namespace Tests.BattleLogic
         }
 
         [Fact]
+        public void AMagicalAttacksPredictionIsMagicalWithItsMultiplier()
+        {
+            var attacker = battle.UnitAt(0, 1);
+            var target = battle.UnitAt(6, 1);
+            var prediction = new MagicalAttackAction(attacker, target, 0, 2).MyDamagePrediction(attacker.CurrentTile);
+            var magical = attacker.MagicalDamagePrediction(target, attacker.CurrentTile, target.CurrentTile, 0, 2);
+
+            Assert.Equal(DamageType.Magical, prediction.DamageType);
+            Assert.Equal(magical.Min, prediction.Min);
+            Assert.Equal(magical.Max, prediction.Max);
+        }
+
+        [Fact]
         public void CripplingShotSlowsTheTargetForItsTurns()
         {
             var bowmen = battle.UnitAt(1, 2);

@@ -21,6 +21,11 @@ namespace BattleLogic.Actions
 			Attacker.MagicalAttack (Target, bonus, preMultiplier, null);
 		}
 
+		public override DamagePrediction MyDamagePrediction(ITile attackerTile, Func<IStats, IStats> modifier = null)
+        {
+			return Attacker.MagicalDamagePrediction (Target, attackerTile, Target.CurrentTile, bonus, preMultiplier);
+		}
+
 		public override string ToString ()
         {
 			return string.Format ("[MagicalAttackAction: Attacker={0}, Target={1}]", Attacker, Target);
