@@ -45,26 +45,26 @@ namespace BattleLogic.Abilities
 			return allTilesFromStart;
 		}
 		
-		public override IEnumerable<KeyValuePair<BaseUnit, DamagePrediction>> AllDamagePredictionsOn (ITile tile, Board board)
+		public override Dictionary<BaseUnit, DamagePrediction> AllMinDamagePredictionsOn (ITile tile, Board board)
 		{
-			return TargetsFrom(tile, board).Select(t => t.GetContent(board)).OfType<BaseUnit>().Select(target =>
+			return TargetsFrom(tile, board).Select(t => t.GetContent(board)).OfType<BaseUnit>().ToDictionary(target => target, target =>
 			{
-				return new KeyValuePair<BaseUnit, DamagePrediction>(target, Owner.MagicalDamagePrediction(target, Owner.CurrentTile, target.CurrentTile, 0, DamageMultiplier()));
+				return Owner.MagicalDamagePrediction(target, Owner.CurrentTile, target.CurrentTile, 0, DamageMultiplier());
 			});
 		}
 		
-		public override TileObjectAction BuildActionTo(ITile from, ITile on, Board board)
+		public override TileObjectAction BuildActionTo(ITile from, IEnumerable<ITile> on, Board board)
 		{
 			var attackActions = TargetsFrom(from, board).Select(t => t.GetContent(board)).OfType<BaseUnit>().Select(target => new NoCritsMagicalAttackAction(Owner, target, 0, DamageMultiplier())).ToArray();				
 			var attackSequence = new SequenceAction(attackActions, Owner);
 				
-			return new AbilityAction(Owner, on, this, attackSequence);				
+			return new AbilityAction(Owner, on.First(), this, attackSequence);				
 		}
 
 		public override IEnumerable<TileObjectAction> ValidCastsOn(ITile tile, Board board)
 		{
 
-			AbilityAction action = BuildActionTo(tile, tile, board) as AbilityAction;
+			AbilityAction action = BuildActionTo(tile, Enumerable.Repeat(tile, 1), board) as AbilityAction;
 			if (action.Action.Actions.Length > 0)
 			{
 				return Enumerable.Repeat((TileObjectAction)action, 1);
@@ -78,7 +78,7 @@ namespace BattleLogic.Abilities
 			return countTurns * TURN_DAMAGE_DELTA;
 		}
 
-		public override IGameStateEvent EmitEvent()
+		public override IGameStateEvent EmitEvent(AbilityAction abilityAction)
 		{
 			if (Owner.EventDispatcher != null) {
 				SequenceEvent batchedEvents = Owner.EventDispatcher.StopBatching();
