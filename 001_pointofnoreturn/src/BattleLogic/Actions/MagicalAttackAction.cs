@@ -28,6 +28,11 @@ namespace BattleLogic.Actions
 			Attacker.MagicalAttack (Target, bonus, preMultiplier);
 		}
 
+		public override DamagePrediction MyDamagePrediction (ITile attackerTile)
+		{
+			return Attacker.MagicalDamagePrediction (Target, attackerTile, Target.CurrentTile, bonus, preMultiplier);
+		}
+
 		public override string ToString ()
 		{
 			return string.Format ("[MagicalAttackAction: Attacker={0}, Target={1}]", Attacker, Target);
